@@ -1,0 +1,19 @@
+using UnityEngine.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Zalvevex.Common;
+using Hazelnut;
+using FlickSports;
+
+namespace Zalvevex
+{
+    /// <summary>
+    /// Adds no behaviour of its own; its scene name comes from the serialized field on the base.
+    /// </summary>
+    public class CustomizationMode : GameMode<CustomizationMode>
+    {
+        public CustomizationMode()
+        {
+        }
+    }
+}

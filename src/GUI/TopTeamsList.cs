@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Zalvevex.Http;
+using Zalvevex.Common;
+
+namespace Zalvevex.GUI{
+ public class TopTeamsList : Common.GUI.ScrolledList<Team, TopTeamsElement>
+ {
+  public override void LoadView(IEnumerable<Team> elements)
+  {
+   // Sort by ascending Position so place 1 comes first, whatever order the input had.
+   elements = elements.OrderBy(x => x.Position).ToList();
+   base.LoadView(elements);
+  }
+ }
+}

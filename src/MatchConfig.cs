@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+namespace Zalvevex
+{
+	[Serializable]
+	public class MatchConfig
+	{
+		public List<MatchAwardEntry> matchAwards;
+        public int createTeamSCPrice;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Zalvevex
+{
+	[Serializable]
+	public class TeamJoinRewardConfig
+	{
+		public string rewardName;
+	}
+}
