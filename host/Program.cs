@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The start: builds the boot scene on a data folder (--data DIR), then plays frames and reads
+    /// input lines: frames N, show PATH, quit.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            int dataArg = Array.IndexOf(args, "--data");
+            string dataPath = dataArg >= 0 && dataArg + 1 < args.Length
+                ? Path.GetFullPath(args[dataArg + 1])
+                : Path.Combine(Path.GetTempPath(), "zalvevex-host");
+            Debug.Output = Console.Out;
+            BootScene.Build(dataPath);
+            EngineLoop.Step();
+
+            string line;
+            while (!Application.hasQuit && (line = Console.ReadLine()) != null)
+                Console.Out.Write(Run(line.Trim()));
+            EngineLoop.Quit();
+        }
+
+        public static string Run(string line)
+        {
+            var parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return string.Empty;
+            string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            switch (parts[0])
+            {
+                case "frames":
+                    int frames;
+                    if (!int.TryParse(arg, out frames)) return "usage: frames N\n";
+                    EngineLoop.RunFrames(frames);
+                    return string.Empty;
+                case "show":
+                    return Show(arg);
+                case "quit":
+                    EngineLoop.Quit();
+                    return string.Empty;
+                default:
+                    return "unknown input: " + line + " (frames N, show PATH, quit)\n";
+            }
+        }
+
+        /// <summary>The active objects under a path, with their components and texts: the screen, as text.</summary>
+        static string Show(string path)
+        {
+            var text = new StringBuilder();
+            var roots = string.IsNullOrEmpty(path)
+                ? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToArray()
+                : new[] { GameObject.Find(path)?.transform };
+            if (roots[0] == null) return "nothing active at " + path + "\n";
+            foreach (var root in roots) Print(root, 0, text);
+            return text.ToString();
+        }
+
+        static void Print(Transform t, int depth, StringBuilder text)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            text.Append(new string(' ', depth * 2)).Append(t.name);
+            var components = t.GetComponents<Component>().Where(c => !(c is Transform)).ToArray();
+            if (components.Length > 0)
+                text.Append(" [").Append(string.Join(", ", components.Select(c => c.GetType().Name))).Append(']');
+            foreach (var c in components)
+            {
+                var property = c.GetType().GetProperty("text", typeof(string));
+                if (property != null) text.Append(" \"").Append(property.GetValue(c)).Append('"');
+            }
+            text.Append('\n');
+            foreach (Transform child in t) Print(child, depth + 1, text);
+        }
+    }
+}

@@ -1,0 +1,92 @@
+// Stand-in for the Unity engine: art assets (textures, sprites, meshes, materials, shaders, audio
+// clips). Nothing is drawn or played; Resources and the scene filling hand out blank placeholders.
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; set; } = 4;
+        public virtual int height { get; set; } = 4;
+        public FilterMode filterMode { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+    }
+
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+
+        public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "white" }; } }
+        public static Texture2D blackTexture { get { return new Texture2D(4, 4) { name = "black" }; } }
+
+        public void Apply() { }
+        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+        public byte[] EncodeToPNG() { return new byte[0]; }
+    }
+
+    public class Sprite : Object
+    {
+        internal Sprite() { }
+
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : string.Empty };
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+    }
+
+    public class Shader : Object
+    {
+        internal Shader() { }
+
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public static int PropertyToID(string name) { return name.GetHashCode(); }
+    }
+
+    public class Mesh : Object
+    {
+        public Mesh() { }
+
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int vertexCount { get { return vertices.Length; } }
+        public int subMeshCount { get; set; } = 1;
+        public void RecalculateBounds() { }
+        public void RecalculateNormals() { }
+        public void Clear() { vertices = new Vector3[0]; }
+    }
+
+    public class AudioClip : Object
+    {
+        internal AudioClip() { }
+
+        public float length { get; internal set; } = 1f;
+        public int frequency { get { return 44100; } }
+        public int samples { get { return (int)(length * frequency); } }
+        public int channels { get { return 2; } }
+    }
+
+    [System.Serializable]
+    public struct Rect
+    {
+        public float x, y, width, height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+        public Vector2 position { get { return new Vector2(x, y); } }
+        public Vector2 size { get { return new Vector2(width, height); } }
+        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
+        public float xMin { get { return x; } }
+        public float yMin { get { return y; } }
+        public float xMax { get { return x + width; } }
+        public float yMax { get { return y + height; } }
+        public bool Contains(Vector2 p) { return p.x >= x && p.x < xMax && p.y >= y && p.y < yMax; }
+    }
+}
