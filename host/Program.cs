@@ -3,12 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Host
 {
     /// <summary>
     /// The start: builds the boot scene on a data folder (--data DIR), then plays frames and reads
-    /// input lines: frames N, show PATH, quit.
+    /// input lines: frames N, show PATH, click PATH, console COMMAND, quit.
     /// </summary>
     public static class Program
     {
@@ -42,12 +43,34 @@ namespace Host
                     return string.Empty;
                 case "show":
                     return Show(arg);
+                case "click":
+                    return Click(arg);
+                case "console":
+                    return Opencoding.CommandHandlerSystem.CommandHandlers.Run(arg) + "\n";
                 case "quit":
                     EngineLoop.Quit();
                     return string.Empty;
                 default:
-                    return "unknown input: " + line + " (frames N, show PATH, quit)\n";
+                    return "unknown input: " + line + " (frames N, show PATH, click PATH, console COMMAND, quit)\n";
             }
+        }
+
+        /// <summary>A tap on the object at the path: pointer down, up and click, as the event system sends them.</summary>
+        static string Click(string path)
+        {
+            var target = GameObject.Find(path);
+            if (target == null) return "nothing active at " + path + "\n";
+            for (var t = target.transform; t != null; t = t.parent)
+                foreach (var group in t.GetComponents<CanvasGroup>())
+                    if (group.enabled && !group.blocksRaycasts) return "a tap does not reach " + path + "\n";
+            var handler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target)
+                ?? ExecuteEvents.GetEventHandler<IPointerDownHandler>(target);
+            if (handler == null) return "nothing to click at " + path + "\n";
+            var pointer = new PointerEventData(EventSystem.current) { pointerPress = handler };
+            ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerClickHandler);
+            return string.Empty;
         }
 
         /// <summary>The active objects under a path, with their components and texts: the screen, as text.</summary>

@@ -2,8 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Zalvevex.Common;
-using Hazelnut;
-using FlickSports;
 
 namespace Zalvevex
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Zalvevex.Common;
-using StringResources;
 using Facebook.Unity;
 using System.Collections.Generic;
 using System;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Zalvevex.Common;
-using FlickSports;
 
 namespace Zalvevex
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Zalvevex;
 using Zalvevex.Common;
-using KfLib;
 
 namespace Zalvevex
 {

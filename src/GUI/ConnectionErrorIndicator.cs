@@ -2,7 +2,6 @@ using UnityEngine;
 using TMPro;
 using Zalvevex.Common;
 using Zalvevex.Http;
-using Zalvevex.Analytics;
 
 namespace Zalvevex.GUI
 {

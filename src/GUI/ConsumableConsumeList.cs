@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.EasyTweens;
 using UnityEngine;
 
 namespace Zalvevex.GUI

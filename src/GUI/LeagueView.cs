@@ -5,7 +5,6 @@ using TMPro;
 using Zalvevex.Common;
 using Zalvevex.Common.GUI;
 using Zalvevex.Http;
-using Zalvevex.Analytics;
 
 namespace Zalvevex.GUI
 {

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TMPro;
 using Zalvevex.Common;
 using Zalvevex.Http;
-using Zalvevex.Analytics;
 using DG.Tweening;
 
 namespace Zalvevex.GUI

@@ -1,4 +1,3 @@
-using DG.Tweening.EasyTweens;
 using UnityEngine;
 using UnityEngine.UI;
 

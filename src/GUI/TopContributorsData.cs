@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zalvevex.Common;
 using Zalvevex.Http;
-using Zalvevex.Analytics;
 using Zalvevex.GUI;
 
 namespace Zalvevex.GUI

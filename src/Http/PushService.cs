@@ -2,7 +2,6 @@ using MiniJSON;
 using System.Collections.Generic;
 using Zalvevex.Common;
 using UnityEngine;
-using UnityEngine.Networking;
 
 namespace Zalvevex.Http
 {

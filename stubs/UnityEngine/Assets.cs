@@ -61,6 +61,21 @@ namespace UnityEngine
         public void RecalculateBounds() { }
         public void RecalculateNormals() { }
         public void Clear() { vertices = new Vector3[0]; }
+        public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
+        public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
+
+        /// <summary>Joins the meshes' vertices (moved by each instance's matrix if useMatrices), one submesh each unless merged.</summary>
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+        {
+            var joined = new System.Collections.Generic.List<Vector3>();
+            foreach (var c in combine)
+            {
+                if (c.mesh == null) continue;
+                foreach (var v in c.mesh.vertices) joined.Add(useMatrices ? c.transform.MultiplyPoint3x4(v) : v);
+            }
+            vertices = joined.ToArray();
+            subMeshCount = mergeSubMeshes ? 1 : combine.Length;
+        }
     }
 
     public class AudioClip : Object

@@ -55,12 +55,26 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+            if (type == typeof(RectTransform) && !(transform is RectTransform)) return ReplaceTransform();
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
             components.Add(component);
             SceneFiller.Fill(component);
             if (activeInHierarchy) EngineLoop.Activate(component);
             return component;
+        }
+
+        /// <summary>A UI object's Transform becomes a RectTransform, keeping its place and children.</summary>
+        RectTransform ReplaceTransform()
+        {
+            var old = transform;
+            var rect = new RectTransform { gameObject = this, localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale };
+            var parent = old.parent;
+            if (parent != null) parent.children[parent.children.IndexOf(old)] = rect;
+            rect.SetParentDirect(parent);
+            foreach (var child in old.children) { rect.children.Add(child); child.SetParentDirect(rect); }
+            components[0] = rect;
+            return rect;
         }
 
         public void SetActive(bool value)

@@ -1,25 +1,21 @@
-// Stand-in for UnityEngine.UI: the base of UI components and of drawn UI elements; nothing is drawn,
-// the state the code sets is kept.
-namespace UnityEngine.EventSystems
-{
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-        protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
-        protected virtual void Start() { }
-        protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
-        public virtual bool IsActive() { return isActiveAndEnabled; }
-    }
-}
-
+// Stand-in for UnityEngine.UI: the base of drawn UI elements; nothing is drawn, the state the code
+// sets is kept.
 namespace UnityEngine.UI
 {
+    public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender, MaxUpdateValue }
+
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : EventSystems.UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
         public virtual bool raycastTarget { get; set; } = true;
         public virtual Material material { get; set; }
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+
+        public virtual bool Raycast(Vector2 sp, Camera eventCamera) { return isActiveAndEnabled && raycastTarget; }
+        protected virtual void UpdateGeometry() { }
+        public virtual void Rebuild(CanvasUpdate update) { }
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
