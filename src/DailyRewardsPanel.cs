@@ -71,7 +71,7 @@ namespace Zalvevex
 					var reward = rewards.First();
 					switch(reward.rewardType)
 					{
-					case RewardType.Exp:
+					case RewardType.XP:
 						GUI.ExperienceBar.SetClickSource(trans);
 						break;
 					case RewardType.Coin:
@@ -91,7 +91,7 @@ namespace Zalvevex
 					}
 					else if(!ShrekinhioAlertManager.Instance.IsEmpty)
 					{
-						if(reward.rewardType == RewardType.Exp)
+						if(reward.rewardType == RewardType.XP)
 						{ // анимация не позволяет показать окно сразу
 							Timer.InvokeDelayed(1.9f, showRewards);
 						}

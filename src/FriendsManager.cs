@@ -91,7 +91,7 @@ namespace Zalvevex
             // Friend results and avatars are requested together. Each finishes independently, so
             // the cache can be filled before the avatars are, or the other way round.
             Manager<UserService>.Instance.GetFacebookFriends(fbIds.ToArray(), GetFriendsCallback);
-            AsyncHelper.ForEach(fbIds, GetFacebookAvatar, AvatarsDownloaded);
+            AsyncHelper.ForEach<string, AvatarData>(fbIds, GetFacebookAvatar, AvatarsDownloaded);
         }
 
         public UserResult GetFriendFbData(long userId)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Zalvevex.Common;
-using Zalvevex.UI;
 using UnityEngine;
 
 namespace Zalvevex {

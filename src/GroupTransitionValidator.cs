@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Zalvevex.Common.Attributes;
 using UnityEngine;
 
 namespace Zalvevex

@@ -1,4 +1,3 @@
-using Zalvevex.Common.Attributes;
 using UnityEngine;
 
 namespace Zalvevex

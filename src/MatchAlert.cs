@@ -1,5 +1,4 @@
 using Zalvevex.Common;
-using Zalvevex.Common.Missions;
 using Zalvevex.Http;
 using System.Collections.Generic;
 using UnityEngine;

@@ -6,7 +6,7 @@ namespace Zalvevex
 	[Serializable]
 	public class MatchConfig
 	{
-		public List<MatchAwardEntry> matchAwards;
+		public List<MatchAwardManager.MatchAwardEntry> matchAwards;
         public int createTeamSCPrice;
 	}
 }

@@ -16,6 +16,9 @@ public class NetworkManager : Manager<NetworkManager>
 
 	public static BetterEvent<bool> OnConnectionStatusChanged = new BetterEvent<bool> ();
 
+	/// <summary>The address pinged when none is given; the host points it at this machine.</summary>
+	public static string PingAddress = "8.8.8.8";
+
 	public bool HasNetworkConnection
 	{
 		get
@@ -38,7 +41,7 @@ public class NetworkManager : Manager<NetworkManager>
 	{
 		float startTime = Time.realtimeSinceStartup;
 		// Pings the given address, or a fixed public one when none is given.
-		Ping ping = new Ping(string.IsNullOrEmpty(ip) ? "8.8.8.8" : ip);
+		Ping ping = new Ping(string.IsNullOrEmpty(ip) ? PingAddress : ip);
 
 		// Manual mode sets the state without raising the change event.
 		if (_useManual)

@@ -21,7 +21,7 @@ namespace Zalvevex
         private IEnumerator GetToken()
         {
             yield return null; // incase of "Cannot subscribe to FCM. Firebase Messaging component not initialized yet." error
-            FromGCM();
+            yield return FromGCM();
 
             Manager<Http.PushService>.Instance.Subscribe((string err, string res) =>
             {

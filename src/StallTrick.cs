@@ -1,5 +1,4 @@
 using Zalvevex.Common;
-using Zalvevex.Common.Attributes;
 using Zalvevex.Common.PropertyDrawers;
 using UnityEngine;
 

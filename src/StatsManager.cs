@@ -1,5 +1,4 @@
 using Zalvevex.Common;
-using Zalvevex.Common.Json;
 using Zalvevex.Http;
 using UnityEngine;
 

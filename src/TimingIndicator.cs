@@ -157,12 +157,12 @@ namespace Zalvevex
 
             // The left dot is shown for a Right trick and the right dot for a Left trick; None
             // shows both.
-            if (stallTrick.Parameters.side == TrickSide.Right || stallTrick.Parameters.side == TrickSide.None)
+            if (stallTrick.Parameters.side == TrickSide.Right || stallTrick.Parameters.side == TrickSide.Center)
             {
                 seq.Insert(delay, _leftDot.DOLocalMoveX(size, duration + stallTrick.StallDuration).SetEase(Ease.Linear));
                 _leftDot.gameObject.SetActive(true);
             }
-            if (stallTrick.Parameters.side == TrickSide.Left || stallTrick.Parameters.side == TrickSide.None)
+            if (stallTrick.Parameters.side == TrickSide.Left || stallTrick.Parameters.side == TrickSide.Center)
             {
                 seq.Insert(delay, _rightDot.DOLocalMoveX(-size, duration + stallTrick.StallDuration).SetEase(Ease.Linear));
                 _rightDot.gameObject.SetActive(true);

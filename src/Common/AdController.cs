@@ -179,6 +179,7 @@ namespace Zalvevex.Common
 			foreach (var item in AdController.Instance.Providers.Values) {
 				AdProviderParameters interstitialParameters = item.GetParameters(AdProvider.AdType.Interstitial);
 				AdProviderParameters rewardedParameters = item.GetParameters(AdProvider.AdType.Rewarded);
+				Debug.Log(string.Format("[Ad] Provider: {0} interstitial: bucket {1}, enabled {2}; rewarded: bucket {3}, enabled {4}", item.providerId, interstitialParameters.bucket, interstitialParameters.enabled, rewardedParameters.bucket, rewardedParameters.enabled));
 			}
 		}
 		
@@ -194,23 +195,26 @@ namespace Zalvevex.Common
 					message.AppendLine (string.Format ("Provider: {0} rewarded status: {1}", item.providerId, item.IsRewardedReady () ? "ready" : "not ready"));
 				} catch(Exception e) {
 					string logMessage = string.Format("[Ad] ERROR - AdProvider {0}: {1}", item.providerId, e.ToString());
+					message.AppendLine (logMessage);
 				}
 			}
+			Debug.Log (message.ToString ());
 		}
 
 		
 		[CommandHandler]
 		public static void AdGetPool() {
+			Debug.Log (AdController.Instance._adProvidersPool.ToString ());
 		}
 
 		[CommandHandler]
 		public static void AdGetActivePlacements() {
 			if (AdController.Instance._activePlacements != null) {
 				foreach (var item in AdController.Instance._activePlacements) {
-					
+					Debug.Log ("[Ad] Active placement: " + item);
 				}
 			} else {
-				
+				Debug.Log ("[Ad] No placement list: every placement is active");
 			}
 		}
 

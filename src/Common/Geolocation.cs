@@ -13,6 +13,8 @@ namespace Zalvevex.Common
     class Geolocation : Manager<Geolocation>
     {
         protected const string GEOPLUGIN_URL = "http://www.geoplugin.net/json.gp";
+        /// <summary>The lookup address; the host points it at a stand-in on this machine.</summary>
+        public static string Url = GEOPLUGIN_URL;
         protected const string GEOPLUGIN_COUNTRY = "geoplugin_countryCode";
         protected const string COUNTRY_CODE_KEY = "elmevex.countryCode";
 
@@ -37,7 +39,7 @@ namespace Zalvevex.Common
 
         private IEnumerator GetData()
         {
-            var cityRequest = new WWW(GEOPLUGIN_URL);
+            var cityRequest = new WWW(Url);
             yield return cityRequest;
             // An error that is null or empty means the request succeeded.
             if (cityRequest.error == null || cityRequest.error == string.Empty)

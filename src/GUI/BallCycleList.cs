@@ -35,7 +35,7 @@ namespace Zalvevex.GUI
         private void Refresh()
         {
             _equipped = BallController.Instance.EquippedBall;
-            var config = BallController.Instance.ItemConfig;
+            var config = BallController.Instance.Config;
             // Unowned balls sort first, since false orders before true; then by unlock level, then
             // by localized name.
             var list = config
@@ -56,7 +56,7 @@ namespace Zalvevex.GUI
             // back for the ball equipped when the list was last refreshed.
             if (_equipped != null && !BallController.Instance.EquippedBall.IsOwned)
             {
-                BallController.Instance.Equip(_equipped);
+                BallController.Instance.EquipBall(_equipped);
             }
 
             _equipped = null;
@@ -90,7 +90,7 @@ namespace Zalvevex.GUI
 
             // This equip is only a preview until the ball is bought; DoClose reverts it if the
             // ball is still unowned.
-            BallController.Instance.Equip(current);
+            BallController.Instance.EquipBall(current);
 
             _buffWindow.Show(current);
 

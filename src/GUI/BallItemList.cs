@@ -10,7 +10,7 @@ namespace Zalvevex.GUI
     {
         private void OnEnable()
         {
-            LoadView(BallController.Instance.ItemConfig);
+            LoadView(BallController.Instance.Config);
         }
     }
 }

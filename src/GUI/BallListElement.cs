@@ -55,7 +55,7 @@ namespace Zalvevex.GUI
         {
             // Kept so the previous ball can be re-equipped if this one is not bought.
             var equipped = BallController.Instance.EquippedBall;
-            BallController.Instance.Equip(DataCache);
+            BallController.Instance.EquipBall(DataCache);
             RefreshRequest.Invoke();
             if (!DataCache.IsOwned)
                 ModalManager.PushWindow().Show(
@@ -72,7 +72,7 @@ namespace Zalvevex.GUI
                         {
                             // Closing without buying restores the previous ball; after a purchase
                             // the new ball stays equipped.
-                            if (!DataCache.IsOwned) BallController.Instance.Equip(equipped);
+                            if (!DataCache.IsOwned) BallController.Instance.EquipBall(equipped);
                             RefreshRequest.Invoke();
                         }
                     },

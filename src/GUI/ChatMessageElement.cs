@@ -124,7 +124,7 @@ namespace Zalvevex.GUI
 		{
 			// Age is measured against UnbiasedTime, not the device clock, and goes into the
 			// localized "ago" format.
-			sentAt.text = string.Format(LocalizationManager.GetLocalizedText(SENT_AT_CODE), (UnbiasedTime.Instance.Now() - msg.SentAtParsed).ToFormattedString());
+			sentAt.text = string.Format(LocalizationManager.GetLocalizedText(SENT_AT_CODE), (UnbiasedTime.Instance.Now() - msg.SentAtParsed).ToFormattedString(1));
 		}
 
 		private void HideAll()

@@ -108,7 +108,7 @@ namespace Zalvevex.GUI
 					if(appearance)
 						AppearanceManager.Instance.Equip(appearance);
 					else
-						BallController.Instance.Equip(BallController.Instance.GetBallByName(r.value));
+						BallController.Instance.EquipBall(BallController.Instance.GetBallByName(r.value));
 				}
 			}
 			Close();

@@ -6,7 +6,6 @@ using Zalvevex;
 using UnityEngine.UI;
 using Zalvevex.Common.GUI;
 using Zalvevex.Common;
-using Zalvevex.NetworkEvent;
 
 namespace Zalvevex.GUI {
     public class FocusGUI : MonoBehaviour {

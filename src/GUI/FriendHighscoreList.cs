@@ -6,7 +6,6 @@ using Zalvevex.Common.GUI;
 using Zalvevex.Http;
 using UnityEngine;
 using UnityEngine.UI;
-using AdType = Zalvevex.Http.UserResult.AdType;
 
 namespace Zalvevex.GUI {
     public class FriendHighscoreList : ScrollListPooled<UserResult> {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Zalvevex.Common;
 namespace Zalvevex.GUI
 {
     public class NotificationToogle : MonoBehaviour

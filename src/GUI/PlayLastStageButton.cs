@@ -1,4 +1,5 @@
 using DG.Tweening;
+using ExtraeLib;
 using UnityEngine;
 using UnityEngine.UI;
 using Zalvevex.Common;

@@ -6,7 +6,7 @@ namespace Zalvevex.Http
         /// Uses AdURL, not BaseURL, so this request goes to a separate host from the other
         /// services.
         /// </summary>
-        static string ServiceEndpoint = RequestRunner.AdURL;
+        static string ServiceEndpoint => RequestRunner.AdURL;
 
         public void GetFile(string countryCode, string market, RequestRunner.RequestFinishedHandler<Team> callback)
         {

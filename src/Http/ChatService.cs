@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Zalvevex.Http {
 	public class ChatService : Common.Manager<ChatService>
     {
-        static string ServiceEndpoint = RequestRunner.BaseURL + "/chat";
+        static string ServiceEndpoint => RequestRunner.BaseURL + "/chat";
 
         public void GetMessagesByDays(long channelId, int daysNo, RequestRunner.RequestFinishedHandler<ChatMessage[]> callback)
         {

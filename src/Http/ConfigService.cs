@@ -4,7 +4,7 @@ namespace Zalvevex.Http
 {
     public class ConfigService : Common.Manager<ConfigService>
     {
-        static string ServiceEndpoint = RequestRunner.BaseURL + "/config";
+        static string ServiceEndpoint => RequestRunner.BaseURL + "/config";
 
         public void GetAll(RequestRunner.RequestFinishedHandler<ConfigRecord[]> callback)
         {

@@ -7,6 +7,9 @@ namespace Zalvevex.Http
 {
     public class PushService : Manager<PushService>
     {
+        /// <summary>The subscribe address; the host points it at the server stand-in.</summary>
+        public static string SubscribeUrl = "https://push-service.example/subscribe";
+
         /// <summary>
         /// Posts the logged-in user's id, platform name and current token; LoggedUser must be
         /// non-null or this throws.
@@ -19,7 +22,7 @@ namespace Zalvevex.Http
                 { "type", Application.platform.ToString() },
                 { "token", Manager<PushNotifications>.Instance.Token }
             };
-            StartCoroutine(Manager<RequestRunner>.Instance.SendAndReceive("https://push-service.example/subscribe", body, callback));
+            StartCoroutine(Manager<RequestRunner>.Instance.SendAndReceiveStringParams(SubscribeUrl, Json.Serialize(body), callback));
         }
     }
 }

@@ -22,11 +22,11 @@ namespace Zalvevex.Http
 		public bool ServerRunning { get; internal set; }
 
 #if DEVELOPMENT     
-		public const string BaseURL = "https://game-backend.example/api";
+		public static string BaseURL = "https://game-backend.example/api";
 #else
-		public const string BaseURL = "https://game-backend.example/api";
+		public static string BaseURL = "https://game-backend.example/api";
 #endif
-        public const string AdURL = "http://203.0.113.10:1337";
+        public static string AdURL = "http://203.0.113.10:1337";
 
 		public const string PushBaseUrl = "https://push-backend.example";
 
@@ -137,7 +137,8 @@ namespace Zalvevex.Http
 			catch (WebException e)
 			{
 				state.errorMessage = e.Message;
-				state.Finished = true;
+				state.Finished = e.Response == null;
+				if (state.Finished) return;
                 state.ResponseStream = e.Response.GetResponseStream();
 
                 state.ResponseStream.BeginRead(

@@ -8,7 +8,7 @@ namespace Zalvevex.Http {
 	/// </summary>
 	public class TeamService : Manager<TeamService>
 	{
-		private static string ServiceEndpoint = RequestRunner.BaseURL + "/team";
+		private static string ServiceEndpoint => RequestRunner.BaseURL + "/team";
 
 		public void GetTeam (long teamId, RequestRunner.RequestFinishedHandler<Team> callback)
 		{

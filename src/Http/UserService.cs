@@ -4,7 +4,7 @@ using Zalvevex.Common;
 namespace Zalvevex.Http {
 	public class UserService : Manager<UserService> {
 		
-		private static string ServiceEndpoint = RequestRunner.BaseURL + "/user";
+		private static string ServiceEndpoint => RequestRunner.BaseURL + "/user";
 
         public void LogIn(string token, RequestRunner.RequestFinishedHandler<User> callback)
         {

@@ -25,7 +25,7 @@ namespace Zalvevex.Http {
         {
             // Online holds the time elapsed since LastLoginAt, measured against UnbiasedTime, so
             // LastLoginAt must be set first.
-            Online = (UnbiasedTime.Instance.Now() - LastLoginAt.IsoStrToDateTime()).ToFormattedString();
+            Online = (UnbiasedTime.Instance.Now() - LastLoginAt.IsoStrToDateTime()).ToFormattedString(2);
             if (teamInfo != null)
             {
                 CurrentScore = teamInfo.Score;

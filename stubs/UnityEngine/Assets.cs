@@ -64,6 +64,18 @@ namespace UnityEngine
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
         public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
 
+        internal Mesh Copy()
+        {
+            return new Mesh
+            {
+                name = name + "(Clone)",
+                vertices = (Vector3[])vertices.Clone(),
+                subMeshCount = subMeshCount,
+                bindposes = (Matrix4x4[])bindposes.Clone(),
+                boneWeights = (BoneWeight[])boneWeights.Clone()
+            };
+        }
+
         /// <summary>Joins the meshes' vertices (moved by each instance's matrix if useMatrices), one submesh each unless merged.</summary>
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
         {

@@ -88,6 +88,9 @@ namespace UnityEngine
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so) return so.CloneAsset();
+            // Art assets are copied too, so a copy's changes leave the original as it was.
+            if (original is Material material) return new Material(material) { name = material.name + "(Clone)" };
+            if (original is Mesh mesh) return mesh.Copy();
             var go = original as GameObject ?? (original as Component)?.gameObject;
             if (go == null) return original;
             var copy = Cloner.CloneHierarchy(go, parent, worldPositionStays);

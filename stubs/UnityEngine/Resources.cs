@@ -29,6 +29,10 @@ namespace UnityEngine
             path = path.Replace('\\', '/').TrimEnd('/');
             string key = path + "|" + type.FullName;
             if (_loaded.TryGetValue(key, out var cached) && cached) return cached;
+            // One asset per path, as in Unity: loaded once by its own class, a load by a base class
+            // (or untyped) gives that same asset.
+            var same = _loaded.FirstOrDefault(p => p.Key.StartsWith(path + "|") && p.Value && type.IsInstanceOfType(p.Value)).Value;
+            if (same != null) return _loaded[key] = same;
             var asset = Create(path, type);
             if (asset != null)
             {

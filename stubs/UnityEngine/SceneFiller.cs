@@ -89,6 +89,12 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name) { layer = source.layer, tag = source.tag, fillDepth = source.fillDepth };
             copy.SetActive(false);
+            if (source.transform is RectTransform rect)
+            {
+                var copyRect = copy.AddComponent<RectTransform>();
+                copyRect.anchorMin = rect.anchorMin; copyRect.anchorMax = rect.anchorMax;
+                copyRect.pivot = rect.pivot; copyRect.sizeDelta = rect.sizeDelta;
+            }
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.localPosition = source.transform.localPosition;

@@ -35,9 +35,10 @@ namespace UnityEngine
 
         public static object FromJson(string json, Type type)
         {
-            object target = typeof(ScriptableObject).IsAssignableFrom(type)
-                ? ScriptableObject.CreateInstance(type)
-                : Activator.CreateInstance(type, true);
+            object target = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type)
+                : type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true)
+                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             Overwrite(json, target);
             return target;
         }

@@ -102,7 +102,7 @@ namespace Zalvevex.Common.GUI
             var button = Instantiate(_buttonPrefab, _buttonsParent, false);
             button.gameObject.name = setUp.label;
             button.gameObject.SetActive(true);
-            button.GetComponentInChildren<TextMeshProUGUI>().text = setUp.label;
+            button.GetComponentInChildren<TextMeshProUGUI>(true).text = setUp.label;
             if (setUp.sprite != null)
                 button.GetComponent<Image>().sprite = setUp.sprite;
             button.interactable = setUp.interactable;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Ping (answered as a local ping that is done after a frame), WWW
+// Stand-in for the Unity engine: Ping (answered as a local ping that is done after a frame, with no
+// reply while Application.internetReachability is NotReachable), WWW
 // (a real HTTP GET in the background, with System.Net.Http) and WWWForm.
 using System;
 using System.Collections.Generic;
@@ -10,14 +11,15 @@ namespace UnityEngine
     public sealed class Ping
     {
         readonly int _frame = Time.frameCount;
+        readonly bool _reachable = Application.internetReachability != NetworkReachability.NotReachable;
 
         public Ping(string address) { ip = address; }
 
         public string ip { get; private set; }
         public bool isDone { get { return Time.frameCount > _frame; } }
 
-        /// <summary>The round trip in milliseconds once done, -1 before.</summary>
-        public int time { get { return isDone ? 1 : -1; } }
+        /// <summary>The round trip in milliseconds once done, -1 before or without a reply.</summary>
+        public int time { get { return isDone && _reachable ? 1 : -1; } }
     }
 
     /// <summary>Downloads a URL in the background; a coroutine that yields it waits until it is done.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's services: RemoteSettings (no server: every key answers its
-// default), Analytics and CrashReporting (record nothing), and the legacy Advertisements (ads are
-// ready after Initialize; Show reports its result through the callback on a later frame).
+// default), Analytics and CrashReporting (nothing is sent: the events, and after Init the
+// exceptions logged, are recorded for tests), and the legacy Advertisements (ads are ready after
+// Initialize; Show reports its result through the callback on a later frame).
 using System;
 using System.Collections.Generic;
 
@@ -30,15 +31,35 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) { return AnalyticsResult.Ok; }
-
-        public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+        static Analytics()
         {
+            EngineLoop.Resetting += () => { customEvents.Clear(); transactions.Clear(); userBirthYear = null; userGender = null; };
+        }
+
+        /// <summary>Host and test side: the custom events sent, in order (name, copied parameters).</summary>
+        public static readonly List<KeyValuePair<string, Dictionary<string, object>>> customEvents = new List<KeyValuePair<string, Dictionary<string, object>>>();
+
+        /// <summary>Host and test side: the product ids of the transactions sent, with their amount.</summary>
+        public static readonly List<KeyValuePair<string, decimal>> transactions = new List<KeyValuePair<string, decimal>>();
+
+        public static int? userBirthYear { get; private set; }
+        public static Gender? userGender { get; private set; }
+
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            customEvents.Add(new KeyValuePair<string, Dictionary<string, object>>(customEventName,
+                eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData)));
             return AnalyticsResult.Ok;
         }
 
-        public static AnalyticsResult SetUserBirthYear(int birthYear) { return AnalyticsResult.Ok; }
-        public static AnalyticsResult SetUserGender(Gender gender) { return AnalyticsResult.Ok; }
+        public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+        {
+            transactions.Add(new KeyValuePair<string, decimal>(productId, amount));
+            return AnalyticsResult.Ok;
+        }
+
+        public static AnalyticsResult SetUserBirthYear(int birthYear) { userBirthYear = birthYear; return AnalyticsResult.Ok; }
+        public static AnalyticsResult SetUserGender(Gender gender) { userGender = gender; return AnalyticsResult.Ok; }
     }
 }
 
@@ -46,7 +67,31 @@ namespace UnityEngine.CrashLog
 {
     public static class CrashReporting
     {
-        public static void Init(string cloudProjectId, string appVersion = "", string appUserId = "") { }
+        static CrashReporting() { EngineLoop.Resetting += () => { isInitialized = false; reports.Clear(); }; }
+
+        /// <summary>Host and test side: the exceptions logged since Init (message, stack trace).</summary>
+        public static readonly List<KeyValuePair<string, string>> reports = new List<KeyValuePair<string, string>>();
+
+        public static bool isInitialized { get; private set; }
+        public static string cloudProjectId { get; private set; }
+        public static string appVersion { get; private set; }
+        public static string appUserId { get; private set; }
+
+        /// <summary>From here on, every exception in the log is kept as a report.</summary>
+        public static void Init(string cloudProjectId, string appVersion = "", string appUserId = "")
+        {
+            CrashReporting.cloudProjectId = cloudProjectId;
+            CrashReporting.appVersion = appVersion;
+            CrashReporting.appUserId = appUserId;
+            Application.logMessageReceived -= Record;
+            Application.logMessageReceived += Record;
+            isInitialized = true;
+        }
+
+        static void Record(string condition, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception) reports.Add(new KeyValuePair<string, string>(condition, stackTrace));
+        }
     }
 }
 

@@ -1,0 +1,8 @@
+namespace Zalvevex.Common.StateBehaviours
+{
+	public enum StateAction
+	{
+		Enter,
+		Exit
+	}
+}

@@ -1,0 +1,14 @@
+namespace Zalvevex
+{
+    /// <summary>
+    /// The balances before and after one change, and where a gain came from.
+    /// </summary>
+    public struct CurrencyChangedData
+    {
+        public int prevCoins;
+        public int coins;
+        public int prevGems;
+        public int gems;
+        public GainSource source;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zalvevex
+{
+    /// <summary>
+    /// The level just reached.
+    /// </summary>
+    public struct LevelUpData
+    {
+        public int newLevel;
+    }
+}

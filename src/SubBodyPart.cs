@@ -1,0 +1,9 @@
+namespace Zalvevex
+{
+	public enum SubBodyPart
+	{
+		NONE,
+		LEFT,
+		RIGHT
+	}
+}

@@ -1,0 +1,9 @@
+namespace Zalvevex
+{
+	public enum TrickGroup
+	{
+		Standing,
+		Sitting,
+		Laying
+	}
+}

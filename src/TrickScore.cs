@@ -1,0 +1,8 @@
+namespace Zalvevex
+{
+	public enum TrickScore
+	{
+		Perfect,
+		Okay
+	}
+}

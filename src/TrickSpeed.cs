@@ -1,0 +1,9 @@
+namespace Zalvevex
+{
+	public enum TrickSpeed
+	{
+		Slow,
+		Medium,
+		Fast
+	}
+}
