@@ -27,6 +27,17 @@ namespace Host
             while (!Application.hasQuit && (line = Console.ReadLine()) != null)
                 Console.Out.Write(Run(line.Trim()));
             EngineLoop.Quit();
+            BootScene.StopServer();
+        }
+
+        /// <summary>Plays frames, letting a moment of real time pass in each for the server's answers.</summary>
+        public static void Frames(int frames)
+        {
+            for (int i = 0; i < frames && !Application.hasQuit; i++)
+            {
+                EngineLoop.Step();
+                System.Threading.Thread.Sleep(1);
+            }
         }
 
         public static string Run(string line)
@@ -39,7 +50,7 @@ namespace Host
                 case "frames":
                     int frames;
                     if (!int.TryParse(arg, out frames)) return "usage: frames N\n";
-                    EngineLoop.RunFrames(frames);
+                    Frames(frames);
                     return string.Empty;
                 case "show":
                     return Show(arg);
