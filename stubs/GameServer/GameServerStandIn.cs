@@ -95,6 +95,9 @@ namespace GameServer
         /// <summary>"http://127.0.0.1:PORT" while running; the game's addresses are this plus the path.</summary>
         public string BaseAddress { get; private set; }
 
+        /// <summary>The country the geolocation lookup ("/geo") answers.</summary>
+        public string GeoCountry { get; set; } = "PL";
+
         /// <summary>How long a match between two teams lasts.</summary>
         public TimeSpan MatchDuration { get; set; } = TimeSpan.FromHours(1);
 
@@ -116,7 +119,8 @@ namespace GameServer
                 { "/chat/getMessagesByDays", GetMessagesByDays }, { "/chat/getMessagesByCount", GetMessagesByCount },
                 { "/chat/sendMessage", SendMessage },
                 { "/config/getAll", b => new JArray(_config.Select(c => new JObject { { "Key", c.Key }, { "Value", c.Value } })) },
-                { "/getTeam", GetAdConfig }, { "/subscribe", Subscribe },
+                { "/getTeam", GetAdConfig }, { "/subscribe", Subscribe }, { "/ad-config", GetAdConfig },
+                { "/geo", b => new JObject { { "geoplugin_countryCode", GeoCountry } } },
             };
         }
 

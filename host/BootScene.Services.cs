@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Zalvevex;
+using Zalvevex.Common;
+
+namespace Host
+{
+    /// <summary>
+    /// The services of the boot scene: ads with their providers, geolocation, network status,
+    /// Game Center and crash reporting, their addresses pointed at the server stand-in on this
+    /// machine.
+    /// </summary>
+    public static partial class BootScene
+    {
+        static partial void BuildServices()
+        {
+            Geolocation.Url = Server.BaseAddress + "/geo";
+            NetworkManager.PingAddress = "127.0.0.1";
+            AdColony.Ads.RewardedZones["zone-rewarded"] = new KeyValuePair<string, int>("reward", 1);
+
+            var services = Child(Root, "Services", typeof(Geolocation), typeof(NetworkManager),
+                typeof(GameCenterManager), typeof(GameCenterController), typeof(CrashLogger));
+            var ads = Child(services, "Ads", typeof(AdController));
+            var adController = ads.GetComponent<AdController>();
+            adController.configUrl = Server.BaseAddress + "/ad-config";
+            Server.SetAdConfig("", adController.defaultJsonConfiguration);
+            Child(ads, "UnityAds", typeof(UnityAdProvider));
+            Child(ads, "AdColony", typeof(AdColonyProvider));
+            Child(ads, "AdMob", typeof(AdMobProvider));
+        }
+    }
+}
