@@ -9,7 +9,7 @@ namespace Host
 {
     /// <summary>
     /// The start: builds the boot scene on a data folder (--data DIR), then plays frames and reads
-    /// input lines: frames N, show PATH, click PATH, console COMMAND, quit.
+    /// input lines: frames N, show PATH, click PATH, key escape, console COMMAND, quit.
     /// </summary>
     public static class Program
     {
@@ -56,13 +56,18 @@ namespace Host
                     return Show(arg);
                 case "click":
                     return Click(arg);
+                case "key":
+                    if (arg != "escape") return "usage: key escape\n";
+                    Input.SetKey(KeyCode.Escape, true);
+                    Input.SetKey(KeyCode.Escape, false);
+                    return string.Empty;
                 case "console":
                     return Opencoding.CommandHandlerSystem.CommandHandlers.Run(arg) + "\n";
                 case "quit":
                     EngineLoop.Quit();
                     return string.Empty;
                 default:
-                    return "unknown input: " + line + " (frames N, show PATH, click PATH, console COMMAND, quit)\n";
+                    return "unknown input: " + line + " (frames N, show PATH, click PATH, key escape, console COMMAND, quit)\n";
             }
         }
 

@@ -232,7 +232,7 @@ namespace UnityEngine
                 foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
                 bool active = go.activeInHierarchy;
                 foreach (var c in go.components.ToArray()) DestroyComponent(c, active);
-                go.transform.parent?.children.Remove(go.transform);
+                go.transform.parent?.children.RemoveAll(t => ReferenceEquals(t, go.transform));
                 go.destroyed = true;
                 _objects.Remove(go);
             }

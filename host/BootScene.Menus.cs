@@ -1,0 +1,124 @@
+using ExtraeLib;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Zalvevex;
+using Zalvevex.Common;
+using Zalvevex.Common.GUI;
+using Zalvevex.GUI;
+
+namespace Host
+{
+    /// <summary>
+    /// The screens: the main camera with the blur renderer, the prefabs of the modal window and the
+    /// talking head, the modal and talking head managers, music and sound, and the menu canvas with
+    /// its panels (main panel with tabs and settings, help, alerts, wait).
+    /// </summary>
+    public static partial class BootScene
+    {
+        static partial void BuildMenus()
+        {
+            var camera = Child(Root, "Main Camera", typeof(Camera), typeof(RenderBlurTexture));
+            camera.tag = "MainCamera";
+            Child(Root, "Alerts Camera", typeof(Camera), typeof(AlertsCamera));
+
+            var sounds = Initializer.transform.Find("Sounds").gameObject;
+            var music = Child(sounds, "Music", typeof(AudioSource), typeof(Music)).GetComponent<AudioSource>();
+            music.clip = Resources.Load<AudioClip>("Music/Theme");
+            music.loop = true;
+            Child(sounds, "SFX", typeof(AudioSource), typeof(SFX));
+
+            // Prefabs: kept inactive, copied by their managers.
+            var prefabs = Child(Root, "Prefabs");
+            prefabs.SetActive(false);
+            var window = Child(prefabs, "ModalWindow", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(BlurredModal));
+            var buttonPrefab = window.transform.Find("buttonPrefab").gameObject;
+            Add(buttonPrefab, new[] { typeof(Image) });
+            Child(buttonPrefab, "Label", typeof(TextMeshProUGUI));
+            var display = Child(prefabs, "TalkingHeadDisplay", typeof(TalkingHeadDisplay));
+
+            Add(Managers, new[] { typeof(ModalManager), typeof(TalkingHeadManager) });
+            Link(Managers.GetComponent<ModalManager>(), "_windowPrefab", window.GetComponent<BlurredModal>());
+            Link(Managers.GetComponent<TalkingHeadManager>(), "_displayPrefab", display.GetComponent<TalkingHeadDisplay>());
+
+            var menu = Child(Root, "Menu", typeof(Canvas), typeof(PanelManager));
+
+            var main = Child(menu, "MainPanel", typeof(MainPanel));
+            var tabs = Child(main, "Tabs", typeof(TabbedPanel));
+            var homeButton = Child(tabs, "HomeTabButton", typeof(Image), typeof(Button), typeof(TabButton));
+            var settingsButton = Child(tabs, "SettingsTabButton", typeof(Image), typeof(Button), typeof(TabButton));
+            Label(homeButton, "menu_home");
+            Label(settingsButton, "menu_settings");
+            var home = Child(tabs, "HomeTab");
+            var settings = Child(tabs, "SettingsTab");
+            Tab(homeButton, home);
+            Tab(settingsButton, settings);
+            Link(tabs.GetComponent<TabbedPanel>(), "firstTabOpen", homeButton.GetComponent<TabButton>());
+            Link(tabs.GetComponent<TabbedPanel>(), "TabButtonsParent", null);
+
+            var musicToggle = Child(settings, "MusicToggle", typeof(Toggle), typeof(MusicToggle));
+            var sfxToggle = Child(settings, "SFXToggle", typeof(Toggle), typeof(SFXToggle));
+            Link(musicToggle.GetComponent<Toggle>(), "group", null);
+            Link(sfxToggle.GetComponent<Toggle>(), "group", null);
+            Child(settings, "Languages", typeof(LanguagesCycleList));
+            var reset = Child(settings, "ResetGameButton", typeof(Image), typeof(Button), typeof(ResetGameButton));
+            reset.GetComponent<Button>().onClick.AddListener(reset.GetComponent<ResetGameButton>().OnClick);
+            Label(reset, "menu_reset");
+
+            var helpButton = Child(home, "HelpButton", typeof(Image), typeof(Button), typeof(OpenPanelButton));
+            Label(helpButton, "menu_help");
+            var quit = Child(main, "QuitButton", typeof(Image), typeof(Button), typeof(BackButton));
+            Set(quit.GetComponent<BackButton>(), "_exitFromApp", true);
+
+            var help = Child(menu, "HelpPanel", typeof(Panel));
+            Label(Child(help, "Title"), "menu_help");
+            Label(Child(help, "Content"), "menu_help_content");
+            var back = Child(help, "BackButton", typeof(Image), typeof(Button), typeof(OpenPanelButton), typeof(BackButton));
+            Link(helpButton.GetComponent<OpenPanelButton>(), "_panel", help.GetComponent<Panel>());
+            Link(back.GetComponent<OpenPanelButton>(), "_panel", main.GetComponent<MainPanel>());
+
+            var alerts = Child(menu, "AlertsPanel", typeof(AlertsPanel));
+            Link(alerts.GetComponent<AlertsPanel>(), "nextPanel", main.GetComponent<MainPanel>());
+            Link(main.GetComponent<MainPanel>(), "_alertPanel", alerts.GetComponent<AlertsPanel>());
+
+            var wait = Child(menu, "WaitPanel", typeof(CanvasGroup), typeof(RawImage), typeof(WaitPanel));
+            Child(wait, "LoadingIndicator", typeof(Image), typeof(LoadingIndicator));
+            Child(wait, "TipButton", typeof(TextMeshProUGUI), typeof(TipButton));
+
+            Link(menu.GetComponent<PanelManager>(), "_firstOpen", main.GetComponent<MainPanel>());
+        }
+
+        /// <summary>
+        /// Sets a reference as the inspector does, dropping the blank object the scene filler made
+        /// for it.
+        /// </summary>
+        static void Link(Component target, string field, Object value)
+        {
+            var type = target.GetType();
+            System.Reflection.FieldInfo f = null;
+            for (; f == null && type != null; type = type.BaseType)
+                f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            var old = f.GetValue(target) as Object;
+            var blank = old is Component c ? c.gameObject : old as GameObject;
+            if (blank != null && blank.transform.parent == target.transform && blank.name == field.TrimStart('_'))
+                Object.DestroyImmediate(blank);
+            Set(target, field, value);
+        }
+
+        static void Tab(GameObject button, GameObject tab)
+        {
+            var tabButton = button.GetComponent<TabButton>();
+            Link(tabButton, "tab", tab);
+            Link(tabButton, "overridingFocused", null);
+            Link(tabButton, "overridingUnfocused", null);
+        }
+
+        static void Label(GameObject parent, string code)
+        {
+            var label = Child(parent, "Label", typeof(TextMeshProUGUI), typeof(LocalizeLabel));
+            label.GetComponent<TextMeshProUGUI>().text = code;
+            label.GetComponent<LocalizeLabel>().textMeshPro = true;
+        }
+    }
+}
