@@ -36,6 +36,10 @@ namespace Host
             Add(buttonPrefab, new[] { typeof(Image) });
             Child(buttonPrefab, "Label", typeof(TextMeshProUGUI));
             var display = Child(prefabs, "TalkingHeadDisplay", typeof(TalkingHeadDisplay));
+            // The alert animations that the alert manager copies are prefabs too, not scene objects.
+            foreach (var field in new[] { "oneAwardAnimationPrefab", "awardsPackAnimationPrefab", "questDoneAnimation",
+                "newTrickAnimation", "levelUpAnimation", "matchAlertAnimation" })
+                Managers.transform.Find(field)?.SetParent(prefabs.transform, false);
 
             Add(Managers, new[] { typeof(ModalManager), typeof(TalkingHeadManager) });
             Link(Managers.GetComponent<ModalManager>(), "_windowPrefab", window.GetComponent<BlurredModal>());
