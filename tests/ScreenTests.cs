@@ -94,7 +94,7 @@ namespace Game.Tests
             Assert.Null(GameObject.Find(Window + "closeButton"));
             Program.Frames(10);
 
-            // NO only closes the window; YES keeps it open and quits.
+            // NO closes the window; YES saves and quits.
             Program.Run("click " + Window + "buttonsParent/NO");
             Program.Frames(12);
             Assert.Equal("MainPanel", CurrentPanel());
