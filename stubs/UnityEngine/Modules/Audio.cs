@@ -42,7 +42,7 @@ namespace UnityEngine
 
         bool CanPlay()
         {
-            if (isActiveAndEnabled) return true;
+            if (enabled && gameObject.activeInHierarchy) return true;
             Debug.LogWarning("Can not play a disabled audio source");
             return false;
         }
