@@ -1,0 +1,111 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Zalvevex;
+using Zalvevex.Common;
+using Zalvevex.Common.GUI;
+using Zalvevex.GUI;
+
+namespace Host
+{
+    /// <summary>
+    /// The economy of the boot scene: the store, analytics, notifications, quests, daily rewards,
+    /// the power-ups and the console commands under Managers, the alert splashes, and the screens
+    /// of coins, gems, power-ups, quests, daily rewards and the store on a canvas of their own,
+    /// "Economy", with its panel manager and modal windows.
+    /// </summary>
+    public static partial class BootScene
+    {
+        static partial void BuildEconomy()
+        {
+            Child(Managers, "InApp", typeof(InAppManager), typeof(RemoveAdsManager), typeof(GemInAppHandler));
+            Child(Managers, "Analytics", typeof(AnalyticsManager), typeof(UnityAnalyticsProvider),
+                typeof(Zalvevex.FabricAnswersAnalyticsProvider));
+            Child(Managers, "Notifications", typeof(NotificationManager));
+            // The quests follow the round's events, which its manager creates as it wakes: it wakes
+            // before the quest manager, which hooks the saved quests at once.
+            Child(Managers, "RoundManager", typeof(RoundManager));
+            Child(Managers, "Quests", typeof(ShrekinhoQuestManager));
+            Child(Managers, "DailyRewards", typeof(DailyRewardsManager));
+            Child(Managers, "Consumables", typeof(LifeConsumable));
+            Child(Managers, "ConsoleCommands", typeof(ConsoleCommands));
+            BuildAlertSplashes();
+
+            var canvas = Child(Root, "Economy", typeof(Canvas));
+            Child(canvas, "Camera", typeof(Camera), typeof(ExtraeLib.RenderBlurTexture)).tag = "MainCamera";
+            Child(canvas, "AlertsCamera", typeof(Camera), typeof(AlertsCamera));
+            Child(canvas, "Coins", typeof(CurrencyLabel));
+            var gems = Child(canvas, "Gems", typeof(CurrencyLabel));
+            Set(gems.GetComponent<CurrencyLabel>(), "_currency", CurrencyLabel.Currency.Gems);
+            var lives = Child(canvas, "LifeCount", typeof(ConsumableCountLabel));
+            lives.GetComponent<ConsumableCountLabel>().consumableId = "life";
+            Child(lives, "Label", typeof(TextMeshProUGUI));
+
+            var panels = Child(canvas, "Panels", typeof(PanelManager), typeof(ModalManager));
+            Set(panels.GetComponent<PanelManager>(), "_firstOpen", null);
+            Object.DestroyImmediate(panels.transform.Find("firstOpen").gameObject);
+            var window = Get<ModalWindow>(panels.GetComponent<ModalManager>(), "_windowPrefab");
+            window.gameObject.AddComponent<Panel>();
+            Child(Get<Button>(window, "_buttonPrefab").gameObject, "Label", typeof(TextMeshProUGUI));
+
+            var store = Child(panels, "Store", typeof(InAppPanel));
+            var alert = Get<FloatingAlert>(store.GetComponent<InAppPanel>(), "_alertPrefab").gameObject;
+            alert.AddComponent<RectTransform>();
+            alert.AddComponent<TextMeshProUGUI>();
+            alert.SetActive(false);
+            Child(store, "BuyLife", typeof(RectTransform), typeof(ConsumablePurchaseButton)).GetComponent<ConsumablePurchaseButton>().consumableId = "life";
+            Child(store, "UseLife", typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = "life";
+            Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton)).GetComponent<ConvertCoinsButton>().gemValue = 10;
+
+            var quests = Child(panels, "Quests", typeof(Panel), typeof(QuestsPanel));
+            Child(quests, "Counter", typeof(Counter));
+            var list = Child(quests, "QuestList", typeof(QuestList));
+            Set(list.GetComponent<QuestList>(), "_container", list.transform);
+            Object.DestroyImmediate(list.transform.Find("container").gameObject);
+            var buyQuest = Child(quests, "BuyQuest", typeof(Button), typeof(QuestResetButton));
+            buyQuest.GetComponent<Button>().onClick.AddListener(buyQuest.GetComponent<QuestResetButton>().Click);
+
+            var daily = Child(panels, "DailyRewards", typeof(DailyRewardsPanel)).GetComponent<DailyRewardsPanel>();
+            var days = Get<Transform>(daily, "_buttonContainer").gameObject;
+            for (int i = 1; i <= 7; i++)
+                Child(days, "Day" + i, typeof(DailyRewardsListElement));
+            Get<TextMeshProUGUI>(daily, "_claimButtonText").transform.SetParent(Get<Button>(daily, "_claimButton").transform, false);
+            var popup = Get<DailyRewardsPopup>(daily, "_dailyRewardsPopup");
+            popup.transform.SetParent(panels.transform, false);
+            Set(popup, "_openOnExit", daily);
+            Get<Panel>(daily, "_alertPanel").transform.SetParent(panels.transform, false);
+
+            // The alerts screen plays the queued alerts one after another, then opens the store.
+            var alerts = Child(panels, "Alerts", typeof(AlertsPanel)).GetComponent<AlertsPanel>();
+            Object.DestroyImmediate(alerts.nextPanel.gameObject);
+            alerts.nextPanel = store.GetComponent<Panel>();
+
+            // The menus open these screens; here a button for each.
+            foreach (var panel in new Panel[] { store.GetComponent<Panel>(), quests.GetComponent<Panel>(), daily, alerts })
+                Child(canvas, "Open" + panel.name, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.Open);
+        }
+
+        static T Get<T>(object target, string field) where T : class
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null) return f.GetValue(target) as T;
+            }
+            throw new System.MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>The splashes the awards and alerts play: each ends after a short delay.</summary>
+        static void BuildAlertSplashes()
+        {
+            var manager = (ShrekinhioAlertManager)Managers.GetComponent<AlertManager>();
+            foreach (var splash in new Component[] { manager.oneAwardAnimationPrefab, manager.awardsPackAnimationPrefab,
+                manager.questDoneAnimation, manager.levelUpAnimation })
+            {
+                Set(splash.gameObject.AddComponent<WaitForDelay>(), "delay", 0.5f);
+                splash.gameObject.SetActive(false);
+            }
+        }
+    }
+}
