@@ -41,12 +41,16 @@ namespace Host
             lives.GetComponent<ConsumableCountLabel>().consumableId = "life";
             Child(lives, "Label", typeof(TextMeshProUGUI));
 
+            Set(Child(canvas, "Lives", typeof(LifeIndicator)).GetComponent<LifeIndicator>(), "_consumableId", "life");
+
             var panels = Child(canvas, "Panels", typeof(PanelManager), typeof(ModalManager));
             Set(panels.GetComponent<PanelManager>(), "_firstOpen", null);
             Object.DestroyImmediate(panels.transform.Find("firstOpen").gameObject);
             var window = Get<ModalWindow>(panels.GetComponent<ModalManager>(), "_windowPrefab");
             window.gameObject.AddComponent<Panel>();
-            Child(Get<Button>(window, "_buttonPrefab").gameObject, "Label", typeof(TextMeshProUGUI));
+            var buttonPrefab = Get<Button>(window, "_buttonPrefab").gameObject;
+            buttonPrefab.AddComponent<Image>();
+            Child(buttonPrefab, "Label", typeof(TextMeshProUGUI));
 
             var store = Child(panels, "Store", typeof(InAppPanel));
             var alert = Get<FloatingAlert>(store.GetComponent<InAppPanel>(), "_alertPrefab").gameObject;

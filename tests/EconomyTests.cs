@@ -1,0 +1,309 @@
+using System;
+using System.Linq;
+using Host;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using Zalvevex;
+using Zalvevex.Common;
+
+namespace Game.Tests
+{
+    public class EconomyTests : IDisposable
+    {
+        const string Panels = "Boot/Economy/Panels/";
+        const string ModalButtons = Panels + "windowPrefab(Clone)/buttonsParent";
+
+        public EconomyTests()
+        {
+            UnbiasedTime.Instance.Offset = TimeSpan.Zero;
+            Play.Start();
+            Program.Frames(2);
+        }
+
+        public void Dispose()
+        {
+            UnbiasedTime.Instance.Offset = TimeSpan.Zero;
+        }
+
+        static string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
+        }
+
+        static void Click(string path)
+        {
+            Assert.Equal(string.Empty, Program.Run("click " + path));
+            // A screen fades in for 0.3 s before it takes taps.
+            Program.Frames(12);
+        }
+
+        /// <summary>Taps the button of the open modal window at the index.</summary>
+        static void ClickModalButton(int index)
+        {
+            // By the button itself: the labels of some end in a space, which an input line loses.
+            var button = GameObject.Find(ModalButtons).GetComponentsInChildren<UnityEngine.UI.Button>()[index];
+            button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            Program.Frames(12);
+        }
+
+        static void ShowAlerts()
+        {
+            Click("Boot/Economy/OpenAlerts");
+            Program.Frames(90);
+        }
+
+        static void PassTime(TimeSpan time)
+        {
+            UnbiasedTime.Instance.Offset += time;
+        }
+
+        [Fact]
+        public void LabelsShowTheBalanceAndGemsConvertToCoins()
+        {
+            CurrencyManager.AddGems(12);
+            Assert.Equal("12", Text("Boot/Economy/Gems/label"));
+
+            Click("Boot/Economy/OpenStore");
+            Click(Panels + "Store/ConvertCoins");
+            Assert.Equal("Get 250 coins for your gems?", Text(Panels + "windowPrefab(Clone)/content"));
+            ClickModalButton(0);
+
+            Assert.Equal(250, CurrencyManager.Coins);
+            Assert.Equal("250", Text("Boot/Economy/Coins/label"));
+            Assert.Equal("2", Text("Boot/Economy/Gems/label"));
+        }
+
+        [Fact]
+        public void ConvertingWithTooFewGemsIsRefused()
+        {
+            CurrencyManager.AddGems(9);
+            Click("Boot/Economy/OpenStore");
+            Click(Panels + "Store/ConvertCoins");
+            Assert.Equal("Not enough gems", Text(Panels + "Store/ConvertCoins/alertPrefab(Clone)"));
+            Assert.Null(GameObject.Find(Panels + "windowPrefab(Clone)"));
+            Assert.Equal(9, CurrencyManager.Gems);
+            Assert.Equal(0, CurrencyManager.Coins);
+        }
+
+        [Fact]
+        public void PricedItemIsRefusedUntilAffordableThenOwnedAfterRestart()
+        {
+            var data = Play.NewDataFolder();
+            Play.Start(data);
+            var ball = new GenericDurableItem("Ball.Striped");
+            CurrencyManager.AddCoins(499);
+            Assert.False(ball.Buy());
+            Assert.False(ball.IsOwned);
+            Assert.Equal(499, CurrencyManager.Coins);
+
+            CurrencyManager.AddCoins(1);
+            Assert.True(ball.Buy());
+            Assert.Equal(0, CurrencyManager.Coins);
+
+            Play.Restart(data);
+            Assert.True(new GenericDurableItem("Ball.Striped").IsOwned);
+        }
+
+        [Fact]
+        public void LevelUpAlertRaisesTheLevelAtTheThresholdsAndGivesItsGems()
+        {
+            ExperienceManager.AddExperience(99, false);
+            Assert.False(ExperienceManager.CanLevelUp);
+            // 260 points pass the thresholds of level 2 (100) and 3 (250), not of level 4 (450).
+            ExperienceManager.AddExperience(161, false);
+            Assert.Equal(1, ExperienceManager.Level);
+            Manager<AlertManager>.Instance.EnqueueAlert(new LevelUpAlert(10));
+
+            ShowAlerts();
+            Assert.Equal(3, ExperienceManager.Level);
+            Assert.Equal(10, CurrencyManager.Gems);
+            Assert.True(Manager<AlertManager>.Instance.IsEmpty);
+        }
+
+        [Fact]
+        public void LevelStopsAtTheLastLevelOfTheCurve()
+        {
+            Program.Run("console LevelUpTo 3");
+            Assert.Equal(3, ExperienceManager.Level);
+            Program.Run("console LevelUpTo 20");
+            Assert.Equal(10, ExperienceManager.Level);
+            Assert.False(ExperienceManager.CanLevelUp);
+        }
+
+        [Fact]
+        public void PowerUpsAreBoughtCountedAndConsumed()
+        {
+            CurrencyManager.AddCoins(500);
+            Click("Boot/Economy/OpenStore");
+            Click(Panels + "Store/BuyLife/button");
+            // The packs: 1 at 150, 3 at 405, 10 at 1200 coins.
+            ClickModalButton(1);
+            Assert.Equal(95, CurrencyManager.Coins);
+            Assert.Equal(3, ConsumableManager.ItemCount("life"));
+            Assert.Equal("3", Text(Panels + "Store/BuyLife/owned"));
+            Assert.Equal("3", Text("Boot/Economy/LifeCount/Label"));
+
+            Click(Panels + "Store/UseLife");
+            Assert.Equal(2, ConsumableManager.ItemCount("life"));
+            Assert.Equal(1, ConsumableManager.GetItemById("life").Level);
+            Assert.Equal("2", Text("Boot/Economy/LifeCount/Label"));
+            Assert.Equal(1, GameObject.Find("Boot/Economy/Lives").transform.Cast<Transform>().Count(t => t.name == "iconGo(Clone)" && t.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void PowerUpPackTooDearIsRefusedAndLevelStopsAtItsMaximum()
+        {
+            CurrencyManager.AddCoins(1199);
+            Assert.False(ConsumableManager.BuyItem("life", 10, 0.8f));
+            Assert.Equal(0, ConsumableManager.ItemCount("life"));
+            Assert.Equal(1199, CurrencyManager.Coins);
+
+            Assert.True(ConsumableManager.BuyItem("life", 5, 1f));
+            for (int i = 0; i < 5; i++) ConsumableManager.ConsumeItem("life");
+            Assert.Equal(ConsumableItem.maxLevel, ConsumableManager.GetItemById("life").Level);
+            Assert.Equal(2, ConsumableManager.ItemCount("life"));
+        }
+
+        [Fact]
+        public void QuestsFillTheirSlotsProgressFromPlayAndCompleteWithTheirAward()
+        {
+            var quests = ShrekinhoQuestManager.Instance;
+            // Only the trick-streak quest is handed out (10 tricks in a row, 100 coins).
+            Set(quests, "_quests", new[] { "Zalvevex.QuestCombo" });
+            Click("Boot/Economy/OpenQuests");
+            Assert.Equal(3, quests.ActiveQuests.Count);
+            Assert.Equal("Make 10 tricks in a row", Text(Panels + "Quests/QuestList/elementPrefab(Clone)/Description"));
+
+            // A quest that completes unhooks itself while the trick is reported, so the quest after
+            // it misses that trick.
+            for (int i = 0; i < 12; i++)
+                RoundManager.TrickMade.Invoke(new RoundManager.TrickMadeData { points = 1 });
+            Assert.Empty(quests.ActiveQuests);
+            ShowAlerts();
+            Assert.Equal(300, CurrencyManager.Coins);
+
+            // One new quest per 240 minutes.
+            PassTime(TimeSpan.FromMinutes(250));
+            Click("Boot/Economy/OpenQuests");
+            Assert.Single(quests.ActiveQuests);
+        }
+
+        [Fact]
+        public void QuestIsSkippedAndAnotherBoughtWithGems()
+        {
+            var quests = ShrekinhoQuestManager.Instance;
+            Click("Boot/Economy/OpenQuests");
+            GameObject.Find(Panels + "Quests/QuestList/elementPrefab(Clone)").GetComponent<Zalvevex.GUI.QuestUIElement>().RemoveQuest();
+            ClickModalButton(0);
+            Assert.Equal(2, quests.ActiveQuests.Count);
+
+            // Without gems the store opens instead.
+            Click(Panels + "Quests/BuyQuest");
+            ClickModalButton(0);
+            Assert.Equal(2, quests.ActiveQuests.Count);
+            Assert.NotNull(GameObject.Find(Panels + "Store"));
+            Click(Panels + "windowPrefab(Clone)/closeButton");
+
+            CurrencyManager.AddGems(10);
+            Click("Boot/Economy/OpenQuests");
+            Click(Panels + "Quests/BuyQuest");
+            // Just after the last quest the price is near the maximum, 10 gems.
+            ClickModalButton(0);
+            Assert.Equal(3, quests.ActiveQuests.Count);
+            Assert.Equal(1, CurrencyManager.Gems);
+        }
+
+        [Fact]
+        public void DailyRewardIsReadyEachDayAndClaimedWithItsItems()
+        {
+            Program.Frames(100);
+            Click("Boot/Economy/OpenDailyRewards");
+            Click(Panels + "DailyRewards/claimButton");
+            Assert.Equal(100, CurrencyManager.Coins);
+            Assert.Null(GameObject.Find(Panels + "DailyRewards/claimButton"));
+
+            PassTime(TimeSpan.FromDays(1));
+            Click("Boot/Economy/OpenDailyRewards");
+            Click(Panels + "DailyRewards/claimButton");
+            Assert.Equal(5, CurrencyManager.Gems);
+            Assert.Equal(3, PersistentStorage.GetInt("elmevex.dailyrewards.lastNum", 1));
+        }
+
+        [Fact]
+        public void MissedStreakIsKeptForGemsOrRestarts()
+        {
+            var daily = Manager<DailyRewardsManager>.Instance;
+            daily.claimReward();
+            PassTime(TimeSpan.FromDays(1));
+            daily.claimReward();
+            PassTime(TimeSpan.FromDays(3));
+            CurrencyManager.AddGems(20);
+            Click("Boot/Economy/OpenDailyRewards");
+            // Two days of the week kept: 20 gems.
+            Assert.Equal("Keep streak 20<sprite name=Diamond>", Text(Panels + "dailyRewardsPopup/positiveText"));
+            Click(Panels + "dailyRewardsPopup/buttonPositive");
+            Assert.Equal(5, CurrencyManager.Gems);
+            Assert.Equal(3, daily.RewardNum);
+            Assert.False(daily.isRewardMissed());
+
+            PassTime(TimeSpan.FromDays(3));
+            Click("Boot/Economy/OpenDailyRewards");
+            GameObject.Find(Panels + "dailyRewardsPopup").GetComponent<Zalvevex.GUI.DailyRewardsPopup>().Close();
+            Assert.Equal(1, daily.RewardNum);
+            Assert.True(daily.isRewardReady);
+        }
+
+        [Fact]
+        public void AwardsPackDrawsItsAwardFromTheConfig()
+        {
+            Program.Run("console AddAwardsPack");
+            ShowAlerts();
+            bool coins = CurrencyManager.Coins == 100, gems = CurrencyManager.Gems == 5, life = ConsumableManager.ItemCount("life") == 1;
+            Assert.Equal(1, (coins ? 1 : 0) + (gems ? 1 : 0) + (life ? 1 : 0));
+            Assert.True(Manager<AlertManager>.Instance.IsEmpty);
+        }
+
+        [Fact]
+        public void QueuedAlertsShowOneAfterAnother()
+        {
+            TestAlert.Shown.Clear();
+            var alerts = Manager<AlertManager>.Instance;
+            alerts.EnqueueAlert(new TestAlert { label = "first" });
+            alerts.EnqueueAlert(new GemsAward(5, "test"));
+            alerts.EnqueueAlert(new TestAlert { label = "last" });
+            alerts.PushAlert(new TestAlert { label = "pushed" });
+
+            Click("Boot/Economy/OpenAlerts");
+            Assert.Equal(new[] { "pushed", "first" }, TestAlert.Shown);
+            Program.Frames(60);
+            Assert.Equal(new[] { "pushed", "first", "last" }, TestAlert.Shown);
+            Assert.Equal(5, CurrencyManager.Gems);
+        }
+
+        [Fact]
+        public void StorePurchaseIsAnsweredUnpaidAndChangesNothing()
+        {
+            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.disableads");
+            Program.Frames(5);
+            Assert.Equal(0, CurrencyManager.Gems);
+            Assert.False(Manager<InAppManager>.Instance.IsPayingUser);
+            Assert.False(Manager<RemoveAdsManager>.Instance.MicropaymentPurchased);
+
+            // Only a paid answer, which this test asks for itself, gives the gems.
+            UnityPurchasing.PayNextPurchaseForTests("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Program.Frames(5);
+            Assert.Equal(100, CurrencyManager.Gems);
+        }
+
+        static void Set(ShrekinhoQuestManager quests, string field, string[] types)
+        {
+            var all = (System.Collections.Generic.List<QuestSpecification>)typeof(QuestManager)
+                .GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(quests);
+            BootScene.Set(quests, field, all.Where(q => types.Contains(q.type)).ToList());
+        }
+    }
+}
