@@ -20,7 +20,7 @@ namespace Host
         {
             Child(Managers, "InApp", typeof(InAppManager), typeof(RemoveAdsManager), typeof(GemInAppHandler));
             Child(Managers, "Analytics", typeof(AnalyticsManager), typeof(UnityAnalyticsProvider),
-                typeof(Zalvevex.FabricAnswersAnalyticsProvider));
+                typeof(Zalvevex.Common.FabricAnswersAnalyticsProvider));
             Child(Managers, "Notifications", typeof(NotificationManager));
             // The quests follow the round's events, which its manager creates as it wakes: it wakes
             // before the quest manager, which hooks the saved quests at once.
@@ -58,7 +58,8 @@ namespace Host
             alert.AddComponent<TextMeshProUGUI>();
             alert.SetActive(false);
             Child(store, "BuyLife", typeof(RectTransform), typeof(ConsumablePurchaseButton)).GetComponent<ConsumablePurchaseButton>().consumableId = "life";
-            Child(store, "UseLife", typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = "life";
+            var consumeList = Child(store, "PowerUps", typeof(CanvasGroup), typeof(ConsumableConsumeList));
+            Child(consumeList, "UseLife", typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = "life";
             Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton)).GetComponent<ConvertCoinsButton>().gemValue = 10;
 
             var quests = Child(panels, "Quests", typeof(Panel), typeof(QuestsPanel));
