@@ -32,8 +32,6 @@ namespace Host
             BuildAlertSplashes();
 
             var canvas = Child(Root, "Economy", typeof(Canvas));
-            Child(canvas, "Camera", typeof(Camera), typeof(ExtraeLib.RenderBlurTexture)).tag = "MainCamera";
-            Child(canvas, "AlertsCamera", typeof(Camera), typeof(AlertsCamera));
             Child(canvas, "Coins", typeof(CurrencyLabel));
             var gems = Child(canvas, "Gems", typeof(CurrencyLabel));
             Set(gems.GetComponent<CurrencyLabel>(), "_currency", CurrencyLabel.Currency.Gems);
@@ -43,14 +41,8 @@ namespace Host
 
             Set(Child(canvas, "Lives", typeof(LifeIndicator)).GetComponent<LifeIndicator>(), "_consumableId", "life");
 
-            var panels = Child(canvas, "Panels", typeof(PanelManager), typeof(ModalManager));
-            Set(panels.GetComponent<PanelManager>(), "_firstOpen", null);
-            Object.DestroyImmediate(panels.transform.Find("firstOpen").gameObject);
-            var window = Get<ModalWindow>(panels.GetComponent<ModalManager>(), "_windowPrefab");
-            window.gameObject.AddComponent<Panel>();
-            var buttonPrefab = Get<Button>(window, "_buttonPrefab").gameObject;
-            buttonPrefab.AddComponent<Image>();
-            Child(buttonPrefab, "Label", typeof(TextMeshProUGUI));
+            // The economy's screens are panels of the menu canvas.
+            var panels = Root.transform.Find("Menu").gameObject;
 
             var store = Child(panels, "Store", typeof(InAppPanel));
             var alert = Get<FloatingAlert>(store.GetComponent<InAppPanel>(), "_alertPrefab").gameObject;

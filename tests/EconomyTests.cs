@@ -12,14 +12,17 @@ namespace Game.Tests
 {
     public class EconomyTests : IDisposable
     {
-        const string Panels = "Boot/Economy/Panels/";
-        const string ModalButtons = Panels + "windowPrefab(Clone)/buttonsParent";
+        const string Panels = "Boot/Menu/";
+        const string ModalButtons = Panels + "ModalWindow(Clone)/buttonsParent";
 
         public EconomyTests()
         {
             UnbiasedTime.Instance.Offset = TimeSpan.Zero;
             Play.Start();
-            Program.Frames(2);
+            // The main menu shows the changelog a second after the first start: closed here.
+            Program.Frames(45);
+            Zalvevex.Common.GUI.ModalManager.CloseCurrentModal();
+            Program.Frames(12);
         }
 
         public void Dispose()
@@ -43,6 +46,8 @@ namespace Game.Tests
         static void ClickModalButton(int index)
         {
             // By the button itself: the labels of some end in a space, which an input line loses.
+            // The window takes taps once it has faded in.
+            Program.Frames(12);
             var button = GameObject.Find(ModalButtons).GetComponentsInChildren<UnityEngine.UI.Button>()[index];
             button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
             Program.Frames(12);
@@ -67,7 +72,7 @@ namespace Game.Tests
 
             Click("Boot/Economy/OpenStore");
             Click(Panels + "Store/ConvertCoins");
-            Assert.Equal("Get 250 coins for your gems?", Text(Panels + "windowPrefab(Clone)/content"));
+            Assert.Equal("Get 250 coins for your gems?", Text(Panels + "ModalWindow(Clone)/content"));
             ClickModalButton(0);
 
             Assert.Equal(250, CurrencyManager.Coins);
@@ -82,7 +87,7 @@ namespace Game.Tests
             Click("Boot/Economy/OpenStore");
             Click(Panels + "Store/ConvertCoins");
             Assert.Equal("Not enough gems", Text(Panels + "Store/ConvertCoins/alertPrefab(Clone)"));
-            Assert.Null(GameObject.Find(Panels + "windowPrefab(Clone)"));
+            Assert.Null(GameObject.Find(Panels + "ModalWindow(Clone)"));
             Assert.Equal(9, CurrencyManager.Gems);
             Assert.Equal(0, CurrencyManager.Coins);
         }
@@ -204,7 +209,7 @@ namespace Game.Tests
             ClickModalButton(0);
             Assert.Equal(2, quests.ActiveQuests.Count);
             Assert.NotNull(GameObject.Find(Panels + "Store"));
-            Click(Panels + "windowPrefab(Clone)/closeButton");
+            Click(Panels + "ModalWindow(Clone)/closeButton");
 
             CurrencyManager.AddGems(10);
             Click("Boot/Economy/OpenQuests");
