@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using Host;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using Zalvevex;
+using Zalvevex.Common;
+
+namespace Game.Tests
+{
+    public class OnlineTests
+    {
+        /// <summary>Plays frames (with real time for the server's answers) until the condition holds.</summary>
+        static void Until(Func<bool> done, int frames = 2000)
+        {
+            for (int i = 0; i < frames && !done(); i++) Program.Frames(1);
+            Assert.True(done());
+        }
+
+        static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        static JObject ServerUser(string token)
+        {
+            return (JObject)BootScene.Server.Snapshot()["users"].First(u => (string)u["Token"] == token);
+        }
+
+        static JObject ServerTeam(string name)
+        {
+            return (JObject)BootScene.Server.Snapshot()["teams"].FirstOrDefault(t => (string)t["Name"] == name);
+        }
+
+        /// <summary>Another player, straight on the server: logged in with a name.</summary>
+        static string OtherPlayer(string name)
+        {
+            string token = Unique("tok");
+            int status;
+            BootScene.Server.Call("/user/logIn", "{\"token\":\"" + token + "\",\"platform\":\"Android\",\"device\":\"x\"}", out status);
+            BootScene.Server.Call("/user/setUsername", "{\"username\":\"" + name + "\",\"token\":\"" + token + "\"}", out status);
+            return token;
+        }
+
+        static UserManager LoggedIn()
+        {
+            Play.Start();
+            var user = Manager<UserManager>.Instance;
+            Until(() => user.IsLoggedIn && Manager<TeamManager>.Instance.TeamInfoInitialized);
+            return user;
+        }
+
+        [Fact]
+        public void StartLogsInAndASetUsernameIsKeptOnTheServer()
+        {
+            var user = LoggedIn();
+            Assert.Equal(user.Token, PersistentStorage.GetString(UserManager.TOKEN_KEY));
+            string name = Unique("kid");
+            string error = "pending";
+            user.SetUsername(name, (e, u) => error = e);
+            Until(() => error != "pending");
+            Assert.Null(error);
+            Assert.Equal(name, user.UserName);
+            Assert.Equal(name, (string)ServerUser(user.Token)["Name"]);
+        }
+
+        [Fact]
+        public void AUsernameTakenByAnotherPlayerIsRefused()
+        {
+            var user = LoggedIn();
+            string name = Unique("bob");
+            OtherPlayer(name);
+            string error = "pending";
+            user.SetUsername(name.ToUpperInvariant(), (e, u) => error = e);
+            Until(() => error != "pending");
+            Assert.Equal("USERNAME_TAKEN", error);
+            Assert.NotEqual(name.ToUpperInvariant(), user.UserName);
+        }
+
+        [Fact]
+        public void ATeamIsCreatedMadePrivateAndLeft()
+        {
+            var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
+            string name = Unique("T");
+            teams.CreateTeam(name, null, false, () => { });
+            Until(() => teams.UserInTeam);
+            Assert.True(teams.IsTeamAdmin);
+            Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
+
+            teams.ChangeIsPrivate(true);
+            Until(() => (bool)ServerTeam(name)["IsPrivate"]);
+
+            teams.LeaveTeam();
+            Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
+            Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
+        }
+
+        [Fact]
+        public void AJoinedTeamsChatLoadsAndASentMessageReachesTheServer()
+        {
+            string bob = OtherPlayer(Unique("bob"));
+            string name = Unique("T");
+            int status;
+            BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
+            long teamId = (long)ServerTeam(name)["TeamId"];
+            BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
+                + ",\"message\":\"welcome\",\"channelId\":" + teamId + "}", out status);
+
+            var user = LoggedIn();
+            var chat = Manager<ChatManager>.Instance;
+            user.JoinTeam(teamId);
+            Until(() => Manager<TeamManager>.Instance.UserInTeam && chat.Messages.Any(m => m.StrippedBody == "welcome"));
+            Assert.Equal(teamId, (long)ServerUser(user.Token)["TeamId"]);
+
+            chat.Send("hello team");
+            Until(() => !chat.Messages[0].IsSending);
+            Assert.False(chat.Messages[0].SendingFailed);
+            Assert.Contains(BootScene.Server.Snapshot()["messages"],
+                m => (string)m["Body"] == "hello%20team" && (long)m["UserId"] == user.UserId && (long)m["ChannelId"] == teamId);
+        }
+
+        [Fact]
+        public void RemoteConfigIsStoredAndTheRewardMultiplierFollowsItAndItsWindow()
+        {
+            const string key = RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY;
+            string data = Play.Start();
+            BootScene.Server.SetConfig(key, true);
+            Program.Run("console RewardMultiplierSetTime 1 7");
+            Until(() => Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+            // A window that leaves out today turns it off.
+            int day = (int)UnbiasedTime.Instance.Now().DayOfWeek;
+            if (day == 0) day = 7;
+            Program.Run("console RewardMultiplierSetTime " + (day % 7 + 1) + " " + (day % 7 + 1));
+            Assert.False(Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+
+            // The stored config holds on the next start until the server's new answer replaces it.
+            Play.Restart(data);
+            BootScene.Server.SetConfig(key, false);
+            Program.Run("console RewardMultiplierSetTime 1 7");
+            Assert.True(Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+            Until(() => !Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+        }
+
+        [Fact]
+        public void ConsoleCommandsForceTheLanguageAndGoBackToTheSystemOne()
+        {
+            Play.Start();
+            Program.Frames(2);
+            Program.Run("console ForceLanguage DE");
+            Assert.Equal(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
+            Program.Run("console SystemLanguage");
+            Assert.NotEqual(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
+        }
+    }
+}
