@@ -2,6 +2,8 @@ using UnityEngine;
 using Zalvevex;
 using Zalvevex.Common;
 using Zalvevex.Common.GUI;
+using Zalvevex.GUI;
+using UnityEngine.UI;
 using Zalvevex.Http;
 
 namespace Host
@@ -27,10 +29,25 @@ namespace Host
             // windows they push (team created, team left, errors), made from one window prefab.
             Online = Child(Root, "Online", typeof(Canvas), typeof(PanelManager));
             Set(Online.GetComponent<PanelManager>(), "_firstOpen", null);
+            if (Root.GetComponentInChildren<Camera>(true) == null)
+                Child(Root, "OnlineCamera", typeof(Camera), typeof(ExtraeLib.RenderBlurTexture));
+
+            var username = Child(Online, "SetUsername", typeof(CanvasGroup), typeof(RawImage), typeof(SetUsernamePanel));
+            var panel = username.GetComponent<SetUsernamePanel>();
+            // The name field sits under its validator, which finds it among its children.
+            username.transform.Find("name").SetParent(username.transform.Find("validator"), false);
+            username.transform.Find("fbButton").gameObject.AddComponent<Button>();
+
+            var connect = Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
+            var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
+            logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
+
             var modals = Child(Root, "OnlineModals");
             var window = Child(modals, "ModalWindow", typeof(Panel), typeof(ModalWindow));
+            Child(window.transform.Find("buttonPrefab").gameObject, "Label", typeof(TMPro.TextMeshProUGUI));
             window.SetActive(false);
             modals.AddComponent<ModalManager>();
+            Object.Destroy(modals.transform.Find("windowPrefab").gameObject);
             Set(modals.GetComponent<ModalManager>(), "_windowPrefab", window.GetComponent<ModalWindow>());
         }
     }

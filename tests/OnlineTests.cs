@@ -5,6 +5,9 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 using Zalvevex;
 using Zalvevex.Common;
+using Zalvevex.GUI;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Game.Tests
 {
@@ -151,6 +154,43 @@ namespace Game.Tests
             Assert.Equal(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
             Program.Run("console SystemLanguage");
             Assert.NotEqual(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
+        }
+
+        [Fact]
+        public void TheUsernamePanelSendsOnlyANameItsValidatorAccepts()
+        {
+            var user = LoggedIn();
+            var panel = BootScene.Online.transform.Find("SetUsername").GetComponent<SetUsernamePanel>();
+            panel.Open();
+            Program.Frames(2);
+            var field = GameObject.Find("Boot/Online/SetUsername/validator/name").GetComponent<InputField>();
+            field.text = "a!";
+            Program.Run("click Boot/Online/SetUsername/confirmButton");
+            Program.Frames(20);
+            Assert.Null(user.UserName);
+            Assert.Null((string)ServerUser(user.Token)["Name"]);
+
+            string name = Unique("Ann ");
+            field.text = name;
+            Program.Run("click Boot/Online/SetUsername/confirmButton");
+            Until(() => user.UserName == name);
+            Assert.Equal(name, (string)ServerUser(user.Token)["Name"]);
+            Assert.Contains("content [TextMeshProUGUI] \"Settings saved", Program.Run("show Boot/Online"));
+        }
+
+        [Fact]
+        public void FacebookConnectsLinksTheAccountAndDisconnects()
+        {
+            var user = LoggedIn();
+            Program.Run("click Boot/Online/ConnectFacebook");
+            Until(() => user.IsLoggedInToFb && user.LoggedUser.FacebookId != null);
+            Assert.Equal(user.UserFbID, (string)ServerUser(user.Token)["FacebookId"]);
+            Assert.Contains("Connected to Facebook!", Program.Run("show Boot/Online"));
+            Assert.False(GameObject.Find("Boot/Online/ConnectFacebook").GetComponent<Button>().interactable);
+
+            Program.Run("click Boot/Online/LogOutFromFacebook");
+            Assert.False(user.IsLoggedInToFb);
+            Assert.True(GameObject.Find("Boot/Online/ConnectFacebook").GetComponent<Button>().interactable);
         }
     }
 }
