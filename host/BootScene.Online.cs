@@ -38,12 +38,19 @@ namespace Host
             username.transform.Find("name").SetParent(username.transform.Find("validator"), false);
             username.transform.Find("fbButton").gameObject.AddComponent<Button>();
 
+            // Team creation at its coin price; a player without a name picks one first.
+            var create = Child(Online, "CreateTeam", typeof(CreateTeamPanel));
+            Object.Destroy(create.transform.Find("setUsernamePanel").gameObject);
+            Set(create.GetComponent<CreateTeamPanel>(), "_setUsernamePanel", panel);
+            create.transform.Find("teamName").SetParent(create.transform.Find("validator"), false);
+
             var connect = Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
 
             var modals = Child(Root, "OnlineModals");
             var window = Child(modals, "ModalWindow", typeof(Panel), typeof(ModalWindow));
+            window.transform.Find("buttonPrefab").gameObject.AddComponent<Image>();
             Child(window.transform.Find("buttonPrefab").gameObject, "Label", typeof(TMPro.TextMeshProUGUI));
             window.SetActive(false);
             modals.AddComponent<ModalManager>();

@@ -192,5 +192,26 @@ namespace Game.Tests
             Assert.False(user.IsLoggedInToFb);
             Assert.True(GameObject.Find("Boot/Online/ConnectFacebook").GetComponent<Button>().interactable);
         }
+
+        [Fact]
+        public void ATeamCreatedOnItsPanelIsPaidForOnceTheServerMadeIt()
+        {
+            var user = LoggedIn();
+            string error = "pending";
+            user.SetUsername(Unique("cap"), (e, u) => error = e);
+            Until(() => error != "pending");
+            CurrencyManager.AddCoins(600 - CurrencyManager.Coins);
+            var panel = GameObject.Find("Boot/Online/CreateTeam").GetComponent<CreateTeamPanel>();
+            panel.LoadView();
+            Program.Frames(1);
+            string name = Unique("Team ");
+            GameObject.Find("Boot/Online/CreateTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("click Boot/Online/CreateTeam/createButton");
+            Assert.Equal(600, CurrencyManager.Coins);
+            Program.Run("click Boot/Online/ModalWindow(Clone)/buttonsParent/YES");
+            Until(() => Manager<TeamManager>.Instance.UserInTeam);
+            Assert.Equal(100, CurrencyManager.Coins);
+            Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
+        }
     }
 }
