@@ -213,5 +213,26 @@ namespace Game.Tests
             Assert.Equal(100, CurrencyManager.Coins);
             Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
         }
+
+        [Fact]
+        public void ATeamsMatchShowsItsCountdownAndCountsTheScoreSent()
+        {
+            var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
+            var matches = Manager<MatchManager>.Instance;
+            teams.CreateTeam(Unique("T"), null, false, () => { });
+            Until(() => teams.UserInTeam);
+            int status;
+            BootScene.Server.Call("/team", "{\"token\":\"" + OtherPlayer(Unique("riv")) + "\",\"teamName\":\"" + Unique("R") + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
+            teams.RefreshUserTeam();
+            Until(() => matches.LastMatchResultsUpdate != null && matches.LastMatchResultsUpdate.IsInBattle);
+            // An hour left, with the 20 s safety margin the countdown adds.
+            Assert.InRange(matches.LastMatchResultsUpdate.SecondsToMatchEnd, 3590, 3620);
+
+            Manager<ScoreBuffer>.Instance.Push(new SecureInt(150));
+            Until(() => !Manager<ScoreBuffer>.Instance.IsBusy);
+            var match = BootScene.Server.Snapshot()["matches"].First(m => m["Results"] != null && m["Results"].Any(r => (long)r["TeamId"] == teams.CurrentTeamId));
+            Assert.Equal(150, (int)match["Results"].First(r => (long)r["TeamId"] == teams.CurrentTeamId)["Score"]);
+        }
     }
 }
