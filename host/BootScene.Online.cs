@@ -44,6 +44,9 @@ namespace Host
             Set(create.GetComponent<CreateTeamPanel>(), "_setUsernamePanel", panel);
             create.transform.Find("teamName").SetParent(create.transform.Find("validator"), false);
 
+            // The new-message badge of the team chat.
+            Child(Online, "ChatBadge", typeof(ChatAchtung));
+
             var connect = Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);

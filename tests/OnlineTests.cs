@@ -116,6 +116,15 @@ namespace Game.Tests
             Until(() => Manager<TeamManager>.Instance.UserInTeam && chat.Messages.Any(m => m.StrippedBody == "welcome"));
             Assert.Equal(teamId, (long)ServerUser(user.Token)["TeamId"]);
 
+            // A message posted by a member later comes with the next poll and shows the badge.
+            Assert.Null(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+            BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
+                + ",\"message\":\"news\",\"channelId\":" + teamId + "}", out status);
+            Until(() => chat.Messages[0].StrippedBody == "news", 1000);
+            Assert.NotNull(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+            chat.SendChatMessagesShown();
+            Assert.Null(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+
             chat.Send("hello team");
             Until(() => !chat.Messages[0].IsSending);
             Assert.False(chat.Messages[0].SendingFailed);
