@@ -155,14 +155,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ConsoleCommandsForceTheLanguageAndGoBackToTheSystemOne()
+        public void ConsoleCommandsChangeTheLanguageTheLevelAndTheSave()
         {
             Play.Start();
             Program.Frames(2);
-            Program.Run("console ForceLanguage DE");
+            Assert.Equal("ok\n", Program.Run("console ForceLanguage DE"));
             Assert.Equal(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
             Program.Run("console SystemLanguage");
+            // None falls back to the device language.
             Assert.NotEqual(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
+
+            Program.Run("console LevelUpTo 3");
+            Assert.Equal(3, ExperienceManager.Level);
+
+            Assert.True(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
+            Program.Run("console ResetGame");
+            Assert.False(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
         }
 
         [Fact]
