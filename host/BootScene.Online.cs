@@ -19,6 +19,8 @@ namespace Host
         static partial void BuildOnline()
         {
             NetworkManager.PingAddress = "127.0.0.1";
+            // A fresh start, as a new process has it: no listeners of a previous run's (destroyed) objects.
+            NetworkManager.OnConnectionStatusChanged = new BetterEvent<bool>();
             Child(Root, "OnlineManagers", typeof(RequestRunner), typeof(UserService), typeof(TeamService),
                 typeof(ChatService), typeof(ConfigService), typeof(NetworkManager), typeof(RequestBuffer),
                 typeof(ScoreBuffer), typeof(UserManager), typeof(TeamManager), typeof(MatchManager),
@@ -46,6 +48,14 @@ namespace Host
 
             // The new-message badge of the team chat.
             Child(Online, "ChatBadge", typeof(ChatAchtung));
+
+            // Friends' high scores (of the endless results), one row per friend made from the row prefab.
+            var friends = Child(Online, "FriendsHighscores", typeof(ScrollRect), typeof(FriendHighscoreList));
+            Object.Destroy(friends.transform.Find("elementPrefab").gameObject);
+            var row = Child(friends, "Row", typeof(FriendHighscoreElement));
+            Object.Destroy(row.transform.Find("userDetails").gameObject);
+            Set(row.GetComponent<FriendHighscoreElement>(), "_userDetails", null);
+            Set(friends.GetComponent<FriendHighscoreList>(), "_elementPrefab", row.GetComponent<FriendHighscoreElement>());
 
             var connect = Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));

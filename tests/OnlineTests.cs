@@ -251,5 +251,21 @@ namespace Game.Tests
             var match = BootScene.Server.Snapshot()["matches"].First(m => m["Results"] != null && m["Results"].Any(r => (long)r["TeamId"] == teams.CurrentTeamId));
             Assert.Equal(150, (int)match["Results"].First(r => (long)r["TeamId"] == teams.CurrentTeamId)["Score"]);
         }
+
+        [Fact]
+        public void FriendsHighScoresAndAvatarsShowOnceFacebookIsConnected()
+        {
+            string name = Unique("pal");
+            string pal = OtherPlayer(name);
+            int status;
+            BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + Unique("9") + "\",\"token\":\"" + pal + "\"}", out status);
+            LoggedIn();
+            Assert.DoesNotContain(name, Program.Run("show Boot/Online/FriendsHighscores"));
+
+            Program.Run("click Boot/Online/ConnectFacebook");
+            Until(() => Program.Run("show Boot/Online/FriendsHighscores").Contains(name));
+            var row = BootScene.Online.GetComponentsInChildren<FriendHighscoreElement>().First(e => e.DataCache.Name == name);
+            Until(() => row.transform.Find("avatar").GetComponent<Image>().sprite != null);
+        }
     }
 }
