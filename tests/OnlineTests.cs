@@ -136,8 +136,10 @@ namespace Game.Tests
         public void RemoteConfigIsStoredAndTheRewardMultiplierFollowsItAndItsWindow()
         {
             const string key = RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY;
+            // The config is pulled as the connection comes up at start.
             string data = Play.Start();
             BootScene.Server.SetConfig(key, true);
+            Play.Restart(data);
             Program.Run("console RewardMultiplierSetTime 1 7");
             Until(() => Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
             // A window that leaves out today turns it off.
@@ -147,8 +149,8 @@ namespace Game.Tests
             Assert.False(Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
 
             // The stored config holds on the next start until the server's new answer replaces it.
-            Play.Restart(data);
             BootScene.Server.SetConfig(key, false);
+            Play.Restart(data);
             Program.Run("console RewardMultiplierSetTime 1 7");
             Assert.True(Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
             Until(() => !Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
