@@ -117,6 +117,7 @@ namespace Game.Tests
             Assert.Equal(teamId, (long)ServerUser(user.Token)["TeamId"]);
 
             // A message posted by a member later comes with the next poll and shows the badge.
+            chat.SendChatMessagesShown();
             Assert.Null(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
             BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
                 + ",\"message\":\"news\",\"channelId\":" + teamId + "}", out status);
@@ -240,7 +241,9 @@ namespace Game.Tests
             var teams = Manager<TeamManager>.Instance;
             var matches = Manager<MatchManager>.Instance;
             teams.CreateTeam(Unique("T"), null, false, () => { });
-            Until(() => teams.UserInTeam);
+            // The refreshes that the creation starts are over before the rival's team comes.
+            Until(() => teams.UserInTeam && teams.TeamInfoInitialized && matches.LastMatchResultsUpdate != null);
+            Program.Frames(30);
             int status;
             BootScene.Server.Call("/team", "{\"token\":\"" + OtherPlayer(Unique("riv")) + "\",\"teamName\":\"" + Unique("R") + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
             teams.RefreshUserTeam();
