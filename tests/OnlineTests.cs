@@ -196,6 +196,7 @@ namespace Game.Tests
             Until(() => user.UserName == name);
             Assert.Equal(name, (string)ServerUser(user.Token)["Name"]);
             Assert.Contains("content [TextMeshProUGUI] \"Settings saved", Program.Run("show Boot/Online"));
+            Assert.Contains("userName [Text] \"" + name + "\"", Program.Run("show Boot/Online/FriendsHighscores"));
         }
 
         [Fact]
