@@ -57,7 +57,7 @@ namespace Host
             Set(row.GetComponent<FriendHighscoreElement>(), "_userDetails", null);
             Set(friends.GetComponent<FriendHighscoreList>(), "_elementPrefab", row.GetComponent<FriendHighscoreElement>());
 
-            var connect = Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
+            Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
 

@@ -273,5 +273,36 @@ namespace Game.Tests
             var row = BootScene.Online.GetComponentsInChildren<FriendHighscoreElement>().First(e => e.DataCache.Name == name);
             Until(() => row.transform.Find("avatar").GetComponent<Image>().sprite != null);
         }
+
+        [Fact]
+        public void TheLeaderPromotesDemotesAndKicksAMember()
+        {
+            var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
+            string name = Unique("T");
+            teams.CreateTeam(name, null, false, () => { });
+            Until(() => teams.UserInTeam && teams.TeamInfoInitialized);
+            string bob = OtherPlayer(Unique("bob"));
+            long bobId = (long)ServerUser(bob)["UserId"];
+            int status;
+            BootScene.Server.Call("/team/join", "{\"token\":\"" + bob + "\",\"teamId\":" + teams.CurrentTeamId + "}", out status);
+            Func<string> bobsRole = () => (string)ServerTeam(name)["Scores"].First(m => (long)m["UserId"] == bobId)["Role"];
+
+            string error = "pending";
+            teams.PromotePlayer(bobId, (e, t) => error = e);
+            Until(() => error != "pending");
+            Assert.Equal("Elder", bobsRole());
+            error = "pending";
+            teams.DemotePlayer(bobId, (e, t) => error = e);
+            Until(() => error != "pending");
+            Assert.Equal("Member", bobsRole());
+
+            error = "pending";
+            teams.KickPlayer(bobId, (e, t) => error = e);
+            Until(() => error != "pending");
+            Assert.Null(error);
+            Assert.Equal(1, (int)ServerTeam(name)["MemCount"]);
+            Assert.Equal(0L, (long)ServerUser(bob)["TeamId"]);
+        }
     }
 }
