@@ -93,6 +93,8 @@ namespace Game.Tests
 
             teams.ChangeIsPrivate(true);
             Until(() => (bool)ServerTeam(name)["IsPrivate"]);
+            teams.RefreshTopTeams();
+            Until(() => teams.TopTeamsCache != null && teams.TopTeamsCache.TopTeams.Any(t => t.Name == name));
 
             teams.LeaveTeam();
             Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
