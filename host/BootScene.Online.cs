@@ -46,6 +46,18 @@ namespace Host
             Set(create.GetComponent<CreateTeamPanel>(), "_setUsernamePanel", panel);
             create.transform.Find("teamName").SetParent(create.transform.Find("validator"), false);
 
+            // The team chat: messages from the row prefab, the filter toggles reload the list.
+            var chat = Child(Online, "Chat", typeof(ChatPanel));
+            var messages = chat.transform.Find("messagesList").GetComponent<ChatMessageList>();
+            Object.Destroy(messages.transform.Find("elementPrefab").gameObject);
+            var message = Child(messages.gameObject, "Message", typeof(ChatMessageElement));
+            Set(messages, "_elementPrefab", message.GetComponent<ChatMessageElement>());
+            // The chat window that the panel shows is the message list itself.
+            Object.Destroy(chat.transform.Find("chatWindow").gameObject);
+            Set(chat.GetComponent<ChatPanel>(), "_chatWindow", messages.transform);
+            foreach (var toggle in messages.GetComponentsInChildren<Toggle>(true))
+                toggle.onValueChanged.AddListener(on => messages.Reload());
+
             // The new-message badge of the team chat.
             Child(Online, "ChatBadge", typeof(ChatAchtung));
 

@@ -104,6 +104,7 @@ namespace Game.Tests
         [Fact]
         public void AJoinedTeamsChatLoadsAndASentMessageReachesTheServer()
         {
+            var user = LoggedIn();
             string bob = OtherPlayer(Unique("bob"));
             string name = Unique("T");
             int status;
@@ -112,7 +113,6 @@ namespace Game.Tests
             BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
                 + ",\"message\":\"welcome\",\"channelId\":" + teamId + "}", out status);
 
-            var user = LoggedIn();
             var chat = Manager<ChatManager>.Instance;
             user.JoinTeam(teamId);
             Until(() => Manager<TeamManager>.Instance.UserInTeam && chat.Messages.Any(m => m.StrippedBody == "welcome"));
@@ -305,6 +305,31 @@ namespace Game.Tests
             Assert.Null(error);
             Assert.Equal(1, (int)ServerTeam(name)["MemCount"]);
             Assert.Equal(0L, (long)ServerUser(bob)["TeamId"]);
+        }
+
+        [Fact]
+        public void TheChatPanelShowsTheTeamsMessagesAndItsFilterHidesThem()
+        {
+            var user = LoggedIn();
+            string bob = OtherPlayer(Unique("bob"));
+            string name = Unique("T");
+            int status;
+            BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
+            long teamId = (long)ServerTeam(name)["TeamId"];
+            BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
+                + ",\"message\":\"welcome\",\"channelId\":" + teamId + "}", out status);
+            user.JoinTeam(teamId);
+            Until(() => Manager<ChatManager>.Instance.OldMessagesDownloaded && Manager<ChatManager>.Instance.Messages.Count > 0);
+
+            // Opening the chat.
+            var chat = GameObject.Find("Boot/Online/Chat");
+            chat.SetActive(false);
+            chat.SetActive(true);
+            Assert.Contains("\"welcome\"", Program.Run("show Boot/Online/Chat"));
+            GameObject.Find("Boot/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = true;
+            Assert.DoesNotContain("\"welcome\"", Program.Run("show Boot/Online/Chat"));
+            GameObject.Find("Boot/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = false;
+            Assert.Contains("\"welcome\"", Program.Run("show Boot/Online/Chat"));
         }
     }
 }
