@@ -1,0 +1,335 @@
+using System;
+using System.Linq;
+using Host;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using Zalvevex;
+using Zalvevex.Common;
+using Zalvevex.GUI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+    public class OnlineTests
+    {
+        /// <summary>Plays frames (with real time for the server's answers) until the condition holds.</summary>
+        static void Until(Func<bool> done, int frames = 2000)
+        {
+            for (int i = 0; i < frames && !done(); i++) Program.Frames(1);
+            Assert.True(done());
+        }
+
+        static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        static JObject ServerUser(string token)
+        {
+            return (JObject)BootScene.Server.Snapshot()["users"].First(u => (string)u["Token"] == token);
+        }
+
+        static JObject ServerTeam(string name)
+        {
+            return (JObject)BootScene.Server.Snapshot()["teams"].FirstOrDefault(t => (string)t["Name"] == name);
+        }
+
+        /// <summary>Another player, straight on the server: logged in with a name.</summary>
+        static string OtherPlayer(string name)
+        {
+            string token = Unique("tok");
+            int status;
+            BootScene.Server.Call("/user/logIn", "{\"token\":\"" + token + "\",\"platform\":\"Android\",\"device\":\"x\"}", out status);
+            BootScene.Server.Call("/user/setUsername", "{\"username\":\"" + name + "\",\"token\":\"" + token + "\"}", out status);
+            return token;
+        }
+
+        static UserManager LoggedIn()
+        {
+            Play.Start();
+            var user = Manager<UserManager>.Instance;
+            Until(() => user.IsLoggedIn && Manager<TeamManager>.Instance.TeamInfoInitialized);
+            return user;
+        }
+
+        [Fact]
+        public void StartLogsInAndASetUsernameIsKeptOnTheServer()
+        {
+            var user = LoggedIn();
+            Assert.Equal(user.Token, PersistentStorage.GetString(UserManager.TOKEN_KEY));
+            string name = Unique("kid");
+            string error = "pending";
+            user.SetUsername(name, (e, u) => error = e);
+            Until(() => error != "pending");
+            Assert.Null(error);
+            Assert.Equal(name, user.UserName);
+            Assert.Equal(name, (string)ServerUser(user.Token)["Name"]);
+        }
+
+        [Fact]
+        public void AUsernameTakenByAnotherPlayerIsRefused()
+        {
+            var user = LoggedIn();
+            string name = Unique("bob");
+            OtherPlayer(name);
+            string error = "pending";
+            user.SetUsername(name.ToUpperInvariant(), (e, u) => error = e);
+            Until(() => error != "pending");
+            Assert.Equal("USERNAME_TAKEN", error);
+            Assert.NotEqual(name.ToUpperInvariant(), user.UserName);
+        }
+
+        [Fact]
+        public void ATeamIsCreatedMadePrivateAndLeft()
+        {
+            var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
+            string name = Unique("T");
+            teams.CreateTeam(name, null, false, () => { });
+            Until(() => teams.UserInTeam);
+            Assert.True(teams.IsTeamAdmin);
+            Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
+
+            teams.ChangeIsPrivate(true);
+            Until(() => (bool)ServerTeam(name)["IsPrivate"]);
+            teams.RefreshTopTeams();
+            Until(() => teams.TopTeamsCache != null && teams.TopTeamsCache.TopTeams.Any(t => t.Name == name));
+
+            teams.LeaveTeam();
+            Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
+            Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
+        }
+
+        [Fact]
+        public void AJoinedTeamsChatLoadsAndASentMessageReachesTheServer()
+        {
+            var user = LoggedIn();
+            string bob = OtherPlayer(Unique("bob"));
+            string name = Unique("T");
+            int status;
+            BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
+            long teamId = (long)ServerTeam(name)["TeamId"];
+            BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
+                + ",\"message\":\"welcome\",\"channelId\":" + teamId + "}", out status);
+
+            var chat = Manager<ChatManager>.Instance;
+            user.JoinTeam(teamId);
+            Until(() => Manager<TeamManager>.Instance.UserInTeam && chat.Messages.Any(m => m.StrippedBody == "welcome"));
+            Assert.Equal(teamId, (long)ServerUser(user.Token)["TeamId"]);
+
+            // A message posted by a member later comes with the next poll and shows the badge.
+            chat.SendChatMessagesShown();
+            Assert.Null(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+            BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
+                + ",\"message\":\"news\",\"channelId\":" + teamId + "}", out status);
+            Until(() => chat.Messages[0].StrippedBody == "news", 1000);
+            Assert.NotNull(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+            chat.SendChatMessagesShown();
+            Assert.Null(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+
+            chat.Send("hello team");
+            Until(() => !chat.Messages[0].IsSending);
+            Assert.False(chat.Messages[0].SendingFailed);
+            Assert.Contains(BootScene.Server.Snapshot()["messages"],
+                m => (string)m["Body"] == "hello%20team" && (long)m["UserId"] == user.UserId && (long)m["ChannelId"] == teamId);
+        }
+
+        [Fact]
+        public void RemoteConfigIsStoredAndTheRewardMultiplierFollowsItAndItsWindow()
+        {
+            const string key = RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY;
+            // The config is pulled as the connection comes up at start.
+            string data = Play.Start();
+            BootScene.Server.SetConfig(key, true);
+            Play.Restart(data);
+            Program.Run("console RewardMultiplierSetTime 1 7");
+            Until(() => Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+            // A window that leaves out today turns it off.
+            int day = (int)UnbiasedTime.Instance.Now().DayOfWeek;
+            if (day == 0) day = 7;
+            Program.Run("console RewardMultiplierSetTime " + (day % 7 + 1) + " " + (day % 7 + 1));
+            Assert.False(Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+
+            // The stored config holds on the next start until the server's new answer replaces it.
+            BootScene.Server.SetConfig(key, false);
+            Play.Restart(data);
+            Program.Run("console RewardMultiplierSetTime 1 7");
+            Assert.True(Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+            Until(() => !Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier);
+        }
+
+        [Fact]
+        public void ConsoleCommandsChangeTheLanguageTheLevelAndTheSave()
+        {
+            Play.Start();
+            Program.Frames(2);
+            Assert.Equal("ok\n", Program.Run("console ForceLanguage DE"));
+            Assert.Equal(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
+            Program.Run("console SystemLanguage");
+            // None falls back to the device language.
+            Assert.NotEqual(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
+
+            Program.Run("console LevelUpTo 3");
+            Assert.Equal(3, ExperienceManager.Level);
+
+            Assert.True(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
+            Program.Run("console ResetGame");
+            Assert.False(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
+        }
+
+        [Fact]
+        public void TheUsernamePanelSendsOnlyANameItsValidatorAccepts()
+        {
+            var user = LoggedIn();
+            var panel = BootScene.Online.transform.Find("SetUsername").GetComponent<SetUsernamePanel>();
+            panel.Open();
+            Program.Frames(2);
+            var field = GameObject.Find("Boot/Online/SetUsername/validator/name").GetComponent<InputField>();
+            field.text = "a!";
+            Program.Run("click Boot/Online/SetUsername/confirmButton");
+            Program.Frames(20);
+            Assert.Null(user.UserName);
+            Assert.Null((string)ServerUser(user.Token)["Name"]);
+
+            string name = Unique("Ann ");
+            field.text = name;
+            Program.Run("click Boot/Online/SetUsername/confirmButton");
+            Until(() => user.UserName == name);
+            Assert.Equal(name, (string)ServerUser(user.Token)["Name"]);
+            Assert.Contains("content [TextMeshProUGUI] \"Settings saved", Program.Run("show Boot/Online"));
+            Assert.Contains("userName [Text] \"" + name + "\"", Program.Run("show Boot/Online/FriendsHighscores"));
+        }
+
+        [Fact]
+        public void FacebookConnectsLinksTheAccountAndDisconnects()
+        {
+            var user = LoggedIn();
+            Program.Run("click Boot/Online/ConnectFacebook");
+            Until(() => user.IsLoggedInToFb && user.LoggedUser.FacebookId != null);
+            Assert.Equal(user.UserFbID, (string)ServerUser(user.Token)["FacebookId"]);
+            Assert.Contains("Connected to Facebook!", Program.Run("show Boot/Online"));
+            Assert.False(GameObject.Find("Boot/Online/ConnectFacebook").GetComponent<Button>().interactable);
+
+            Program.Run("click Boot/Online/LogOutFromFacebook");
+            Assert.False(user.IsLoggedInToFb);
+            Assert.True(GameObject.Find("Boot/Online/ConnectFacebook").GetComponent<Button>().interactable);
+        }
+
+        [Fact]
+        public void ATeamCreatedOnItsPanelIsPaidForOnceTheServerMadeIt()
+        {
+            var user = LoggedIn();
+            string error = "pending";
+            user.SetUsername(Unique("cap"), (e, u) => error = e);
+            Until(() => error != "pending");
+            CurrencyManager.AddCoins(600 - CurrencyManager.Coins);
+            var panel = GameObject.Find("Boot/Online/CreateTeam").GetComponent<CreateTeamPanel>();
+            panel.LoadView();
+            Program.Frames(1);
+            string name = Unique("Team ");
+            GameObject.Find("Boot/Online/CreateTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("click Boot/Online/CreateTeam/createButton");
+            Assert.Equal(600, CurrencyManager.Coins);
+            Program.Run("click Boot/Online/ModalWindow(Clone)/buttonsParent/YES");
+            Until(() => Manager<TeamManager>.Instance.UserInTeam);
+            Assert.Equal(100, CurrencyManager.Coins);
+            Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
+        }
+
+        [Fact]
+        public void ATeamsMatchShowsItsCountdownAndCountsTheScoreSent()
+        {
+            var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
+            var matches = Manager<MatchManager>.Instance;
+            teams.CreateTeam(Unique("T"), null, false, () => { });
+            // The refreshes that the creation starts are over before the rival's team comes.
+            Until(() => teams.UserInTeam && teams.TeamInfoInitialized && matches.LastMatchResultsUpdate != null);
+            Program.Frames(30);
+            int status;
+            BootScene.Server.Call("/team", "{\"token\":\"" + OtherPlayer(Unique("riv")) + "\",\"teamName\":\"" + Unique("R") + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
+            teams.RefreshUserTeam();
+            Until(() => matches.LastMatchResultsUpdate != null && matches.LastMatchResultsUpdate.IsInBattle);
+            // An hour left, with the 20 s safety margin the countdown adds.
+            Assert.InRange(matches.LastMatchResultsUpdate.SecondsToMatchEnd, 3590, 3620);
+
+            Manager<ScoreBuffer>.Instance.Push(new SecureInt(150));
+            Until(() => !Manager<ScoreBuffer>.Instance.IsBusy);
+            var match = BootScene.Server.Snapshot()["matches"].First(m => m["Results"] != null && m["Results"].Any(r => (long)r["TeamId"] == teams.CurrentTeamId));
+            Assert.Equal(150, (int)match["Results"].First(r => (long)r["TeamId"] == teams.CurrentTeamId)["Score"]);
+        }
+
+        [Fact]
+        public void FriendsHighScoresAndAvatarsShowOnceFacebookIsConnected()
+        {
+            string name = Unique("pal");
+            string pal = OtherPlayer(name);
+            int status;
+            BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + Unique("9") + "\",\"token\":\"" + pal + "\"}", out status);
+            LoggedIn();
+            Assert.DoesNotContain(name, Program.Run("show Boot/Online/FriendsHighscores"));
+
+            Program.Run("click Boot/Online/ConnectFacebook");
+            Until(() => Program.Run("show Boot/Online/FriendsHighscores").Contains(name));
+            var row = BootScene.Online.GetComponentsInChildren<FriendHighscoreElement>().First(e => e.DataCache.Name == name);
+            Until(() => row.transform.Find("avatar").GetComponent<Image>().sprite != null);
+        }
+
+        [Fact]
+        public void TheLeaderPromotesDemotesAndKicksAMember()
+        {
+            var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
+            string name = Unique("T");
+            teams.CreateTeam(name, null, false, () => { });
+            Until(() => teams.UserInTeam && teams.TeamInfoInitialized);
+            string bob = OtherPlayer(Unique("bob"));
+            long bobId = (long)ServerUser(bob)["UserId"];
+            int status;
+            BootScene.Server.Call("/team/join", "{\"token\":\"" + bob + "\",\"teamId\":" + teams.CurrentTeamId + "}", out status);
+            Func<string> bobsRole = () => (string)ServerTeam(name)["Scores"].First(m => (long)m["UserId"] == bobId)["Role"];
+
+            string error = "pending";
+            teams.PromotePlayer(bobId, (e, t) => error = e);
+            Until(() => error != "pending");
+            Assert.Equal("Elder", bobsRole());
+            error = "pending";
+            teams.DemotePlayer(bobId, (e, t) => error = e);
+            Until(() => error != "pending");
+            Assert.Equal("Member", bobsRole());
+
+            error = "pending";
+            teams.KickPlayer(bobId, (e, t) => error = e);
+            Until(() => error != "pending");
+            Assert.Null(error);
+            Assert.Equal(1, (int)ServerTeam(name)["MemCount"]);
+            Assert.Equal(0L, (long)ServerUser(bob)["TeamId"]);
+        }
+
+        [Fact]
+        public void TheChatPanelShowsTheTeamsMessagesAndItsFilterHidesThem()
+        {
+            var user = LoggedIn();
+            string bob = OtherPlayer(Unique("bob"));
+            string name = Unique("T");
+            int status;
+            BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
+            long teamId = (long)ServerTeam(name)["TeamId"];
+            BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
+                + ",\"message\":\"welcome\",\"channelId\":" + teamId + "}", out status);
+            user.JoinTeam(teamId);
+            Until(() => Manager<ChatManager>.Instance.OldMessagesDownloaded && Manager<ChatManager>.Instance.Messages.Count > 0);
+
+            // Opening the chat.
+            var chat = GameObject.Find("Boot/Online/Chat");
+            chat.SetActive(false);
+            chat.SetActive(true);
+            Assert.Contains("\"welcome\"", Program.Run("show Boot/Online/Chat"));
+            GameObject.Find("Boot/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = true;
+            Assert.DoesNotContain("\"welcome\"", Program.Run("show Boot/Online/Chat"));
+            GameObject.Find("Boot/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = false;
+            Assert.Contains("\"welcome\"", Program.Run("show Boot/Online/Chat"));
+        }
+    }
+}
