@@ -25,14 +25,10 @@ namespace Host
                 typeof(ChatService), typeof(ConfigService), typeof(NetworkManager), typeof(RequestBuffer),
                 typeof(ScoreBuffer), typeof(UserManager), typeof(TeamManager), typeof(MatchManager),
                 typeof(MatchAwardManager), typeof(ChatManager), typeof(FacebookManager), typeof(FriendsManager),
-                typeof(RemoteConfigManager), typeof(ConsoleCommands));
+                typeof(RemoteConfigManager));
 
-            // The screens of the online jobs, on a canvas with its own panel manager, and the modal
-            // windows they push (team created, team left, errors), made from one window prefab.
-            Online = Child(Root, "Online", typeof(Canvas), typeof(PanelManager));
-            Set(Online.GetComponent<PanelManager>(), "_firstOpen", null);
-            if (Root.GetComponentInChildren<Camera>(true) == null)
-                Child(Root, "OnlineCamera", typeof(Camera), typeof(ExtraeLib.RenderBlurTexture));
+            // The screens of the online jobs are panels of the menu canvas.
+            Online = Child(Root.transform.Find("Menu").gameObject, "Online");
 
             var username = Child(Online, "SetUsername", typeof(CanvasGroup), typeof(RawImage), typeof(SetUsernamePanel));
             var panel = username.GetComponent<SetUsernamePanel>();
@@ -72,15 +68,6 @@ namespace Host
             Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
-
-            var modals = Child(Root, "OnlineModals");
-            var window = Child(modals, "ModalWindow", typeof(Panel), typeof(ModalWindow));
-            window.transform.Find("buttonPrefab").gameObject.AddComponent<Image>();
-            Child(window.transform.Find("buttonPrefab").gameObject, "Label", typeof(TMPro.TextMeshProUGUI));
-            window.SetActive(false);
-            modals.AddComponent<ModalManager>();
-            Object.Destroy(modals.transform.Find("windowPrefab").gameObject);
-            Set(modals.GetComponent<ModalManager>(), "_windowPrefab", window.GetComponent<ModalWindow>());
         }
     }
 }

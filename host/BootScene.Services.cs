@@ -15,10 +15,9 @@ namespace Host
         static partial void BuildServices()
         {
             Geolocation.Url = Server.BaseAddress + "/geo";
-            NetworkManager.PingAddress = "127.0.0.1";
             AdColony.Ads.RewardedZones["zone-rewarded"] = new KeyValuePair<string, int>("reward", 1);
 
-            var services = Child(Root, "Services", typeof(Geolocation), typeof(NetworkManager),
+            var services = Child(Root, "Services", typeof(Geolocation),
                 typeof(GameCenterManager), typeof(GameCenterController), typeof(CrashLogger));
             var ads = Child(services, "Ads", typeof(AdController));
             var adController = ads.GetComponent<AdController>();

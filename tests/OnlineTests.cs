@@ -50,6 +50,10 @@ namespace Game.Tests
             Play.Start();
             var user = Manager<UserManager>.Instance;
             Until(() => user.IsLoggedIn && Manager<TeamManager>.Instance.TeamInfoInitialized);
+            // The main menu shows the changelog a second after the first start: closed here.
+            Program.Frames(45);
+            Zalvevex.Common.GUI.ModalManager.CloseCurrentModal();
+            Program.Frames(12);
             return user;
         }
 
@@ -120,13 +124,13 @@ namespace Game.Tests
 
             // A message posted by a member later comes with the next poll and shows the badge.
             chat.SendChatMessagesShown();
-            Assert.Null(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+            Assert.Null(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
             BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
                 + ",\"message\":\"news\",\"channelId\":" + teamId + "}", out status);
             Until(() => chat.Messages[0].StrippedBody == "news", 1000);
-            Assert.NotNull(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+            Assert.NotNull(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
             chat.SendChatMessagesShown();
-            Assert.Null(GameObject.Find("Boot/Online/ChatBadge/achtungImage"));
+            Assert.Null(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
 
             chat.Send("hello team");
             Until(() => !chat.Messages[0].IsSending);
@@ -185,35 +189,35 @@ namespace Game.Tests
             var panel = BootScene.Online.transform.Find("SetUsername").GetComponent<SetUsernamePanel>();
             panel.Open();
             Program.Frames(2);
-            var field = GameObject.Find("Boot/Online/SetUsername/validator/name").GetComponent<InputField>();
+            var field = GameObject.Find("Boot/Menu/Online/SetUsername/validator/name").GetComponent<InputField>();
             field.text = "a!";
-            Program.Run("click Boot/Online/SetUsername/confirmButton");
+            Program.Run("click Boot/Menu/Online/SetUsername/confirmButton");
             Program.Frames(20);
             Assert.Null(user.UserName);
             Assert.Null((string)ServerUser(user.Token)["Name"]);
 
             string name = Unique("Ann ");
             field.text = name;
-            Program.Run("click Boot/Online/SetUsername/confirmButton");
+            Program.Run("click Boot/Menu/Online/SetUsername/confirmButton");
             Until(() => user.UserName == name);
             Assert.Equal(name, (string)ServerUser(user.Token)["Name"]);
-            Assert.Contains("content [TextMeshProUGUI] \"Settings saved", Program.Run("show Boot/Online"));
-            Assert.Contains("userName [Text] \"" + name + "\"", Program.Run("show Boot/Online/FriendsHighscores"));
+            Assert.Contains("content [TextMeshProUGUI] \"Settings saved", Program.Run("show Boot/Menu"));
+            Assert.Contains("userName [Text] \"" + name + "\"", Program.Run("show Boot/Menu/Online/FriendsHighscores"));
         }
 
         [Fact]
         public void FacebookConnectsLinksTheAccountAndDisconnects()
         {
             var user = LoggedIn();
-            Program.Run("click Boot/Online/ConnectFacebook");
+            Program.Run("click Boot/Menu/Online/ConnectFacebook");
             Until(() => user.IsLoggedInToFb && user.LoggedUser.FacebookId != null);
             Assert.Equal(user.UserFbID, (string)ServerUser(user.Token)["FacebookId"]);
-            Assert.Contains("Connected to Facebook!", Program.Run("show Boot/Online"));
-            Assert.False(GameObject.Find("Boot/Online/ConnectFacebook").GetComponent<Button>().interactable);
+            Assert.Contains("Connected to Facebook!", Program.Run("show Boot/Menu"));
+            Assert.False(GameObject.Find("Boot/Menu/Online/ConnectFacebook").GetComponent<Button>().interactable);
 
-            Program.Run("click Boot/Online/LogOutFromFacebook");
+            Program.Run("click Boot/Menu/Online/LogOutFromFacebook");
             Assert.False(user.IsLoggedInToFb);
-            Assert.True(GameObject.Find("Boot/Online/ConnectFacebook").GetComponent<Button>().interactable);
+            Assert.True(GameObject.Find("Boot/Menu/Online/ConnectFacebook").GetComponent<Button>().interactable);
         }
 
         [Fact]
@@ -224,14 +228,15 @@ namespace Game.Tests
             user.SetUsername(Unique("cap"), (e, u) => error = e);
             Until(() => error != "pending");
             CurrencyManager.AddCoins(600 - CurrencyManager.Coins);
-            var panel = GameObject.Find("Boot/Online/CreateTeam").GetComponent<CreateTeamPanel>();
+            var panel = GameObject.Find("Boot/Menu/Online/CreateTeam").GetComponent<CreateTeamPanel>();
             panel.LoadView();
             Program.Frames(1);
             string name = Unique("Team ");
-            GameObject.Find("Boot/Online/CreateTeam/validator/teamName").GetComponent<InputField>().text = name;
-            Program.Run("click Boot/Online/CreateTeam/createButton");
+            GameObject.Find("Boot/Menu/Online/CreateTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("click Boot/Menu/Online/CreateTeam/createButton");
             Assert.Equal(600, CurrencyManager.Coins);
-            Program.Run("click Boot/Online/ModalWindow(Clone)/buttonsParent/YES");
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/YES");
             Until(() => Manager<TeamManager>.Instance.UserInTeam);
             Assert.Equal(100, CurrencyManager.Coins);
             Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
@@ -268,10 +273,10 @@ namespace Game.Tests
             int status;
             BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + Unique("9") + "\",\"token\":\"" + pal + "\"}", out status);
             LoggedIn();
-            Assert.DoesNotContain(name, Program.Run("show Boot/Online/FriendsHighscores"));
+            Assert.DoesNotContain(name, Program.Run("show Boot/Menu/Online/FriendsHighscores"));
 
-            Program.Run("click Boot/Online/ConnectFacebook");
-            Until(() => Program.Run("show Boot/Online/FriendsHighscores").Contains(name));
+            Program.Run("click Boot/Menu/Online/ConnectFacebook");
+            Until(() => Program.Run("show Boot/Menu/Online/FriendsHighscores").Contains(name));
             var row = BootScene.Online.GetComponentsInChildren<FriendHighscoreElement>().First(e => e.DataCache.Name == name);
             Until(() => row.transform.Find("avatar").GetComponent<Image>().sprite != null);
         }
@@ -322,14 +327,14 @@ namespace Game.Tests
             Until(() => Manager<ChatManager>.Instance.OldMessagesDownloaded && Manager<ChatManager>.Instance.Messages.Count > 0);
 
             // Opening the chat.
-            var chat = GameObject.Find("Boot/Online/Chat");
+            var chat = GameObject.Find("Boot/Menu/Online/Chat");
             chat.SetActive(false);
             chat.SetActive(true);
-            Assert.Contains("\"welcome\"", Program.Run("show Boot/Online/Chat"));
-            GameObject.Find("Boot/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = true;
-            Assert.DoesNotContain("\"welcome\"", Program.Run("show Boot/Online/Chat"));
-            GameObject.Find("Boot/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = false;
-            Assert.Contains("\"welcome\"", Program.Run("show Boot/Online/Chat"));
+            Assert.Contains("\"welcome\"", Program.Run("show Boot/Menu/Online/Chat"));
+            GameObject.Find("Boot/Menu/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = true;
+            Assert.DoesNotContain("\"welcome\"", Program.Run("show Boot/Menu/Online/Chat"));
+            GameObject.Find("Boot/Menu/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = false;
+            Assert.Contains("\"welcome\"", Program.Run("show Boot/Menu/Online/Chat"));
         }
     }
 }
