@@ -58,11 +58,15 @@ namespace Host
                     return Click(arg);
                 case "console":
                     return Opencoding.CommandHandlerSystem.CommandHandlers.Run(arg) + "\n";
+                case "tap":
+                case "hold":
+                case "release":
+                    return Kick(parts[0], arg);
                 case "quit":
                     EngineLoop.Quit();
                     return string.Empty;
                 default:
-                    return "unknown input: " + line + " (frames N, show PATH, click PATH, console COMMAND, quit)\n";
+                    return "unknown input: " + line + " (frames N, show PATH, click PATH, console COMMAND, tap|hold|release left|right, quit)\n";
             }
         }
 
@@ -81,6 +85,18 @@ namespace Host
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerClickHandler);
+            return string.Empty;
+        }
+
+        /// <summary>Presses (hold), releases (release) or both (tap) the left or right kick button, through its pointer handlers.</summary>
+        static string Kick(string action, string side)
+        {
+            if (side != "left" && side != "right") return "usage: " + action + " left|right\n";
+            var button = UnityEngine.Object.FindObjectsOfType<Zalvevex.KickButton>().FirstOrDefault(b => b.isLeft == (side == "left"));
+            if (button == null) return "no " + side + " kick button on the screen\n";
+            var pointer = new PointerEventData(EventSystem.current) { pointerPress = button.gameObject };
+            if (action != "release") button.OnPointerDown(pointer);
+            if (action != "hold") button.OnPointerUp(pointer);
             return string.Empty;
         }
 

@@ -180,6 +180,15 @@ namespace Zalvevex
 			StateChanged.Invoke(new StateChangeData { prev = previous, next = next });
 		}
 
+		/// <summary>
+		/// A new play session starts without the listeners of the last one.
+		/// </summary>
+		[RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
+		private static void ResetState()
+		{
+			StateChanged = new BetterEvent<StateChangeData>(10);
+		}
+
 		public struct StateChangeData
 		{
 			public TrickState prev;

@@ -81,10 +81,11 @@ namespace Game.Tests
             Timer.InvokeDelayed(0.5f, () => fired.Add("real"), true);
             var aborted = Timer.InvokeDelayed(0.1f, () => fired.Add("aborted"), true);
             aborted.Abort();
-            Time.timeScale = 0f;
+            // The kicker drives the time scale each frame; a pause stops game time.
+            PauseManager.SetPause(true);
             EngineLoop.RunSeconds(1f);
             Assert.Equal(new[] { "real" }, fired);
-            Time.timeScale = 1f;
+            PauseManager.SetPause(false);
             EngineLoop.RunSeconds(1f);
             Assert.Equal(new[] { "real", "game" }, fired);
         }

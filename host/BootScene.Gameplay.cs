@@ -1,0 +1,83 @@
+using System;
+using ExtraeLib;
+using UnityEngine;
+using UnityEngine.UI;
+using Zalvevex;
+using Zalvevex.Common;
+using Zalvevex.Common.GUI;
+using Zalvevex.GUI;
+
+namespace Host
+{
+    /// <summary>
+    /// The gameplay objects: the round and focus managers, the kicker, the ball, the tricks, the
+    /// game modes and the gameplay screens with the kick buttons. RoundManager wakes first, so its
+    /// events exist when the others add their listeners.
+    /// </summary>
+    public static partial class BootScene
+    {
+        public static GameObject Gameplay { get; private set; }
+
+        static partial void BuildGameplay()
+        {
+            // A fixed seed, so the same input lines play the same tricks on every run.
+            UnityEngine.Random.InitState(7);
+            Gameplay = Child(Root, "Gameplay", typeof(RoundManager), typeof(FocusManager), typeof(TrickStatsManager), typeof(StageAwards),
+                typeof(RandomStateStrategy), typeof(ScriptedStrategy));
+            var sounds = Child(Gameplay, "Sounds", typeof(AudioSource), typeof(SoundPlayer), typeof(BallSounds), typeof(KickerSounds));
+            var clip = Resources.Load<AudioClip>("Sounds/kick");
+            sounds.GetComponent<BallSounds>().groundSounds.Add(clip);
+            sounds.GetComponent<BallSounds>().bodySounds.Add(new BallSounds.Body2Sound { bodyPart = BodyPart.Foot, sounds = new System.Collections.Generic.List<AudioClip> { clip } });
+            sounds.GetComponent<KickerSounds>().neckTrickFeet.Add(clip);
+
+            var kicker = Child(Gameplay, "Kicker", typeof(Animator), typeof(NavMeshAgent), typeof(KickerController), typeof(KickerMotor));
+            kicker.GetComponent<Animator>().SetFloat(Animator.StringToHash("timeScale"), 1f);
+            var ball = Child(Gameplay, "Ball", typeof(BallController), typeof(BallFade));
+            var graphics = ball.GetComponent<BallController>().GraphicsTransform.gameObject;
+            graphics.AddComponent<MeshFilter>();
+            graphics.AddComponent<MeshRenderer>();
+
+            var tricks = Child(Gameplay, "Tricks", typeof(TrickManager));
+            var manager = tricks.GetComponent<TrickManager>();
+            var bounce = Trick<BounceTrick>(tricks, "Bounce", "{'_startsUnlocked':true,'_isLeftOrRight':true,'_transitionChance':0.5,'_sideSwitchChance':0.5,'_target':0,'_bounceTimings':[0.3,0.8],'_mirroredBounces':[],'_transition':{'slowTime':1.0,'medTime':0.8,'fastTime':0.6}}",
+                "[{'x':0.15,'y':0.4,'z':0.2},{'x':0.15,'y':0.6,'z':0.2}]");
+            Trick<BounceTrick>(tricks, "Head", "{'_startsUnlocked':true,'_isLeftOrRight':false,'_transitionChance':0.5,'_target':4,'_bounceTimings':[0.4],'_mirroredBounces':[],'_transition':{'slowTime':1.2,'medTime':1.0,'fastTime':0.8},'_animatorParams':{'trickId':2,'poseId':0}}",
+                "[{'x':0,'y':1.7,'z':0.1}]");
+            Trick<StallTrick>(tricks, "Stall", "{'_isLeftOrRight':true,'_transitionChance':0.5,'_target':0,'_animationDelay':0.4,'_stallTime':1.0,'_transition':{'slowTime':1.0,'medTime':0.8,'fastTime':0.6},'_animatorParams':{'trickId':3,'poseId':1}}",
+                "[{'x':0.15,'y':0.5,'z':0.2}]");
+            foreach (var idle in new[] { manager.startState, manager.failState, manager.successState })
+            {
+                idle.firstTrick = bounce;
+                idle.ballPosition = new Vector3(0.1f, 0f, 0.3f);
+            }
+
+            var modes = Child(Gameplay, "Modes", typeof(GameModeManager));
+            foreach (var (name, type) in new[] { ("GameStart", typeof(GameStartMode)), ("MainMenu", typeof(MainMenuMode)),
+                ("Campaign", typeof(CampaignMode)), ("Endless", typeof(EndlessMode)) })
+                Set(Child(modes, name, type).GetComponent(type), "_sceneName", name);
+
+            // The blurred result panels render from the main camera.
+            var camera = Child(Gameplay, "GameplayCamera", typeof(Camera), typeof(RenderBlurTexture));
+            camera.tag = "MainCamera";
+
+            var canvas = Child(Gameplay, "Canvas", typeof(Canvas), typeof(PanelManager));
+            var hud = Child(canvas, "GamePlayPanel", typeof(GamePlayPanel));
+            Child(hud, "Left", typeof(Image), typeof(KickButton)).GetComponent<KickButton>().isLeft = true;
+            Child(hud, "Right", typeof(Image), typeof(KickButton));
+            Child(hud, "Endless", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Endless;
+            Child(hud, "Campaign", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Campaign;
+            var result = Child(canvas, "FreeModeResultPanel", typeof(CanvasGroup), typeof(RawImage), typeof(FreeModeResultPanel));
+            Set(result.GetComponent<FreeModeResultPanel>(), "_startDelay", 1f);
+            Set(canvas.GetComponent<PanelManager>(), "_firstOpen", hud.GetComponent<GamePlayPanel>());
+        }
+
+        static T Trick<T>(GameObject tricks, string name, string settings, string positions) where T : TrickDefinition
+        {
+            var go = Child(tricks, name, typeof(T));
+            JsonUtility.FromJsonOverwrite(settings.Replace('\'', '"'), go.GetComponent<T>());
+            var variant = Child(go, "v0", typeof(TrickVariant)).GetComponent<TrickVariant>();
+            JsonUtility.FromJsonOverwrite(("{'_id':0,'_overrides':{'exitTime':true,'position':true,'movement':true},'_bouncePositions':" + positions + ",'_exitTime':0.3}").Replace('\'', '"'), variant);
+            return go.GetComponent<T>();
+        }
+    }
+}

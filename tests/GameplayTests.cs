@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Host;
+using UnityEngine;
+using Xunit;
+using Zalvevex;
+using Zalvevex.Common;
+
+namespace Game.Tests
+{
+    public class GameplayTests
+    {
+        static string SideOf(TrickState state) { return state.Parameters.side == TrickSide.Left ? "left" : "right"; }
+
+        /// <summary>Plays frames up to the given number of frames before the current bounce, then taps (both buttons for a centre trick).</summary>
+        static void TapOnTime(int framesEarly = 0, string side = null)
+        {
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            while (Time.time + EngineLoop.FrameTime * (1 + framesEarly) < state.NextBounceTime) Program.Frames(1);
+            if (!state.Definition.IsLeftOrRight)
+            {
+                Program.Run("hold left");
+                Program.Run("tap right");
+                Program.Run("release left");
+            }
+            else Program.Run("tap " + (side ?? SideOf(state)));
+            Program.Frames(1);
+        }
+
+        static List<RoundManager.TrickMadeData> StartRound(string mode)
+        {
+            Play.Start();
+            Program.Frames(5);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/" + mode);
+            Program.Frames(2);
+            if (mode == "Campaign") CampaignMode.StartStage(CampaignMode.GetScript(CampaignMode.Stages.MaxUnlocked));
+            var made = new List<RoundManager.TrickMadeData>();
+            RoundManager.TrickMade.Add(d => made.Add(d));
+            Program.Run("tap left");
+            return made;
+        }
+
+        [Fact]
+        public void EndlessTapsOnTimeBuildFrenzyAndAWrongTapEndsTheRoundWithANewHighScore()
+        {
+            var made = StartRound("Endless");
+            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            var trick = TrickManager.CurrentState.Definition;
+            TapOnTime();
+            Assert.All(made, d => Assert.Equal(TrickScore.Perfect, d.score));
+            Assert.Equal(2 * trick.Points, made[made.Count - 1].points);
+
+            var state = TrickManager.CurrentState;
+            while (!state.Definition.IsLeftOrRight) { TapOnTime(); state = TrickManager.CurrentState; }
+            // Outside frenzy a miss ends the round; in frenzy it only drops the frenzy level.
+            TapOnTime(0, SideOf(state) == "left" ? "right" : "left");
+            Assert.Equal(0, FocusManager.FrenzyLevel);
+            for (int i = 0; i < 100 && RoundManager.IsRunning; i++) Program.Frames(1);
+            if (RoundManager.IsRunning) Assert.Fail("round goes on");
+            Program.Frames(60);
+
+            int score = RoundManager.Score.Value;
+            Assert.Contains("score [TextMeshProUGUI] \"" + score + "\"", Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel"));
+            Assert.Contains("highScoreLabel", Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel"));
+            Assert.Equal(score, Manager<UserManager>.Instance.HighScore.Value);
+        }
+
+        [Theory]
+        [InlineData(3, null, TrickScore.Okay, false)]
+        [InlineData(8, null, null, true)]
+        [InlineData(0, "right", null, true)]
+        public void ATapIsJudgedByItsTimeAndSide(int framesEarly, string side, TrickScore? judged, bool fails)
+        {
+            var made = StartRound("Endless");
+            TapOnTime(framesEarly, side);
+            Program.Frames(3);
+            Assert.Equal(fails, !RoundManager.IsRunning);
+            if (judged.HasValue) Assert.Equal(judged.Value, made[0].score);
+            else Assert.Empty(made);
+            if (fails) Assert.Equal(side == null ? FailReason.MissingTap : FailReason.WrongInput, RoundManager.LastFailReason);
+        }
+
+        [Fact]
+        public void NoTapAtTheBounceFailsLate()
+        {
+            StartRound("Endless");
+            Program.Frames(60);
+            Assert.False(RoundManager.IsRunning);
+            Assert.Equal(FailReason.LateTap, RoundManager.LastFailReason);
+        }
+
+        [Fact]
+        public void CompletingAStageUnlocksTheNextAndAwardsExperienceAndItsTrick()
+        {
+            StageCompletedParams? completed = null;
+            StartRound("Campaign");
+            CampaignMode.StageCompleted += p => completed = p;
+            while (completed == null && RoundManager.IsRunning) TapOnTime();
+            Assert.True(completed.Value.isPerfect);
+            Assert.True(CampaignMode.Stages.IsCompleted(1));
+            Assert.Equal(2, CampaignMode.Stages.MaxUnlocked);
+            Assert.True(ExperienceManager.Points > 0);
+            Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(TrickAward)));
+        }
+    }
+}
