@@ -59,13 +59,28 @@ namespace Host
             // The blurred result panels render from the main camera.
             var camera = Child(Gameplay, "GameplayCamera", typeof(Camera), typeof(RenderBlurTexture));
             camera.tag = "MainCamera";
+            // The stage summary turns the alerts camera on while it shows.
+            Child(Gameplay, "AlertsCamera", typeof(Camera), typeof(AlertsCamera));
 
             var canvas = Child(Gameplay, "Canvas", typeof(Canvas), typeof(PanelManager));
+            Child(canvas, "Left", typeof(Image), typeof(KickButton)).GetComponent<KickButton>().isLeft = true;
+            Child(canvas, "Right", typeof(Image), typeof(KickButton));
             var hud = Child(canvas, "GamePlayPanel", typeof(GamePlayPanel));
-            Child(hud, "Left", typeof(Image), typeof(KickButton)).GetComponent<KickButton>().isLeft = true;
-            Child(hud, "Right", typeof(Image), typeof(KickButton));
             Child(hud, "Endless", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Endless;
             Child(hud, "Campaign", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Campaign;
+            Child(hud, "PlayLastStage", typeof(Image), typeof(Button), typeof(PlayLastStageButton));
+            Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
+            var summary = Child(canvas, "StageSummaryScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AudioSource), typeof(SoundPlayer), typeof(StageSummaryScreen));
+            // The badge's move tweens, found by their ids.
+            foreach (var id in new[] { "StageSucces.badge.moveIn", "StageSucces.badge.moveOut" })
+            {
+                var move = Child(summary, "Badge", typeof(DG.Tweening.DOTweenAnimation)).GetComponent<DG.Tweening.DOTweenAnimation>();
+                move.animationType = DG.Tweening.DOTweenAnimation.AnimationType.LocalMove;
+                move.id = id;
+                move.duration = 0.3f;
+                move.autoPlay = false;
+                move.autoKill = false;
+            }
             var result = Child(canvas, "FreeModeResultPanel", typeof(CanvasGroup), typeof(RawImage), typeof(FreeModeResultPanel));
             Set(result.GetComponent<FreeModeResultPanel>(), "_startDelay", 1f);
             Set(canvas.GetComponent<PanelManager>(), "_firstOpen", hud.GetComponent<GamePlayPanel>());
