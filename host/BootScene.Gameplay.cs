@@ -69,7 +69,8 @@ namespace Host
             Child(hud, "Endless", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Endless;
             Child(hud, "Campaign", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Campaign;
             Child(hud, "PlayLastStage", typeof(Image), typeof(Button), typeof(PlayLastStageButton));
-            Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
+            var campaign = Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
+            Child(campaign, "Restart", typeof(Image), typeof(Button), typeof(RestartStageButton));
             var summary = Child(canvas, "StageSummaryScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AudioSource), typeof(SoundPlayer), typeof(StageSummaryScreen));
             // The badge's move tweens, found by their ids.
             foreach (var id in new[] { "StageSucces.badge.moveIn", "StageSucces.badge.moveOut" })

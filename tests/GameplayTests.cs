@@ -101,5 +101,30 @@ namespace Game.Tests
             Assert.True(ExperienceManager.Points > 0);
             Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(TrickAward)));
         }
+    
+
+        [Fact]
+        public void NextStageStartsTheFollowingStageAndAFailedStageCanBeRestarted()
+        {
+            StartRound("Campaign");
+            while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
+            Program.Frames(90);
+            int failed = 0, started = 0;
+            CampaignMode.StageFailed += () => failed++;
+            CampaignMode.StageStarted += s => started++;
+
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/StageSummaryScreen/nextStageButton"));
+            Assert.Equal(2, CampaignMode.CurrentStage);
+            Program.Frames(5);
+            Program.Run("tap left");
+            TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+            Assert.Equal(1, failed);
+            Assert.False(CampaignMode.Stages.IsCompleted(2));
+
+            Program.Frames(90);
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Restart"));
+            Assert.Equal(2, started);
+            Assert.Equal(2, CampaignMode.CurrentStage);
+        }
     }
 }
