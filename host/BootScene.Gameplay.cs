@@ -51,6 +51,9 @@ namespace Host
                 idle.ballPosition = new Vector3(0.1f, 0f, 0.3f);
             }
 
+            // The statistics keep an entry per trick of the trick manager, awake by now.
+            Child(Gameplay, "Stats", typeof(StatsManager));
+
             var modes = Child(Gameplay, "Modes", typeof(GameModeManager));
             foreach (var (name, type) in new[] { ("GameStart", typeof(GameStartMode)), ("MainMenu", typeof(MainMenuMode)),
                 ("Campaign", typeof(CampaignMode)), ("Endless", typeof(EndlessMode)) })

@@ -126,5 +126,26 @@ namespace Game.Tests
             Assert.Equal(2, started);
             Assert.Equal(2, CampaignMode.CurrentStage);
         }
+    
+
+        [Fact]
+        public void TrickStatisticsCountMadePerfectAndMissedTricksAndAreSaved()
+        {
+            var data = Play.Start();
+            Program.Frames(5);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Frames(2);
+            Program.Run("tap left");
+            TapOnTime();
+            TapOnTime(3);
+            Program.Frames(60);
+            var bounce = StatsManager.Data.GetTrickStats("Bounce");
+            Assert.Equal(2, bounce.tricksMade);
+            Assert.Equal(1, bounce.perfectCount);
+            Assert.Equal(1, bounce.failCount + StatsManager.Data.GetTrickStats("Head").failCount);
+
+            Play.Restart(data);
+            Assert.Equal(2, StatsManager.Data.GetTrickStats("Bounce").tricksMade);
+        }
     }
 }
