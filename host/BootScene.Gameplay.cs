@@ -85,6 +85,9 @@ namespace Host
                 move.autoPlay = false;
                 move.autoKill = false;
             }
+            // The campaign's stage list, one tile per stage made from the list's element.
+            var stages = Child(canvas, "StageList", typeof(ScrollRect), typeof(StageList));
+            Set(stages.GetComponent<StageList>(), "_elementPrefab", Child(stages, "Stage", typeof(Image), typeof(StageListButton)).GetComponent<StageListButton>());
             var result = Child(canvas, "FreeModeResultPanel", typeof(CanvasGroup), typeof(RawImage), typeof(FreeModeResultPanel));
             Set(result.GetComponent<FreeModeResultPanel>(), "_startDelay", 1f);
             Set(canvas.GetComponent<PanelManager>(), "_firstOpen", hud.GetComponent<GamePlayPanel>());

@@ -147,5 +147,29 @@ namespace Game.Tests
             Play.Restart(data);
             Assert.Equal(2, StatsManager.Data.GetTrickStats("Bounce").tricksMade);
         }
+    
+
+        [Fact]
+        public void TheStageListShowsCompletedCurrentAndLockedStagesAndATileStartsItsStage()
+        {
+            Play.Start();
+            Program.Frames(5);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(2);
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/StageList/container/Stage(Clone)"));
+            Assert.Equal(1, CampaignMode.CurrentStage);
+            Program.Frames(5);
+            Program.Run("tap left");
+            while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
+
+            // As on the next entry into the campaign.
+            GameObject.Find("Boot/Gameplay/Canvas/StageList").GetComponent<Zalvevex.GUI.StageList>().Refresh();
+            var tiles = GameObject.Find("Boot/Gameplay/Canvas/StageList/container").GetComponentsInChildren<Zalvevex.GUI.StageListButton>();
+            Assert.Equal(1f, tiles[0].transform.Find("perfectTile").GetComponent<CanvasGroup>().alpha);
+            Assert.True(tiles[1].transform.Find("currentTile").GetComponent<UnityEngine.UI.Image>().enabled);
+            Assert.True(tiles[1].transform.Find("button").GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.False(tiles[2].transform.Find("button").GetComponent<UnityEngine.UI.Button>().interactable);
+        }
     }
 }
