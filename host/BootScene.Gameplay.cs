@@ -11,8 +11,8 @@ namespace Host
 {
     /// <summary>
     /// The gameplay objects: the round and focus managers, the kicker, the ball, the tricks, the
-    /// game modes and the gameplay screens with the kick buttons. RoundManager wakes first, so its
-    /// events exist when the others add their listeners.
+    /// game modes and the gameplay screens with the kick buttons. The round's manager is on
+    /// Managers and wakes before these, so its events exist when they add their listeners.
     /// </summary>
     public static partial class BootScene
     {
@@ -22,7 +22,7 @@ namespace Host
         {
             // A fixed seed, so the same input lines play the same tricks on every run.
             UnityEngine.Random.InitState(7);
-            Gameplay = Child(Root, "Gameplay", typeof(RoundManager), typeof(FocusManager), typeof(TrickStatsManager), typeof(StageAwards),
+            Gameplay = Child(Root, "Gameplay", typeof(FocusManager), typeof(TrickStatsManager), typeof(StageAwards),
                 typeof(RandomStateStrategy), typeof(ScriptedStrategy));
             var sounds = Child(Gameplay, "Sounds", typeof(AudioSource), typeof(SoundPlayer), typeof(BallSounds), typeof(KickerSounds));
             var clip = Resources.Load<AudioClip>("Sounds/kick");
@@ -60,11 +60,6 @@ namespace Host
                 Set(Child(modes, name, type).GetComponent(type), "_sceneName", name);
 
             // The blurred result panels render from the main camera.
-            var camera = Child(Gameplay, "GameplayCamera", typeof(Camera), typeof(RenderBlurTexture));
-            camera.tag = "MainCamera";
-            // The stage summary turns the alerts camera on while it shows.
-            Child(Gameplay, "AlertsCamera", typeof(Camera), typeof(AlertsCamera));
-
             var canvas = Child(Gameplay, "Canvas", typeof(Canvas), typeof(PanelManager));
             Child(canvas, "Left", typeof(Image), typeof(KickButton)).GetComponent<KickButton>().isLeft = true;
             Child(canvas, "Right", typeof(Image), typeof(KickButton));

@@ -11,6 +11,17 @@ public class FocusManager : Manager<FocusManager>
 	public static BetterEvent FrenzyLevelIncreased = new BetterEvent ();
 	public static BetterEvent FrenzyLevelDropped = new BetterEvent ();
 
+	/// <summary>
+	/// A new play session starts without the listeners of the last one.
+	/// </summary>
+	[RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
+	private static void ResetListeners()
+	{
+		FocusChanged = new BetterEvent<float> ();
+		FrenzyLevelIncreased = new BetterEvent ();
+		FrenzyLevelDropped = new BetterEvent ();
+	}
+
 	public static bool MissedTrickHandler(FailReason reason)
 	{
 		// True only outside frenzy with the meter under a third full.

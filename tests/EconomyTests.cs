@@ -18,11 +18,8 @@ namespace Game.Tests
         public EconomyTests()
         {
             UnbiasedTime.Instance.Offset = TimeSpan.Zero;
-            Play.Start();
-            // The main menu shows the changelog a second after the first start: closed here.
-            Program.Frames(45);
-            Zalvevex.Common.GUI.ModalManager.CloseCurrentModal();
-            Program.Frames(12);
+            Play.StartChangelogSeen();
+            Program.Frames(2);
         }
 
         public void Dispose()
@@ -177,6 +174,10 @@ namespace Game.Tests
             var quests = ShrekinhoQuestManager.Instance;
             // Only the trick-streak quest is handed out (10 tricks in a row, 100 coins).
             Set(quests, "_quests", new[] { "Zalvevex.QuestCombo" });
+            foreach (var quest in quests.ActiveQuests.ToArray())
+                quests.RemoveQuest(quest);
+            for (int i = 0; i < 3; i++)
+                quests.AddRandomQuest();
             Click("Boot/Economy/OpenQuests");
             Assert.Equal(3, quests.ActiveQuests.Count);
             Assert.Equal("Make 10 tricks in a row", Text(Panels + "Quests/QuestList/elementPrefab(Clone)/Description"));

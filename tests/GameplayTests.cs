@@ -28,7 +28,7 @@ namespace Game.Tests
 
         static List<RoundManager.TrickMadeData> StartRound(string mode)
         {
-            Play.Start();
+            Play.StartChangelogSeen();
             Program.Frames(5);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/" + mode);
             Program.Frames(2);
@@ -67,10 +67,11 @@ namespace Game.Tests
         [Theory]
         [InlineData(3, null, TrickScore.Okay, false)]
         [InlineData(8, null, null, true)]
-        [InlineData(0, "right", null, true)]
+        [InlineData(0, "wrong", null, true)]
         public void ATapIsJudgedByItsTimeAndSide(int framesEarly, string side, TrickScore? judged, bool fails)
         {
             var made = StartRound("Endless");
+            if (side == "wrong") side = SideOf(TrickManager.CurrentState) == "left" ? "right" : "left";
             TapOnTime(framesEarly, side);
             Program.Frames(3);
             Assert.Equal(fails, !RoundManager.IsRunning);
@@ -131,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void TrickStatisticsCountMadePerfectAndMissedTricksAndAreSaved()
         {
-            var data = Play.Start();
+            var data = Play.StartChangelogSeen();
             Program.Frames(5);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Frames(2);
@@ -152,7 +153,7 @@ namespace Game.Tests
         [Fact]
         public void TheStageListShowsCompletedCurrentAndLockedStagesAndATileStartsItsStage()
         {
-            Play.Start();
+            Play.StartChangelogSeen();
             Program.Frames(5);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");

@@ -47,13 +47,9 @@ namespace Game.Tests
 
         static UserManager LoggedIn()
         {
-            Play.Start();
+            Play.StartChangelogSeen();
             var user = Manager<UserManager>.Instance;
             Until(() => user.IsLoggedIn && Manager<TeamManager>.Instance.TeamInfoInitialized);
-            // The main menu shows the changelog a second after the first start: closed here.
-            Program.Frames(45);
-            Zalvevex.Common.GUI.ModalManager.CloseCurrentModal();
-            Program.Frames(12);
             return user;
         }
 

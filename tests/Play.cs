@@ -25,6 +25,15 @@ namespace Game.Tests
             return dataPath;
         }
 
+        /// <summary>Starts on a new save that has seen this version's changelog, so none opens.</summary>
+        public static string StartChangelogSeen()
+        {
+            var dataPath = NewDataFolder();
+            Directory.CreateDirectory(dataPath);
+            File.WriteAllText(Path.Combine(dataPath, "playerprefs.json"), "{\"elmevex.version_code\": \"" + Application.version + "\"}");
+            return Start(dataPath);
+        }
+
         /// <summary>Ends the run as the quit input does and starts the program again on the same data.</summary>
         public static void Restart(string dataPath)
         {

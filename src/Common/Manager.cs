@@ -21,6 +21,8 @@ namespace Zalvevex.Common
                     _instance = FindObjectOfType<T>();
                     if (_instance == null)
                         _instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                    // Found before it woke: it is initialized now, for its first caller.
+                    (_instance as Manager<T>).Init();
                 }
                 return _instance;
             }

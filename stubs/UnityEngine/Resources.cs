@@ -166,7 +166,13 @@ namespace UnityEngine
 
         internal static string PathOf(Object asset) { return asset != null && _paths.TryGetValue(asset, out var p) ? p : null; }
 
-        internal static void Clear() { _loaded.Clear(); _paths.Clear(); }
+        /// <summary>A new play session: the loaded assets are gone, so they are read again.</summary>
+        internal static void Clear()
+        {
+            foreach (var asset in _loaded.Values) if (!ReferenceEquals(asset, null)) asset.destroyed = true;
+            _loaded.Clear();
+            _paths.Clear();
+        }
     }
 
     public class ResourceRequest : AsyncOperation

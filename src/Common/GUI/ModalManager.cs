@@ -25,11 +25,24 @@ namespace Zalvevex.Common.GUI
                 manager._free.Remove(window);
             }
             else
-            {
-                window = Instantiate(manager._windowPrefab);
-                window.Initialize();
-            }
+                window = manager.CreateWindow();
             window.Panel.SwitchParent(PanelManager.Current);
+            return window;
+        }
+
+        /// <summary>
+        /// One window is made at start, while the main camera still renders: a blurred window
+        /// takes its camera when it is made, and an open one turns the camera off.
+        /// </summary>
+        protected override void Initialize()
+        {
+            _free.Add(CreateWindow());
+        }
+
+        private ModalWindow CreateWindow()
+        {
+            var window = Instantiate(_windowPrefab);
+            window.Initialize();
             return window;
         }
 
