@@ -69,7 +69,7 @@ namespace Zalvevex
 		{
 			// Looks only in namespace Zalvevex of Assembly-CSharp, so className must be the bare
 			// class name without namespace.
-			return Type.GetType("Zalvevex." + className);
+			return Type.GetType("Zalvevex." + className + ", Assembly-CSharp");
 		}
 
 	}
