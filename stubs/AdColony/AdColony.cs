@@ -41,18 +41,16 @@ namespace AdColony
 
     public static class Ads
     {
-        static readonly List<KeyValuePair<int, Action>> _pending = new List<KeyValuePair<int, Action>>();
         static readonly HashSet<string> _zones = new HashSet<string>();
 
         static Ads()
         {
-            EngineLoop.Updated += Deliver;
             EngineLoop.Resetting += () =>
             {
                 OnConfigurationCompleted = null;
                 OnRequestInterstitial = null;
                 OnRewardGranted = null;
-                _pending.Clear();
+
                 _zones.Clear();
                 IsConfigured = false;
                 AppId = null;
@@ -94,7 +92,7 @@ namespace AdColony
             if (!string.IsNullOrEmpty(appId) && zoneIds != null)
                 foreach (var id in zoneIds)
                     if (!string.IsNullOrEmpty(id) && _zones.Add(id)) zones.Add(new Zone(id));
-            Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 IsConfigured = true;
                 OnConfigurationCompleted?.Invoke(zones);
@@ -105,7 +103,7 @@ namespace AdColony
         /// never answers.</summary>
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
-            Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 if (IsConfigured && zoneId != null && _zones.Contains(zoneId))
                     OnRequestInterstitial?.Invoke(new InterstitialAd(zoneId));
@@ -120,29 +118,13 @@ namespace AdColony
             ad.Expired = true;
             IsShowing = true;
             Shown.Add(ad.ZoneId);
-            Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 IsShowing = false;
                 KeyValuePair<string, int> reward;
                 if (RewardedZones.TryGetValue(ad.ZoneId, out reward))
                     OnRewardGranted?.Invoke(ad.ZoneId, true, reward.Key, reward.Value);
             });
-        }
-
-        static void Later(Action action)
-        {
-            _pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        static void Deliver()
-        {
-            foreach (var p in _pending.ToArray())
-                if (p.Key < Time.frameCount)
-                {
-                    _pending.Remove(p);
-                    try { p.Value(); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
         }
     }
 }

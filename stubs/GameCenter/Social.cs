@@ -16,14 +16,10 @@ namespace UnityEngine.SocialPlatforms
     /// <summary>Host and test side (not part of the engine): what Game Center has received.</summary>
     public static class GameCenterStandIn
     {
-        static readonly List<KeyValuePair<int, Action>> _pending = new List<KeyValuePair<int, Action>>();
-
         static GameCenterStandIn()
         {
-            EngineLoop.Updated += Deliver;
             EngineLoop.Resetting += () =>
             {
-                _pending.Clear();
                 Achievements.Clear();
                 Scores.Clear();
                 AchievementsWindowShown = 0;
@@ -43,22 +39,6 @@ namespace UnityEngine.SocialPlatforms
 
         public static int AchievementsWindowShown { get; internal set; }
         public static int LeaderboardWindowShown { get; internal set; }
-
-        internal static void Later(Action action)
-        {
-            _pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        static void Deliver()
-        {
-            foreach (var p in _pending.ToArray())
-                if (p.Key < Time.frameCount)
-                {
-                    _pending.Remove(p);
-                    try { p.Value(); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
-        }
     }
 
     internal class GameCenterLocalUser : ILocalUser
@@ -67,7 +47,7 @@ namespace UnityEngine.SocialPlatforms
 
         public void Authenticate(Action<bool> callback)
         {
-            GameCenterStandIn.Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 authenticated = GameCenterStandIn.SignInSucceeds;
                 callback?.Invoke(authenticated);
@@ -97,14 +77,14 @@ namespace UnityEngine
                 GameCenterStandIn.Achievements.TryGetValue(achievementID, out old);
                 GameCenterStandIn.Achievements[achievementID] = Math.Max(old, progress);
             }
-            GameCenterStandIn.Later(() => callback?.Invoke(ok));
+            EngineLoop.NextFrame(() => callback?.Invoke(ok));
         }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
             bool ok = user.authenticated && !string.IsNullOrEmpty(board);
             if (ok) GameCenterStandIn.Scores.Add(new KeyValuePair<string, long>(board, score));
-            GameCenterStandIn.Later(() => callback?.Invoke(ok));
+            EngineLoop.NextFrame(() => callback?.Invoke(ok));
         }
 
         public static void ShowAchievementsUI() { GameCenterStandIn.AchievementsWindowShown++; }

@@ -39,12 +39,9 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        static readonly List<KeyValuePair<int, Action>> _pending = new List<KeyValuePair<int, Action>>();
-
         static InterstitialAd()
         {
-            EngineLoop.Updated += Deliver;
-            EngineLoop.Resetting += () => { _pending.Clear(); Shown.Clear(); };
+            EngineLoop.Resetting += () => { Shown.Clear(); };
         }
 
         readonly string _adUnitId;
@@ -69,7 +66,7 @@ namespace GoogleMobileAds.Api
         {
             if (_destroyed || _loading || _loaded) return;
             _loading = true;
-            Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 _loading = false;
                 if (_destroyed) return;
@@ -95,7 +92,7 @@ namespace GoogleMobileAds.Api
             _loaded = false;
             Shown.Add(_adUnitId);
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 if (!_destroyed) OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
@@ -105,22 +102,6 @@ namespace GoogleMobileAds.Api
         {
             _destroyed = true;
             _loaded = false;
-        }
-
-        static void Later(Action action)
-        {
-            _pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        static void Deliver()
-        {
-            foreach (var p in _pending.ToArray())
-                if (p.Key < Time.frameCount)
-                {
-                    _pending.Remove(p);
-                    try { p.Value(); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
         }
     }
 }

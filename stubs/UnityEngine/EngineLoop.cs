@@ -29,6 +29,7 @@ namespace UnityEngine
         static readonly List<PendingDestroy> _destroys = new List<PendingDestroy>();
         static readonly List<AsyncOperation> _operations = new List<AsyncOperation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<KeyValuePair<int, Action>> _later = new List<KeyValuePair<int, Action>>();
         static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 
         /// <summary>Seconds of game time per frame before timeScale.</summary>
@@ -52,6 +53,7 @@ namespace UnityEngine
             _destroys.Clear();
             _operations.Clear();
             coroutines.Clear();
+            _later.Clear();
             Time.Reset();
             Resources.Clear();
             PlayerPrefs.Forget();
@@ -75,6 +77,9 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) { _objects.Add(go); }
+
+        /// <summary>Runs the action on the next frame, after Update: how a stand-in answers asynchronously.</summary>
+        public static void NextFrame(Action action) { _later.Add(new KeyValuePair<int, Action>(Time.frameCount, action)); }
 
         internal static IEnumerable<GameObject> AllGameObjects()
         {
@@ -112,6 +117,13 @@ namespace UnityEngine
             foreach (var op in _operations.ToArray())
                 if (--op.framesLeft <= 0) { _operations.Remove(op); op.Finish(); }
             RunCoroutines(false);
+            foreach (var later in _later.ToArray())
+                if (later.Key < Time.frameCount)
+                {
+                    _later.Remove(later);
+                    try { later.Value(); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
             Updated?.Invoke();
             foreach (var b in LiveBehaviours())
                 if (b.isActiveAndEnabled && b.started) CallMessage(b, "LateUpdate", null);

@@ -80,22 +80,20 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        static readonly List<KeyValuePair<int, Action>> _pending = new List<KeyValuePair<int, Action>>();
         static readonly List<string> _paidForTests = new List<string>();
 
         static UnityPurchasing()
         {
-            EngineLoop.Updated += Deliver;
-            EngineLoop.Resetting += () => { _pending.Clear(); _paidForTests.Clear(); };
+            EngineLoop.Resetting += () => { _paidForTests.Clear(); };
         }
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var controller = new StoreController(listener, builder.products);
             if (builder.products.Count == 0)
-                Later(() => listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable));
+                EngineLoop.NextFrame(() => listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable));
             else
-                Later(() => listener.OnInitialized(controller, controller));
+                EngineLoop.NextFrame(() => listener.OnInitialized(controller, controller));
         }
 
         /// <summary>
@@ -105,22 +103,6 @@ namespace UnityEngine.Purchasing
         public static void PayNextPurchaseForTests(string productId)
         {
             _paidForTests.Add(productId);
-        }
-
-        static void Later(Action action)
-        {
-            _pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        static void Deliver()
-        {
-            foreach (var p in _pending.ToArray())
-                if (p.Key < Time.frameCount)
-                {
-                    _pending.Remove(p);
-                    try { p.Value(); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
         }
 
         class StoreController : IStoreController, IExtensionProvider
@@ -139,11 +121,11 @@ namespace UnityEngine.Purchasing
                 var definition = _products.Find(d => d.id == productId);
                 var product = new Product(definition ?? new ProductDefinition(productId, ProductType.Consumable));
                 if (definition == null)
-                    Later(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable));
+                    EngineLoop.NextFrame(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable));
                 else if (_paidForTests.Remove(productId))
-                    Later(() => _listener.ProcessPurchase(new PurchaseEventArgs(product)));
+                    EngineLoop.NextFrame(() => _listener.ProcessPurchase(new PurchaseEventArgs(product)));
                 else
-                    Later(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
+                    EngineLoop.NextFrame(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
             }
         }
     }

@@ -106,12 +106,9 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        static readonly List<KeyValuePair<int, Action>> _pending = new List<KeyValuePair<int, Action>>();
-
         static Advertisement()
         {
-            EngineLoop.Updated += Deliver;
-            EngineLoop.Resetting += () => { isInitialized = false; _pending.Clear(); };
+            EngineLoop.Resetting += () => { isInitialized = false; };
         }
 
         public static bool isSupported { get { return true; } }
@@ -126,18 +123,7 @@ namespace UnityEngine.Advertisements
         {
             var result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
             var callback = showOptions?.resultCallback;
-            if (callback != null) _pending.Add(new KeyValuePair<int, Action>(Time.frameCount, () => callback(result)));
-        }
-
-        static void Deliver()
-        {
-            foreach (var p in _pending.ToArray())
-                if (p.Key < Time.frameCount)
-                {
-                    _pending.Remove(p);
-                    try { p.Value(); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
+            if (callback != null) EngineLoop.NextFrame(() => callback(result));
         }
     }
 }
