@@ -2,13 +2,12 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Zalvevex.Common;
 
 namespace Zalvevex
 {
     /// <summary>
-    /// The root of the boot scene: reads the save, then loads the core scene additively, reporting
-    /// the progress from 0 to 1 to the loading screen.
+    /// The root of the boot scene: loads the core scene additively, reporting the progress from 0
+    /// to 1 to the loading screen.
     /// </summary>
     public class BootStrapper : MonoBehaviour
     {
@@ -19,7 +18,6 @@ namespace Zalvevex
 
         private IEnumerator Start()
         {
-            PersistentStorage.Load(false);
             OnProgressChanged(0.1f);
 
             var loading = SceneManager.LoadSceneAsync(_coreScene, LoadSceneMode.Additive);
