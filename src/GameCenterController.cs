@@ -14,6 +14,7 @@ namespace Zalvevex
 		public const string BEST_STYLE_LEADERBOARD = "best_style";
 
 		private List<int> _frenzyCache;
+		private int _highScoreAtStart;
 
 		protected override void Initialize ()
 		{
@@ -21,6 +22,9 @@ namespace Zalvevex
 			ExperienceManager.LeveledUp += OnLevelUp;
 			FocusManager.FrenzyLevelIncreased.Add (OnFrenzyLevelChanged);
 			RoundManager.Finished.Add (OnRoundFinished);
+			// The result panel saves the new high score as the round finishes, so a best score is
+			// judged against the high score the round started with.
+			RoundManager.Started.Add (() => _highScoreAtStart = (int)Manager<UserManager>.Instance.HighScore);
 		}
 
 		private void OnLevelUp(LevelUpData data)
@@ -46,7 +50,7 @@ namespace Zalvevex
 
 		private void OnRoundFinished()
 		{
-			if (((int)RoundManager.Score > (int)Manager<UserManager>.Instance.HighScore
+			if (((int)RoundManager.Score > _highScoreAtStart
 			    && GameModeManager.CurrentMode is EndlessMode)
 			    || _frenzyCache.Count > 0) 
 			{
@@ -58,7 +62,7 @@ namespace Zalvevex
 
 		private void CompleteRoundFinished()
 		{
-			if (((int)RoundManager.Score > (int)Manager<UserManager>.Instance.HighScore
+			if (((int)RoundManager.Score > _highScoreAtStart
 			    && GameModeManager.CurrentMode is EndlessMode)) 
 			{
 				Manager<GameCenterManager>.Instance.ReportScore ((int)RoundManager.Score, BEST_SCORE_LEADERBOARD);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's services: RemoteSettings (no server: every key answers its
 // default), Analytics and CrashReporting (nothing is sent: the events, and after Init the
 // exceptions logged, are recorded for tests), and the legacy Advertisements (ads are ready after
-// Initialize; Show reports its result through the callback on a later frame).
+// Initialize; Show reports its result through the callback on a later frame and records the placement shown).
 using System;
 using System.Collections.Generic;
 
@@ -108,8 +108,11 @@ namespace UnityEngine.Advertisements
     {
         static Advertisement()
         {
-            EngineLoop.Resetting += () => { isInitialized = false; };
+            EngineLoop.Resetting += () => { isInitialized = false; Shown.Clear(); };
         }
+
+        /// <summary>Host and test side (not part of the SDK): the placement ids of the ads shown, in order.</summary>
+        public static readonly List<string> Shown = new List<string>();
 
         public static bool isSupported { get { return true; } }
         public static bool isInitialized { get; private set; }
@@ -122,6 +125,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             var result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
+            if (result == ShowResult.Finished) Shown.Add(placementId);
             var callback = showOptions?.resultCallback;
             if (callback != null) EngineLoop.NextFrame(() => callback(result));
         }

@@ -1,0 +1,157 @@
+using System;
+using Area730.Notifications;
+using Fabric.Answers;
+using Host;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+using Zalvevex;
+using Zalvevex.Common;
+
+namespace Game.Tests
+{
+    public class ServicesTests : IDisposable
+    {
+        public ServicesTests()
+        {
+            UnbiasedTime.Instance.Offset = TimeSpan.Zero;
+            Play.StartChangelogSeen();
+            // The ad configuration is fetched from the server stand-in after the country code: let
+            // both answer before the clock is moved, since a configuration read later restarts
+            // the first-ad interval from then.
+            for (int i = 0; i < 200 && !Geolocation.Instance.IsReady; i++) { Program.Frames(1); System.Threading.Thread.Sleep(5); }
+            for (int i = 0; i < 20; i++) { Program.Frames(1); System.Threading.Thread.Sleep(5); }
+        }
+
+        static void PassMinutes(double minutes)
+        {
+            UnbiasedTime.Instance.Offset += TimeSpan.FromMinutes(minutes);
+        }
+
+        public void Dispose() { UnbiasedTime.Instance.Offset = TimeSpan.Zero; }
+
+        /// <summary>Plays an endless round that ends for want of a tap, then waits for the result panel and its ad.</summary>
+        static void PlayLostRound()
+        {
+            if (GameModeManager.CurrentMode is not EndlessMode) Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Frames(2);
+            Program.Run("tap left");
+            Program.Frames(2);
+            Assert.True(RoundManager.IsRunning);
+            Program.Frames(200);
+            Assert.False(RoundManager.IsRunning);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnInterstitialShowsAfterTheConfiguredRoundsButNeverToAPayingUser(bool paying)
+        {
+            if (paying)
+            {
+                UnityPurchasing.PayNextPurchaseForTests("com.zalvevexinteractive.kickerinhoworld.gempack1");
+                Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
+                Program.Frames(5);
+                Assert.True(Manager<InAppManager>.Instance.IsPayingUser);
+            }
+            // Past the first-ad interval of the default configuration (30 s; 2 rounds).
+            PassMinutes(5);
+            PlayLostRound();
+            Assert.Empty(Advertisement.Shown);
+            PassMinutes(5);
+            PlayLostRound();
+            if (paying) Assert.Empty(Advertisement.Shown);
+            else Assert.Equal(new[] { "video" }, Advertisement.Shown);
+        }
+
+        [Fact]
+        public void BlockingAdsKeepsTheInterstitialAwayUntilTheBlockEnds()
+        {
+            Program.Run("console AdBlock 600");
+            PassMinutes(5);
+            PlayLostRound();
+            PassMinutes(3);
+            PlayLostRound();
+            Assert.Empty(Advertisement.Shown);
+
+            PassMinutes(4);
+            PlayLostRound();
+            Assert.Equal(new[] { "video" }, Advertisement.Shown);
+        }
+
+        [Fact]
+        public void ACompletedRewardedVideoCallsBackWithSuccessAndIsReported()
+        {
+            bool? result = null;
+            Manager<AdController>.Instance.ShowRewardedVideo(ok => result = ok);
+            Program.Frames(3);
+            Assert.True(result);
+            Assert.Equal(new[] { "rewardedVideo" }, Advertisement.Shown);
+            Assert.Contains(UnityEngine.Analytics.Analytics.customEvents, e => e.Key == CommonEvents.REWARDED_VIDEOS_COMPLETED);
+            Assert.Contains(Answers.Events, e => e.Name == CommonEvents.REWARDED_VIDEOS_COMPLETED);
+        }
+
+        [Fact]
+        public void AFinishedRoundIsLoggedToUnityAnalyticsAndAnswers()
+        {
+            PlayLostRound();
+            Assert.Contains(UnityEngine.Analytics.Analytics.customEvents, e => e.Key == SpecificEvents.GAME_PLAYED);
+            Assert.Contains(Answers.Events, e => e.Name == SpecificEvents.GAME_PLAYED);
+        }
+
+        [Fact]
+        public void ClaimingTheDailyRewardSchedulesItsNotificationAndSwitchingOffCancelsIt()
+        {
+            Program.Frames(100);
+            Assert.Equal(string.Empty, Program.Run("click Boot/Economy/OpenDailyRewards"));
+            Program.Frames(12);
+            Assert.Equal(string.Empty, Program.Run("click Boot/Menu/DailyRewards/claimButton"));
+            Program.Frames(12);
+            var daily = Assert.Single(AndroidNotifications.Scheduled, n => n.Id == NotificationManager.IdOf("DailyReward"));
+            Assert.InRange(daily.DelayMilliseconds, (long)TimeSpan.FromHours(23.9).TotalMilliseconds, (long)TimeSpan.FromHours(24).TotalMilliseconds);
+
+            // As the settings toggle does.
+            NotificationManager.IsEnabled = false;
+            Assert.Empty(AndroidNotifications.Scheduled);
+            Assert.Equal(0, PlayerPrefs.GetInt("elmevex.notifications.enabled", 1));
+        }
+
+        /// <summary>Plays frames up to the current bounce, then taps the side (both buttons for a centre trick).</summary>
+        static void TapOnTime(bool wrong = false)
+        {
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            while (Time.time + EngineLoop.FrameTime < state.NextBounceTime) Program.Frames(1);
+            bool left = state.Parameters.side == TrickSide.Left;
+            if (!state.Definition.IsLeftOrRight)
+            {
+                Program.Run("hold left");
+                Program.Run("tap right");
+                Program.Run("release left");
+            }
+            else Program.Run("tap " + (left != wrong ? "left" : "right"));
+            Program.Frames(1);
+        }
+
+        [Fact]
+        public void AnEndlessRoundWithAFrenzyCompletesItsAchievementAndReportsTheBestScore()
+        {
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Frames(2);
+            Program.Run("tap left");
+            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            int multiplier = FocusManager.FrenzyMultiplier;
+            while (RoundManager.IsRunning)
+            {
+                if (TrickManager.CurrentState.Definition.IsLeftOrRight) TapOnTime(wrong: true);
+                else TapOnTime();
+            }
+            int score = RoundManager.Score.Value;
+            Program.Frames(60);
+
+            Assert.True(GameCenterStandIn.Achievements.ContainsKey("Frenzy" + multiplier));
+            Assert.Contains(new System.Collections.Generic.KeyValuePair<string, long>(GameCenterController.BEST_SCORE_LEADERBOARD, score), GameCenterStandIn.Scores);
+        }
+    }
+}
