@@ -82,17 +82,6 @@ namespace Host
                 Child(canvas, "Open" + panel.name, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.Open);
         }
 
-        static T Get<T>(object target, string field) where T : class
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (f != null) return f.GetValue(target) as T;
-            }
-            throw new System.MissingFieldException(target.GetType().Name, field);
-        }
-
         /// <summary>The splashes the awards and alerts play: each ends after a short delay.</summary>
         static void BuildAlertSplashes()
         {

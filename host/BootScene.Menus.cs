@@ -98,12 +98,7 @@ namespace Host
         /// </summary>
         static void Link(Component target, string field, Object value)
         {
-            var type = target.GetType();
-            System.Reflection.FieldInfo f = null;
-            for (; f == null && type != null; type = type.BaseType)
-                f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            var old = f.GetValue(target) as Object;
+            var old = Get<Object>(target, field);
             var blank = old is Component c ? c.gameObject : old as GameObject;
             if (blank != null && blank.transform.parent == target.transform && blank.name == field.TrimStart('_'))
                 Object.DestroyImmediate(blank);

@@ -101,17 +101,25 @@ namespace Game.Tests
             Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
         }
 
-        [Fact]
-        public void AJoinedTeamsChatLoadsAndASentMessageReachesTheServer()
+        /// <summary>Another player's team, with a welcome message in its chat.</summary>
+        static long TeamWithWelcome(out string bob)
         {
-            var user = LoggedIn();
-            string bob = OtherPlayer(Unique("bob"));
+            bob = OtherPlayer(Unique("bob"));
             string name = Unique("T");
             int status;
             BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
             long teamId = (long)ServerTeam(name)["TeamId"];
             BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
                 + ",\"message\":\"welcome\",\"channelId\":" + teamId + "}", out status);
+            return teamId;
+        }
+
+        [Fact]
+        public void AJoinedTeamsChatLoadsAndASentMessageReachesTheServer()
+        {
+            var user = LoggedIn();
+            string bob;
+            long teamId = TeamWithWelcome(out bob);
 
             var chat = Manager<ChatManager>.Instance;
             user.JoinTeam(teamId);
@@ -121,6 +129,7 @@ namespace Game.Tests
             // A message posted by a member later comes with the next poll and shows the badge.
             chat.SendChatMessagesShown();
             Assert.Null(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
+            int status;
             BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
                 + ",\"message\":\"news\",\"channelId\":" + teamId + "}", out status);
             Until(() => chat.Messages[0].StrippedBody == "news", 1000);
@@ -312,13 +321,7 @@ namespace Game.Tests
         public void TheChatPanelShowsTheTeamsMessagesAndItsFilterHidesThem()
         {
             var user = LoggedIn();
-            string bob = OtherPlayer(Unique("bob"));
-            string name = Unique("T");
-            int status;
-            BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
-            long teamId = (long)ServerTeam(name)["TeamId"];
-            BootScene.Server.Call("/chat/sendMessage", "{\"author\":\"bob\",\"userId\":" + (long)ServerUser(bob)["UserId"]
-                + ",\"message\":\"welcome\",\"channelId\":" + teamId + "}", out status);
+            long teamId = TeamWithWelcome(out _);
             user.JoinTeam(teamId);
             Until(() => Manager<ChatManager>.Instance.OldMessagesDownloaded && Manager<ChatManager>.Instance.Messages.Count > 0);
 
