@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,7 +28,7 @@ namespace Host
             Child(Managers, "RoundManager", typeof(RoundManager));
             Child(Managers, "Quests", typeof(ShrekinhoQuestManager));
             Child(Managers, "DailyRewards", typeof(DailyRewardsManager));
-            Child(Managers, "Consumables", typeof(LifeConsumable));
+            Child(Managers, "Consumables", typeof(LifeConsumable), typeof(MultiplierConsumable), typeof(FocusConsumable));
             Child(Managers, "ConsoleCommands", typeof(ConsoleCommands));
             BuildAlertSplashes();
 
@@ -40,6 +41,12 @@ namespace Host
             Child(lives, "Label", typeof(TextMeshProUGUI));
 
             Set(Child(canvas, "Lives", typeof(LifeIndicator)).GetComponent<LifeIndicator>(), "_consumableId", "life");
+            var multiplier = Child(canvas, "Multiplier", typeof(MultiplierIndicator)).GetComponent<MultiplierIndicator>();
+            multiplier.itemId = "multiplier";
+            multiplier.text.text = "x{0}";
+            multiplier.starIcons = new List<GameObject>();
+            for (int i = 1; i <= ConsumableItem.maxLevel; i++)
+                multiplier.starIcons.Add(Child(multiplier.gameObject, "Star" + i));
 
             // The economy's screens are panels of the menu canvas.
             var panels = Root.transform.Find("Menu").gameObject;
@@ -49,9 +56,14 @@ namespace Host
             alert.AddComponent<RectTransform>();
             alert.AddComponent<TextMeshProUGUI>();
             alert.SetActive(false);
-            Child(store, "BuyLife", typeof(RectTransform), typeof(ConsumablePurchaseButton)).GetComponent<ConsumablePurchaseButton>().consumableId = "life";
-            var consumeList = Child(store, "PowerUps", typeof(CanvasGroup), typeof(ConsumableConsumeList));
-            Child(consumeList, "UseLife", typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = "life";
+            // The power-ups are taken on the gameplay screen before a round.
+            var consumeList = Child(Root.transform.Find("Gameplay/Canvas/GamePlayPanel").gameObject, "PowerUps",
+                typeof(CanvasGroup), typeof(ConsumableConsumeList));
+            foreach (var id in new[] { "Life", "Multiplier", "Focus" })
+            {
+                Child(store, "Buy" + id, typeof(RectTransform), typeof(ConsumablePurchaseButton)).GetComponent<ConsumablePurchaseButton>().consumableId = id.ToLower();
+                Child(consumeList, "Use" + id, typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = id.ToLower();
+            }
             Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton)).GetComponent<ConvertCoinsButton>().gemValue = 10;
 
             var quests = Child(panels, "Quests", typeof(Panel), typeof(QuestsPanel));

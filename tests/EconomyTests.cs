@@ -147,7 +147,7 @@ namespace Game.Tests
             Assert.Equal("3", Text(Panels + "Store/BuyLife/owned"));
             Assert.Equal("3", Text("Boot/Economy/LifeCount/Label"));
 
-            Click(Panels + "Store/PowerUps/UseLife");
+            Click("Boot/Gameplay/Canvas/GamePlayPanel/PowerUps/UseLife");
             Assert.Equal(2, ConsumableManager.ItemCount("life"));
             Assert.Equal(1, ConsumableManager.GetItemById("life").Level);
             Assert.Equal("2", Text("Boot/Economy/LifeCount/Label"));

@@ -26,13 +26,18 @@ namespace Game.Tests
             Program.Frames(1);
         }
 
-        static List<RoundManager.TrickMadeData> StartRound(string mode)
+        static List<RoundManager.TrickMadeData> StartRound(string mode, params string[] powerUpsTaken)
         {
             Play.StartChangelogSeen();
             Program.Frames(5);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/" + mode);
             Program.Frames(2);
             if (mode == "Campaign") CampaignMode.StartStage(CampaignMode.GetScript(CampaignMode.Stages.MaxUnlocked));
+            foreach (var id in powerUpsTaken)
+            {
+                ConsumableManager.AddItem(id);
+                Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PowerUps/Use" + char.ToUpper(id[0]) + id.Substring(1));
+            }
             var made = new List<RoundManager.TrickMadeData>();
             RoundManager.TrickMade.Add(d => made.Add(d));
             Program.Run("tap left");
@@ -62,6 +67,25 @@ namespace Game.Tests
             Assert.Contains("score [TextMeshProUGUI] \"" + score + "\"", Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel"));
             Assert.Contains("highScoreLabel", Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel"));
             Assert.Equal(score, Manager<UserManager>.Instance.HighScore.Value);
+        }
+
+        [Fact]
+        public void MultiplierAndFocusTakenBeforeARoundActInItAndTheRoundUsesThemUp()
+        {
+            var made = StartRound("Endless", "multiplier", "multiplier", "focus");
+            Assert.Contains("\"x3\"", Program.Run("show Boot/Economy/Multiplier"));
+            var trick = TrickManager.CurrentState.Definition;
+            TapOnTime();
+            Assert.Equal(3 * trick.Points, made[0].points);
+            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            // One focus level adds a third of the base frenzy time.
+            Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 4 / 3 - 0.2f, FocusManager.BaseFrenzyDuration * 4 / 3);
+
+            while (FocusManager.FrenzyLevel > 0) Program.Frames(1);
+            for (int i = 0; i < 100 && RoundManager.IsRunning; i++) Program.Frames(1);
+            Assert.False(RoundManager.IsRunning);
+            Assert.Equal(0, ConsumableManager.GetItemById("multiplier").Level);
+            Assert.Equal(0, ConsumableManager.GetItemById("focus").Level);
         }
 
         [Theory]
