@@ -25,7 +25,7 @@ namespace Host
 
             string line;
             while (!Application.hasQuit && (line = Console.ReadLine()) != null)
-                Console.Out.Write(Run(line.Trim()));
+                Console.Out.Write(Run(line.TrimStart().TrimEnd('\r')));
             EngineLoop.Quit();
             BootScene.StopServer();
         }
@@ -44,7 +44,8 @@ namespace Host
         {
             var parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return string.Empty;
-            string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            // A click keeps a trailing space: some buttons are named after labels that end in one.
+            string arg = parts.Length < 2 ? string.Empty : parts[0] == "click" ? parts[1].TrimStart() : parts[1].Trim();
             switch (parts[0])
             {
                 case "frames":
