@@ -9,7 +9,7 @@ namespace Host
 {
     /// <summary>
     /// The start: builds the boot scene on a data folder (--data DIR), then plays frames and reads
-    /// input lines: frames N, show PATH, click PATH, key escape, console COMMAND, quit.
+    /// input lines: frames N, show PATH, click PATH (NAME#N: the N-th of that name), drag PATH dx dy, key escape, console COMMAND, quit.
     /// </summary>
     public static class Program
     {
@@ -56,6 +56,8 @@ namespace Host
                     return Show(arg);
                 case "click":
                     return Click(arg);
+                case "drag":
+                    return Drag(arg);
                 case "key":
                     if (arg != "escape") return "usage: key escape\n";
                     Input.SetKey(KeyCode.Escape, true);
@@ -71,14 +73,14 @@ namespace Host
                     EngineLoop.Quit();
                     return string.Empty;
                 default:
-                    return "unknown input: " + line + " (frames N, show PATH, click PATH, key escape, console COMMAND, tap|hold|release left|right, quit)\n";
+                    return "unknown input: " + line + " (frames N, show PATH, click PATH, drag PATH dx dy, key escape, console COMMAND, tap|hold|release left|right, quit)\n";
             }
         }
 
         /// <summary>A tap on the object at the path: pointer down, up and click, as the event system sends them.</summary>
         static string Click(string path)
         {
-            var target = GameObject.Find(path);
+            var target = Find(path);
             if (target == null) return "nothing active at " + path + "\n";
             for (var t = target.transform; t != null; t = t.parent)
                 foreach (var group in t.GetComponents<CanvasGroup>())
@@ -90,6 +92,35 @@ namespace Host
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerClickHandler);
+            return string.Empty;
+        }
+
+        /// <summary>GameObject.Find, where NAME#N is the N-th child named NAME (the copies of a list's element).</summary>
+        static GameObject Find(string path)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(path, @"^(.*)/([^/]+)#(\d+)(/.*)?$");
+            if (!m.Success) return GameObject.Find(path);
+            var t = GameObject.Find(m.Groups[1].Value)?.transform.Cast<Transform>().Where(c => c.name == m.Groups[2].Value).ElementAtOrDefault(int.Parse(m.Groups[3].Value) - 1);
+            if (t != null && m.Groups[4].Success) t = t.Find(m.Groups[4].Value.Substring(1));
+            return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+        }
+
+        /// <summary>Presses the pointer on the object at the path, moves it by dx, dy pixels over one frame, and lifts it.</summary>
+        static string Drag(string arg)
+        {
+            var parts = arg.Split(' ');
+            float dx = 0f, dy = 0f;
+            if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], out dx) || !float.TryParse(parts[parts.Length - 1], out dy))
+                return "usage: drag PATH dx dy\n";
+            string path = string.Join(" ", parts, 0, parts.Length - 2);
+            var target = Find(path);
+            var handler = target == null ? null : ExecuteEvents.GetEventHandler<IPointerDownHandler>(target);
+            if (handler == null) return "nothing to drag at " + path + "\n";
+            var pointer = new PointerEventData(EventSystem.current) { pointerPress = handler };
+            ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerDownHandler);
+            Input.SetMousePosition(Input.mousePosition + new Vector3(dx, dy, 0f));
+            Frames(1);
+            ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerUpHandler);
             return string.Empty;
         }
 

@@ -27,7 +27,7 @@ namespace Zalvevex
         {
             Refresh();
             // Refresh must run first so the index refers to the freshly loaded, name-sorted list.
-            SetSelected(Elements.FindIndex(e => e == Manager<AppearanceManager>.Instance.Config.DefaultBoy), true);
+            SetSelected(Elements.FindIndex(e => e.body == Manager<AppearanceManager>.Instance.EquippedItem(AppearanceAsset.AssetCategory.Body)), true);
         }
 
         public void Refresh()

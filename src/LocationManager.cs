@@ -49,6 +49,8 @@ namespace Zalvevex
                     }
 
             Locations.Sort();
+            if (IsLoading == false && _currentLocation == null)
+                SetupAndLoadFirstLocation();
         }
 
         public static void SetupAndLoadFirstLocation()

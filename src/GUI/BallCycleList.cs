@@ -103,12 +103,11 @@ namespace Zalvevex.GUI
                 {
                     _levelReqLabel.text =
                         $"{GetLocalizedText(LEVEL_CODE)} {current.UnlocksAtLevel}";
-                    // The level difference passed here is negative, because the player's level is
-                    // below the unlock level.
+                    // The levels skipped: the player's level is below the unlock level.
                     _gemButton.Show(new Price
                         {
                             gems = PriceConfig.CoinsToGems(current.Price.coins,
-                                ExperienceManager.Level - current.UnlocksAtLevel),
+                                current.UnlocksAtLevel - ExperienceManager.Level),
                             coins = 0
                         }, () =>
                             {
