@@ -49,7 +49,7 @@ namespace Zalvevex
                     }
 
             Locations.Sort();
-            if (IsLoading == false && _currentLocation == null)
+            if (_currentLocation == null)
                 SetupAndLoadFirstLocation();
         }
 

@@ -79,5 +79,90 @@ namespace Game.Tests
 
             Assert.Equal(new[] { "girl", "eyes", "sneakers", "hair_ponytail", "tracksuit", "top" }, AvatarTextures());
         }
+
+        [Fact]
+        public void ABallAboveThePlayersLevelIsBoughtWithGemsAndItsBuffsActInTheNextRound()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Click(Home + "OpenCustomization");
+            Click("Boot/Menu/Customization/Tabs/BallsTab");
+            Click("Boot/Menu/Customization/Balls/nextButton", 2);
+            // 1500 coins are 90 gems, and each of the 2 levels skipped 50 more.
+            Assert.Contains("\"190<sprite name=Diamond>\"", Program.Run("show Boot/Menu/Customization/Balls/gemButton"));
+            CurrencyManager.AddGems(190);
+            Click("Boot/Menu/Customization/Balls/gemButton");
+            Click("Boot/Menu/Customization/Back");
+            Assert.Equal("Ball.Golden", BallController.Instance.EquippedBall.Id);
+            Assert.Equal(0, CurrencyManager.Gems);
+
+            int coins = 0, points = 0;
+            CoinBuff.CoinAwarded += () => coins++;
+            PointBuff.PointAwarded += () => points++;
+            Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Run("tap left");
+            while (FocusManager.FrenzyLevel == 0)
+            {
+                var state = (BounceTrickState)TrickManager.CurrentState;
+                while (Time.time + EngineLoop.FrameTime < state.NextBounceTime) Program.Frames(1);
+                if (state.Definition.IsLeftOrRight) Program.Run("tap " + (state.Parameters.side == TrickSide.Left ? "left" : "right"));
+                else { Program.Run("hold left"); Program.Run("tap right"); Program.Run("release left"); }
+                Program.Frames(1);
+            }
+            // Half the base frenzy time more.
+            Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 1.5f - 0.2f, FocusManager.BaseFrenzyDuration * 1.5f);
+            Assert.True(points > 0 && coins > 0);
+            while (RoundManager.IsRunning) Program.Frames(1);
+            Assert.Equal(coins, CurrencyManager.Coins);
+        }
+
+        [Fact]
+        public void DraggingOnTheCustomisationScreenTurnsTheCamera()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Click(Home + "OpenCustomization");
+            var camera = GameObject.Find("Boot/Main Camera").transform;
+            float yaw = camera.eulerAngles.y;
+            // Half the screen's width is half the largest turn, 30 degrees.
+            Assert.Equal(string.Empty, Program.Run("drag Boot/Menu/Customization/Rotate 540 0"));
+            Assert.Equal(345f, Mathf.Repeat(camera.eulerAngles.y - yaw, 360f), 2);
+        }
+
+        [Fact]
+        public void ABoughtLocationIsLoadedAndLoadedAgainAfterARestart()
+        {
+            var data = Play.StartChangelogSeen();
+            Program.Frames(5);
+            Assert.Equal("park", LocationManager.CurrentLocation.id);
+            Click(Home + "OpenLocations");
+            const string beach = "Boot/Menu/Locations/List/container/elementPrefab(Clone)#2/";
+            CurrencyManager.AddGems(Location.unlockGemPrice);
+            Click(beach + "buyButton");
+            Assert.Equal(0, CurrencyManager.Gems);
+            Click(beach + "button");
+            Program.Frames(90);
+            Assert.Equal("beach", LocationManager.CurrentLocation.id);
+            Assert.True(GameObject.Find("Boot/Menu/MainPanel").activeInHierarchy);
+
+            Play.Restart(data);
+            Program.Frames(5);
+            Assert.Equal("beach", LocationManager.CurrentLocation.id);
+        }
+
+        [Fact]
+        public void TheCountryDropDownListsTheCountriesWithTheirFlagsAndKeepsTheOneChosen()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Click(Home + "OpenCountries");
+            Click("Boot/Menu/Countries/Drop/Preview");
+            var rows = GameObject.Find("Boot/Menu/Countries/Drop/DropList").GetComponentsInChildren<DropDownElement>();
+            Assert.Equal(new[] { "Poland", "Germany", "United Kingdom", "Spain", "Brazil" }, rows.Select(r => r.text.text));
+            Assert.Equal(new[] { "PL", "DE", "GB", "ES", "BR" }, rows.Select(r => r.image.sprite.name));
+            Click("Boot/Menu/Countries/Drop/DropList/elementPrefab(Clone)#3");
+            Assert.Null(GameObject.Find("Boot/Menu/Countries/Drop/DropList"));
+            Assert.Equal("United Kingdom", GameObject.Find("Boot/Menu/Countries/Drop").GetComponent<CountryDropDownPanel>().SelectedItem.DataCache.countryName);
+        }
     }
 }
