@@ -52,11 +52,11 @@ namespace Host
             var character = Child(menu, "Character", typeof(Panel));
             var characters = Child(character, "Characters", typeof(CharacterList));
             Link(Child(character, "Gender", typeof(GenderPanel)).GetComponent<GenderPanel>(), "list", characters.GetComponent<CharacterList>());
-            Back(character, main, Mode.MainMenu);
+            Opener(character, main, Mode.MainMenu);
 
             var customization = Child(menu, "Customization", typeof(Panel));
             var tabs = Child(customization, "Tabs", typeof(RadioGroup));
-            var outfitsTab = Child(tabs, "OutfitsTab", typeof(Button), typeof(RadioButton));
+            Child(tabs, "OutfitsTab", typeof(Button), typeof(RadioButton));
             var ballsTab = Child(tabs, "BallsTab", typeof(Button), typeof(BallRadioButton)).GetComponent<BallRadioButton>();
             var outfits = Child(customization, "Outfits", typeof(AppearanceCylceList)).GetComponent<AppearanceCylceList>();
             var balls = Child(customization, "Balls", typeof(BallCycleList)).GetComponent<BallCycleList>();
@@ -65,12 +65,12 @@ namespace Host
             foreach (var buy in new[] { Get<BuyButton>(outfits, "_buyButton"), Get<BuyButton>(balls, "_gemButton"), Get<BuyButton>(balls, "_coinButton") })
                 Buy(buy.gameObject);
             Child(customization, "Rotate", typeof(Image), typeof(CameraRotateButton));
-            Back(customization, main, Mode.MainMenu);
+            Opener(customization, main, Mode.MainMenu);
 
             var locations = Child(menu, "Locations", typeof(Panel));
             var list = Child(locations, "List", typeof(LocationList));
             Buy(Get<BuyButton>(Get<LocationUIElement>(list.GetComponent<LocationList>(), "_elementPrefab"), "_buyButton").gameObject);
-            Back(locations, main);
+            Opener(locations, main);
             var loading = Child(menu, "Loading", typeof(CanvasGroup), typeof(LoadingPanel));
             Child(loading, "LoadingIndicator", typeof(Image), typeof(LoadingIndicator));
 
@@ -81,12 +81,12 @@ namespace Host
             Child(drop, "Preview", typeof(Button), typeof(DropDownElement));
             var rows = Child(drop, "DropList", typeof(RectTransform), typeof(ScrollRect));
             Link(drop.GetComponent<CountriesDropList>(), "_container", rows.transform);
-            Back(countries, main);
+            Opener(countries, main);
 
-            Back(home, character.GetComponent<Panel>(), Mode.Customization).name = "OpenCharacter";
-            Back(home, customization.GetComponent<Panel>(), Mode.Customization).name = "OpenCustomization";
-            Back(home, locations.GetComponent<Panel>()).name = "OpenLocations";
-            Back(home, countries.GetComponent<Panel>()).name = "OpenCountries";
+            Opener(home, character.GetComponent<Panel>(), Mode.Customization, "OpenCharacter");
+            Opener(home, customization.GetComponent<Panel>(), Mode.Customization, "OpenCustomization");
+            Opener(home, locations.GetComponent<Panel>(), null, "OpenLocations");
+            Opener(home, countries.GetComponent<Panel>(), null, "OpenCountries");
         }
 
         /// <summary>A buy button: hidden by its canvas group until shown, the price on its label.</summary>
@@ -97,12 +97,11 @@ namespace Host
         }
 
         /// <summary>A button that opens the panel, switching to the mode first if one is given.</summary>
-        static GameObject Back(GameObject parent, Panel panel, Mode? mode = null)
+        static void Opener(GameObject parent, Panel panel, Mode? mode = null, string name = "Back")
         {
-            var button = Child(parent, "Back", typeof(Image), typeof(Button), typeof(OpenPanelButton));
+            var button = Child(parent, name, typeof(Image), typeof(Button), typeof(OpenPanelButton));
             if (mode.HasValue) button.AddComponent<GameModeButton>().mode = mode.Value;
             Link(button.GetComponent<OpenPanelButton>(), "_panel", panel);
-            return button;
         }
     }
 }
