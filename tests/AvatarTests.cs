@@ -81,9 +81,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABallAboveThePlayersLevelIsBoughtWithGemsAndItsBuffsActInTheNextRound()
+        public void ABallAboveThePlayersLevelIsBoughtWithGemsAndItsBuffsActInTheNextRounds()
         {
-            Play.StartChangelogSeen();
+            var data = Play.StartChangelogSeen();
             Program.Frames(5);
             Click(Home + "OpenCustomization");
             Click("Boot/Menu/Customization/Tabs/BallsTab");
@@ -101,19 +101,31 @@ namespace Game.Tests
             PointBuff.PointAwarded += () => points++;
             Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Run("tap left");
-            while (FocusManager.FrenzyLevel == 0)
-            {
-                var state = (BounceTrickState)TrickManager.CurrentState;
-                while (Time.time + EngineLoop.FrameTime < state.NextBounceTime) Program.Frames(1);
-                if (state.Definition.IsLeftOrRight) Program.Run("tap " + (state.Parameters.side == TrickSide.Left ? "left" : "right"));
-                else { Program.Run("hold left"); Program.Run("tap right"); Program.Run("release left"); }
-                Program.Frames(1);
-            }
+            while (FocusManager.FrenzyLevel == 0) TapOnTime();
             // Half the base frenzy time more.
             Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 1.5f - 0.2f, FocusManager.BaseFrenzyDuration * 1.5f);
             Assert.True(points > 0 && coins > 0);
             while (RoundManager.IsRunning) Program.Frames(1);
             Assert.Equal(coins, CurrencyManager.Coins);
+
+            // The first stage done perfectly gives 15 experience points, and a fifth more.
+            Play.Restart(data);
+            Program.Frames(5);
+            Click("Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            CampaignMode.StartStage(CampaignMode.GetScript(1));
+            Program.Run("tap left");
+            while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
+            Assert.Equal(18, ExperienceManager.Points);
+        }
+
+        /// <summary>Taps (both buttons for a centre trick) a frame before the ball comes down.</summary>
+        static void TapOnTime()
+        {
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            while (Time.time + EngineLoop.FrameTime < state.NextBounceTime) Program.Frames(1);
+            if (state.Definition.IsLeftOrRight) Program.Run("tap " + (state.Parameters.side == TrickSide.Left ? "left" : "right"));
+            else { Program.Run("hold left"); Program.Run("tap right"); Program.Run("release left"); }
+            Program.Frames(1);
         }
 
         [Fact]
