@@ -49,6 +49,8 @@ namespace Zalvevex
                     }
 
             Locations.Sort();
+            if (_currentLocation == null)
+                SetupAndLoadFirstLocation();
         }
 
         public static void SetupAndLoadFirstLocation()

@@ -1,15 +1,33 @@
 using System.Linq;
+using Host;
+using UnityEngine;
 using Xunit;
 using Zalvevex;
 using Zalvevex.Common;
+using Zalvevex.GUI;
 
 namespace Game.Tests
 {
     public class AvatarTests
     {
+        const string Home = "Boot/Menu/MainPanel/Tabs/HomeTab/";
+
         static string[] Equipped()
         {
             return Manager<AppearanceManager>.Instance.EquippedItems.Select(i => i.Id).ToArray();
+        }
+
+        static void Click(string path, int times = 1)
+        {
+            for (int i = 0; i < times; i++) Assert.Equal(string.Empty, Program.Run("click " + path));
+            Program.Frames(3);
+        }
+
+        /// <summary>The textures of the avatar's submeshes (body, eyes, feet, hair, legs, torso).</summary>
+        static string[] AvatarTextures()
+        {
+            var avatar = GameObject.Find("Boot/Gameplay/Kicker/Avatar").GetComponent<SkinnedMeshRenderer>();
+            return avatar.sharedMaterials.Select(m => m.mainTexture.name).ToArray();
         }
 
         [Fact]
@@ -32,6 +50,131 @@ namespace Game.Tests
             Assert.DoesNotContain("Legs.Shorts", Equipped());
             Assert.Contains("Torso.BoyShirt", Equipped());
             Assert.Equal(0, CurrencyManager.Coins);
+        }
+
+        [Fact]
+        public void TheGirlSetAndABoughtPieceAreWornAfterARestartAndTheAvatarIsBuiltFromThem()
+        {
+            var data = Play.StartChangelogSeen();
+            Program.Frames(5);
+            Assert.Equal(new[] { "boy", "eyes", "sneakers", "hair_short", "shorts", "shirt" }, AvatarTextures());
+            Click(Home + "OpenCharacter");
+            Click("Boot/Menu/Character/Gender/girlBtn");
+            Assert.False(Manager<AppearanceManager>.Instance.IsMale);
+            Click("Boot/Menu/Character/Back");
+
+            Click(Home + "OpenCustomization");
+            // Hair (ponytail, mohawk), feet (sneakers, boots), legs (shorts, tracksuit): the previews are put on.
+            Click("Boot/Menu/Customization/Outfits/nextButton", 5);
+            Assert.Contains("Legs.Tracksuit", Equipped());
+            Assert.Equal("250<sprite name=Coin>", GameObject.Find("Boot/Menu/Customization/Outfits/buyButton/Label").GetComponent<TMPro.TextMeshProUGUI>().text);
+            CurrencyManager.AddCoins(260);
+            Click("Boot/Menu/Customization/Outfits/buyButton");
+            Assert.Equal(10, CurrencyManager.Coins);
+            Assert.Equal(new[] { "girl", "eyes", "boots", "hair_mohawk", "tracksuit", "top" }, AvatarTextures());
+            // Leaving takes off the previews not bought.
+            Click("Boot/Menu/Customization/Back");
+            Play.Restart(data);
+            Program.Frames(3);
+
+            Assert.Equal(new[] { "girl", "eyes", "sneakers", "hair_ponytail", "tracksuit", "top" }, AvatarTextures());
+        }
+
+        [Fact]
+        public void ABallAboveThePlayersLevelIsBoughtWithGemsAndItsBuffsActInTheNextRounds()
+        {
+            var data = Play.StartChangelogSeen();
+            Program.Frames(5);
+            Click(Home + "OpenCustomization");
+            Click("Boot/Menu/Customization/Tabs/BallsTab");
+            Click("Boot/Menu/Customization/Balls/nextButton", 2);
+            // 1500 coins are 90 gems, and each of the 2 levels skipped 50 more.
+            Assert.Contains("\"190<sprite name=Diamond>\"", Program.Run("show Boot/Menu/Customization/Balls/gemButton"));
+            CurrencyManager.AddGems(190);
+            Click("Boot/Menu/Customization/Balls/gemButton");
+            Click("Boot/Menu/Customization/Back");
+            Assert.Equal("Ball.Golden", BallController.Instance.EquippedBall.Id);
+            Assert.Equal(0, CurrencyManager.Gems);
+
+            int coins = 0, points = 0;
+            CoinBuff.CoinAwarded += () => coins++;
+            PointBuff.PointAwarded += () => points++;
+            Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Run("tap left");
+            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            // Half the base frenzy time more.
+            Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 1.5f - 0.2f, FocusManager.BaseFrenzyDuration * 1.5f);
+            Assert.True(points > 0 && coins > 0);
+            while (RoundManager.IsRunning) Program.Frames(1);
+            Assert.Equal(coins, CurrencyManager.Coins);
+
+            // The first stage done perfectly gives 15 experience points, and a fifth more.
+            Play.Restart(data);
+            Program.Frames(5);
+            Click("Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            CampaignMode.StartStage(CampaignMode.GetScript(1));
+            Program.Run("tap left");
+            while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
+            Assert.Equal(18, ExperienceManager.Points);
+        }
+
+        /// <summary>Taps (both buttons for a centre trick) a frame before the ball comes down.</summary>
+        static void TapOnTime()
+        {
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            while (Time.time + EngineLoop.FrameTime < state.NextBounceTime) Program.Frames(1);
+            if (state.Definition.IsLeftOrRight) Program.Run("tap " + (state.Parameters.side == TrickSide.Left ? "left" : "right"));
+            else { Program.Run("hold left"); Program.Run("tap right"); Program.Run("release left"); }
+            Program.Frames(1);
+        }
+
+        [Fact]
+        public void DraggingOnTheCustomisationScreenTurnsTheCamera()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Click(Home + "OpenCustomization");
+            var camera = GameObject.Find("Boot/Main Camera").transform;
+            float yaw = camera.eulerAngles.y;
+            // Half the screen's width is half the largest turn, 30 degrees.
+            Assert.Equal(string.Empty, Program.Run("drag Boot/Menu/Customization/Rotate 540 0"));
+            Assert.Equal(345f, Mathf.Repeat(camera.eulerAngles.y - yaw, 360f), 2);
+        }
+
+        [Fact]
+        public void ABoughtLocationIsLoadedAndLoadedAgainAfterARestart()
+        {
+            var data = Play.StartChangelogSeen();
+            Program.Frames(5);
+            Assert.Equal("park", LocationManager.CurrentLocation.id);
+            Click(Home + "OpenLocations");
+            const string beach = "Boot/Menu/Locations/List/container/elementPrefab(Clone)#2/";
+            CurrencyManager.AddGems(Location.unlockGemPrice);
+            Click(beach + "buyButton");
+            Assert.Equal(0, CurrencyManager.Gems);
+            Click(beach + "button");
+            Program.Frames(90);
+            Assert.Equal("beach", LocationManager.CurrentLocation.id);
+            Assert.True(GameObject.Find("Boot/Menu/MainPanel").activeInHierarchy);
+
+            Play.Restart(data);
+            Program.Frames(5);
+            Assert.Equal("beach", LocationManager.CurrentLocation.id);
+        }
+
+        [Fact]
+        public void TheCountryDropDownListsTheCountriesWithTheirFlagsAndKeepsTheOneChosen()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Click(Home + "OpenCountries");
+            Click("Boot/Menu/Countries/Drop/Preview");
+            var rows = GameObject.Find("Boot/Menu/Countries/Drop/DropList").GetComponentsInChildren<DropDownElement>();
+            Assert.Equal(new[] { "Poland", "Germany", "United Kingdom", "Spain", "Brazil" }, rows.Select(r => r.text.text));
+            Assert.Equal(new[] { "PL", "DE", "GB", "ES", "BR" }, rows.Select(r => r.image.sprite.name));
+            Click("Boot/Menu/Countries/Drop/DropList/elementPrefab(Clone)#3");
+            Assert.Null(GameObject.Find("Boot/Menu/Countries/Drop/DropList"));
+            Assert.Equal("United Kingdom", GameObject.Find("Boot/Menu/Countries/Drop").GetComponent<CountryDropDownPanel>().SelectedItem.DataCache.countryName);
         }
     }
 }
