@@ -81,9 +81,9 @@ namespace Host
             Link(helpButton.GetComponent<OpenPanelButton>(), "_panel", help.GetComponent<Panel>());
             Link(back.GetComponent<OpenPanelButton>(), "_panel", main.GetComponent<MainPanel>());
 
-            var alerts = Child(menu, "AlertsPanel", typeof(AlertsPanel));
-            Link(alerts.GetComponent<AlertsPanel>(), "nextPanel", main.GetComponent<MainPanel>());
-            Link(main.GetComponent<MainPanel>(), "_alertPanel", alerts.GetComponent<AlertsPanel>());
+            // The main panel shows the alerts itself over a plain backdrop panel (an AlertsPanel would show them a second time).
+            var alerts = Child(menu, "AlertsPanel", typeof(Panel));
+            Link(main.GetComponent<MainPanel>(), "_alertPanel", alerts.GetComponent<Panel>());
 
             var wait = Child(menu, "WaitPanel", typeof(CanvasGroup), typeof(RawImage), typeof(WaitPanel));
             Child(wait, "LoadingIndicator", typeof(Image), typeof(LoadingIndicator));

@@ -6,8 +6,8 @@ using Zalvevex.Common;
 namespace Host
 {
     /// <summary>
-    /// The services of the boot scene: ads with their providers, geolocation, network status,
-    /// Game Center and crash reporting, their addresses pointed at the server stand-in on this
+    /// The services of the boot scene: ads with their providers, the start-screen ad and the
+    /// awarded-video button, geolocation, Game Center and crash reporting, their addresses pointed at the server stand-in on this
     /// machine.
     /// </summary>
     public static partial class BootScene
@@ -26,6 +26,11 @@ namespace Host
             Child(ads, "UnityAds", typeof(UnityAdProvider));
             Child(ads, "AdColony", typeof(AdColonyProvider));
             Child(ads, "AdMob", typeof(AdMobProvider));
+
+            // The start-screen ad starts with the other initializables; the awarded-video offer is on the home tab.
+            Child(Initializer, "StartScreenAd", typeof(StartScreenAd));
+            Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "RewardedVideoAward",
+                typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(RewardedVideoAward));
         }
     }
 }

@@ -14,10 +14,12 @@ namespace Game.Tests
 {
     public class ServicesTests : IDisposable
     {
+        readonly string _data;
+
         public ServicesTests()
         {
             UnbiasedTime.Instance.Offset = TimeSpan.Zero;
-            Play.StartChangelogSeen();
+            _data = Play.StartChangelogSeen();
             // The ad configuration is fetched from the server stand-in after the country code: let
             // both answer before the clock is moved, since a configuration read later restarts
             // the first-ad interval from then.
@@ -30,7 +32,11 @@ namespace Game.Tests
             UnbiasedTime.Instance.Offset += TimeSpan.FromMinutes(minutes);
         }
 
-        public void Dispose() { UnbiasedTime.Instance.Offset = TimeSpan.Zero; }
+        public void Dispose()
+        {
+            UnbiasedTime.Instance.Offset = TimeSpan.Zero;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
 
         /// <summary>Plays an endless round that ends for want of a tap, then waits for the result panel and its ad.</summary>
         static void PlayLostRound()
@@ -152,6 +158,117 @@ namespace Game.Tests
 
             Assert.True(GameCenterStandIn.Achievements.ContainsKey("Frenzy" + multiplier));
             Assert.Contains(new System.Collections.Generic.KeyValuePair<string, long>(GameCenterController.BEST_SCORE_LEADERBOARD, score), GameCenterStandIn.Scores);
+        }
+
+        void StartLaterSession()
+        {
+            // As leaving the first session's start mode does.
+            PlayerPrefs.SetInt("elmevex.gameStarted", 1);
+            Play.Restart(_data);
+            Program.Frames(45);
+        }
+
+        [Fact]
+        public void TheStartScreenAdShowsInALaterSessionOnly()
+        {
+            Assert.Empty(Advertisement.Shown);
+            StartLaterSession();
+            Assert.Equal(new[] { "video" }, Advertisement.Shown);
+        }
+
+        [Fact]
+        public void TheAwardedVideoButtonGivesItsPackOnlyWhenTheVideoCompletes()
+        {
+            const string button = "Boot/Menu/MainPanel/Tabs/HomeTab/RewardedVideoAward";
+            // The offer is judged as the tab opens.
+            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTabButton");
+            Advertisement.Result = ShowResult.Failed;
+            Assert.Equal(string.Empty, Program.Run("click " + button));
+            Program.Frames(3);
+            Assert.True(Manager<AlertManager>.Instance.IsEmpty);
+            Assert.False(PlayerPrefs.HasKey("elmevex.rewardedAward.lastTime"));
+
+            Advertisement.Result = ShowResult.Finished;
+            Program.Run("click " + button);
+            Program.Frames(3);
+            Assert.False(Manager<AlertManager>.Instance.IsEmpty);
+            Assert.True(PlayerPrefs.HasKey("elmevex.rewardedAward.lastTime"));
+        }
+
+        [Fact]
+        public void AFailedRewardedVideoTimesOutWithoutReward()
+        {
+            bool? result = null;
+            Advertisement.Result = ShowResult.Failed;
+            Manager<AdController>.Instance.ShowRewardedVideo(ok => result = ok);
+            Program.Frames(3);
+            Assert.Null(result);
+            Program.Frames(30 * 40);
+            Assert.False(result);
+            Assert.Contains(Answers.Events, e => e.Name == CommonEvents.REWARDED_VIDEOS_TIMEOUT);
+        }
+
+        [Fact]
+        public void PurchasesAndTheCharacterGenderAreLoggedToTheProviders()
+        {
+            UnityPurchasing.PayNextPurchaseForTests("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Program.Frames(5);
+            Assert.Contains(UnityEngine.Analytics.Analytics.customEvents, e => e.Key == SpecificEvents.IN_APP_CURRENCY_GAIN);
+            Assert.Contains(Answers.Events, e => e.Name == SpecificEvents.IN_APP_CURRENCY_GAIN);
+
+            // As the gender panel's girl button does in the menu of a later session.
+            StartLaterSession();
+            Manager<AppearanceManager>.Instance.Config.DefaultGirl.Equip();
+            Assert.Contains(UnityEngine.Analytics.Analytics.customEvents, e => e.Key == SpecificEvents.CHARACTER_GENDER && (string)e.Value["Gender"] == "Girl");
+            Assert.Contains(Answers.Events, e => e.Name == SpecificEvents.CHARACTER_GENDER);
+        }
+
+        [Fact]
+        public void LosingAndRegainingTheConnectionIsNoticedAndShown()
+        {
+            const string friends = "show Boot/Menu/Online/FriendsHighscores";
+            var changes = new System.Collections.Generic.List<bool>();
+            NetworkManager.OnConnectionStatusChanged.Add(changes.Add);
+            Assert.True(Manager<NetworkManager>.Instance.HasNetworkConnection);
+            Assert.Contains("connectFb", Program.Run(friends));
+
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Program.Frames(330);
+            Assert.False(Manager<NetworkManager>.Instance.HasNetworkConnection);
+            Assert.DoesNotContain("connectFb", Program.Run(friends));
+
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Program.Frames(160);
+            Assert.Equal(new[] { false, true }, changes);
+            Assert.Contains("connectFb", Program.Run(friends));
+        }
+
+        [Fact]
+        public void TheRateUsAlertComesOnceAtItsStageAndTheChoiceIsKept()
+        {
+            const string modal = "Boot/Menu/ModalWindow(Clone)";
+            Program.Run("console UnlockStage 15");
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(2);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PlayLastStage");
+            Program.Run("tap left");
+            while (RoundManager.IsRunning) TapOnTime();
+            Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(RateUsAlert)));
+            for (int i = 0; i < 90 && GameObject.Find(modal) == null; i++) Program.Frames(1);
+            // A tap comes a second after the alert appears.
+            Program.Frames(30);
+            Assert.Contains("Rate us", Program.Run("show " + modal));
+            Assert.Equal(string.Empty, Program.Run("click " + modal + "/buttonsParent/Ok"));
+            Assert.Equal("market://details?id=" + Application.identifier, Application.lastOpenedURL);
+            Assert.Equal(1, PlayerPrefs.GetInt("elmevex.ratedUs", 0));
+
+            CampaignMode.StartStage(CampaignMode.GetScript(15));
+            Program.Run("tap left");
+            while (RoundManager.IsRunning) TapOnTime();
+            Assert.True(CampaignMode.Stages.IsCompleted(15));
+            Assert.False(Manager<AlertManager>.Instance.HasAlertOfType(typeof(RateUsAlert)));
         }
     }
 }

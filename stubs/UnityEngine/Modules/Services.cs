@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's services: RemoteSettings (no server: every key answers its
 // default), Analytics and CrashReporting (nothing is sent: the events, and after Init the
 // exceptions logged, are recorded for tests), and the legacy Advertisements (ads are ready after
-// Initialize; Show reports its result through the callback on a later frame and records the placement shown).
+// Initialize; Show reports its result through the callback on a later frame and records the placement shown;
+// a test may make the ads fail).
 using System;
 using System.Collections.Generic;
 
@@ -108,8 +109,11 @@ namespace UnityEngine.Advertisements
     {
         static Advertisement()
         {
-            EngineLoop.Resetting += () => { isInitialized = false; Shown.Clear(); };
+            EngineLoop.Resetting += () => { isInitialized = false; Shown.Clear(); Result = ShowResult.Finished; };
         }
+
+        /// <summary>Host and test side (not part of the SDK): how a ready ad ends; Failed leaves it unshown.</summary>
+        public static ShowResult Result = ShowResult.Finished;
 
         /// <summary>Host and test side (not part of the SDK): the placement ids of the ads shown, in order.</summary>
         public static readonly List<string> Shown = new List<string>();
@@ -121,11 +125,11 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId) { return isInitialized; }
 
-        /// <summary>The ad "plays" at once: the callback gets Finished (Failed if not ready) on the next frame.</summary>
+        /// <summary>The ad "plays" at once: the callback gets Result (Failed if not ready) on the next frame.</summary>
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            var result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
-            if (result == ShowResult.Finished) Shown.Add(placementId);
+            var result = IsReady(placementId) ? Result : ShowResult.Failed;
+            if (result != ShowResult.Failed) Shown.Add(placementId);
             var callback = showOptions?.resultCallback;
             if (callback != null) EngineLoop.NextFrame(() => callback(result));
         }
