@@ -29,8 +29,10 @@ namespace Host
 
             // The start-screen ad starts with the other initializables; the awarded-video offer is on the home tab.
             Child(Initializer, "StartScreenAd", typeof(StartScreenAd));
-            Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "RewardedVideoAward",
-                typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(RewardedVideoAward));
+            var home = Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject;
+            Child(home, "RewardedVideoAward", typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(RewardedVideoAward));
+            // The standalone match board follows the connection and shows its no-internet note.
+            Child(home, "MatchBoard", typeof(Zalvevex.GUI.MatchTeamScores)).GetComponent<Zalvevex.GUI.MatchTeamScores>().StandAlone = true;
         }
     }
 }

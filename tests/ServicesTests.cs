@@ -228,21 +228,23 @@ namespace Game.Tests
         [Fact]
         public void LosingAndRegainingTheConnectionIsNoticedAndShown()
         {
-            const string friends = "show Boot/Menu/Online/FriendsHighscores";
+            const string board = "show Boot/Menu/MainPanel/Tabs/HomeTab/MatchBoard";
             var changes = new System.Collections.Generic.List<bool>();
             NetworkManager.OnConnectionStatusChanged.Add(changes.Add);
             Assert.True(Manager<NetworkManager>.Instance.HasNetworkConnection);
-            Assert.Contains("connectFb", Program.Run(friends));
+            Assert.DoesNotContain("NoInternetLabel", Program.Run(board));
 
             Application.internetReachability = NetworkReachability.NotReachable;
             Program.Frames(330);
             Assert.False(Manager<NetworkManager>.Instance.HasNetworkConnection);
-            Assert.DoesNotContain("connectFb", Program.Run(friends));
+            Assert.Contains("NoInternetLabel", Program.Run(board));
+            Assert.DoesNotContain("connectFb", Program.Run("show Boot/Menu/Online/FriendsHighscores"));
 
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Program.Frames(160);
             Assert.Equal(new[] { false, true }, changes);
-            Assert.Contains("connectFb", Program.Run(friends));
+            Assert.DoesNotContain("NoInternetLabel", Program.Run(board));
+            Assert.Contains("notInTeamText", Program.Run(board));
         }
 
         [Fact]
