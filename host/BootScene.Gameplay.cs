@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using ExtraeLib;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,6 +10,8 @@ using Zalvevex.GUI;
 
 namespace Host
 {
+    using Anim = DOTweenAnimation.AnimationType;
+
     /// <summary>
     /// The gameplay objects: the round and focus managers, the kicker, the ball, the tricks, the
     /// game modes and the gameplay screens with the kick buttons. The round's manager is on
@@ -67,25 +70,45 @@ namespace Host
             Child(hud, "Endless", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Endless;
             Child(hud, "Campaign", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Campaign;
             Child(hud, "PlayLastStage", typeof(Image), typeof(Button), typeof(PlayLastStageButton));
+            // The focus meter and frenzy level, with the frenzy tweens it finds by their ids.
+            var focus = Child(hud, "Focus", typeof(FocusGUI)).GetComponent<FocusGUI>();
+            focus.focusFill = new[] { Child(focus.gameObject, "Fill", typeof(RectTransform)).GetComponent<RectTransform>() };
+            focus.frenzyTimers = new[] { Child(focus.gameObject, "Timer", typeof(Image)).GetComponent<Image>() };
+            PausedTween(focus.frenzyGroup.gameObject, Anim.Fade, "frenzy.in").endValueFloat = 1f;
+            PausedTween(focus.frenzyGroup.gameObject, Anim.Fade, "frenzy.out");
+            var up = PausedTween(focus.frenzyLevelLabel.gameObject, Anim.Scale, "frenzy.up");
+            (up.endValueV3, up.isFrom) = (Vector3.one * 1.5f, true);
             var campaign = Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
-            Child(campaign, "Restart", typeof(Image), typeof(Button), typeof(RestartStageButton));
+            // The backdrop that comes back when a stage fails: restart, or skip for a video or the price.
+            var fail = Child(campaign, "Fail", typeof(CanvasGroup), typeof(GamePlayBackFade));
+            Child(fail, "Restart", typeof(Image), typeof(Button), typeof(RestartStageButton));
+            var skip = Child(fail, "Skip", typeof(CanvasGroup), typeof(Image), typeof(Button), typeof(StageSkipper), typeof(SkipButton));
+            var skipButton = skip.GetComponent<SkipButton>();
+            (skipButton.skipper, skipButton.canvasGroup, skipButton.button) = (skip.GetComponent<StageSkipper>(), skip.GetComponent<CanvasGroup>(), skip.GetComponent<Button>());
+            PausedTween(skip, Anim.Fade, "skipButton.fadeIn").endValueFloat = 1f;
             var summary = Child(canvas, "StageSummaryScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AudioSource), typeof(SoundPlayer), typeof(StageSummaryScreen));
             // The badge's move tweens, found by their ids.
             foreach (var id in new[] { "StageSucces.badge.moveIn", "StageSucces.badge.moveOut" })
-            {
-                var move = Child(summary, "Badge", typeof(DG.Tweening.DOTweenAnimation)).GetComponent<DG.Tweening.DOTweenAnimation>();
-                move.animationType = DG.Tweening.DOTweenAnimation.AnimationType.LocalMove;
-                move.id = id;
-                move.duration = 0.3f;
-                move.autoPlay = false;
-                move.autoKill = false;
-            }
+                PausedTween(Child(summary, "Badge"), Anim.LocalMove, id);
             // The campaign's stage list, one tile per stage made from the list's element.
             var stages = Child(canvas, "StageList", typeof(ScrollRect), typeof(StageList));
             Set(stages.GetComponent<StageList>(), "_elementPrefab", Child(stages, "Stage", typeof(Image), typeof(StageListButton)).GetComponent<StageListButton>());
             var result = Child(canvas, "FreeModeResultPanel", typeof(CanvasGroup), typeof(RawImage), typeof(FreeModeResultPanel));
             Set(result.GetComponent<FreeModeResultPanel>(), "_startDelay", 1f);
+            // Opens over a failed stage when an interstitial is ready; continue goes back to the stage.
+            var adOnFail = Child(canvas, "AdOnFailScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AdOnFailScreen));
+            var continueButton = Get<GameObject>(adOnFail.GetComponent<AdOnFailScreen>(), "_continueButton");
+            Add(continueButton, new[] { typeof(Image), typeof(Button), typeof(OpenPanelButton) });
+            Set(continueButton.GetComponent<OpenPanelButton>(), "_panel", campaign.GetComponent<CampaignGameplayScreen>());
             Set(canvas.GetComponent<PanelManager>(), "_firstOpen", hud.GetComponent<GamePlayPanel>());
+        }
+
+        /// <summary>A paused tween of the scene, kept for restarts, found by its id.</summary>
+        static DOTweenAnimation PausedTween(GameObject go, Anim type, string id)
+        {
+            var tween = go.AddComponent<DOTweenAnimation>();
+            (tween.animationType, tween.id, tween.duration, tween.autoPlay, tween.autoKill) = (type, id, 0.3f, false, false);
+            return tween;
         }
 
         static T Trick<T>(GameObject tricks, string name, string settings, string positions) where T : TrickDefinition

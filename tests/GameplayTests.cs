@@ -53,6 +53,11 @@ namespace Game.Tests
             TapOnTime();
             Assert.All(made, d => Assert.Equal(TrickScore.Perfect, d.score));
             Assert.Equal(2 * trick.Points, made[made.Count - 1].points);
+            // The HUD shows the frenzy level with a burst, fades the frenzy in and drains its timer.
+            var focus = GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Focus").GetComponent<Zalvevex.GUI.FocusGUI>();
+            Assert.Equal("x2", focus.frenzyLevelLabel.text);
+            Assert.True(focus.burstParticles.isPlaying && focus.frenzyGroup.alpha > 0);
+            Assert.InRange(focus.frenzyTimers[0].fillAmount, 0.01f, 0.49f);
 
             var state = TrickManager.CurrentState;
             while (!state.Definition.IsLeftOrRight) { TapOnTime(); state = TrickManager.CurrentState; }
@@ -147,11 +152,31 @@ namespace Game.Tests
             Assert.False(CampaignMode.Stages.IsCompleted(2));
 
             Program.Frames(90);
-            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Restart"));
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart"));
             Assert.Equal(2, started);
             Assert.Equal(2, CampaignMode.CurrentStage);
         }
     
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AFailedStageIsSkippedForARewardedVideoOrElseForThePrice(bool adsOn)
+        {
+            StartRound("Campaign");
+            Manager<AdController>.Instance.isAdEnabled = adsOn;
+            CurrencyManager.AddCoins(100);
+            int coins = CurrencyManager.Coins;
+            TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+            Program.Frames(30);
+            Assert.Contains(adsOn ? "videoSkip" : "priceSkip", Program.Run("show Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Skip"));
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Skip"));
+            Program.Frames(3);
+            Assert.True(CampaignMode.Stages.IsCompleted(1));
+            Assert.Equal(2, CampaignMode.CurrentStage);
+            Assert.Equal(adsOn ? coins : coins - 100, CurrencyManager.Coins);
+            Assert.Equal(adsOn, UnityEngine.Advertisements.Advertisement.Shown.Contains("rewardedVideo"));
+        }
 
         [Fact]
         public void TrickStatisticsCountMadePerfectAndMissedTricksAndAreSaved()

@@ -71,6 +71,7 @@ namespace Zalvevex.GUI
                 {
                     _fadeIn[i].Restart();
                 }
+                button.interactable = true;
                 // Exactly one of the ad skip and the paid skip is shown.
                 videoSkip.SetActive(skipper.CanSkipWithAd);
                 priceSkip.SetActive(!skipper.CanSkipWithAd);
