@@ -78,6 +78,8 @@ namespace Host
             PausedTween(focus.frenzyGroup.gameObject, Anim.Fade, "frenzy.out");
             var up = PausedTween(focus.frenzyLevelLabel.gameObject, Anim.Scale, "frenzy.up");
             (up.endValueV3, up.isFrom) = (Vector3.one * 1.5f, true);
+            // In endless rounds: the points left to pass the next friend's high score.
+            Child(hud, "FriendHighscore", typeof(CanvasGroup), typeof(FriendHighscore));
             var campaign = Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
             // The backdrop that comes back when a stage fails: restart, or skip for a video or the price.
             var fail = Child(campaign, "Fail", typeof(CanvasGroup), typeof(GamePlayBackFade));
@@ -95,12 +97,19 @@ namespace Host
             Set(stages.GetComponent<StageList>(), "_elementPrefab", Child(stages, "Stage", typeof(Image), typeof(StageListButton)).GetComponent<StageListButton>());
             var result = Child(canvas, "FreeModeResultPanel", typeof(CanvasGroup), typeof(RawImage), typeof(FreeModeResultPanel));
             Set(result.GetComponent<FreeModeResultPanel>(), "_startDelay", 1f);
+            ContinueTo(result.GetComponent<FreeModeResultPanel>(), hud.GetComponent<GamePlayPanel>());
             // Opens over a failed stage when an interstitial is ready; continue goes back to the stage.
             var adOnFail = Child(canvas, "AdOnFailScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AdOnFailScreen));
-            var continueButton = Get<GameObject>(adOnFail.GetComponent<AdOnFailScreen>(), "_continueButton");
-            Add(continueButton, new[] { typeof(Image), typeof(Button), typeof(OpenPanelButton) });
-            Set(continueButton.GetComponent<OpenPanelButton>(), "_panel", campaign.GetComponent<CampaignGameplayScreen>());
+            ContinueTo(adOnFail.GetComponent<AdOnFailScreen>(), campaign.GetComponent<CampaignGameplayScreen>());
             Set(canvas.GetComponent<PanelManager>(), "_firstOpen", hud.GetComponent<GamePlayPanel>());
+        }
+
+        /// <summary>The panel's continue button opens the given panel.</summary>
+        static void ContinueTo(Panel panel, Panel next)
+        {
+            var button = Get<GameObject>(panel, "_continueButton");
+            Add(button, new[] { typeof(Image), typeof(Button), typeof(OpenPanelButton) });
+            Set(button.GetComponent<OpenPanelButton>(), "_panel", next);
         }
 
         /// <summary>A paused tween of the scene, kept for restarts, found by its id.</summary>

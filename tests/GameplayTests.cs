@@ -75,6 +75,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InEndlessTheHudShowsThePointsLeftToPassTheNextFriendsHighScore()
+        {
+            Play.StartChangelogSeen();
+            string token = "tok" + System.Guid.NewGuid().ToString("N"), fb = token.Substring(3, 9);
+            foreach (var (path, body) in new[] { ("logIn", "\"platform\":\"Android\",\"device\":\"x\""), ("setFacebookId", "\"fbId\":\"" + fb + "\"") })
+                BootScene.Server.Call("/user/" + path, "{\"token\":\"" + token + "\"," + body + "}", out _);
+            BootScene.Server.Call("/team/addScore", "{\"token\":\"" + token + "\",\"score\":15,\"highscore\":15}", out _);
+            for (int i = 0; i < 2000 && !Manager<UserManager>.Instance.IsLoggedIn; i++) Program.Frames(1);
+            Program.Run("console AddFakeFriendId " + fb);
+            for (int i = 0; i < 2000 && Manager<FriendsManager>.Instance.FriendsCache == null; i++) Program.Frames(1);
+
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Frames(2);
+            Program.Run("tap left");
+            TapOnTime();
+            Assert.Contains("\"" + (15 - RoundManager.Score.Value) + "\"", Program.Run("show Boot/Gameplay/Canvas/GamePlayPanel/FriendHighscore"));
+        }
+
+        [Fact]
         public void MultiplierAndFocusTakenBeforeARoundActInItAndTheRoundUsesThemUp()
         {
             var made = StartRound("Endless", "multiplier", "multiplier", "focus");
@@ -176,6 +195,34 @@ namespace Game.Tests
             Assert.Equal(2, CampaignMode.CurrentStage);
             Assert.Equal(adsOn ? coins : coins - 100, CurrencyManager.Coins);
             Assert.Equal(adsOn, UnityEngine.Advertisements.Advertisement.Shown.Contains("rewardedVideo"));
+        }
+
+        [Fact]
+        public void WithAnInterstitialReadyAFailedStageOpensTheAdScreenWhoseContinueGoesBackToTheStage()
+        {
+            Play.StartChangelogSeen();
+            // The ad configuration comes after the country code; then the clock passes the first-ad interval.
+            for (int i = 0; i < 200 && !Geolocation.Instance.IsReady; i++) { Program.Frames(1); System.Threading.Thread.Sleep(5); }
+            Program.Frames(20);
+            UnbiasedTime.Instance.Offset = System.TimeSpan.FromMinutes(5);
+            try
+            {
+                // The second failed round is the one after which an interstitial is due.
+                Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PlayLastStage");
+                for (int round = 0; round < 2; round++)
+                {
+                    Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart");
+                    Program.Frames(5);
+                    Program.Run("tap left");
+                    TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+                    Program.Frames(150);
+                }
+                Assert.Equal(new[] { "video" }, UnityEngine.Advertisements.Advertisement.Shown);
+                Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/AdOnFailScreen/continueButton"));
+                Program.Frames(30);
+                Assert.NotNull(GameObject.Find("Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart"));
+            }
+            finally { UnbiasedTime.Instance.Offset = System.TimeSpan.Zero; }
         }
 
         [Fact]
