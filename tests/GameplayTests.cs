@@ -149,6 +149,12 @@ namespace Game.Tests
             Assert.Equal(2, CampaignMode.Stages.MaxUnlocked);
             Assert.True(ExperienceManager.Points > 0);
             Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(TrickAward)));
+            // The menu shows the new trick's splash, which gives the trick, and comes back after the alerts.
+            var stall = Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Stall").TrickItem;
+            Assert.False(stall.IsOwned);
+            Program.Frames(300);
+            Assert.True(stall.IsOwned && ShrekinhioAlertManager.Instance.IsEmpty);
+            Assert.NotNull(GameObject.Find("Boot/Menu/MainPanel"));
         }
     
 
