@@ -104,6 +104,8 @@ namespace Game.Tests
             while (FocusManager.FrenzyLevel == 0) TapOnTime();
             // One focus level adds a third of the base frenzy time.
             Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 4 / 3 - 0.2f, FocusManager.BaseFrenzyDuration * 4 / 3);
+            // The HUD's frenzy timer starts from the focus level's longer cap.
+            Assert.InRange(GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Focus/Timer").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.6f, 0.68f);
 
             while (FocusManager.FrenzyLevel > 0) Program.Frames(1);
             for (int i = 0; i < 100 && RoundManager.IsRunning; i++) Program.Frames(1);
