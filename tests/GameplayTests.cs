@@ -53,6 +53,11 @@ namespace Game.Tests
             TapOnTime();
             Assert.All(made, d => Assert.Equal(TrickScore.Perfect, d.score));
             Assert.Equal(2 * trick.Points, made[made.Count - 1].points);
+            // The HUD shows the frenzy level with a burst, fades the frenzy in and drains its timer.
+            var focus = GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Focus").GetComponent<Zalvevex.GUI.FocusGUI>();
+            Assert.Equal("x2", focus.frenzyLevelLabel.text);
+            Assert.True(focus.burstParticles.isPlaying && focus.frenzyGroup.alpha > 0);
+            Assert.InRange(focus.frenzyTimers[0].fillAmount, 0.01f, 0.49f);
 
             var state = TrickManager.CurrentState;
             while (!state.Definition.IsLeftOrRight) { TapOnTime(); state = TrickManager.CurrentState; }
@@ -70,6 +75,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InEndlessTheHudShowsThePointsLeftToPassTheNextFriendsHighScore()
+        {
+            Play.StartChangelogSeen();
+            string token = "tok" + System.Guid.NewGuid().ToString("N"), fb = token.Substring(3, 9);
+            foreach (var (path, body) in new[] { ("logIn", "\"platform\":\"Android\",\"device\":\"x\""), ("setFacebookId", "\"fbId\":\"" + fb + "\"") })
+                BootScene.Server.Call("/user/" + path, "{\"token\":\"" + token + "\"," + body + "}", out _);
+            BootScene.Server.Call("/team/addScore", "{\"token\":\"" + token + "\",\"score\":15,\"highscore\":15}", out _);
+            for (int i = 0; i < 2000 && !Manager<UserManager>.Instance.IsLoggedIn; i++) Program.Frames(1);
+            Program.Run("console AddFakeFriendId " + fb);
+            for (int i = 0; i < 2000 && Manager<FriendsManager>.Instance.FriendsCache == null; i++) Program.Frames(1);
+
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Frames(2);
+            Program.Run("tap left");
+            TapOnTime();
+            Assert.Contains("\"" + (15 - RoundManager.Score.Value) + "\"", Program.Run("show Boot/Gameplay/Canvas/GamePlayPanel/FriendHighscore"));
+        }
+
+        [Fact]
         public void MultiplierAndFocusTakenBeforeARoundActInItAndTheRoundUsesThemUp()
         {
             var made = StartRound("Endless", "multiplier", "multiplier", "focus");
@@ -80,6 +104,8 @@ namespace Game.Tests
             while (FocusManager.FrenzyLevel == 0) TapOnTime();
             // One focus level adds a third of the base frenzy time.
             Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 4 / 3 - 0.2f, FocusManager.BaseFrenzyDuration * 4 / 3);
+            // The HUD's frenzy timer starts from the focus level's longer cap.
+            Assert.InRange(GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Focus/Timer").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.6f, 0.68f);
 
             while (FocusManager.FrenzyLevel > 0) Program.Frames(1);
             for (int i = 0; i < 100 && RoundManager.IsRunning; i++) Program.Frames(1);
@@ -125,6 +151,12 @@ namespace Game.Tests
             Assert.Equal(2, CampaignMode.Stages.MaxUnlocked);
             Assert.True(ExperienceManager.Points > 0);
             Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(TrickAward)));
+            // The menu shows the new trick's splash, which gives the trick, and comes back after the alerts.
+            var stall = Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Stall").TrickItem;
+            Assert.False(stall.IsOwned);
+            Program.Frames(300);
+            Assert.True(stall.IsOwned && ShrekinhioAlertManager.Instance.IsEmpty);
+            Assert.NotNull(GameObject.Find("Boot/Menu/MainPanel"));
         }
     
 
@@ -147,11 +179,59 @@ namespace Game.Tests
             Assert.False(CampaignMode.Stages.IsCompleted(2));
 
             Program.Frames(90);
-            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Restart"));
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart"));
             Assert.Equal(2, started);
             Assert.Equal(2, CampaignMode.CurrentStage);
         }
     
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AFailedStageIsSkippedForARewardedVideoOrElseForThePrice(bool adsOn)
+        {
+            StartRound("Campaign");
+            Manager<AdController>.Instance.isAdEnabled = adsOn;
+            CurrencyManager.AddCoins(100);
+            int coins = CurrencyManager.Coins;
+            TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+            Program.Frames(30);
+            Assert.Contains(adsOn ? "videoSkip" : "priceSkip", Program.Run("show Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Skip"));
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Skip"));
+            Program.Frames(3);
+            Assert.True(CampaignMode.Stages.IsCompleted(1));
+            Assert.Equal(2, CampaignMode.CurrentStage);
+            Assert.Equal(adsOn ? coins : coins - 100, CurrencyManager.Coins);
+            Assert.Equal(adsOn, UnityEngine.Advertisements.Advertisement.Shown.Contains("rewardedVideo"));
+        }
+
+        [Fact]
+        public void WithAnInterstitialReadyAFailedStageOpensTheAdScreenWhoseContinueGoesBackToTheStage()
+        {
+            Play.StartChangelogSeen();
+            // The ad configuration comes after the country code; then the clock passes the first-ad interval.
+            for (int i = 0; i < 200 && !Geolocation.Instance.IsReady; i++) { Program.Frames(1); System.Threading.Thread.Sleep(5); }
+            Program.Frames(20);
+            UnbiasedTime.Instance.Offset = System.TimeSpan.FromMinutes(5);
+            try
+            {
+                // The second failed round is the one after which an interstitial is due.
+                Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PlayLastStage");
+                for (int round = 0; round < 2; round++)
+                {
+                    Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart");
+                    Program.Frames(5);
+                    Program.Run("tap left");
+                    TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+                    Program.Frames(150);
+                }
+                Assert.Equal(new[] { "video" }, UnityEngine.Advertisements.Advertisement.Shown);
+                Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/AdOnFailScreen/continueButton"));
+                Program.Frames(30);
+                Assert.NotNull(GameObject.Find("Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart"));
+            }
+            finally { UnbiasedTime.Instance.Offset = System.TimeSpan.Zero; }
+        }
 
         [Fact]
         public void TrickStatisticsCountMadePerfectAndMissedTricksAndAreSaved()
