@@ -65,6 +65,20 @@ namespace Host
                 Child(consumeList, "Use" + id, typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = id.ToLower();
             }
             Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton)).GetComponent<ConvertCoinsButton>().gemValue = 10;
+            // The store's products: each button asks the store for its product, as the scene's buttons
+            // do; the remove-ads offer names the reward multiplier it brings and goes once bought.
+            var offers = Child(store, "Offers", typeof(RectTransform));
+            foreach (var product in Get<Zalvevex.Common.InAppConfig>(Managers.transform.Find("InApp").GetComponent<InAppManager>(), "_config").inAppConfig)
+            {
+                var id = product.productId;
+                var offer = Child(offers, product.name, typeof(Button));
+                offer.GetComponent<Button>().onClick.AddListener(() => Manager<InAppManager>.Instance.Buy(id));
+                if (id.EndsWith("disableads"))
+                {
+                    Set(offer.AddComponent<DisableAdsShopStub>(), "_parentFrame", offers);
+                    Child(offer, "Rewards", typeof(MultipleAwardButton));
+                }
+            }
 
             var quests = Child(panels, "Quests", typeof(Panel), typeof(QuestsPanel));
             Child(quests, "Counter", typeof(Counter));

@@ -291,18 +291,23 @@ namespace Game.Tests
         [Fact]
         public void StorePurchaseIsAnsweredUnpaidAndChangesNothing()
         {
-            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
-            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.disableads");
-            Program.Frames(5);
+            const string Offers = Panels + "Store/Offers/";
+            Click("Boot/Economy/OpenStore");
+            Assert.Equal("Double rewards", Text(Offers + "Remove ads/Rewards/label"));
+            Click(Offers + "Gem pack 1");
+            Click(Offers + "Remove ads");
             Assert.Equal(0, CurrencyManager.Gems);
             Assert.False(Manager<InAppManager>.Instance.IsPayingUser);
             Assert.False(Manager<RemoveAdsManager>.Instance.MicropaymentPurchased);
 
-            // Only a paid answer, which this test asks for itself, gives the gems.
+            // Only a paid answer, which this test asks for itself, gives the gems or removes the ads.
             UnityPurchasing.PayNextPurchaseForTests("com.zalvevexinteractive.kickerinhoworld.gempack1");
-            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
-            Program.Frames(5);
+            Click(Offers + "Gem pack 1");
             Assert.Equal(100, CurrencyManager.Gems);
+            UnityPurchasing.PayNextPurchaseForTests("com.zalvevexinteractive.kickerinhoworld.disableads");
+            Click(Offers + "Remove ads");
+            Assert.True(Manager<RemoveAdsManager>.Instance.MicropaymentPurchased);
+            Assert.Null(GameObject.Find(Offers + "Remove ads"));
         }
 
         static void Set(ShrekinhoQuestManager quests, string field, string[] types)
