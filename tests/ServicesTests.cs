@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using Area730.Notifications;
 using Fabric.Answers;
@@ -158,6 +159,9 @@ namespace Game.Tests
 
             Assert.True(GameCenterStandIn.Achievements.ContainsKey("Frenzy" + multiplier));
             Assert.Contains(new System.Collections.Generic.KeyValuePair<string, long>(GameCenterController.BEST_SCORE_LEADERBOARD, score), GameCenterStandIn.Scores);
+            // Every fifth level completes its achievement.
+            Program.Run("console LevelUpTo 6");
+            Assert.Equal(new[] { "Level5" }, GameCenterStandIn.Achievements.Keys.Where(k => k.StartsWith("Level")));
         }
 
         void StartLaterSession()
