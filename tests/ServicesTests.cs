@@ -1,5 +1,5 @@
-using System.Linq;
 using System;
+using System.Linq;
 using Area730.Notifications;
 using Fabric.Answers;
 using Host;
