@@ -36,10 +36,48 @@ namespace Host
             username.transform.Find("name").SetParent(username.transform.Find("validator"), false);
             username.transform.Find("fbButton").gameObject.AddComponent<Button>();
 
+            // The league screen, a panel that the contest mode's button opens: the team's match and
+            // members with the top teams, or the teams to join, find and create.
+            Set(Child(Gameplay.transform.Find("Modes").gameObject, "Contest", typeof(ContestMode)).GetComponent<ContestMode>(), "_sceneName", "Contest");
+            var league = Child(Online, "League", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(LeagueView));
+            var open = Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
+            open.GetComponent<GameModeButton>().mode = Mode.Contest;
+            Link(open.GetComponent<OpenPanelButton>(), "_panel", league.GetComponent<BlurredPanel>());
+            var view = league.GetComponent<LeagueView>();
+            Link(view, "_tabPanel", league.GetComponent<BlurredPanel>());
+            var inTeam = Child(league, "InTeam", typeof(LeagueUserInTeam));
+            Link(view, "_userInTeamView", inTeam.GetComponent<LeagueUserInTeam>());
+            var info = inTeam.transform.Find("teamChart").gameObject;
+            Link(info.GetComponent<TeamInfoPanel>(), "_members", List<TeamMembersList, TeamMembersElement>(info, "Members").GetComponent<TeamMembersList>());
+            Child(info, "Private", typeof(Toggle), typeof(ChangeIsPrivateToggle));
+            Child(info, "Leave", typeof(Button), typeof(LeaveTeamButton));
+            var top = List<TopTeamsList, TopTeamsElement>(inTeam, "TopTeams").GetComponent<TopTeamsList>();
+            Root.GetComponentInChildren<TeamManager>(true).TopTeamsCacheUpdated += teams => top.LoadView(teams);
+            var notInTeam = Child(league, "NotInTeam", typeof(ScrollRect), typeof(LeagueUserNotInTeam));
+            Link(view, "_userNotInTeamView", notInTeam.GetComponent<LeagueUserNotInTeam>());
+            var join = notInTeam.GetComponent<LeagueUserNotInTeam>();
+            Link(join, "_randomTeams", List<TeamJoinScrollList, TeamElement>(notInTeam, "RandomTeams").GetComponent<TeamJoinScrollList>());
+            Link(join, "_friendsTeams", List<TeamJoinScrollList, TeamElement>(notInTeam, "FriendsTeams").GetComponent<TeamJoinScrollList>());
+            var find = notInTeam.transform.Find("findTeam").gameObject;
+            find.transform.Find("teamName").SetParent(find.transform.Find("validator"), false);
+            var found = Child(Online, "FindResults", typeof(CanvasGroup), typeof(RawImage), typeof(FindResultsPanel));
+            Link(find.GetComponent<FindTeamPanel>(), "_findResultPanel", found.GetComponent<FindResultsPanel>());
+            Link(found.GetComponent<FindResultsPanel>(), "_openOnExit", league.GetComponent<BlurredPanel>());
+            var results = List<TeamJoinScrollList, TeamElement>(found, "Teams").GetComponent<TeamJoinScrollList>();
+            Link(found.GetComponent<FindResultsPanel>(), "_teamList", results);
+            Set(results, "_source", TeamJoinScrollList.Source.SearchResults);
+            Link(results, "_searchName", find.transform.Find("validator/teamName").GetComponent<InputField>());
+
             // Team creation at its coin price; a player without a name picks one first.
-            var create = Child(Online, "CreateTeam", typeof(CreateTeamPanel));
-            Object.Destroy(create.transform.Find("setUsernamePanel").gameObject);
-            Set(create.GetComponent<CreateTeamPanel>(), "_setUsernamePanel", panel);
+            var create = notInTeam.transform.Find("createTeam").gameObject;
+            Add(create, new[] { typeof(CreateTeamPanel) });
+            Link(create.GetComponent<CreateTeamPanel>(), "_setUsernamePanel", panel);
+            foreach (var team in Online.GetComponentsInChildren<TeamElement>(true))
+            {
+                Link(team, "_setUsernamePanel", panel);
+                var joinButton = Get<Button>(team, "_joinButton");
+                joinButton.image = joinButton.gameObject.AddComponent<Image>();
+            }
             create.transform.Find("teamName").SetParent(create.transform.Find("validator"), false);
 
             // The team chat: messages from the row prefab, the filter toggles reload the list.
@@ -68,6 +106,14 @@ namespace Host
             Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
+        }
+
+        /// <summary>A list with its row prefab, made from the row's own object.</summary>
+        static GameObject List<TList, TRow>(GameObject parent, string name) where TList : Component where TRow : Component
+        {
+            var list = Child(parent, name, typeof(TList));
+            Link(list.GetComponent<TList>(), "_elementPrefab", Child(list, "Row", typeof(TRow)).GetComponent<TRow>());
+            return list;
         }
     }
 }

@@ -80,32 +80,11 @@ namespace Game.Tests
             Assert.NotEqual(name.ToUpperInvariant(), user.UserName);
         }
 
-        [Fact]
-        public void ATeamIsCreatedMadePrivateAndLeft()
-        {
-            var user = LoggedIn();
-            var teams = Manager<TeamManager>.Instance;
-            string name = Unique("T");
-            teams.CreateTeam(name, null, false, () => { });
-            Until(() => teams.UserInTeam);
-            Assert.True(teams.IsTeamAdmin);
-            Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
-
-            teams.ChangeIsPrivate(true);
-            Until(() => (bool)ServerTeam(name)["IsPrivate"]);
-            teams.RefreshTopTeams();
-            Until(() => teams.TopTeamsCache != null && teams.TopTeamsCache.TopTeams.Any(t => t.Name == name));
-
-            teams.LeaveTeam();
-            Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
-            Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
-        }
-
         /// <summary>Another player's team, with a welcome message in its chat.</summary>
-        static long TeamWithWelcome(out string bob)
+        static long TeamWithWelcome(out string bob, out string name)
         {
             bob = OtherPlayer(Unique("bob"));
-            string name = Unique("T");
+            name = Unique("T");
             int status;
             BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
             long teamId = (long)ServerTeam(name)["TeamId"];
@@ -118,11 +97,20 @@ namespace Game.Tests
         public void AJoinedTeamsChatLoadsAndASentMessageReachesTheServer()
         {
             var user = LoggedIn();
-            string bob;
-            long teamId = TeamWithWelcome(out bob);
+            string bob, name, error = "pending";
+            long teamId = TeamWithWelcome(out bob, out name);
+            user.SetUsername(Unique("joe"), (e, u) => error = e);
+            Until(() => error != "pending");
 
+            // Found by its name on the league screen and joined.
             var chat = Manager<ChatManager>.Instance;
-            user.JoinTeam(teamId);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Frames(12);
+            GameObject.Find(League + "NotInTeam/findTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("click " + League + "NotInTeam/findTeam/findButton");
+            Until(() => Program.Run("show Boot/Menu/Online/FindResults").Contains("\"" + name + "\""));
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/Online/FindResults/Teams/container/Row(Clone)/joinButton");
             Until(() => Manager<TeamManager>.Instance.UserInTeam && chat.Messages.Any(m => m.StrippedBody == "welcome"));
             Assert.Equal(teamId, (long)ServerUser(user.Token)["TeamId"]);
 
@@ -137,7 +125,12 @@ namespace Game.Tests
             chat.SendChatMessagesShown();
             Assert.Null(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
 
-            chat.Send("hello team");
+            // Opening the chat.
+            var panel = GameObject.Find("Boot/Menu/Online/Chat");
+            panel.SetActive(false);
+            panel.SetActive(true);
+            GameObject.Find("Boot/Menu/Online/Chat/inputField").GetComponent<InputField>().text = "hello team";
+            Program.Run("click Boot/Menu/Online/Chat/sendButton");
             Until(() => !chat.Messages[0].IsSending);
             Assert.False(chat.Messages[0].SendingFailed);
             Assert.Contains(BootScene.Server.Snapshot()["messages"],
@@ -225,26 +218,51 @@ namespace Game.Tests
             Assert.True(GameObject.Find("Boot/Menu/Online/ConnectFacebook").GetComponent<Button>().interactable);
         }
 
+        const string League = "Boot/Menu/Online/League/";
+
+        static void Confirm()
+        {
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/YES");
+        }
+
         [Fact]
-        public void ATeamCreatedOnItsPanelIsPaidForOnceTheServerMadeIt()
+        public void TheLeagueCreatesAPaidTeamShowsItsMembersAndTopTeamsMakesItPrivateAndLeaves()
         {
             var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
             string error = "pending";
             user.SetUsername(Unique("cap"), (e, u) => error = e);
             Until(() => error != "pending");
             CurrencyManager.AddCoins(600 - CurrencyManager.Coins);
-            var panel = GameObject.Find("Boot/Menu/Online/CreateTeam").GetComponent<CreateTeamPanel>();
-            panel.LoadView();
-            Program.Frames(1);
-            string name = Unique("Team ");
-            GameObject.Find("Boot/Menu/Online/CreateTeam/validator/teamName").GetComponent<InputField>().text = name;
-            Program.Run("click Boot/Menu/Online/CreateTeam/createButton");
-            Assert.Equal(600, CurrencyManager.Coins);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
             Program.Frames(12);
-            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/YES");
-            Until(() => Manager<TeamManager>.Instance.UserInTeam);
+            string name = Unique("Team ");
+            GameObject.Find(League + "NotInTeam/createTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("click " + League + "NotInTeam/createTeam/createButton");
+            Assert.Equal(600, CurrencyManager.Coins);
+            Confirm();
+            Until(() => teams.UserInTeam && GameObject.Find(League + "InTeam") != null);
+            Assert.Contains("The team is created!", Program.Run("show Boot/Menu"));
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
             Assert.Equal(100, CurrencyManager.Coins);
             Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
+            Until(() => Program.Run("show " + League + "InTeam").Contains("userName [Text] \"" + user.UserName));
+            Until(() => Program.Run("show " + League + "InTeam/TopTeams").Contains("\"" + name + "\""));
+
+            Program.Run("click " + League + "InTeam/teamChart/Private");
+            Confirm();
+            Until(() => (bool)ServerTeam(name)["IsPrivate"]);
+            Program.Frames(12);
+            Assert.Contains("Settings saved", Program.Run("show Boot/Menu/ModalWindow(Clone)"));
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/closeButton");
+
+            Program.Run("click " + League + "InTeam/teamChart/Leave");
+            Confirm();
+            Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
+            Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
+            Assert.Same(GameMode<MainMenuMode>.Instance, GameModeManager.CurrentMode);
         }
 
         [Fact]
@@ -321,7 +339,7 @@ namespace Game.Tests
         public void TheChatPanelShowsTheTeamsMessagesAndItsFilterHidesThem()
         {
             var user = LoggedIn();
-            long teamId = TeamWithWelcome(out _);
+            long teamId = TeamWithWelcome(out _, out _);
             user.JoinTeam(teamId);
             Until(() => Manager<ChatManager>.Instance.OldMessagesDownloaded && Manager<ChatManager>.Instance.Messages.Count > 0);
 

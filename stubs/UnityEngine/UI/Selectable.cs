@@ -41,7 +41,8 @@ namespace UnityEngine.UI
         public Transition transition { get; set; } = Transition.ColorTint;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         public SpriteState spriteState { get; set; }
-        public Graphic targetGraphic { get; set; }
+        [SerializeField] Graphic m_TargetGraphic;
+        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public bool isPressed { get; private set; }
 
