@@ -40,6 +40,10 @@ namespace Host
             // members with the top teams, or the teams to join, find and create.
             Set(Child(Gameplay.transform.Find("Modes").gameObject, "Contest", typeof(ContestMode)).GetComponent<ContestMode>(), "_sceneName", "Contest");
             var league = Child(Online, "League", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(LeagueView));
+            // A finished match's alert waits for the tap that claims its awards; a new trick's card
+            // (of the console's AddTrick) ends after a short delay, as the other award splashes.
+            Add(Root.transform.Find("Prefabs/matchAlertAnimation").gameObject, new[] { typeof(Clickable), typeof(WaitForClick) });
+            Set(Root.transform.Find("Prefabs/newTrickAnimation").gameObject.AddComponent<WaitForDelay>(), "delay", 0.5f);
             var open = Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
             open.GetComponent<GameModeButton>().mode = Mode.Contest;
             Link(open.GetComponent<OpenPanelButton>(), "_panel", league.GetComponent<BlurredPanel>());

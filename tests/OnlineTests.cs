@@ -162,10 +162,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ConsoleCommandsChangeTheLanguageTheLevelAndTheSave()
+        public void ConsoleCommandsDoWhatTheySayAndABadLineOnlyPrintsAnError()
         {
-            Play.Start();
-            Program.Frames(2);
+            var user = LoggedIn();
+            string pal = Unique("pal"), fbId = Unique("9");
+            int status;
+            BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + fbId + "\",\"token\":\"" + OtherPlayer(pal) + "\"}", out status);
             Assert.Equal("ok\n", Program.Run("console ForceLanguage DE"));
             Assert.Equal(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
             Program.Run("console SystemLanguage");
@@ -175,7 +177,40 @@ namespace Game.Tests
             Program.Run("console LevelUpTo 3");
             Assert.Equal(3, ExperienceManager.Level);
 
-            Assert.True(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
+            // The trick's card, the awards pack and the level-up alert show; the trick is owned.
+            var stall = TrickConfig.GetItemsForTrick("Stall").First();
+            Assert.False(stall.IsOwned);
+            Program.Run("console AddTrick Stall");
+            Program.Run("console AddAwardsPack");
+            Program.Run("console LevelUpAlert");
+            Until(() => Program.Run("show").Contains("newTrickAnimation(Clone)"));
+            Until(() => ShrekinhioAlertManager.Instance.IsEmpty && stall.IsOwned);
+            Program.Run("console UnlockStage 3");
+            Assert.True(CampaignMode.Stages.IsCompleted(2) && !CampaignMode.Stages.IsCompleted(3));
+            Program.Run("console AddAllTricks");
+            Assert.All(TrickConfig.Instance.Items, t => Assert.True(t.IsOwned));
+
+            var rewards = Manager<DailyRewardsManager>.Instance;
+            Program.Run("console DailyRewardsSetDelay 60");
+            Assert.Equal(rewards.LastRewardTime.AddSeconds(60), rewards.NextRewardTime);
+            rewards.LastRewardTime = UnbiasedTime.Instance.Now();
+            Assert.False(rewards.isRewardReady);
+            Program.Run("console DailyRewardsForce");
+            Assert.True(rewards.isRewardReady);
+            rewards.RewardNum = 4;
+            Program.Run("console DailyRewardsReset");
+            Assert.Equal(1, rewards.RewardNum);
+
+            Program.Run("console FbInit");
+            Program.Run("console FbLogin");
+            Until(() => user.IsLoggedInToFb);
+            Program.Run("console AddFakeFriendId " + fbId);
+            Until(() => Program.Run("show Boot/Menu/Online/FriendsHighscores").Contains(pal));
+
+            Assert.StartsWith("error: unknown command", Program.Run("console Nope"));
+            Assert.StartsWith("error:", Program.Run("console LevelUpTo x"));
+            Assert.Equal("ok\nok\nok\n", Program.Run("console Save") + Program.Run("console Load true") + Program.Run("console DeleteCloud"));
+            Assert.Contains(UserManager.TOKEN_KEY, System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "playerprefs.json")));
             Program.Run("console ResetGame");
             Assert.False(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
         }
@@ -286,6 +321,25 @@ namespace Game.Tests
             Until(() => !Manager<ScoreBuffer>.Instance.IsBusy);
             var match = BootScene.Server.Snapshot()["matches"].First(m => m["Results"] != null && m["Results"].Any(r => (long)r["TeamId"] == teams.CurrentTeamId));
             Assert.Equal(150, (int)match["Results"].First(r => (long)r["TeamId"] == teams.CurrentTeamId)["Score"]);
+
+            // The console's match alert shows on the main panel (once the team's modal is closed): a
+            // lost match pays nothing.
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
+            int gems = CurrencyManager.Gems;
+            Assert.Equal("ok\n", Program.Run("console MatchAlert false 1 2 10 10"));
+            Until(() => Program.Run("show matchAlertAnimation(Clone)").Contains("\"Match lost\""));
+            Program.Run("click matchAlertAnimation(Clone)/clickable");
+            Until(() => !Program.Run("show").Contains("matchAlertAnimation(Clone)"));
+            Assert.Equal(gems, CurrencyManager.Gems);
+
+            // The server ends the match: on the league screen its alert shows, and the win pays its awards.
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            BootScene.Server.EndMatches();
+            // The refresh that the game runs when the match's time is over.
+            teams.RefreshUserTeam();
+            Until(() => Program.Run("show matchAlertAnimation(Clone)").Contains("\"Match won!\""));
+            Program.Run("click matchAlertAnimation(Clone)/clickable");
+            Until(() => CurrencyManager.Gems == gems + 10);
         }
 
         [Fact]
