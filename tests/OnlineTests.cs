@@ -334,6 +334,8 @@ namespace Game.Tests
 
             // The server ends the match: on the league screen its alert shows, and the win pays its awards.
             Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Until(() => Program.Run("show " + League + "InTeam/teamScoresPanel").Contains("\"150\""));
+            Assert.Matches("matchEndCounter \\[Counter\\]\\s+label \\[TextMeshProUGUI\\] \"(1h0m|59m)", Program.Run("show " + League + "InTeam"));
             BootScene.Server.EndMatches();
             // The refresh that the game runs when the match's time is over.
             teams.RefreshUserTeam();
