@@ -47,6 +47,9 @@ namespace Host
             var open = Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
             open.GetComponent<GameModeButton>().mode = Mode.Contest;
             Link(open.GetComponent<OpenPanelButton>(), "_panel", league.GetComponent<BlurredPanel>());
+            var back = Child(league, "BackButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton), typeof(BackButton));
+            back.GetComponent<GameModeButton>().mode = Mode.MainMenu;
+            Link(back.GetComponent<OpenPanelButton>(), "_panel", Root.transform.Find("Menu/MainPanel").GetComponent<MainPanel>());
             var view = league.GetComponent<LeagueView>();
             Link(view, "_tabPanel", league.GetComponent<BlurredPanel>());
             var inTeam = Child(league, "InTeam", typeof(LeagueUserInTeam));

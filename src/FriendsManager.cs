@@ -33,6 +33,8 @@ namespace Zalvevex
             UserManager.Instance.UsernameChanged += Instance_UsernameChanged;
             // Created here because AddFakeFriendId appends to it without a null check.
             _fakeFriendsIds = new List<string>();
+            // Empty until friends load: TeamManager.RefreshFriendsTeams (on leaving a team) reads it without a null check.
+            FriendsCache = new List<UserResult>();
         }
 
         public Sprite GetAvatarByFbId(string facebookId)

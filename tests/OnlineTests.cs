@@ -298,6 +298,12 @@ namespace Game.Tests
             Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
             Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
             Assert.Same(GameMode<MainMenuMode>.Instance, GameModeManager.CurrentMode);
+            Program.Frames(12);
+            Assert.Contains("You left the team.", Program.Run("show Boot/Menu/ModalWindow(Clone)"));
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
+            Program.Run("key escape");
+            Program.Frames(2);
+            Assert.NotNull(GameObject.Find("Boot/Menu/MainPanel"));
         }
 
         [Fact]
