@@ -36,14 +36,15 @@ namespace Host
             username.transform.Find("name").SetParent(username.transform.Find("validator"), false);
             username.transform.Find("fbButton").gameObject.AddComponent<Button>();
 
-            // The league screen, a panel that the contest mode's button opens: the team's match and
-            // members with the top teams, or the teams to join, find and create.
-            Set(Child(Gameplay.transform.Find("Modes").gameObject, "Contest", typeof(ContestMode)).GetComponent<ContestMode>(), "_sceneName", "Contest");
-            var league = Child(Online, "League", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(LeagueView));
             // A finished match's alert waits for the tap that claims its awards; a new trick's card
             // (of the console's AddTrick) ends after a short delay, as the other award splashes.
             Add(Root.transform.Find("Prefabs/matchAlertAnimation").gameObject, new[] { typeof(Clickable), typeof(WaitForClick) });
             Set(Root.transform.Find("Prefabs/newTrickAnimation").gameObject.AddComponent<WaitForDelay>(), "delay", 0.5f);
+
+            // The league screen, a panel that the contest mode's button opens: the team's match and
+            // members with the top teams, or the teams to join, find and create.
+            Set(Child(Gameplay.transform.Find("Modes").gameObject, "Contest", typeof(ContestMode)).GetComponent<ContestMode>(), "_sceneName", "Contest");
+            var league = Child(Online, "League", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(LeagueView));
             var open = Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
             open.GetComponent<GameModeButton>().mode = Mode.Contest;
             Link(open.GetComponent<OpenPanelButton>(), "_panel", league.GetComponent<BlurredPanel>());
@@ -64,7 +65,9 @@ namespace Host
             Link(view, "_userNotInTeamView", notInTeam.GetComponent<LeagueUserNotInTeam>());
             var join = notInTeam.GetComponent<LeagueUserNotInTeam>();
             Link(join, "_randomTeams", List<TeamJoinScrollList, TeamElement>(notInTeam, "RandomTeams").GetComponent<TeamJoinScrollList>());
-            Link(join, "_friendsTeams", List<TeamJoinScrollList, TeamElement>(notInTeam, "FriendsTeams").GetComponent<TeamJoinScrollList>());
+            var friendsTeams = List<TeamJoinScrollList, TeamElement>(notInTeam, "FriendsTeams").GetComponent<TeamJoinScrollList>();
+            Set(friendsTeams, "_source", TeamJoinScrollList.Source.FriendsTeams);
+            Link(join, "_friendsTeams", friendsTeams);
             var find = notInTeam.transform.Find("findTeam").gameObject;
             find.transform.Find("teamName").SetParent(find.transform.Find("validator"), false);
             var found = Child(Online, "FindResults", typeof(CanvasGroup), typeof(RawImage), typeof(FindResultsPanel));
