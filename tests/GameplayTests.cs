@@ -84,7 +84,7 @@ namespace Game.Tests
             BootScene.Server.Call("/team/addScore", "{\"token\":\"" + token + "\",\"score\":15,\"highscore\":15}", out _);
             for (int i = 0; i < 2000 && !Manager<UserManager>.Instance.IsLoggedIn; i++) Program.Frames(1);
             Program.Run("console AddFakeFriendId " + fb);
-            for (int i = 0; i < 2000 && Manager<FriendsManager>.Instance.FriendsCache == null; i++) Program.Frames(1);
+            for (int i = 0; i < 2000 && !Manager<FriendsManager>.Instance.FriendsCache.Exists(f => f.HighScore == 15); i++) Program.Frames(1);
 
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Frames(2);

@@ -80,32 +80,11 @@ namespace Game.Tests
             Assert.NotEqual(name.ToUpperInvariant(), user.UserName);
         }
 
-        [Fact]
-        public void ATeamIsCreatedMadePrivateAndLeft()
-        {
-            var user = LoggedIn();
-            var teams = Manager<TeamManager>.Instance;
-            string name = Unique("T");
-            teams.CreateTeam(name, null, false, () => { });
-            Until(() => teams.UserInTeam);
-            Assert.True(teams.IsTeamAdmin);
-            Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
-
-            teams.ChangeIsPrivate(true);
-            Until(() => (bool)ServerTeam(name)["IsPrivate"]);
-            teams.RefreshTopTeams();
-            Until(() => teams.TopTeamsCache != null && teams.TopTeamsCache.TopTeams.Any(t => t.Name == name));
-
-            teams.LeaveTeam();
-            Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
-            Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
-        }
-
         /// <summary>Another player's team, with a welcome message in its chat.</summary>
-        static long TeamWithWelcome(out string bob)
+        static long TeamWithWelcome(out string bob, out string name)
         {
             bob = OtherPlayer(Unique("bob"));
-            string name = Unique("T");
+            name = Unique("T");
             int status;
             BootScene.Server.Call("/team", "{\"token\":\"" + bob + "\",\"teamName\":\"" + name + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
             long teamId = (long)ServerTeam(name)["TeamId"];
@@ -118,11 +97,20 @@ namespace Game.Tests
         public void AJoinedTeamsChatLoadsAndASentMessageReachesTheServer()
         {
             var user = LoggedIn();
-            string bob;
-            long teamId = TeamWithWelcome(out bob);
+            string bob, name, error = "pending";
+            long teamId = TeamWithWelcome(out bob, out name);
+            user.SetUsername(Unique("joe"), (e, u) => error = e);
+            Until(() => error != "pending");
 
+            // Found by its name on the league screen and joined.
             var chat = Manager<ChatManager>.Instance;
-            user.JoinTeam(teamId);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Frames(12);
+            GameObject.Find(League + "NotInTeam/findTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("click " + League + "NotInTeam/findTeam/findButton");
+            Until(() => Program.Run("show Boot/Menu/Online/FindResults").Contains("\"" + name + "\""));
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/Online/FindResults/Teams/container/Row(Clone)/joinButton");
             Until(() => Manager<TeamManager>.Instance.UserInTeam && chat.Messages.Any(m => m.StrippedBody == "welcome"));
             Assert.Equal(teamId, (long)ServerUser(user.Token)["TeamId"]);
 
@@ -137,7 +125,12 @@ namespace Game.Tests
             chat.SendChatMessagesShown();
             Assert.Null(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
 
-            chat.Send("hello team");
+            // Opening the chat.
+            var panel = GameObject.Find("Boot/Menu/Online/Chat");
+            panel.SetActive(false);
+            panel.SetActive(true);
+            GameObject.Find("Boot/Menu/Online/Chat/inputField").GetComponent<InputField>().text = "hello team";
+            Program.Run("click Boot/Menu/Online/Chat/sendButton");
             Until(() => !chat.Messages[0].IsSending);
             Assert.False(chat.Messages[0].SendingFailed);
             Assert.Contains(BootScene.Server.Snapshot()["messages"],
@@ -169,10 +162,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ConsoleCommandsChangeTheLanguageTheLevelAndTheSave()
+        public void ConsoleCommandsDoWhatTheySayAndABadLineOnlyPrintsAnError()
         {
-            Play.Start();
-            Program.Frames(2);
+            var user = LoggedIn();
+            string pal = Unique("pal"), fbId = Unique("9");
+            int status;
+            BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + fbId + "\",\"token\":\"" + OtherPlayer(pal) + "\"}", out status);
             Assert.Equal("ok\n", Program.Run("console ForceLanguage DE"));
             Assert.Equal(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
             Program.Run("console SystemLanguage");
@@ -182,7 +177,40 @@ namespace Game.Tests
             Program.Run("console LevelUpTo 3");
             Assert.Equal(3, ExperienceManager.Level);
 
-            Assert.True(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
+            // The trick's card, the awards pack and the level-up alert show; the trick is owned.
+            var stall = TrickConfig.GetItemsForTrick("Stall").First();
+            Assert.False(stall.IsOwned);
+            Program.Run("console AddTrick Stall");
+            Program.Run("console AddAwardsPack");
+            Program.Run("console LevelUpAlert");
+            Until(() => Program.Run("show").Contains("newTrickAnimation(Clone)"));
+            Until(() => ShrekinhioAlertManager.Instance.IsEmpty && stall.IsOwned);
+            Program.Run("console UnlockStage 3");
+            Assert.True(CampaignMode.Stages.IsCompleted(2) && !CampaignMode.Stages.IsCompleted(3));
+            Program.Run("console AddAllTricks");
+            Assert.All(TrickConfig.Instance.Items, t => Assert.True(t.IsOwned));
+
+            var rewards = Manager<DailyRewardsManager>.Instance;
+            Program.Run("console DailyRewardsSetDelay 60");
+            Assert.Equal(rewards.LastRewardTime.AddSeconds(60), rewards.NextRewardTime);
+            rewards.LastRewardTime = UnbiasedTime.Instance.Now();
+            Assert.False(rewards.isRewardReady);
+            Program.Run("console DailyRewardsForce");
+            Assert.True(rewards.isRewardReady);
+            rewards.RewardNum = 4;
+            Program.Run("console DailyRewardsReset");
+            Assert.Equal(1, rewards.RewardNum);
+
+            Program.Run("console FbInit");
+            Program.Run("console FbLogin");
+            Until(() => user.IsLoggedInToFb);
+            Program.Run("console AddFakeFriendId " + fbId);
+            Until(() => Program.Run("show Boot/Menu/Online/FriendsHighscores").Contains(pal));
+
+            Assert.StartsWith("error: unknown command", Program.Run("console Nope"));
+            Assert.StartsWith("error:", Program.Run("console LevelUpTo x"));
+            Assert.Equal("ok\nok\nok\n", Program.Run("console Save") + Program.Run("console Load true") + Program.Run("console DeleteCloud"));
+            Assert.Contains(UserManager.TOKEN_KEY, System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "playerprefs.json")));
             Program.Run("console ResetGame");
             Assert.False(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
         }
@@ -225,26 +253,57 @@ namespace Game.Tests
             Assert.True(GameObject.Find("Boot/Menu/Online/ConnectFacebook").GetComponent<Button>().interactable);
         }
 
+        const string League = "Boot/Menu/Online/League/";
+
+        static void Confirm()
+        {
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/YES");
+        }
+
         [Fact]
-        public void ATeamCreatedOnItsPanelIsPaidForOnceTheServerMadeIt()
+        public void TheLeagueCreatesAPaidTeamShowsItsMembersAndTopTeamsMakesItPrivateAndLeaves()
         {
             var user = LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
             string error = "pending";
             user.SetUsername(Unique("cap"), (e, u) => error = e);
             Until(() => error != "pending");
             CurrencyManager.AddCoins(600 - CurrencyManager.Coins);
-            var panel = GameObject.Find("Boot/Menu/Online/CreateTeam").GetComponent<CreateTeamPanel>();
-            panel.LoadView();
-            Program.Frames(1);
-            string name = Unique("Team ");
-            GameObject.Find("Boot/Menu/Online/CreateTeam/validator/teamName").GetComponent<InputField>().text = name;
-            Program.Run("click Boot/Menu/Online/CreateTeam/createButton");
-            Assert.Equal(600, CurrencyManager.Coins);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
             Program.Frames(12);
-            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/YES");
-            Until(() => Manager<TeamManager>.Instance.UserInTeam);
+            string name = Unique("Team ");
+            GameObject.Find(League + "NotInTeam/createTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("click " + League + "NotInTeam/createTeam/createButton");
+            Assert.Equal(600, CurrencyManager.Coins);
+            Confirm();
+            Until(() => teams.UserInTeam && GameObject.Find(League + "InTeam") != null);
+            Assert.Contains("The team is created!", Program.Run("show Boot/Menu"));
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
             Assert.Equal(100, CurrencyManager.Coins);
             Assert.Equal(user.UserId, (long)ServerTeam(name)["Admin"]);
+            Until(() => Program.Run("show " + League + "InTeam").Contains("userName [Text] \"" + user.UserName));
+            Until(() => Program.Run("show " + League + "InTeam/TopTeams").Contains("\"" + name + "\""));
+
+            Program.Run("click " + League + "InTeam/teamChart/Private");
+            Confirm();
+            Until(() => (bool)ServerTeam(name)["IsPrivate"]);
+            Program.Frames(12);
+            Assert.Contains("Settings saved", Program.Run("show Boot/Menu/ModalWindow(Clone)"));
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/closeButton");
+
+            Program.Run("click " + League + "InTeam/teamChart/Leave");
+            Confirm();
+            Until(() => !teams.UserInTeam && user.LoggedUser.TeamId == 0);
+            Assert.Equal(0L, (long)ServerUser(user.Token)["TeamId"]);
+            Assert.Same(GameMode<MainMenuMode>.Instance, GameModeManager.CurrentMode);
+            Program.Frames(12);
+            Assert.Contains("You left the team.", Program.Run("show Boot/Menu/ModalWindow(Clone)"));
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
+            Program.Run("key escape");
+            Program.Frames(2);
+            Assert.NotNull(GameObject.Find("Boot/Menu/MainPanel"));
         }
 
         [Fact]
@@ -268,6 +327,27 @@ namespace Game.Tests
             Until(() => !Manager<ScoreBuffer>.Instance.IsBusy);
             var match = BootScene.Server.Snapshot()["matches"].First(m => m["Results"] != null && m["Results"].Any(r => (long)r["TeamId"] == teams.CurrentTeamId));
             Assert.Equal(150, (int)match["Results"].First(r => (long)r["TeamId"] == teams.CurrentTeamId)["Score"]);
+
+            // The console's match alert shows on the main panel (once the team's modal is closed): a
+            // lost match pays nothing.
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
+            int gems = CurrencyManager.Gems;
+            Assert.Equal("ok\n", Program.Run("console MatchAlert false 1 2 10 10"));
+            Until(() => Program.Run("show matchAlertAnimation(Clone)").Contains("\"Match lost\""));
+            Program.Run("click matchAlertAnimation(Clone)/clickable");
+            Until(() => !Program.Run("show").Contains("matchAlertAnimation(Clone)"));
+            Assert.Equal(gems, CurrencyManager.Gems);
+
+            // The server ends the match: on the league screen its alert shows, and the win pays its awards.
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Until(() => Program.Run("show " + League + "InTeam/teamScoresPanel").Contains("\"150\""));
+            Assert.Matches("matchEndCounter \\[Counter\\]\\s+label \\[TextMeshProUGUI\\] \"(1h0m|59m)", Program.Run("show " + League + "InTeam"));
+            BootScene.Server.EndMatches();
+            // The refresh that the game runs when the match's time is over.
+            teams.RefreshUserTeam();
+            Until(() => Program.Run("show matchAlertAnimation(Clone)").Contains("\"Match won!\""));
+            Program.Run("click matchAlertAnimation(Clone)/clickable");
+            Until(() => CurrencyManager.Gems == gems + 10);
         }
 
         [Fact]
@@ -321,7 +401,7 @@ namespace Game.Tests
         public void TheChatPanelShowsTheTeamsMessagesAndItsFilterHidesThem()
         {
             var user = LoggedIn();
-            long teamId = TeamWithWelcome(out _);
+            long teamId = TeamWithWelcome(out _, out _);
             user.JoinTeam(teamId);
             Until(() => Manager<ChatManager>.Instance.OldMessagesDownloaded && Manager<ChatManager>.Instance.Messages.Count > 0);
 
