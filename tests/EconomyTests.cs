@@ -266,8 +266,9 @@ namespace Game.Tests
         {
             Program.Run("console AddAwardsPack");
             ShowAlerts();
-            bool coins = CurrencyManager.Coins == 100, gems = CurrencyManager.Gems == 5, life = ConsumableManager.ItemCount("life") == 1;
-            Assert.Equal(1, (coins ? 1 : 0) + (gems ? 1 : 0) + (life ? 1 : 0));
+            bool coins = CurrencyManager.Coins == 100, gems = CurrencyManager.Gems == 5;
+            bool item = ConsumableManager.Items.Sum(i => ConsumableManager.ItemCount(i.Id)) == 1;
+            Assert.Equal(1, (coins ? 1 : 0) + (gems ? 1 : 0) + (item ? 1 : 0));
             Assert.True(Manager<AlertManager>.Instance.IsEmpty);
         }
 

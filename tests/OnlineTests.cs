@@ -13,10 +13,12 @@ namespace Game.Tests
 {
     public class OnlineTests
     {
-        /// <summary>Plays frames (with real time for the server's answers) until the condition holds.</summary>
+        /// <summary>Plays frames (with real time for the server's answers) until the condition holds;
+        /// on a busy machine, more frames while 20 s of real time have not passed.</summary>
         static void Until(Func<bool> done, int frames = 2000)
         {
-            for (int i = 0; i < frames && !done(); i++) Program.Frames(1);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 0; !done() && (i < frames || clock.Elapsed.TotalSeconds < 20); i++) Program.Frames(1);
             Assert.True(done());
         }
 
@@ -49,7 +51,7 @@ namespace Game.Tests
         {
             Play.StartChangelogSeen();
             var user = Manager<UserManager>.Instance;
-            Until(() => user.IsLoggedIn && Manager<TeamManager>.Instance.TeamInfoInitialized);
+            Until(() => user.IsLoggedIn && Manager<TeamManager>.Instance.TeamInfoInitialized && GameModeManager.IsInitialized);
             return user;
         }
 
@@ -353,11 +355,11 @@ namespace Game.Tests
         [Fact]
         public void FriendsHighScoresAndAvatarsShowOnceFacebookIsConnected()
         {
+            LoggedIn();
             string name = Unique("pal");
             string pal = OtherPlayer(name);
             int status;
             BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + Unique("9") + "\",\"token\":\"" + pal + "\"}", out status);
-            LoggedIn();
             Assert.DoesNotContain(name, Program.Run("show Boot/Menu/Online/FriendsHighscores"));
 
             Program.Run("click Boot/Menu/Online/ConnectFacebook");

@@ -212,13 +212,21 @@ namespace GameServer
                 HttpListenerContext context;
                 try { context = await listener.GetContextAsync(); }
                 catch (Exception) { return; }
-                try { Handle(context); }
-                catch (Exception) { }
+                int frame = UnityEngine.Time.frameCount;
+                _ = Task.Run(() =>
+                {
+                    try { Handle(context, frame); }
+                    catch (Exception) { }
+                });
             }
         }
 
-        void Handle(HttpListenerContext context)
+        void Handle(HttpListenerContext context, int frame)
         {
+            // As over a network, an answer is not back before the frame after the one it was asked in
+            // (a second at most, when no frame is played meanwhile).
+            for (var until = DateTime.Now.AddSeconds(1); UnityEngine.Time.frameCount == frame && DateTime.Now < until;)
+                System.Threading.Thread.Sleep(1);
             string path = context.Request.Url.AbsolutePath.TrimEnd('/');
             int status = 200;
             byte[] answer;
