@@ -65,6 +65,7 @@ namespace Host
                 Child(consumeList, "Use" + id, typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = id.ToLower();
             }
             Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton)).GetComponent<ConvertCoinsButton>().gemValue = 10;
+            Child(store, "Close", typeof(Button)).GetComponent<Button>().onClick.AddListener(store.GetComponent<InAppPanel>().Hide);
             // The store's products: each button asks the store for its product, as the scene's buttons
             // do; the remove-ads offer names the reward multiplier it brings and goes once bought.
             var offers = Child(store, "Offers", typeof(RectTransform));
@@ -98,10 +99,10 @@ namespace Host
             Set(popup, "_openOnExit", daily);
             Get<Panel>(daily, "_alertPanel").transform.SetParent(panels.transform, false);
 
-            // The alerts screen plays the queued alerts one after another, then opens the store.
+            // The alerts screen plays the queued alerts one after another, then goes back to the main menu.
             var alerts = Child(panels, "Alerts", typeof(AlertsPanel)).GetComponent<AlertsPanel>();
             Object.DestroyImmediate(alerts.nextPanel.gameObject);
-            alerts.nextPanel = store.GetComponent<Panel>();
+            alerts.nextPanel = panels.transform.Find("MainPanel").GetComponent<Panel>();
 
             // The menus open these screens; here a button for each.
             foreach (var panel in new Panel[] { store.GetComponent<Panel>(), quests.GetComponent<Panel>(), daily, alerts })

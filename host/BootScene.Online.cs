@@ -54,7 +54,23 @@ namespace Host
             var inTeam = Child(league, "InTeam", typeof(LeagueUserInTeam));
             Link(view, "_userInTeamView", inTeam.GetComponent<LeagueUserInTeam>());
             var info = inTeam.transform.Find("teamChart").gameObject;
-            Link(info.GetComponent<TeamInfoPanel>(), "_members", List<TeamMembersList, TeamMembersElement>(info, "Members").GetComponent<TeamMembersList>());
+            var members = List<TeamMembersList, TeamMembersElement>(info, "Members").GetComponent<TeamMembersList>();
+            Link(info.GetComponent<TeamInfoPanel>(), "_members", members);
+            // A member's row opens the player's card from its info button, as the scene's button event calls InfoClick.
+            var card = Child(Online, "UserDetails", typeof(CanvasGroup), typeof(RawImage), typeof(UserDetailsPanel)).GetComponent<UserDetailsPanel>();
+            var memberRow = members.transform.Find("Row");
+            Object.DestroyImmediate(memberRow.Find("userDetails").gameObject);
+            Link(memberRow.GetComponent<TeamMembersElement>(), "_userDetails", card);
+            Child(memberRow.gameObject, "info", typeof(Image), typeof(Button));
+            members.OnViewLoaded += () =>
+            {
+                foreach (var row in members.GetComponentsInChildren<TeamMembersElement>(true))
+                {
+                    var button = row.transform.Find("info").GetComponent<Button>();
+                    button.onClick.RemoveAllListeners();
+                    button.onClick.AddListener(row.InfoClick);
+                }
+            };
             Child(info, "Private", typeof(Toggle), typeof(ChangeIsPrivateToggle));
             Child(info, "Leave", typeof(Button), typeof(LeaveTeamButton));
             var top = List<TopTeamsList, TopTeamsElement>(inTeam, "TopTeams").GetComponent<TopTeamsList>();
@@ -80,6 +96,9 @@ namespace Host
             var create = notInTeam.transform.Find("createTeam").gameObject;
             Add(create, new[] { typeof(CreateTeamPanel) });
             Link(create.GetComponent<CreateTeamPanel>(), "_setUsernamePanel", panel);
+            // The name is asked for on the league's way to a team, and it goes back there.
+            Object.DestroyImmediate(Get<Panel>(panel, "_openOnExit").gameObject);
+            Link(panel, "_openOnExit", league.GetComponent<BlurredPanel>());
             foreach (var team in Online.GetComponentsInChildren<TeamElement>(true))
             {
                 Link(team, "_setUsernamePanel", panel);

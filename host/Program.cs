@@ -9,7 +9,7 @@ namespace Host
 {
     /// <summary>
     /// The start: builds the boot scene on a data folder (--data DIR), then plays frames and reads
-    /// input lines: frames N, show PATH, click PATH (NAME#N: the N-th of that name), drag PATH dx dy, key escape, console COMMAND, quit.
+    /// input lines: frames N, show PATH, click PATH (NAME#N: the N-th of that name), drag PATH dx dy, type PATH TEXT, key escape, console COMMAND, quit.
     /// </summary>
     public static class Program
     {
@@ -59,6 +59,8 @@ namespace Host
                     return Click(arg);
                 case "drag":
                     return Drag(arg);
+                case "type":
+                    return Type(arg);
                 case "key":
                     if (arg != "escape") return "usage: key escape\n";
                     Input.SetKey(KeyCode.Escape, true);
@@ -74,7 +76,7 @@ namespace Host
                     EngineLoop.Quit();
                     return string.Empty;
                 default:
-                    return "unknown input: " + line + " (frames N, show PATH, click PATH, drag PATH dx dy, key escape, console COMMAND, tap|hold|release left|right, quit)\n";
+                    return "unknown input: " + line + " (frames N, show PATH, click PATH, drag PATH dx dy, type PATH TEXT, key escape, console COMMAND, tap|hold|release left|right, quit)\n";
             }
         }
 
@@ -122,6 +124,18 @@ namespace Host
             Input.SetMousePosition(Input.mousePosition + new Vector3(dx, dy, 0f));
             Frames(1);
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerUpHandler);
+            return string.Empty;
+        }
+
+        /// <summary>Types the text into the input field at the path (the first word) and leaves the field, as the keyboard does.</summary>
+        static string Type(string arg)
+        {
+            var parts = arg.Split(new[] { ' ' }, 2);
+            var field = Find(parts[0])?.GetComponent<UnityEngine.UI.InputField>();
+            if (field == null) return "no input field at " + parts[0] + "\n";
+            field.ActivateInputField();
+            field.text = parts.Length > 1 ? parts[1] : string.Empty;
+            field.DeactivateInputField();
             return string.Empty;
         }
 

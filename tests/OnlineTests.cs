@@ -369,7 +369,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLeaderPromotesDemotesAndKicksAMember()
+        public void TheLeaderPromotesDemotesAndKicksAMemberFromTheMembersCard()
         {
             var user = LoggedIn();
             var teams = Manager<TeamManager>.Instance;
@@ -380,21 +380,25 @@ namespace Game.Tests
             long bobId = (long)ServerUser(bob)["UserId"];
             int status;
             BootScene.Server.Call("/team/join", "{\"token\":\"" + bob + "\",\"teamId\":" + teams.CurrentTeamId + "}", out status);
+            teams.RefreshUserTeam();
+            Until(() => teams.TeamInfoInitialized && teams.GetTeamMember(bobId) != null);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
             Func<string> bobsRole = () => (string)ServerTeam(name)["Scores"].First(m => (long)m["UserId"] == bobId)["Role"];
 
-            string error = "pending";
-            teams.PromotePlayer(bobId, (e, t) => error = e);
-            Until(() => error != "pending");
-            Assert.Equal("Elder", bobsRole());
-            error = "pending";
-            teams.DemotePlayer(bobId, (e, t) => error = e);
-            Until(() => error != "pending");
-            Assert.Equal("Member", bobsRole());
-
-            error = "pending";
-            teams.KickPlayer(bobId, (e, t) => error = e);
-            Until(() => error != "pending");
-            Assert.Null(error);
+            foreach (var (action, role) in new[] { ("promoteButton", "Elder"), ("demoteButton", "Member"), ("kickButton", null) })
+            {
+                Program.Frames(12);
+                var rows = GameObject.Find(League + "InTeam/teamChart/Members").GetComponentsInChildren<TeamMembersElement>();
+                Assert.Equal(string.Empty, Program.Run("click " + League + "InTeam/teamChart/Members/container/Row(Clone)#" + (Array.FindIndex(rows, r => r.DataCache.UserId == bobId) + 1) + "/info"));
+                Until(() => GameObject.Find("Boot/Menu/Online/UserDetails/" + action) != null);
+                Program.Frames(12);
+                Program.Run("click Boot/Menu/Online/UserDetails/" + action);
+                Until(() => GameObject.Find("Boot/Menu/ModalWindow(Clone)") != null);
+                Program.Frames(12);
+                Assert.Contains("Settings saved", Program.Run("show Boot/Menu/ModalWindow(Clone)"));
+                Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
+                if (role != null) Assert.Equal(role, bobsRole());
+            }
             Assert.Equal(1, (int)ServerTeam(name)["MemCount"]);
             Assert.Equal(0L, (long)ServerUser(bob)["TeamId"]);
         }

@@ -11,8 +11,8 @@ namespace Zalvevex.GUI
 	/// <summary>
 	/// A player's card, opened over the current screen: name, avatar, high score, total points, last
 	/// stage, kick stats and last login, downloaded from the server. For a member of the user's team it
-	/// also shows the title and the points in the match (not when opened from the friends list); with
-	/// team actions, a leader may promote, demote or remove the member from here.
+	/// also shows the title and the points in the match (not when opened from the friends list); unless
+	/// the card is read-only, a leader may promote, demote or remove the member from here.
 	/// </summary>
 	public class UserDetailsPanel : BlurredPanel
 	{
@@ -37,7 +37,7 @@ namespace Zalvevex.GUI
 
 		private long _userId;
 
-		public void ShowUser(long userId, bool withTeamActions, bool isFriend)
+		public void ShowUser(long userId, bool readOnly, bool isFriend)
 		{
 			_userId = userId;
 			_closeButton.onClick.RemoveAllListeners();
@@ -79,7 +79,7 @@ namespace Zalvevex.GUI
 					_currentScore.text = stats.CurrentScore.ToString();
 					_teamInfo.SetActive(true);
 				}
-				SetTeamActions(withTeamActions ? member : null);
+				SetTeamActions(readOnly || isFriend ? null : member);
 			});
 		}
 

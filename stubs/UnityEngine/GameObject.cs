@@ -192,15 +192,24 @@ namespace UnityEngine
         {
             if (name.Contains("/"))
             {
-                var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (var root in EngineLoop.AllGameObjects().Where(g => g.transform.parent == null && g.name == parts[0]))
-                {
-                    var t = root.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
+                var parts = name.TrimStart('/').Split('/');
+                return EngineLoop.AllGameObjects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeSelf)
+                    .Select(g => FindActive(g.transform, parts, 1)).FirstOrDefault(g => g != null);
             }
             return EngineLoop.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
+        /// <summary>The active object at the rest of the path; of children with the same name, the active ones are searched.</summary>
+        static GameObject FindActive(Transform t, string[] parts, int index)
+        {
+            if (index == parts.Length) return t.gameObject;
+            foreach (Transform child in t)
+                if (child.name == parts[index] && child.gameObject.activeSelf)
+                {
+                    var found = FindActive(child, parts, index + 1);
+                    if (found != null) return found;
+                }
+            return null;
         }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
