@@ -107,8 +107,8 @@ namespace Host
             }
             create.transform.Find("teamName").SetParent(create.transform.Find("validator"), false);
 
-            // The team chat: messages from the row prefab, the filter toggles reload the list.
-            var chat = Child(Online, "Chat", typeof(ChatPanel));
+            // The team chat, in the league's team view: messages from the row prefab, the filter toggles reload the list.
+            var chat = Child(inTeam, "Chat", typeof(ChatPanel));
             var messages = chat.transform.Find("messagesList").GetComponent<ChatMessageList>();
             Object.Destroy(messages.transform.Find("elementPrefab").gameObject);
             var message = Child(messages.gameObject, "Message", typeof(ChatMessageElement));

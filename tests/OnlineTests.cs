@@ -108,7 +108,7 @@ namespace Game.Tests
             var chat = Manager<ChatManager>.Instance;
             Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
             Program.Frames(12);
-            GameObject.Find(League + "NotInTeam/findTeam/validator/teamName").GetComponent<InputField>().text = name;
+            Program.Run("type " + League + "NotInTeam/findTeam/validator/teamName " + name);
             Program.Run("click " + League + "NotInTeam/findTeam/findButton");
             Until(() => Program.Run("show Boot/Menu/Online/FindResults").Contains("\"" + name + "\""));
             Program.Frames(12);
@@ -116,7 +116,18 @@ namespace Game.Tests
             Until(() => Manager<TeamManager>.Instance.UserInTeam && chat.Messages.Any(m => m.StrippedBody == "welcome"));
             Assert.Equal(teamId, (long)ServerUser(user.Token)["TeamId"]);
 
-            // A message posted by a member later comes with the next poll and shows the badge.
+            // The chat of the league's team view.
+            Until(() => GameObject.Find(League + "InTeam/Chat") != null);
+            Program.Run("type " + League + "InTeam/Chat/inputField hello team");
+            Program.Run("click " + League + "InTeam/Chat/sendButton");
+            Until(() => !chat.Messages[0].IsSending);
+            Assert.False(chat.Messages[0].SendingFailed);
+            Assert.Contains(BootScene.Server.Snapshot()["messages"],
+                m => (string)m["Body"] == "hello%20team" && (long)m["UserId"] == user.UserId && (long)m["ChannelId"] == teamId);
+
+            // Away from the chat, a message posted by a member later comes with the next poll and shows the badge.
+            Program.Run("click " + League + "BackButton");
+            Program.Frames(12);
             chat.SendChatMessagesShown();
             Assert.Null(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
             int status;
@@ -126,17 +137,6 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
             chat.SendChatMessagesShown();
             Assert.Null(GameObject.Find("Boot/Menu/Online/ChatBadge/achtungImage"));
-
-            // Opening the chat.
-            var panel = GameObject.Find("Boot/Menu/Online/Chat");
-            panel.SetActive(false);
-            panel.SetActive(true);
-            GameObject.Find("Boot/Menu/Online/Chat/inputField").GetComponent<InputField>().text = "hello team";
-            Program.Run("click Boot/Menu/Online/Chat/sendButton");
-            Until(() => !chat.Messages[0].IsSending);
-            Assert.False(chat.Messages[0].SendingFailed);
-            Assert.Contains(BootScene.Server.Snapshot()["messages"],
-                m => (string)m["Body"] == "hello%20team" && (long)m["UserId"] == user.UserId && (long)m["ChannelId"] == teamId);
         }
 
         [Fact]
@@ -411,15 +411,15 @@ namespace Game.Tests
             user.JoinTeam(teamId);
             Until(() => Manager<ChatManager>.Instance.OldMessagesDownloaded && Manager<ChatManager>.Instance.Messages.Count > 0);
 
-            // Opening the chat.
-            var chat = GameObject.Find("Boot/Menu/Online/Chat");
-            chat.SetActive(false);
-            chat.SetActive(true);
-            Assert.Contains("\"welcome\"", Program.Run("show Boot/Menu/Online/Chat"));
-            GameObject.Find("Boot/Menu/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = true;
-            Assert.DoesNotContain("\"welcome\"", Program.Run("show Boot/Menu/Online/Chat"));
-            GameObject.Find("Boot/Menu/Online/Chat/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = false;
-            Assert.Contains("\"welcome\"", Program.Run("show Boot/Menu/Online/Chat"));
+            // The chat of the league's team view.
+            const string Chat = League + "InTeam/Chat";
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Until(() => GameObject.Find(Chat) != null);
+            Assert.Contains("\"welcome\"", Program.Run("show " + Chat));
+            GameObject.Find(Chat + "/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = true;
+            Assert.DoesNotContain("\"welcome\"", Program.Run("show " + Chat));
+            GameObject.Find(Chat + "/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = false;
+            Assert.Contains("\"welcome\"", Program.Run("show " + Chat));
         }
     }
 }
