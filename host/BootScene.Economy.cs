@@ -114,7 +114,7 @@ namespace Host
         {
             var manager = (ShrekinhioAlertManager)Managers.GetComponent<AlertManager>();
             foreach (var splash in new Component[] { manager.oneAwardAnimationPrefab, manager.awardsPackAnimationPrefab,
-                manager.questDoneAnimation, manager.levelUpAnimation })
+                manager.questDoneAnimation, manager.levelUpAnimation, manager.newTrickAnimation })
             {
                 Set(splash.gameObject.AddComponent<WaitForDelay>(), "delay", 0.5f);
                 splash.gameObject.SetActive(false);

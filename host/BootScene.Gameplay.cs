@@ -54,11 +54,6 @@ namespace Host
                 idle.ballPosition = new Vector3(0.1f, 0f, 0.3f);
             }
 
-            // The splash that shows a new trick when its award comes: it ends after a short delay.
-            var newTrick = ((ShrekinhioAlertManager)Managers.GetComponent<AlertManager>()).newTrickAnimation.gameObject;
-            Set(newTrick.AddComponent<WaitForDelay>(), "delay", 0.5f);
-            newTrick.SetActive(false);
-
             // The statistics keep an entry per trick of the trick manager, awake by now.
             Child(Gameplay, "Stats", typeof(StatsManager));
 
