@@ -1,6 +1,6 @@
 // Stand-in for the Area730 Android local-notifications plugin: nothing reaches a device; the
 // scheduled notifications are kept (a new one with the same id replaces the old one, cancel removes
-// it) in a list that tests read.
+// it) in a list that tests read, and each call writes a log line.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -64,11 +64,14 @@ namespace Area730.Notifications
             notification.FireTime = DateTime.Now.AddMilliseconds(notification.DelayMilliseconds);
             Scheduled.RemoveAll(n => n.Id == notification.Id);
             Scheduled.Add(notification);
+            Debug.Log("Notification scheduled: " + notification.Id + " \"" + notification.Body + "\" at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm:ss"));
         }
 
         public static void cancelNotification(int id)
         {
+            var old = Scheduled.Find(n => n.Id == id);
             Scheduled.RemoveAll(n => n.Id == id);
+            Debug.Log("Notification cancelled: " + id + (old == null ? " (none scheduled)" : " (was at " + old.FireTime.ToString("yyyy-MM-dd HH:mm:ss") + ")"));
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Fabric SDK (Answers analytics and the Crashlytics log): nothing is sent; the
-// custom events, purchases, log lines and keys are recorded in static lists that tests read.
+// custom events, purchases, log lines and keys are recorded in static lists that tests read, and
+// each Answers event writes a log line.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,6 +30,7 @@ namespace Fabric.Answers
                 Name = eventName,
                 Attributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes)
             });
+            Debug.Log("Fabric Answers: " + eventName + UnityEngine.Analytics.Analytics.Describe(customAttributes));
         }
 
         public static void LogPurchase(decimal? price, string currency, bool? success, string itemName, string itemType, string itemId)
@@ -41,6 +43,7 @@ namespace Fabric.Answers
                 Currency = currency,
                 ItemId = itemId
             });
+            Debug.Log("Fabric Answers: purchase " + itemId + " " + price + " " + currency);
         }
     }
 }

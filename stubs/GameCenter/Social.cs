@@ -1,7 +1,7 @@
 // Stand-in for Game Center through the engine's Social API: the local user signs in on a later
 // frame (unless the host or a test says it fails), reported achievements and scores are kept and
 // answered on a later frame (false before sign-in), and the achievement and leaderboard windows
-// count their openings. Nothing leaves the machine.
+// count their openings. Each call writes a log line. Nothing leaves the machine.
 using System;
 using System.Collections.Generic;
 
@@ -50,6 +50,7 @@ namespace UnityEngine.SocialPlatforms
             EngineLoop.NextFrame(() =>
             {
                 authenticated = GameCenterStandIn.SignInSucceeds;
+                Debug.Log("Game Center: sign-in " + (authenticated ? "succeeded" : "failed"));
                 callback?.Invoke(authenticated);
             });
         }
@@ -77,6 +78,7 @@ namespace UnityEngine
                 GameCenterStandIn.Achievements.TryGetValue(achievementID, out old);
                 GameCenterStandIn.Achievements[achievementID] = Math.Max(old, progress);
             }
+            Debug.Log("Game Center: achievement " + achievementID + " " + progress + "%" + (ok ? "" : " not reported"));
             EngineLoop.NextFrame(() => callback?.Invoke(ok));
         }
 
@@ -84,11 +86,20 @@ namespace UnityEngine
         {
             bool ok = user.authenticated && !string.IsNullOrEmpty(board);
             if (ok) GameCenterStandIn.Scores.Add(new KeyValuePair<string, long>(board, score));
+            Debug.Log("Game Center: score " + score + " on " + board + (ok ? "" : " not reported"));
             EngineLoop.NextFrame(() => callback?.Invoke(ok));
         }
 
-        public static void ShowAchievementsUI() { GameCenterStandIn.AchievementsWindowShown++; }
+        public static void ShowAchievementsUI()
+        {
+            GameCenterStandIn.AchievementsWindowShown++;
+            Debug.Log("Game Center: achievements window opened");
+        }
 
-        public static void ShowLeaderboardUI() { GameCenterStandIn.LeaderboardWindowShown++; }
+        public static void ShowLeaderboardUI()
+        {
+            GameCenterStandIn.LeaderboardWindowShown++;
+            Debug.Log("Game Center: leaderboard window opened");
+        }
     }
 }

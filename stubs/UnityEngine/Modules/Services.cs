@@ -1,10 +1,11 @@
 // Stand-in for the Unity engine's services: RemoteSettings (no server: every key answers its
 // default), Analytics and CrashReporting (nothing is sent: the events, and after Init the
-// exceptions logged, are recorded for tests), and the legacy Advertisements (ads are ready after
-// Initialize; Show reports its result through the callback on a later frame and records the placement shown;
-// a test may make the ads fail).
+// exceptions logged, are recorded for tests; each Analytics call writes a log line), and the legacy
+// Advertisements (ads are ready after Initialize; Show reports its result through the callback on a
+// later frame and records the placement shown; a test may make the ads fail).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -50,17 +51,36 @@ namespace UnityEngine.Analytics
         {
             customEvents.Add(new KeyValuePair<string, Dictionary<string, object>>(customEventName,
                 eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData)));
+            Debug.Log("Analytics: " + customEventName + Describe(eventData));
             return AnalyticsResult.Ok;
+        }
+
+        /// <summary>The values of an event for its log line: " key=value, ...", empty without values.</summary>
+        internal static string Describe(IDictionary<string, object> values)
+        {
+            return values == null || values.Count == 0 ? "" : " " + string.Join(", ", values.Select(v => v.Key + "=" + v.Value));
         }
 
         public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
         {
             transactions.Add(new KeyValuePair<string, decimal>(productId, amount));
+            Debug.Log("Analytics: transaction " + productId + " " + amount + " " + currency);
             return AnalyticsResult.Ok;
         }
 
-        public static AnalyticsResult SetUserBirthYear(int birthYear) { userBirthYear = birthYear; return AnalyticsResult.Ok; }
-        public static AnalyticsResult SetUserGender(Gender gender) { userGender = gender; return AnalyticsResult.Ok; }
+        public static AnalyticsResult SetUserBirthYear(int birthYear)
+        {
+            userBirthYear = birthYear;
+            Debug.Log("Analytics: user birth year " + birthYear);
+            return AnalyticsResult.Ok;
+        }
+
+        public static AnalyticsResult SetUserGender(Gender gender)
+        {
+            userGender = gender;
+            Debug.Log("Analytics: user gender " + gender);
+            return AnalyticsResult.Ok;
+        }
     }
 }
 
