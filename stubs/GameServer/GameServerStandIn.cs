@@ -1,7 +1,8 @@
 // Stand-in for the game's server: an HTTP server on 127.0.0.1 (a free port chosen at Start) that keeps
 // users, teams, members, scores, matches, chat messages, remote config, ad configs and push
 // subscriptions in memory and answers the addresses the game's services post to (/user/*, /team/*,
-// /chat/*, /config/getAll, the ad-config /getTeam, push /subscribe) from what was posted to them. It
+// /chat/*, /config/getAll, the ad-config /getTeam, push /subscribe) from what was posted to them, and
+// the geolocation lookup /geo with the territory of this machine's locale. It
 // also serves the profile pictures of its users' Facebook ids (GET /picture/{fbId}) for the Facebook
 // stand-in. Errors are answered with status 400 and {"error": CODE}.
 using System;
@@ -95,11 +96,18 @@ namespace GameServer
         /// <summary>"http://127.0.0.1:PORT" while running; the game's addresses are this plus the path.</summary>
         public string BaseAddress { get; private set; }
 
-        /// <summary>The country the geolocation lookup ("/geo") answers.</summary>
-        public string GeoCountry { get; set; } = "PL";
+        /// <summary>The country the geolocation lookup ("/geo") answers: the territory of this machine's
+        /// locale (LANG), "US" when the locale names none.</summary>
+        public string GeoCountry { get; set; } = TerritoryOfThisMachine();
 
         /// <summary>How long a match between two teams lasts.</summary>
         public TimeSpan MatchDuration { get; set; } = TimeSpan.FromHours(1);
+
+        static string TerritoryOfThisMachine()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            return culture.IsNeutralCulture || string.IsNullOrEmpty(culture.Name) ? "US" : new RegionInfo(culture.Name).TwoLetterISORegionName;
+        }
 
         public GameServerStandIn()
         {
