@@ -20,6 +20,9 @@ namespace Host
                 ? Path.GetFullPath(args[dataArg + 1])
                 : Path.Combine(Path.GetTempPath(), "zalvevex-host");
             Debug.Output = Console.Out;
+            // The game's project settings; the bundle identifier is the prefix of its in-app product ids.
+            Application.identifier = "com.zalvevexinteractive.kickerinhoworld";
+            Application.companyName = "Zalvevex";
             BootScene.Build(dataPath);
             EngineLoop.Step();
 

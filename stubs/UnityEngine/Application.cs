@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Application and SystemInfo for a phone-like player. The host and
-// each test choose persistentDataPath (EngineLoop.Reset), so runs and tests don't share saves.
+// Stand-in for the Unity engine: Application and SystemInfo for a phone-like player, with the
+// engine's default project settings (the host sets the game's). The host and each test choose
+// persistentDataPath (EngineLoop.Reset), so runs and tests don't share saves.
 using System;
 
 namespace UnityEngine
@@ -28,10 +29,10 @@ namespace UnityEngine
         public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string streamingAssetsPath { get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.zalvevex.game";
+        public static string identifier { get; set; } = "com.Company.ProductName";
         public static string bundleIdentifier { get { return identifier; } }
         public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Zalvevex";
+        public static string companyName { get; set; } = "DefaultCompany";
         public static string unityVersion { get { return "5.6.0f3"; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = LanguageOf(System.Globalization.CultureInfo.CurrentUICulture);
