@@ -9,7 +9,7 @@ namespace Host
 {
     /// <summary>
     /// The start: builds the boot scene on a data folder (--data DIR), then plays frames and reads
-    /// input lines: frames N, show PATH, click PATH (NAME#N: the N-th of that name), drag PATH dx dy, type PATH TEXT, key escape, console COMMAND, quit.
+    /// input lines: frames N, show PATH, click PATH (NAME#N: the N-th of that name), drag PATH dx dy, type PATH TEXT, key escape, console COMMAND, network off|on, quit.
     /// </summary>
     public static class Program
     {
@@ -71,6 +71,10 @@ namespace Host
                     return string.Empty;
                 case "console":
                     return Opencoding.CommandHandlerSystem.CommandHandlers.Run(arg) + "\n";
+                case "network":
+                    if (arg != "off" && arg != "on") return "usage: network off|on\n";
+                    Application.internetReachability = arg == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                    return string.Empty;
                 case "tap":
                 case "hold":
                 case "release":
@@ -79,7 +83,7 @@ namespace Host
                     EngineLoop.Quit();
                     return string.Empty;
                 default:
-                    return "unknown input: " + line + " (frames N, show PATH, click PATH, drag PATH dx dy, type PATH TEXT, key escape, console COMMAND, tap|hold|release left|right, quit)\n";
+                    return "unknown input: " + line + " (frames N, show PATH, click PATH, drag PATH dx dy, type PATH TEXT, key escape, console COMMAND, network off|on, tap|hold|release left|right, quit)\n";
             }
         }
 

@@ -252,6 +252,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithTheNetworkOffNoAdPlaysAndAFailedStageIsSkippedForItsPrice()
+        {
+            const string skip = "click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Skip";
+            Assert.Equal(string.Empty, Program.Run("network off"));
+            CurrencyManager.AddCoins(100);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(2);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PlayLastStage");
+            Program.Run("tap left");
+            Program.Frames(200);
+            // The AdColony ad held from before does not open, and its provider leaves the pool.
+            Program.Run(skip);
+            Program.Frames(3);
+            Assert.False(CampaignMode.Stages.IsCompleted(1));
+            Program.Run(skip);
+            Program.Frames(3);
+            Assert.True(CampaignMode.Stages.IsCompleted(1));
+            Assert.Equal(0, CurrencyManager.Coins);
+            Assert.Empty(AdColony.Ads.Shown);
+        }
+
+        [Fact]
         public void TheRateUsAlertComesOnceAtItsStageAndTheChoiceIsKept()
         {
             const string modal = "Boot/Menu/ModalWindow(Clone)";

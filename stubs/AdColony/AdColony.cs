@@ -1,6 +1,7 @@
 // Stand-in for the AdColony SDK: Configure reports the configured zones, a requested ad loads on a
 // later frame, a shown ad opens and closes on a later frame and, in a rewarded zone, grants its
-// reward. Nothing is downloaded or drawn; what was shown is recorded for tests.
+// reward. Without a connection no ad loads or opens. Nothing is downloaded or drawn; what was shown
+// is recorded for tests.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -99,31 +100,37 @@ namespace AdColony
             });
         }
 
-        /// <summary>The ad of a configured zone loads on a later frame; a zone that is not configured
-        /// never answers.</summary>
+        /// <summary>The ad of a configured zone loads on a later frame; a zone that is not configured,
+        /// or a request without a connection, never answers.</summary>
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
             EngineLoop.NextFrame(() =>
             {
-                if (IsConfigured && zoneId != null && _zones.Contains(zoneId))
+                if (IsConfigured && zoneId != null && _zones.Contains(zoneId) && Application.internetReachability != NetworkReachability.NotReachable)
                     OnRequestInterstitial?.Invoke(new InterstitialAd(zoneId));
             });
         }
 
         /// <summary>Opens the ad now (once per loaded ad); it closes on a later frame, and a rewarded
-        /// zone then grants its reward.</summary>
+        /// zone then grants its reward. Without a connection it does not open, and a rewarded zone
+        /// reports on a later frame that its reward is not granted.</summary>
         public static void ShowAd(InterstitialAd ad)
         {
             if (ad == null || ad.Expired || IsShowing) return;
+            KeyValuePair<string, int> reward;
+            bool rewarded = RewardedZones.TryGetValue(ad.ZoneId, out reward);
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                if (rewarded) EngineLoop.NextFrame(() => OnRewardGranted?.Invoke(ad.ZoneId, false, reward.Key, 0));
+                return;
+            }
             ad.Expired = true;
             IsShowing = true;
             Shown.Add(ad.ZoneId);
             EngineLoop.NextFrame(() =>
             {
                 IsShowing = false;
-                KeyValuePair<string, int> reward;
-                if (RewardedZones.TryGetValue(ad.ZoneId, out reward))
-                    OnRewardGranted?.Invoke(ad.ZoneId, true, reward.Key, reward.Value);
+                if (rewarded) OnRewardGranted?.Invoke(ad.ZoneId, true, reward.Key, reward.Value);
             });
         }
     }

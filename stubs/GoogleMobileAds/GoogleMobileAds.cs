@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (AdMob): an interstitial loads on a later frame (fails to
-// load without an ad unit id), opens when shown and closes on a later frame. Nothing is downloaded
+// load without an ad unit id), is ready only while the device has a connection, opens when shown and
+// closes on a later frame. Nothing is downloaded
 // or drawn; what was shown is recorded for tests.
 using System;
 using System.Collections.Generic;
@@ -80,9 +81,10 @@ namespace GoogleMobileAds.Api
             });
         }
 
+        /// <summary>A loaded ad is ready while the device has a connection.</summary>
         public bool IsLoaded()
         {
-            return _loaded && !_destroyed;
+            return _loaded && !_destroyed && Application.internetReachability != NetworkReachability.NotReachable;
         }
 
         /// <summary>Opens the loaded ad now; it closes on a later frame. An ad shows once.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's services: RemoteSettings (no server: every key answers its
 // default), Analytics and CrashReporting (nothing is sent: the events, and after Init the
 // exceptions logged, are recorded for tests; each Analytics call writes a log line), and the legacy
-// Advertisements (ads are ready after Initialize; Show reports its result through the callback on a
+// Advertisements (ads are ready after Initialize while the device has a connection; Show reports its result through the callback on a
 // later frame and records the placement shown; a test may make the ads fail).
 using System;
 using System.Collections.Generic;
@@ -143,7 +143,8 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 
-        public static bool IsReady(string placementId) { return isInitialized; }
+        /// <summary>An ad is ready once initialized, while the device has a connection.</summary>
+        public static bool IsReady(string placementId) { return isInitialized && Application.internetReachability != NetworkReachability.NotReachable; }
 
         /// <summary>The ad "plays" at once: the callback gets Result (Failed if not ready) on the next frame.</summary>
         public static void Show(string placementId, ShowOptions showOptions)
