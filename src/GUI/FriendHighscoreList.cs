@@ -42,6 +42,7 @@ namespace Zalvevex.GUI {
 
         void Refresh() {
             _connectFb.SetActive(false);
+            _noInternet.SetConnectionMessage();
             var results = Manager<FriendsManager>.Instance.FriendsCache;
 
             // Offline or with the server down, the cache is dropped so only the local score shows.
