@@ -96,11 +96,12 @@ namespace Host
             Child(button, "Label", typeof(TextMeshProUGUI));
         }
 
-        /// <summary>A button that opens the panel, switching to the mode first if one is given.</summary>
+        /// <summary>A button that opens the panel, switching to the mode first if one is given; a panel's Back also answers Escape.</summary>
         static void Opener(GameObject parent, Panel panel, Mode? mode = null, string name = "Back")
         {
             var button = Child(parent, name, typeof(Image), typeof(Button), typeof(OpenPanelButton));
             if (mode.HasValue) button.AddComponent<GameModeButton>().mode = mode.Value;
+            if (name == "Back") button.AddComponent<BackButton>();
             Link(button.GetComponent<OpenPanelButton>(), "_panel", panel);
         }
     }

@@ -65,7 +65,7 @@ namespace Host
                 Child(consumeList, "Use" + id, typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = id.ToLower();
             }
             Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton)).GetComponent<ConvertCoinsButton>().gemValue = 10;
-            Child(store, "Close", typeof(Button)).GetComponent<Button>().onClick.AddListener(store.GetComponent<InAppPanel>().Hide);
+            Child(store, "Close", typeof(Button), typeof(BackButton)).GetComponent<Button>().onClick.AddListener(store.GetComponent<InAppPanel>().Hide);
             // The store's products: each button asks the store for its product, as the scene's buttons
             // do; the remove-ads offer names the reward multiplier it brings and goes once bought.
             var offers = Child(store, "Offers", typeof(RectTransform));
@@ -86,6 +86,7 @@ namespace Host
             var list = Child(quests, "QuestList", typeof(QuestList));
             Set(list.GetComponent<QuestList>(), "_container", list.transform);
             Object.DestroyImmediate(list.transform.Find("container").gameObject);
+            Opener(quests, panels.GetComponent<PanelManager>().FirstOpen);
             var buyQuest = Child(quests, "BuyQuest", typeof(Button), typeof(QuestResetButton));
             buyQuest.GetComponent<Button>().onClick.AddListener(buyQuest.GetComponent<QuestResetButton>().Click);
 
@@ -98,6 +99,7 @@ namespace Host
             popup.transform.SetParent(panels.transform, false);
             Set(popup, "_openOnExit", daily);
             Get<Panel>(daily, "_alertPanel").transform.SetParent(panels.transform, false);
+            Opener(daily.gameObject, panels.GetComponent<PanelManager>().FirstOpen);
 
             // The alerts screen plays the queued alerts one after another, then goes back to the main menu.
             var alerts = Child(panels, "Alerts", typeof(AlertsPanel)).GetComponent<AlertsPanel>();

@@ -14,7 +14,6 @@ namespace Zalvevex
     private RenderBlurTexture _blurScript;
     private bool _initialized;
     private Tween _tweenIn;
-    private Tween _tweenOut;
     private Camera _mainCamera;
     private RawImage _image;
     private CanvasGroup _canvas;
@@ -65,8 +64,6 @@ namespace Zalvevex
     public override void OnOpen()
     {
       GameObjectCached.SetActive(true);
-      // Opened again while fading out: the fade-out must not close it.
-      _tweenOut.Kill();
       _canvas.interactable = false;
 
       if (BlurEnabled)
@@ -101,7 +98,7 @@ namespace Zalvevex
       // An inactive object cannot run the fade-out tween, so the alpha is set at once instead.
       if (gameObject.activeInHierarchy)
       {
-        _tweenOut = _canvas.DOFade(0f, 0.3f).SetUpdate(true).OnComplete(() => { base.OnClose(); });
+        _canvas.DOFade(0f, 0.3f).SetUpdate(true).OnComplete(() => { base.OnClose(); });
       }
       else
       {

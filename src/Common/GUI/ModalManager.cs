@@ -14,16 +14,15 @@ namespace Zalvevex.Common.GUI
 
         private readonly List<ModalWindow> _free = new List<ModalWindow>();
         private readonly List<ModalWindow> _shown = new List<ModalWindow>();
+        private Camera _mainCamera;
 
         public static ModalWindow PushWindow()
         {
             var manager = Instance;
-            ModalWindow window;
-            if (manager._free.Count > 0)
-            {
-                window = manager._free[manager._free.Count - 1];
+            // A closed window still fading out is left to finish; its fade-out would close it again.
+            var window = manager._free.FindLast(w => !w.gameObjectCached.activeSelf);
+            if (window != null)
                 manager._free.Remove(window);
-            }
             else
                 window = manager.CreateWindow();
             window.Panel.SwitchParent(PanelManager.Current);
@@ -32,17 +31,22 @@ namespace Zalvevex.Common.GUI
 
         /// <summary>
         /// One window is made at start, while the main camera still renders: a blurred window
-        /// takes its camera when it is made, and an open one turns the camera off.
+        /// takes its camera when it is made, and an open one turns the camera off, so a window
+        /// made later has the camera on while it is made.
         /// </summary>
         protected override void Initialize()
         {
+            _mainCamera = Camera.main;
             _free.Add(CreateWindow());
         }
 
         private ModalWindow CreateWindow()
         {
+            bool rendering = _mainCamera.enabled;
+            _mainCamera.enabled = true;
             var window = Instantiate(_windowPrefab);
             window.Initialize();
+            _mainCamera.enabled = rendering;
             return window;
         }
 
