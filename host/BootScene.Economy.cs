@@ -94,7 +94,10 @@ namespace Host
             var days = Get<Transform>(daily, "_buttonContainer").gameObject;
             for (int i = 1; i <= 7; i++)
                 Child(days, "Day" + i, typeof(DailyRewardsListElement));
-            Get<TextMeshProUGUI>(daily, "_claimButtonText").transform.SetParent(Get<Button>(daily, "_claimButton").transform, false);
+            var claimText = Get<TextMeshProUGUI>(daily, "_claimButtonText");
+            claimText.transform.SetParent(Get<Button>(daily, "_claimButton").transform, false);
+            claimText.text = "DAILY_REWARD_CLAIM";
+            claimText.gameObject.AddComponent<LocalizeLabel>().textMeshPro = true;
             var popup = Get<DailyRewardsPopup>(daily, "_dailyRewardsPopup");
             popup.transform.SetParent(panels.transform, false);
             Set(popup, "_openOnExit", daily);

@@ -26,7 +26,9 @@ namespace Host
             var music = Child(sounds, "Music", typeof(AudioSource), typeof(Music)).GetComponent<AudioSource>();
             music.clip = Resources.Load<AudioClip>("Music/Theme");
             music.loop = true;
-            Child(sounds, "SFX", typeof(AudioSource), typeof(SFX));
+            // The stall sounds are played through the SFX source.
+            var sfx = Child(sounds, "SFX", typeof(AudioSource), typeof(SFX), typeof(SoundPlayer), typeof(SFXSound));
+            Set(sfx.GetComponent<SFXSound>(), "_stallSounds", new[] { Resources.Load<AudioClip>("Sounds/kick") });
 
             // Prefabs: kept inactive, copied by their managers.
             var prefabs = Child(Root, "Prefabs");
@@ -45,12 +47,12 @@ namespace Host
             Link(Managers.GetComponent<ModalManager>(), "_windowPrefab", window.GetComponent<BlurredModal>());
             Link(Managers.GetComponent<TalkingHeadManager>(), "_displayPrefab", display.GetComponent<TalkingHeadDisplay>());
 
-            var menu = Child(Root, "Menu", typeof(Canvas), typeof(PanelManager));
+            var menu = Child(Root, "Menu", typeof(Canvas), typeof(PanelManager), typeof(CanvasFindUICamera));
 
             var main = Child(menu, "MainPanel", typeof(MainPanel));
             var tabs = Child(main, "Tabs", typeof(TabbedPanel));
-            var homeButton = Child(tabs, "HomeTabButton", typeof(Image), typeof(Button), typeof(TabButton));
-            var settingsButton = Child(tabs, "SettingsTabButton", typeof(Image), typeof(Button), typeof(TabButton));
+            var homeButton = Child(tabs, "HomeTabButton", typeof(Image), typeof(Button), typeof(TabButton), typeof(UISoundButton));
+            var settingsButton = Child(tabs, "SettingsTabButton", typeof(Image), typeof(Button), typeof(TabButton), typeof(UISoundButton));
             Label(homeButton, "menu_home");
             Label(settingsButton, "menu_settings");
             var home = Child(tabs, "HomeTab");
@@ -65,19 +67,31 @@ namespace Host
             Link(musicToggle.GetComponent<Toggle>(), "group", null);
             Link(sfxToggle.GetComponent<Toggle>(), "group", null);
             Child(settings, "Languages", typeof(LanguagesCycleList));
-            var reset = Child(settings, "ResetGameButton", typeof(Image), typeof(Button), typeof(ResetGameButton));
+            var reset = Child(settings, "ResetGameButton", typeof(Image), typeof(Button), typeof(ResetGameButton), typeof(UISoundButton));
             reset.GetComponent<Button>().onClick.AddListener(reset.GetComponent<ResetGameButton>().OnClick);
             Label(reset, "menu_reset");
+            var notifications = Child(settings, "NotificationsToggle", typeof(Toggle), typeof(NotificationToogle));
+            Link(notifications.GetComponent<Toggle>(), "group", null);
+            Child(Child(settings, "UserInfo", typeof(UserInfo)), "UserName", typeof(Text));
+            // Game Center (Google Play on Android): the achievements and leaderboards windows.
+            var gameCenter = Child(settings, "GameCenter", typeof(Image), typeof(PlatformDependentSprite), typeof(Zalvevex.UI.GameCenterButton));
+            Child(gameCenter, "Label", typeof(TextMeshProUGUI), typeof(LocalizeLabel), typeof(PlatformDependentLabel)).GetComponent<LocalizeLabel>().textMeshPro = true;
+            var achievements = Child(gameCenter, "Achievements", typeof(Image), typeof(Button), typeof(UISoundButton));
+            achievements.GetComponent<Button>().onClick.AddListener(gameCenter.GetComponent<Zalvevex.UI.GameCenterButton>().OpenAchivements);
+            Label(achievements, "menu_achievements");
+            var leaderboards = Child(gameCenter, "Leaderboards", typeof(Image), typeof(Button), typeof(UISoundButton));
+            leaderboards.GetComponent<Button>().onClick.AddListener(gameCenter.GetComponent<Zalvevex.UI.GameCenterButton>().OpenLeaderboards);
+            Label(leaderboards, "menu_leaderboards");
 
-            var helpButton = Child(home, "HelpButton", typeof(Image), typeof(Button), typeof(OpenPanelButton));
+            var helpButton = Child(home, "HelpButton", typeof(Image), typeof(Button), typeof(OpenPanelButton), typeof(UISoundButton));
             Label(helpButton, "menu_help");
-            var quit = Child(main, "QuitButton", typeof(Image), typeof(Button), typeof(BackButton));
+            var quit = Child(main, "QuitButton", typeof(Image), typeof(Button), typeof(BackButton), typeof(UISoundButton));
             Set(quit.GetComponent<BackButton>(), "_exitFromApp", true);
 
             var help = Child(menu, "HelpPanel", typeof(Panel));
             Label(Child(help, "Title"), "menu_help");
             Label(Child(help, "Content"), "menu_help_content");
-            var back = Child(help, "BackButton", typeof(Image), typeof(Button), typeof(OpenPanelButton), typeof(BackButton));
+            var back = Child(help, "BackButton", typeof(Image), typeof(Button), typeof(OpenPanelButton), typeof(BackButton), typeof(UISoundButton));
             Link(helpButton.GetComponent<OpenPanelButton>(), "_panel", help.GetComponent<Panel>());
             Link(back.GetComponent<OpenPanelButton>(), "_panel", main.GetComponent<MainPanel>());
 
@@ -90,6 +104,34 @@ namespace Host
             Child(wait, "TipButton", typeof(TextMeshProUGUI), typeof(TipButton));
 
             Link(menu.GetComponent<PanelManager>(), "_firstOpen", main.GetComponent<MainPanel>());
+
+            // The event panel, opened from the home tab once the player is in a team.
+            var openEvent = Child(menu, "OpenEventPanel", typeof(OpenEventPanel));
+            Opener(openEvent, main.GetComponent<MainPanel>());
+            var eventButton = Child(home, "OpenEvent", typeof(Image), typeof(Button), typeof(OpenPanelButton), typeof(Zalvevex.UI.OpenEventPanelButton), typeof(UISoundButton));
+            Child(eventButton, "Label", typeof(TextMeshProUGUI));
+            Link(eventButton.GetComponent<OpenPanelButton>(), "_panel", openEvent.GetComponent<OpenEventPanel>());
+
+            // The main panel fades out as the main menu is left, turning the main camera back on.
+            Add(main, new[] { typeof(CanvasGroup), typeof(FadeOnModeExit) });
+            // The top menu starts with the initializables and follows the current panel manager; it shows over the main panel.
+            Child(Initializer, "TopMenu", typeof(RectTransform), typeof(CanvasGroup), typeof(TopMenu));
+            // Shown once so the GPU loads it, then gone.
+            var preloader = Child(Initializer, "Preloader", typeof(Preloader));
+            Child(preloader, "Ball", typeof(MeshFilter), typeof(MeshRenderer));
+            preloader.SetActive(false);
+            Link(Child(Managers, "GPULoader", typeof(AssetGPULoader)).GetComponent<AssetGPULoader>(), "_camera", camera.GetComponent<Camera>());
+            Child(Managers, "Quality", typeof(QualityManager));
+            Child(menu, "FPSLabel", typeof(Text), typeof(FPSLabel), typeof(Zalvevex.GUI.Core.BringToFront));
+
+            // Gameplay parts: the tap prompt, the frenzy burst on better devices, kicks off while paused, the camera turn only in customisation.
+            var hud = Gameplay.transform.Find("Canvas/GamePlayPanel").gameObject;
+            var tapToStart = Child(hud, "TapAnywhereToStart", typeof(TextMeshProUGUI), typeof(LocalizeLabel), typeof(TapAnywhereToStart), typeof(Initializer));
+            tapToStart.GetComponent<TextMeshProUGUI>().text = "tap_to_start";
+            tapToStart.GetComponent<LocalizeLabel>().textMeshPro = true;
+            Add(hud.transform.Find("Focus/burstParticles").gameObject, new[] { typeof(DisableBelowQuality) });
+            foreach (var kick in Gameplay.GetComponentsInChildren<KickButton>(true))
+                Set(kick.gameObject.AddComponent<EnableComponentOnPause>(), "component", kick);
         }
 
         /// <summary>
