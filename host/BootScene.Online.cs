@@ -35,6 +35,7 @@ namespace Host
             // The name field sits under its validator, which finds it among its children.
             username.transform.Find("name").SetParent(username.transform.Find("validator"), false);
             username.transform.Find("fbButton").gameObject.AddComponent<Button>();
+            Get<Button>(panel, "_cancelButton").gameObject.AddComponent<BackButton>();
 
             // A finished match's alert waits for the tap that claims its awards.
             Add(Root.transform.Find("Prefabs/matchAlertAnimation").gameObject, new[] { typeof(Clickable), typeof(WaitForClick) });
@@ -58,6 +59,7 @@ namespace Host
             Link(info.GetComponent<TeamInfoPanel>(), "_members", members);
             // A member's row opens the player's card from its info button, as the scene's button event calls InfoClick.
             var card = Child(Online, "UserDetails", typeof(CanvasGroup), typeof(RawImage), typeof(UserDetailsPanel)).GetComponent<UserDetailsPanel>();
+            Get<Button>(card, "_closeButton").gameObject.AddComponent<BackButton>();
             var memberRow = members.transform.Find("Row");
             Object.DestroyImmediate(memberRow.Find("userDetails").gameObject);
             Link(memberRow.GetComponent<TeamMembersElement>(), "_userDetails", card);
@@ -86,6 +88,7 @@ namespace Host
             find.transform.Find("teamName").SetParent(find.transform.Find("validator"), false);
             var found = Child(Online, "FindResults", typeof(CanvasGroup), typeof(RawImage), typeof(FindResultsPanel));
             Link(find.GetComponent<FindTeamPanel>(), "_findResultPanel", found.GetComponent<FindResultsPanel>());
+            Get<Button>(found.GetComponent<FindResultsPanel>(), "_closeButton").gameObject.AddComponent<BackButton>();
             Link(found.GetComponent<FindResultsPanel>(), "_openOnExit", league.GetComponent<BlurredPanel>());
             var results = List<TeamJoinScrollList, TeamElement>(found, "Teams").GetComponent<TeamJoinScrollList>();
             Link(found.GetComponent<FindResultsPanel>(), "_teamList", results);

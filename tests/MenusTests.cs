@@ -1,0 +1,111 @@
+using System.Linq;
+using Area730.Notifications;
+using Host;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.UI;
+using Xunit;
+using Zalvevex.Common;
+using Zalvevex.Common.GUI;
+
+namespace Game.Tests
+{
+    public class MenusTests
+    {
+        const string Settings = "Boot/Menu/MainPanel/Tabs/SettingsTab/";
+
+        static string Tip()
+        {
+            return GameObject.Find("Boot/Initializer/Loading/TipButton").GetComponent<TextMeshProUGUI>().text;
+        }
+
+        [Fact]
+        public void LoadingBarFollowsTheLoadAndTheTipsChange()
+        {
+            Play.Start();
+            Program.Frames(10);
+            Assert.Equal(1f, GameObject.Find("Boot/Initializer/Loading/ProgressBar").GetComponent<Image>().fillAmount);
+            string tip = Tip();
+            Assert.Contains(tip, Enumerable.Range(0, 26).Select(i => LocalizationManager.GetLocalizedText("loading_tip" + i)));
+            Program.Frames(5 * 30 + 15);
+            Assert.NotEqual(tip, Tip());
+        }
+
+        [Fact]
+        public void EscapeLeavesEachPanelAndDailyRewardsAndQuestsHaveABackButton()
+        {
+            Play.StartChangelogSeen();
+            foreach (var open in new[] { "Menu/MainPanel/Tabs/HomeTab/OpenLocations", "Menu/MainPanel/Tabs/HomeTab/OpenCharacter",
+                "Economy/OpenQuests", "Economy/OpenDailyRewards" })
+            {
+                Program.Run("click Boot/" + open);
+                Program.Frames(12);
+                Assert.NotEqual("MainPanel", PanelManager.Current.CurrentPanel.name);
+                Program.Run("key escape");
+                Program.Frames(1);
+                Assert.Equal("MainPanel", PanelManager.Current.CurrentPanel.name);
+            }
+            Program.Run("click Boot/Economy/OpenQuests");
+            Program.Run("click Boot/Menu/Quests/Back");
+            Assert.Equal("MainPanel", PanelManager.Current.CurrentPanel.name);
+        }
+
+        [Fact]
+        public void TheChangelogShowsOverAnOpenQuitConfirmation()
+        {
+            Play.Start();
+            Program.Frames(12);
+            Program.Run("key escape");
+            Program.Frames(30);
+            var windows = BootScene.Root.GetComponentsInChildren<ModalWindow>().Select(w => w.transform.Find("header").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(new[] { "Quit", "What's new" }, windows);
+
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/OK");
+            Program.Frames(12);
+            Assert.Equal("Do you want to quit the game?", GameObject.Find("Boot/Menu/ModalWindow(Clone)/content").GetComponent<TextMeshProUGUI>().text);
+        }
+
+        [Fact]
+        public void ScreensShowNoMissingCodes()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(100);
+            string screens = Program.Run("show Boot/Gameplay/Canvas");
+            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
+            screens += Program.Run("show Boot/Menu");
+            Program.Run("click Boot/Economy/OpenDailyRewards");
+            Program.Frames(12);
+            screens += Program.Run("show Boot/Menu");
+            Assert.Contains("\"CLAIM\"", screens);
+            Assert.DoesNotContain("NO CODE", screens.ToUpper());
+        }
+
+        [Fact]
+        public void NotificationsToggleCancelsAndReschedulesTheDailyRewardNotification()
+        {
+            Play.StartChangelogSeen();
+            NotificationManager.Instance.RegisterNotification(UnbiasedTime.Instance.Now().AddHours(1), "DailyReward");
+            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
+            Assert.True(GameObject.Find(Settings + "NotificationsToggle").GetComponent<Toggle>().isOn);
+
+            Program.Run("click " + Settings + "NotificationsToggle");
+            Assert.DoesNotContain(AndroidNotifications.Scheduled, n => n.Id == NotificationManager.IdOf("DailyReward"));
+            Program.Run("click " + Settings + "NotificationsToggle");
+            Assert.Single(AndroidNotifications.Scheduled, n => n.Id == NotificationManager.IdOf("DailyReward"));
+        }
+
+        [Fact]
+        public void GameCenterButtonsOpenTheWindowsUnderThePlatformsName()
+        {
+            Play.StartChangelogSeen();
+            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
+            Assert.Equal("GOOGLE PLAY GAMES", GameObject.Find(Settings + "GameCenter/Label").GetComponent<TextMeshProUGUI>().text);
+            int achievements = GameCenterStandIn.AchievementsWindowShown, leaderboards = GameCenterStandIn.LeaderboardWindowShown;
+            Program.Run("click " + Settings + "GameCenter/Achievements");
+            Program.Run("click " + Settings + "GameCenter/Leaderboards");
+            Assert.Equal(achievements + 1, GameCenterStandIn.AchievementsWindowShown);
+            Assert.Equal(leaderboards + 1, GameCenterStandIn.LeaderboardWindowShown);
+        }
+    }
+}
