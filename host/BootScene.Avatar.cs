@@ -64,7 +64,7 @@ namespace Host
             Link(ballsTab, "ballList", balls);
             foreach (var buy in new[] { Get<BuyButton>(outfits, "_buyButton"), Get<BuyButton>(balls, "_gemButton"), Get<BuyButton>(balls, "_coinButton") })
                 Buy(buy.gameObject);
-            Child(customization, "Rotate", typeof(Image), typeof(CameraRotateButton), typeof(SetActiveOnMode)).GetComponent<SetActiveOnMode>().mode = Mode.Customization;
+            Child(customization, "Rotate", typeof(Image), typeof(CameraRotateButton), typeof(SetActiveOnMode));
             Opener(customization, main, Mode.MainMenu);
 
             var locations = Child(menu, "Locations", typeof(Panel));

@@ -118,13 +118,14 @@ namespace Host
             Child(Initializer, "TopMenu", typeof(RectTransform), typeof(CanvasGroup), typeof(TopMenu));
             // Shown once so the GPU loads it, then gone.
             var preloader = Child(Initializer, "Preloader", typeof(Preloader));
-            Child(preloader, "Ball", typeof(MeshFilter), typeof(MeshRenderer));
+            Child(preloader, "Model", typeof(MeshFilter), typeof(MeshRenderer));
             preloader.SetActive(false);
             Link(Child(Managers, "GPULoader", typeof(AssetGPULoader)).GetComponent<AssetGPULoader>(), "_camera", camera.GetComponent<Camera>());
             Child(Managers, "Quality", typeof(QualityManager));
             Child(menu, "FPSLabel", typeof(Text), typeof(FPSLabel), typeof(Zalvevex.GUI.Core.BringToFront));
 
-            // Gameplay parts: the tap prompt, the frenzy burst on better devices, kicks off while paused, the camera turn only in customisation.
+            // Gameplay parts: the tap prompt (initialized as the Initializer does its children), the frenzy burst on
+            // better devices, no kicks while paused.
             var hud = Gameplay.transform.Find("Canvas/GamePlayPanel").gameObject;
             var tapToStart = Child(hud, "TapAnywhereToStart", typeof(TextMeshProUGUI), typeof(LocalizeLabel), typeof(TapAnywhereToStart), typeof(Initializer));
             tapToStart.GetComponent<TextMeshProUGUI>().text = "tap_to_start";
