@@ -96,6 +96,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TopMenuFollowsTheMenuAndShowsOnlyOverTheMainPanel()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            var top = BootScene.Root.GetComponentInChildren<Zalvevex.GUI.TopMenu>();
+            Assert.Equal("Menu", top.transform.parent.name);
+            Assert.True(top.GetComponent<CanvasGroup>().interactable);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/HelpButton");
+            Program.Frames(10);
+            Assert.False(top.GetComponent<CanvasGroup>().interactable);
+            Assert.Equal(0f, top.GetComponent<CanvasGroup>().alpha);
+        }
+
+        [Fact]
+        public void TapPromptFadesInAfterTheGameplayPanelOpens()
+        {
+            Play.StartChangelogSeen();
+            var prompt = GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/TapAnywhereToStart").GetComponent<TextMeshProUGUI>();
+            Assert.False(prompt.enabled);
+            Program.Frames(4 * 30);
+            Assert.True(prompt.enabled && prompt.alpha > 0.9f);
+        }
+
+        [Fact]
         public void GameCenterButtonsOpenTheWindowsUnderThePlatformsName()
         {
             Play.StartChangelogSeen();
