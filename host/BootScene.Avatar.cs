@@ -43,6 +43,14 @@ namespace Host
             Link(inGame, "boyTransform", kicker);
             Link(inGame, "ballTransform", ball.transform);
             Link(camera.GetComponent<CustomizationCamera>(), "_lookTarget", kicker);
+            // Where the menu and customisation states take the camera; it starts at the menu's.
+            foreach (var mode in new[] { Mode.MainMenu, Mode.Customization })
+            {
+                var anchor = Child(Gameplay, mode + "CameraAnchor", typeof(MenuCameraAnchor)).transform;
+                anchor.GetComponent<MenuCameraAnchor>().gameMode = mode;
+                anchor.SetPositionAndRotation(mode == Mode.MainMenu ? new Vector3(0f, 1.4f, 3.5f) : new Vector3(0.5f, 1.1f, 2f), Quaternion.Euler(10f, mode == Mode.MainMenu ? 180f : 195f, 0f));
+                if (mode == Mode.MainMenu) camera.transform.SetPositionAndRotation(anchor.position, anchor.rotation);
+            }
 
             var menu = Root.transform.Find("Menu").gameObject;
             var home = menu.transform.Find("MainPanel/Tabs/HomeTab").gameObject;

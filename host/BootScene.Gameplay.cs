@@ -1,6 +1,7 @@
 using System;
 using DG.Tweening;
 using ExtraeLib;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zalvevex;
@@ -102,6 +103,88 @@ namespace Host
             var adOnFail = Child(canvas, "AdOnFailScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AdOnFailScreen));
             ContinueTo(adOnFail.GetComponent<AdOnFailScreen>(), campaign.GetComponent<CampaignGameplayScreen>());
             Set(canvas.GetComponent<PanelManager>(), "_firstOpen", hud.GetComponent<GamePlayPanel>());
+            BuildGameplayParts(kicker, ball, canvas, campaign, summary, result);
+        }
+
+        /// <summary>
+        /// The kicker's bones and look-at, the ball's effects, the HUD's timing, fail and stall
+        /// indicators, the campaign screen's labels, tap hints and talking head, the stage summary's
+        /// labels and the endless results' tabs.
+        /// </summary>
+        static void BuildGameplayParts(GameObject kicker, GameObject ball, GameObject canvas, GameObject campaign, GameObject summary, GameObject result)
+        {
+            // The look-at and the bones the stall tricks hold the ball on; the feet's step sounds wait for physics triggers.
+            Add(kicker, new[] { typeof(LookAtIK) });
+            foreach (var side in new[] { SubBodyPart.LEFT, SubBodyPart.RIGHT })
+            {
+                var foot = Child(kicker, (side == SubBodyPart.LEFT ? "Left" : "Right") + "Foot", typeof(KickerTrigger), typeof(AudioSource), typeof(SoundPlayer), typeof(FootStepCollider));
+                (foot.GetComponent<KickerTrigger>().bodyPart, foot.GetComponent<KickerTrigger>().subBodyPart) = (BodyPart.Foot, side);
+            }
+            Child(kicker, "Head", typeof(KickerTrigger)).GetComponent<KickerTrigger>().bodyPart = BodyPart.Head;
+            Child(Gameplay, "LookTargets", typeof(LookTargets));
+            // The ball's shadow faces the ground whatever the ball's turn; a perfect kick bursts around the ball.
+            Add(ball.transform.Find("blobShadow").gameObject, new[] { typeof(AlignToWorld) });
+            Child(Child(ball, "PerfectParticle", typeof(PerfectParticle)), "Particles", typeof(ParticleSystem));
+
+            // The HUD of every round: the timing dots, the reason of a miss and the stall's ring on the ball.
+            Child(canvas, "TimingIndicator", typeof(TimingIndicator));
+            Child(canvas, "TimingLabel", typeof(Text), typeof(TimingLabel));
+            var stall = Child(canvas, "StallTimer", typeof(RectTransform), typeof(Image), typeof(StallTimer));
+            Link(stall.GetComponent<StallTimer>(), "_image", stall.GetComponent<Image>());
+            Sounds(Add(Gameplay.transform.Find("Canvas/GamePlayPanel/Focus").gameObject, new[] { typeof(AudioSource), typeof(SoundPlayer), typeof(FrenzySound) }));
+            // The campaign's stage to play from the start screen.
+            var stage = Child(Gameplay.transform.Find("Canvas/GamePlayPanel").gameObject, "CampaignSummary", typeof(CampaignSummary));
+            var play = Child(stage, "Play", typeof(Image), typeof(Button));
+            play.GetComponent<Button>().onClick.AddListener(stage.GetComponent<CampaignSummary>().PlayButtonClick);
+            Add(stage.transform.Find("currentStageLabel").gameObject, new[] { typeof(Text) });
+
+            // The campaign screen: the tricks left, the first stages' tap hints, the stage's intro and the talking head.
+            Child(campaign, "TricksLeft", typeof(TextMeshProUGUI), typeof(CampaignTricksLabel));
+            Child(campaign, "TapIndicator", typeof(TapIndicator));
+            var intro = Child(campaign, "StageIntro", typeof(AudioSource), typeof(SoundPlayer), typeof(CampaignLabelsAnimation)).GetComponent<CampaignLabelsAnimation>();
+            Sounds(intro.gameObject);
+            foreach (var field in new[] { "_stageLabel", "_tricksLabel" })
+                Label(Add(Get<Transform>(intro, field).gameObject, new[] { typeof(CanvasGroup) }), field == "_stageLabel" ? "campaign_stage" : "campaign_tricks");
+            Add(Get<Transform>(intro, "_stageNumber").gameObject, new[] { typeof(CanvasGroup), typeof(TextMeshProUGUI), typeof(StageLabel) });
+            Add(Get<Transform>(intro, "_tricksNumber").gameObject, new[] { typeof(CanvasGroup), typeof(TextMeshProUGUI), typeof(TotalTricksLabel) });
+            Child(campaign, "TalkingHead", typeof(TalkingHeadCampaign), typeof(FailFeedback));
+
+            // The stage summary: its stage's tile and the tricks unlocked so far.
+            Add(Get<Image>(summary.GetComponent<StageSummaryScreen>(), "_stageTile").gameObject, new[] { typeof(StageCompletedTile) });
+            Child(summary, "TricksUnlocked", typeof(TextMeshProUGUI), typeof(TrickCoutLabel));
+            // The awards pack's splash, whose button waits a moment before it takes a tap.
+            var alerts = (ShrekinhioAlertManager)Managers.GetComponent<AlertManager>();
+            var pack = alerts.awardsPackAnimationPrefab.gameObject;
+            UnityEngine.Object.DestroyImmediate(alerts.awardsPackAnimationPrefab);
+            Add(pack, new[] { typeof(AwardsPackAnimation) });
+            alerts.awardsPackAnimationPrefab = pack.GetComponent<AwardsPackAnimation>();
+            Add(alerts.newTrickAnimation.gameObject, new[] { typeof(NewTrickSounds) });
+
+            // The endless results: the team's match in the first tab, the friends' high scores (see BuildOnline) in the best-scores tab.
+            var tabs = Child(result, "Tabs", typeof(FreeModeResultsTabbedPanel)).GetComponent<FreeModeResultsTabbedPanel>();
+            Link(tabs, "TabButtonsParent", null);
+            foreach (var name in new[] { "Team", "BestScores" })
+            {
+                var button = Child(tabs.gameObject, name + "TabButton", typeof(Image), typeof(Button), typeof(TabButton));
+                Tab(button, Child(tabs.gameObject, name + "Tab"));
+                Link(tabs, name == "Team" ? "firstTabOpen" : "_bestScoresTab", button.GetComponent<TabButton>());
+            }
+            Get<MatchTeamScores>(result.GetComponent<FreeModeResultPanel>(), "_matchView").transform.SetParent(tabs.transform.Find("TeamTab"), false);
+        }
+
+        /// <summary>The coins' or gems' counter: a burst of particles flies to it as they are added.</summary>
+        static void CurrencyParticles(GameObject label)
+        {
+            var animation = Add(label, new[] { typeof(AddCurrencyAnimation) }).GetComponent<AddCurrencyAnimation>();
+            Link(Get<MoveParticles>(animation, "_moveParticles"), "_particleSystem", Get<ParticleSystem>(animation, "_particleSystem"));
+            Link(animation, "_target", label.transform);
+        }
+
+        /// <summary>The sound player's clips: the kick's sound for each.</summary>
+        static void Sounds(GameObject go)
+        {
+            var player = go.GetComponent<SoundPlayer>();
+            player.sounds = player.alternativeSounds = new[] { Resources.Load<AudioClip>("Sounds/kick") };
         }
 
         /// <summary>The panel's continue button opens the given panel.</summary>

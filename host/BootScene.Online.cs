@@ -122,8 +122,8 @@ namespace Host
             // The new-message badge of the team chat.
             Child(Online, "ChatBadge", typeof(ChatAchtung));
 
-            // Friends' high scores (of the endless results), one row per friend made from the row prefab.
-            var friends = Child(Online, "FriendsHighscores", typeof(ScrollRect), typeof(FriendHighscoreList));
+            // Friends' high scores, in the endless results' best-scores tab, one row per friend made from the row prefab.
+            var friends = Child(Gameplay.transform.Find("Canvas/FreeModeResultPanel/Tabs/BestScoresTab").gameObject, "FriendsHighscores", typeof(ScrollRect), typeof(FriendHighscoreList));
             Object.Destroy(friends.transform.Find("elementPrefab").gameObject);
             var row = Child(friends, "Row", typeof(FriendHighscoreElement));
             Object.Destroy(row.transform.Find("userDetails").gameObject);

@@ -25,7 +25,11 @@ namespace Host
 
             string line;
             while (!Application.hasQuit && (line = Console.ReadLine()) != null)
-                Console.Out.Write(Run(line.TrimStart().TrimEnd('\r')));
+            {
+                // As the engine does, an exception of the game's code is logged and the run goes on.
+                try { Console.Out.Write(Run(line.TrimStart().TrimEnd('\r'))); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             EngineLoop.Quit();
             BootScene.StopServer();
         }
@@ -85,9 +89,7 @@ namespace Host
         {
             var target = Find(path);
             if (target == null) return "nothing active at " + path + "\n";
-            for (var t = target.transform; t != null; t = t.parent)
-                foreach (var group in t.GetComponents<CanvasGroup>())
-                    if (group.enabled && !group.blocksRaycasts) return "a tap does not reach " + path + "\n";
+            if (Covered(target)) return "a tap does not reach " + path + "\n";
             var handler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target)
                 ?? ExecuteEvents.GetEventHandler<IPointerDownHandler>(target);
             if (handler == null) return "nothing to click at " + path + "\n";
@@ -96,6 +98,15 @@ namespace Host
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(handler, pointer, ExecuteEvents.pointerClickHandler);
             return string.Empty;
+        }
+
+        /// <summary>A CanvasGroup over the object that blocks no raycasts: a tap does not reach it.</summary>
+        static bool Covered(GameObject target)
+        {
+            for (var t = target.transform; t != null; t = t.parent)
+                foreach (var group in t.GetComponents<CanvasGroup>())
+                    if (group.enabled && !group.blocksRaycasts) return true;
+            return false;
         }
 
         /// <summary>GameObject.Find, where NAME#N is the N-th child named NAME (the copies of a list's element).</summary>
@@ -139,15 +150,16 @@ namespace Host
             return string.Empty;
         }
 
-        /// <summary>Presses (hold), releases (release) or both (tap) the left or right kick button, through its pointer handlers.</summary>
+        /// <summary>Presses (hold), releases (release) or both (tap) the left or right kick button, as the event system sends a tap.</summary>
         static string Kick(string action, string side)
         {
             if (side != "left" && side != "right") return "usage: " + action + " left|right\n";
             var button = UnityEngine.Object.FindObjectsOfType<Zalvevex.KickButton>().FirstOrDefault(b => b.isLeft == (side == "left"));
             if (button == null) return "no " + side + " kick button on the screen\n";
+            if (Covered(button.gameObject)) return "a tap does not reach the " + side + " kick button\n";
             var pointer = new PointerEventData(EventSystem.current) { pointerPress = button.gameObject };
-            if (action != "release") button.OnPointerDown(pointer);
-            if (action != "hold") button.OnPointerUp(pointer);
+            if (action != "release") ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerDownHandler);
+            if (action != "hold") ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerUpHandler);
             return string.Empty;
         }
 
@@ -174,6 +186,13 @@ namespace Host
             {
                 var property = c.GetType().GetProperty("text", typeof(string));
                 if (property != null) text.Append(" \"").Append(property.GetValue(c)).Append('"');
+                var renderer = c as Renderer;
+                if (renderer != null)
+                    text.Append(" textures: ").Append(string.Join(", ", renderer.sharedMaterials.Select(m => m == null || m.mainTexture == null ? "none" : m.mainTexture.name)));
+                var image = c as UnityEngine.UI.Image;
+                if (image != null) text.Append(" sprite: ").Append(image.sprite == null ? "none" : image.sprite.name);
+                if (c is Camera)
+                    text.Append(" position ").Append(t.position).Append(" rotation ").Append(t.eulerAngles);
             }
             text.Append('\n');
             foreach (Transform child in t) Print(child, depth + 1, text);

@@ -113,6 +113,7 @@ namespace Game.Tests
             Program.Frames(5);
             Click("Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
             CampaignMode.StartStage(CampaignMode.GetScript(1));
+            Play.PastTalkingHead();
             Program.Run("tap left");
             while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
             Assert.Equal(18, ExperienceManager.Points);

@@ -32,7 +32,7 @@ namespace Game.Tests
             Program.Frames(5);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/" + mode);
             Program.Frames(2);
-            if (mode == "Campaign") CampaignMode.StartStage(CampaignMode.GetScript(CampaignMode.Stages.MaxUnlocked));
+            if (mode == "Campaign") { CampaignMode.StartStage(CampaignMode.GetScript(CampaignMode.Stages.MaxUnlocked)); Play.PastTalkingHead(); }
             foreach (var id in powerUpsTaken)
             {
                 ConsumableManager.AddItem(id);
@@ -172,7 +172,7 @@ namespace Game.Tests
 
             Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/StageSummaryScreen/nextStageButton"));
             Assert.Equal(2, CampaignMode.CurrentStage);
-            Program.Frames(5);
+            Play.PastTalkingHead();
             Program.Run("tap left");
             TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
             Assert.Equal(1, failed);
@@ -220,7 +220,7 @@ namespace Game.Tests
                 for (int round = 0; round < 2; round++)
                 {
                     Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart");
-                    Program.Frames(5);
+                    Play.PastTalkingHead();
                     Program.Run("tap left");
                     TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
                     Program.Frames(150);
@@ -264,7 +264,7 @@ namespace Game.Tests
             Program.Frames(2);
             Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/StageList/container/Stage(Clone)"));
             Assert.Equal(1, CampaignMode.CurrentStage);
-            Program.Frames(5);
+            Play.PastTalkingHead();
             Program.Run("tap left");
             while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
 

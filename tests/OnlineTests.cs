@@ -207,7 +207,7 @@ namespace Game.Tests
             Program.Run("console FbLogin");
             Until(() => user.IsLoggedInToFb);
             Program.Run("console AddFakeFriendId " + fbId);
-            Until(() => Program.Run("show Boot/Menu/Online/FriendsHighscores").Contains(pal));
+            Until(() => Play.FriendsHighscores().Contains(pal));
 
             Assert.StartsWith("error: unknown command", Program.Run("console Nope"));
             Assert.StartsWith("error:", Program.Run("console LevelUpTo x"));
@@ -237,7 +237,7 @@ namespace Game.Tests
             Until(() => user.UserName == name);
             Assert.Equal(name, (string)ServerUser(user.Token)["Name"]);
             Assert.Contains("content [TextMeshProUGUI] \"Settings saved", Program.Run("show Boot/Menu"));
-            Assert.Contains("userName [Text] \"" + name + "\"", Program.Run("show Boot/Menu/Online/FriendsHighscores"));
+            Assert.Contains("userName [Text] \"" + name + "\"", Play.FriendsHighscores());
         }
 
         [Fact]
@@ -360,11 +360,11 @@ namespace Game.Tests
             string pal = OtherPlayer(name);
             int status;
             BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + Unique("9") + "\",\"token\":\"" + pal + "\"}", out status);
-            Assert.DoesNotContain(name, Program.Run("show Boot/Menu/Online/FriendsHighscores"));
+            Assert.DoesNotContain(name, Play.FriendsHighscores());
 
             Program.Run("click Boot/Menu/Online/ConnectFacebook");
-            Until(() => Program.Run("show Boot/Menu/Online/FriendsHighscores").Contains(name));
-            var row = BootScene.Online.GetComponentsInChildren<FriendHighscoreElement>().First(e => e.DataCache.Name == name);
+            Until(() => Play.FriendsHighscores().Contains(name));
+            var row = BootScene.Gameplay.GetComponentsInChildren<FriendHighscoreElement>().First(e => e.DataCache.Name == name);
             Until(() => row.transform.Find("avatar").GetComponent<Image>().sprite != null);
         }
 

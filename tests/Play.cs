@@ -34,6 +34,24 @@ namespace Game.Tests
             return Start(dataPath);
         }
 
+        /// <summary>Plays frames until the campaign screen takes the kicks, tapping away the talking head's tips.</summary>
+        public static void PastTalkingHead()
+        {
+            for (int i = 0; i < 300 && !Zalvevex.KickerinhoInput.IsActive; i++)
+            {
+                Program.Frames(1);
+                Program.Run("click TalkingHeadDisplay(Clone)");
+            }
+        }
+
+        /// <summary>The friends' high scores, in the endless results' best-scores tab, the results opened as a round's end opens them.</summary>
+        public static string FriendsHighscores()
+        {
+            var results = BootScene.Gameplay.transform.Find("Canvas/FreeModeResultPanel").GetComponent<Zalvevex.GUI.FreeModeResultPanel>();
+            if (!results.gameObject.activeSelf) results.Open();
+            return Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel/Tabs/BestScoresTab/FriendsHighscores");
+        }
+
         /// <summary>Ends the run as the quit input does and starts the program again on the same data.</summary>
         public static void Restart(string dataPath)
         {

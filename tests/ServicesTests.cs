@@ -242,7 +242,7 @@ namespace Game.Tests
             Program.Frames(330);
             Assert.False(Manager<NetworkManager>.Instance.HasNetworkConnection);
             Assert.Contains("NoInternetLabel", Program.Run(board));
-            Assert.DoesNotContain("connectFb", Program.Run("show Boot/Menu/Online/FriendsHighscores"));
+            Assert.DoesNotContain("connectFb", Play.FriendsHighscores());
 
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Program.Frames(160);
@@ -259,6 +259,7 @@ namespace Game.Tests
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
             Program.Frames(2);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PlayLastStage");
+            Play.PastTalkingHead();
             Program.Run("tap left");
             while (RoundManager.IsRunning) TapOnTime();
             Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(RateUsAlert)));
@@ -271,6 +272,7 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("elmevex.ratedUs", 0));
 
             CampaignMode.StartStage(CampaignMode.GetScript(15));
+            Play.PastTalkingHead();
             Program.Run("tap left");
             while (RoundManager.IsRunning) TapOnTime();
             Assert.True(CampaignMode.Stages.IsCompleted(15));

@@ -42,5 +42,14 @@ namespace Zalvevex.GUI
         {
             GameplayOpened.Invoke(this);
         }
+
+        /// <summary>
+        /// A new play session starts without the listeners of the last one.
+        /// </summary>
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
+        private static void ResetState()
+        {
+            GameplayOpened = a => { };
+        }
     }
 }
