@@ -276,5 +276,68 @@ namespace Game.Tests
             Assert.True(tiles[1].transform.Find("button").GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.False(tiles[2].transform.Find("button").GetComponent<UnityEngine.UI.Button>().interactable);
         }
+
+        [Fact]
+        public void AStagesIntroAndTalkingHeadComeAtItsStartAndTheTalkingHeadTellsWhyAKickFailed()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/CampaignSummary/Play");
+            Program.Frames(70);
+            Assert.Contains("stageNumber [CanvasGroup, TextMeshProUGUI, StageLabel] \"<size=+8>1</size>\"", Program.Run("show Boot/Gameplay/Canvas/CampaignGameplayScreen/StageIntro"));
+            Assert.Contains(LocalizationManager.GetLocalizedText("talking_head.stage_start_1_1"), Program.Run("show TalkingHeadDisplay(Clone)"));
+            // The kicks wait for the tips.
+            Program.Run("tap left");
+            Assert.False(RoundManager.IsRunning);
+            Play.PastTalkingHead();
+            Program.Run("tap left");
+            Program.Frames(60);
+            Assert.Contains("\"LateTap\"", Program.Run("show Boot/Gameplay/Canvas/TimingLabel"));
+            Assert.Contains(LocalizationManager.GetLocalizedText("FailFeedback_tap_earlier"), Program.Run("show TalkingHeadDisplay(Clone)"));
+        }
+
+        [Fact]
+        public void TheEndlessResultsShowTheNewBestInTheBestScoresTab()
+        {
+            StartRound("Endless");
+            TapOnTime();
+            for (int i = 0; i < 200 && GameObject.Find("Boot/Gameplay/Canvas/FreeModeResultPanel") == null; i++) Program.Frames(1);
+            var tabs = Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel/Tabs");
+            Assert.DoesNotContain("TeamTab\n", tabs);
+            Assert.Contains("userName [Text] \"Me\"\n          score [TextMeshProUGUI] \"" + RoundManager.Score.Value + "\"", tabs);
+            Assert.Contains("avatar [Image] sprite: AvatarPlaceholder", tabs);
+        }
+
+        [Fact]
+        public void TheCameraGoesToTheMenusAnchorsAndFollowsTheKickerInARound()
+        {
+            Play.StartChangelogSeen();
+            const string camera = "show Boot/Main Camera";
+            Assert.Contains("position (0.00, 1.40, 3.50) rotation (10.00, 180.00", Program.Run(camera));
+            Program.Frames(5);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/OpenCustomization");
+            Program.Frames(90);
+            Assert.Contains("position (0.50, 1.10, 2.00) rotation (10.00, 195.00", Program.Run(camera));
+            Program.Run("click Boot/Menu/Customization/Back");
+            Program.Frames(90);
+            Assert.Contains("position (0.00, 1.40, 3.50)", Program.Run(camera));
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Frames(60);
+            Assert.DoesNotContain("position (0.00, 1.40, 3.50)", Program.Run(camera));
+            Assert.Contains("textures: classic", Program.Run("show Boot/Gameplay/Ball"));
+        }
+
+        [Fact]
+        public void ATapInCampaignModeBeforeAStageIsLoggedAndTheRunGoesOn()
+        {
+            Play.StartChangelogSeen();
+            var log = new System.IO.StringWriter();
+            Debug.Output = log;
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(2);
+            Assert.Equal(string.Empty, Program.Run("tap left"));
+            Assert.Contains("NullReferenceException", log.ToString());
+            Program.Frames(2);
+        }
     }
 }
