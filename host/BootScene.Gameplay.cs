@@ -117,8 +117,9 @@ namespace Host
             Add(kicker, new[] { typeof(LookAtIK) });
             foreach (var side in new[] { SubBodyPart.LEFT, SubBodyPart.RIGHT })
             {
-                var foot = Child(kicker, (side == SubBodyPart.LEFT ? "Left" : "Right") + "Foot", typeof(KickerTrigger), typeof(AudioSource), typeof(SoundPlayer), typeof(FootStepCollider));
-                (foot.GetComponent<KickerTrigger>().bodyPart, foot.GetComponent<KickerTrigger>().subBodyPart) = (BodyPart.Foot, side);
+                var foot = Child(kicker, (side == SubBodyPart.LEFT ? "Left" : "Right") + "Foot", typeof(KickerTrigger), typeof(AudioSource), typeof(SoundPlayer), typeof(FootStepCollider)).GetComponent<KickerTrigger>();
+                foot.bodyPart = BodyPart.Foot;
+                foot.subBodyPart = side;
             }
             Child(kicker, "Head", typeof(KickerTrigger)).GetComponent<KickerTrigger>().bodyPart = BodyPart.Head;
             Child(Gameplay, "LookTargets", typeof(LookTargets));
@@ -136,7 +137,6 @@ namespace Host
             var stage = Child(Gameplay.transform.Find("Canvas/GamePlayPanel").gameObject, "CampaignSummary", typeof(CampaignSummary));
             var play = Child(stage, "Play", typeof(Image), typeof(Button));
             play.GetComponent<Button>().onClick.AddListener(stage.GetComponent<CampaignSummary>().PlayButtonClick);
-            Add(stage.transform.Find("currentStageLabel").gameObject, new[] { typeof(Text) });
 
             // The campaign screen: the tricks left, the first stages' tap hints, the stage's intro and the talking head.
             Child(campaign, "TricksLeft", typeof(TextMeshProUGUI), typeof(CampaignTricksLabel));
