@@ -36,7 +36,7 @@ namespace Host
             Child(canvas, "Coins", typeof(CurrencyLabel));
             var gems = Child(canvas, "Gems", typeof(CurrencyLabel));
             Set(gems.GetComponent<CurrencyLabel>(), "_currency", CurrencyLabel.Currency.Gems);
-            foreach (var label in canvas.GetComponentsInChildren<CurrencyLabel>())
+            foreach (var label in canvas.GetComponentsInChildren<CurrencyLabel>(true))
                 CurrencyParticles(label.gameObject);
             var lives = Child(canvas, "LifeCount", typeof(ConsumableCountLabel));
             lives.GetComponent<ConsumableCountLabel>().consumableId = "life";
