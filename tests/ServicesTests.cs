@@ -260,6 +260,7 @@ namespace Game.Tests
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
             Program.Frames(2);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PlayLastStage");
+            Play.PastTalkingHead();
             Program.Run("tap left");
             Program.Frames(200);
             // The AdColony ad held from before does not open, and its provider leaves the pool.
