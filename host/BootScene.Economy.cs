@@ -47,6 +47,7 @@ namespace Host
             multiplier.starIcons = new List<GameObject>();
             for (int i = 1; i <= ConsumableItem.maxLevel; i++)
                 multiplier.starIcons.Add(Child(multiplier.gameObject, "Star" + i));
+            Child(canvas, "ExperienceBar", typeof(AddCurrencyAnimation), typeof(ExperienceBar));
 
             // The economy's screens are panels of the menu canvas.
             var panels = Root.transform.Find("Menu").gameObject;
@@ -56,6 +57,12 @@ namespace Host
             alert.AddComponent<RectTransform>();
             alert.AddComponent<TextMeshProUGUI>();
             alert.SetActive(false);
+            // The alert's animation ends it: the clip's last event calls Complete.
+            var fade = new AnimationClip();
+            fade.AddEvent(new AnimationEvent { functionName = "Complete", time = 1f });
+            alert.AddComponent<Animation>().clip = fade;
+            Child(store, "Restore", typeof(Button), typeof(RestoreButton));
+            Add(store, new[] { typeof(InAppPurchaseSound) });
             // The power-ups are taken on the gameplay screen before a round.
             var consumeList = Child(Root.transform.Find("Gameplay/Canvas/GamePlayPanel").gameObject, "PowerUps",
                 typeof(CanvasGroup), typeof(ConsumableConsumeList));
@@ -88,6 +95,10 @@ namespace Host
             Object.DestroyImmediate(list.transform.Find("container").gameObject);
             var buyQuest = Child(quests, "BuyQuest", typeof(Button), typeof(QuestResetButton));
             buyQuest.GetComponent<Button>().onClick.AddListener(buyQuest.GetComponent<QuestResetButton>().Click);
+            // Each quest's row has its remove button.
+            var questRow = Get<QuestUIElement>(list.GetComponent<QuestList>(), "_elementPrefab").gameObject;
+            Child(questRow, "removeButton", typeof(Image), typeof(Button));
+            RowButton(list.GetComponent<QuestList>(), "removeButton", row => row.RemoveQuest);
 
             var daily = Child(panels, "DailyRewards", typeof(DailyRewardsPanel)).GetComponent<DailyRewardsPanel>();
             var days = Get<Transform>(daily, "_buttonContainer").gameObject;
@@ -97,6 +108,9 @@ namespace Host
             var popup = Get<DailyRewardsPopup>(daily, "_dailyRewardsPopup");
             popup.transform.SetParent(panels.transform, false);
             Set(popup, "_openOnExit", daily);
+            var ok = Child(popup.gameObject, "negativeButton", typeof(Image), typeof(Button));
+            Get<TextMeshProUGUI>(popup, "_negativeText").transform.SetParent(ok.transform, false);
+            ok.GetComponent<Button>().onClick.AddListener(popup.Close);
             Get<Panel>(daily, "_alertPanel").transform.SetParent(panels.transform, false);
 
             // The alerts screen plays the queued alerts one after another, then goes back to the main menu.
@@ -104,9 +118,19 @@ namespace Host
             Object.DestroyImmediate(alerts.nextPanel.gameObject);
             alerts.nextPanel = panels.transform.Find("MainPanel").GetComponent<Panel>();
 
-            // The menus open these screens; here a button for each.
-            foreach (var panel in new Panel[] { store.GetComponent<Panel>(), quests.GetComponent<Panel>(), daily, alerts })
+            // The menus open these screens; here a button for each. The store's opens it over the current panel.
+            Child(canvas, "OpenStore", typeof(Image), typeof(Button), typeof(InAppMenuButton));
+            foreach (var panel in new Panel[] { quests.GetComponent<Panel>(), daily, alerts })
                 Child(canvas, "Open" + panel.name, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.Open);
+            var openQuests = canvas.transform.Find("OpenQuests").gameObject;
+            Add(openQuests, new[] { typeof(QuestAchtung) });
+            var achtung = openQuests.GetComponent<QuestAchtung>();
+            Object.DestroyImmediate(achtung._questsPanel.gameObject);
+            achtung._questsPanel = quests.GetComponent<QuestsPanel>();
+            var pulse = canvas.transform.Find("OpenDailyRewards").gameObject;
+            Add(pulse, new[] { typeof(RectTransform), typeof(ButtonTween), typeof(DailyRewardsButtonPulse) });
+            Object.DestroyImmediate(Get<ButtonTween>(pulse.GetComponent<DailyRewardsButtonPulse>(), "_button").gameObject);
+            Set(pulse.GetComponent<DailyRewardsButtonPulse>(), "_button", pulse.GetComponent<ButtonTween>());
         }
 
         /// <summary>The splashes the awards and alerts play: each ends after a short delay.</summary>

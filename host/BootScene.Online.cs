@@ -62,19 +62,11 @@ namespace Host
             Object.DestroyImmediate(memberRow.Find("userDetails").gameObject);
             Link(memberRow.GetComponent<TeamMembersElement>(), "_userDetails", card);
             Child(memberRow.gameObject, "info", typeof(Image), typeof(Button));
-            members.OnViewLoaded += () =>
-            {
-                foreach (var row in members.GetComponentsInChildren<TeamMembersElement>(true))
-                {
-                    var button = row.transform.Find("info").GetComponent<Button>();
-                    button.onClick.RemoveAllListeners();
-                    button.onClick.AddListener(row.InfoClick);
-                }
-            };
-            Child(info, "Private", typeof(Toggle), typeof(ChangeIsPrivateToggle));
+            RowButton(members, "info", row => row.InfoClick);
+            // The privacy toggle hides its holder from anyone but the leader.
+            Child(Child(info, "Privacy"), "Private", typeof(Toggle), typeof(ChangeIsPrivateToggle));
             Child(info, "Leave", typeof(Button), typeof(LeaveTeamButton));
-            var top = List<TopTeamsList, TopTeamsElement>(inTeam, "TopTeams").GetComponent<TopTeamsList>();
-            Root.GetComponentInChildren<TeamManager>(true).TopTeamsCacheUpdated += teams => top.LoadView(teams);
+            List<TopTeamsList, TopTeamsElement>(inTeam, "TopTeams");
             var notInTeam = Child(league, "NotInTeam", typeof(ScrollRect), typeof(LeagueUserNotInTeam));
             Link(view, "_userNotInTeamView", notInTeam.GetComponent<LeagueUserNotInTeam>());
             var join = notInTeam.GetComponent<LeagueUserNotInTeam>();
@@ -133,6 +125,21 @@ namespace Host
             Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
+        }
+
+        /// <summary>The button of each row of the list calls the row's method, as the row prefab's
+        /// button event does (copies of a row here keep no listeners).</summary>
+        static void RowButton<TData, TRow>(ScrolledList<TData, TRow> list, string button, System.Func<TRow, UnityEngine.Events.UnityAction> call) where TRow : Component
+        {
+            list.OnViewLoaded += () =>
+            {
+                foreach (var row in list.GetComponentsInChildren<TRow>(true))
+                {
+                    var onClick = row.transform.Find(button).GetComponent<Button>().onClick;
+                    onClick.RemoveAllListeners();
+                    onClick.AddListener(call(row));
+                }
+            };
         }
 
         /// <summary>A list with its row prefab, made from the row's own object.</summary>

@@ -288,7 +288,7 @@ namespace Game.Tests
             Until(() => Program.Run("show " + League + "InTeam").Contains("userName [Text] \"" + user.UserName));
             Until(() => Program.Run("show " + League + "InTeam/TopTeams").Contains("\"" + name + "\""));
 
-            Program.Run("click " + League + "InTeam/teamChart/Private");
+            Program.Run("click " + League + "InTeam/teamChart/Privacy/Private");
             Confirm();
             Until(() => (bool)ServerTeam(name)["IsPrivate"]);
             Program.Frames(12);

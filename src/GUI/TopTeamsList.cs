@@ -7,6 +7,16 @@ using Zalvevex.Common;
 namespace Zalvevex.GUI{
  public class TopTeamsList : Common.GUI.ScrolledList<Team, TopTeamsElement>
  {
+  protected override void Start()
+  {
+   base.Start();
+   // Shows the team manager's cached top teams and follows its updates.
+   var teams = Manager<TeamManager>.Instance;
+   if (teams.TopTeamsCache != null)
+    LoadView(teams.TopTeamsCache.TopTeams);
+   teams.TopTeamsCacheUpdated += LoadView;
+  }
+
   public override void LoadView(IEnumerable<Team> elements)
   {
    // Sort by ascending Position so place 1 comes first, whatever order the input had.

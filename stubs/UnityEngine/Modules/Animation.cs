@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Animator (parameters kept by hash, nothing animated),
-// StateMachineBehaviour, AnimatorStateInfo, and AnimationCurve with Keyframe and a real Evaluate.
+// StateMachineBehaviour, AnimatorStateInfo, AnimationCurve with Keyframe and a real Evaluate, and
+// the legacy Animation with its clip's events (sent at their times, nothing animated).
 using System;
 using System.Collections.Generic;
 
@@ -55,6 +56,57 @@ namespace UnityEngine
 
         public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) { }
         public void SetLookAtPosition(Vector3 lookAtPosition) { }
+    }
+
+    /// <summary>An animation clip: the events it sends (no curves).</summary>
+    public class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+
+        public AnimationEvent[] events { get { return _events.ToArray(); } }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            _events.Add(evt);
+            _events.Sort((a, b) => a.time.CompareTo(b.time));
+        }
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
+    }
+
+    /// <summary>
+    /// The legacy animation component: plays its clip from the start each time it is enabled
+    /// (playAutomatically) and sends each event of the clip to its object once the event's time has
+    /// passed; nothing moves.
+    /// </summary>
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+
+        float _time;
+        int _next = -1;
+
+        void OnEnable()
+        {
+            if (!playAutomatically || clip == null) return;
+            _time = 0f;
+            _next = 0;
+        }
+
+        void Update()
+        {
+            if (_next < 0) return;
+            _time += Time.deltaTime;
+            var events = clip.events;
+            while (_next >= 0 && _next < events.Length && events[_next].time <= _time)
+                gameObject.SendMessage(events[_next++].functionName, null, SendMessageOptions.DontRequireReceiver);
+            if (_next >= events.Length) _next = -1;
+        }
     }
 
     /// <summary>The callbacks of a behaviour on an animator state; the stand-in animator calls none of them.</summary>

@@ -14,7 +14,8 @@ namespace UnityEngine.UI
         [SerializeField] bool m_IsOn;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
+        /// <summary>Null unless the scene assigns one, as in Unity (so the scene filling leaves it).</summary>
+        [NonSerialized] public ToggleGroup group;
         public Graphic graphic;
 
         public bool isOn
