@@ -25,7 +25,7 @@ namespace Host
                 typeof(ChatService), typeof(ConfigService), typeof(NetworkManager), typeof(RequestBuffer),
                 typeof(ScoreBuffer), typeof(UserManager), typeof(TeamManager), typeof(MatchManager),
                 typeof(MatchAwardManager), typeof(ChatManager), typeof(FacebookManager), typeof(FriendsManager),
-                typeof(RemoteConfigManager));
+                typeof(RemoteConfigManager), typeof(PushService), typeof(PushNotifications));
 
             // The screens of the online jobs are panels of the menu canvas.
             Online = Child(Root.transform.Find("Menu").gameObject, "Online");
@@ -67,6 +67,14 @@ namespace Host
             Child(Child(info, "Privacy"), "Private", typeof(Toggle), typeof(ChangeIsPrivateToggle));
             Child(info, "Leave", typeof(Button), typeof(LeaveTeamButton));
             List<TopTeamsList, TopTeamsElement>(inTeam, "TopTeams");
+            // The match of two teams: a name and a score label each, the slider in percent.
+            var match = inTeam.transform.Find("teamMatch").GetComponent<TeamMatchView>();
+            Set(match, "_teamsName", new[] { Child(match.gameObject, "name1", typeof(Text)).GetComponent<Text>(), Child(match.gameObject, "name2", typeof(Text)).GetComponent<Text>() });
+            Set(match, "_teamsScore", new[] { Child(match.gameObject, "score1", typeof(Text)).GetComponent<Text>(), Child(match.gameObject, "score2", typeof(Text)).GetComponent<Text>() });
+            Get<Slider>(match, "_slider").maxValue = 100;
+            // The award a won match brings, and the sounds of the match board.
+            Child(inTeam, "MatchAward", typeof(MatchAwardLabel));
+            Add(inTeam.transform.Find("teamScoresPanel").gameObject, new[] { typeof(AudioSource), typeof(SoundPlayer), typeof(ScoreBoardSounds) });
             var notInTeam = Child(league, "NotInTeam", typeof(ScrollRect), typeof(LeagueUserNotInTeam));
             Link(view, "_userNotInTeamView", notInTeam.GetComponent<LeagueUserNotInTeam>());
             var join = notInTeam.GetComponent<LeagueUserNotInTeam>();
@@ -123,6 +131,10 @@ namespace Host
             Set(friends.GetComponent<FriendHighscoreList>(), "_elementPrefab", row.GetComponent<FriendHighscoreElement>());
 
             Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
+            // The player's Facebook name and photo.
+            var facebook = Child(Online, "FacebookData", typeof(FacebookData));
+            Child(facebook, "photo", typeof(Image));
+            Child(facebook, "name", typeof(Text));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -31,6 +32,12 @@ namespace Zalvevex.GUI
         protected Counter _noMatchCounter;
         [SerializeField]
         protected TextMeshProUGUI _matchEndedText;
+        [SerializeField]
+        protected TeamMatchView _teamMatch;
+        [SerializeField]
+        protected TeamStatsPanel _teamStats;
+        [SerializeField]
+        protected TopContributorsList _topContributors;
 
         public void ShowLoading()
         {
@@ -76,6 +83,17 @@ namespace Zalvevex.GUI
             _bodyWithMatch.Show();
             _teamScoresPanel.LoadView(result);
             _teamChart.LoadView();
+            _teamStats.LoadView();
+            if (Manager<TeamManager>.Instance.UserInTeam)
+            {
+                // Each member's score against the best one's.
+                var scores = Manager<TeamManager>.Instance.UserTeam.Scores;
+                var best = scores.Max(s => s.Score);
+                _topContributors.LoadView(scores.OrderByDescending(s => s.Score).Select(s => new TopContributorsData { UserId = s.UserId, Score = s.Score, MaxScore = best }));
+            }
+            // The view reads two teams' scores.
+            if (result.IsInBattle)
+                _teamMatch.LoadView(result.Results);
             _bodyPlaceholder.Hide();
             _loadingIndicator.Off();
         }
