@@ -85,6 +85,9 @@ namespace Game.Tests
             Click(Panels + "Store/ConvertCoins");
             Assert.Equal("Not enough gems", Text(Panels + "Store/ConvertCoins/alertPrefab(Clone)"));
             Assert.Null(GameObject.Find(Panels + "ModalWindow(Clone)"));
+            // The alert goes away at the end of its animation.
+            Program.Frames(30);
+            Assert.Null(GameObject.Find(Panels + "Store/ConvertCoins/alertPrefab(Clone)"));
             Assert.Equal(9, CurrencyManager.Gems);
             Assert.Equal(0, CurrencyManager.Coins);
         }
@@ -201,7 +204,7 @@ namespace Game.Tests
         {
             var quests = ShrekinhoQuestManager.Instance;
             Click("Boot/Economy/OpenQuests");
-            GameObject.Find(Panels + "Quests/QuestList/elementPrefab(Clone)").GetComponent<Zalvevex.GUI.QuestUIElement>().RemoveQuest();
+            Click(Panels + "Quests/QuestList/elementPrefab(Clone)/removeButton");
             ClickModalButton(0);
             Assert.Equal(2, quests.ActiveQuests.Count);
 
@@ -256,7 +259,7 @@ namespace Game.Tests
 
             PassTime(TimeSpan.FromDays(3));
             Click("Boot/Economy/OpenDailyRewards");
-            GameObject.Find(Panels + "dailyRewardsPopup").GetComponent<Zalvevex.GUI.DailyRewardsPopup>().Close();
+            Click(Panels + "dailyRewardsPopup/negativeButton");
             Assert.Equal(1, daily.RewardNum);
             Assert.True(daily.isRewardReady);
         }
@@ -309,6 +312,56 @@ namespace Game.Tests
             Click(Offers + "Remove ads");
             Assert.True(Manager<RemoveAdsManager>.Instance.MicropaymentPurchased);
             Assert.Null(GameObject.Find(Offers + "Remove ads"));
+        }
+
+        [Fact]
+        public void TheStoreOpensOverTheMainMenuAndClosesBackToIt()
+        {
+            Click("Boot/Economy/OpenStore");
+            Assert.Null(GameObject.Find(Panels + "Store/Restore"));
+            Click(Panels + "Store/Close");
+            Assert.NotNull(GameObject.Find(Panels + "MainPanel/Tabs/HomeTab"));
+        }
+
+        [Fact]
+        public void TheExperienceBarShowsTheLevelsProgressAndANewLevel()
+        {
+            ExperienceManager.AddExperience(50, false);
+            Program.Frames(60);
+            Assert.Equal("50/100", Text("Boot/Economy/ExperienceBar/pointsLabel"));
+            ExperienceManager.AddExperience(70, false);
+            Program.Frames(60);
+            ExperienceManager.LevelUp();
+            Program.Frames(60);
+            Assert.Equal("2", Text("Boot/Economy/ExperienceBar/levelLabel"));
+            Assert.StartsWith("20/", Text("Boot/Economy/ExperienceBar/pointsLabel"));
+        }
+
+        [Fact]
+        public void TheQuestsButtonMarksANewQuestUntilTheQuestsAreClosed()
+        {
+            var mark = GameObject.Find("Boot/Economy/OpenQuests/achtungImage").GetComponent<UnityEngine.UI.Image>();
+            Click("Boot/Economy/OpenQuests");
+            Click(Panels + "Quests/QuestList/elementPrefab(Clone)/removeButton");
+            ClickModalButton(0);
+            Click("Boot/Economy/OpenAlerts");
+            Assert.False(mark.enabled);
+            PassTime(TimeSpan.FromDays(1));
+            ShrekinhoQuestManager.Instance.UpdateQuests();
+            Assert.True(mark.enabled);
+        }
+
+        [Fact]
+        public void TheDailyRewardsButtonPulsesWhileARewardIsReady()
+        {
+            var button = GameObject.Find("Boot/Economy/OpenDailyRewards").transform;
+            Program.Frames(100);
+            Assert.True(Manager<DailyRewardsManager>.Instance.isRewardReady);
+            Program.Frames(5);
+            Assert.True(button.localScale.x < 1f);
+            Manager<DailyRewardsManager>.Instance.claimReward();
+            Program.Frames(30);
+            Assert.Equal(1f, button.localScale.x);
         }
 
         static void Set(ShrekinhoQuestManager quests, string field, string[] types)
