@@ -25,7 +25,7 @@ namespace Host
                 typeof(ChatService), typeof(ConfigService), typeof(NetworkManager), typeof(RequestBuffer),
                 typeof(ScoreBuffer), typeof(UserManager), typeof(TeamManager), typeof(MatchManager),
                 typeof(MatchAwardManager), typeof(ChatManager), typeof(FacebookManager), typeof(FriendsManager),
-                typeof(RemoteConfigManager), typeof(PushService), typeof(PushNotifications));
+                typeof(RemoteConfigManager), typeof(PushService));
 
             // The screens of the online jobs are panels of the menu canvas.
             Online = Child(Root.transform.Find("Menu").gameObject, "Online");
@@ -43,6 +43,8 @@ namespace Host
             // members with the top teams, or the teams to join, find and create.
             Set(Child(Gameplay.transform.Find("Modes").gameObject, "Contest", typeof(ContestMode)).GetComponent<ContestMode>(), "_sceneName", "Contest");
             var league = Child(Online, "League", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(LeagueView));
+            // The push sign-up sends the logged-in player's id: it starts with the team screens, online.
+            Child(league, "PushNotifications", typeof(PushNotifications));
             var open = Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
             open.GetComponent<GameModeButton>().mode = Mode.Contest;
             Link(open.GetComponent<OpenPanelButton>(), "_panel", league.GetComponent<BlurredPanel>());

@@ -294,6 +294,12 @@ namespace Game.Tests
             Program.Frames(12);
             Assert.Contains("Settings saved", Program.Run("show Boot/Menu/ModalWindow(Clone)"));
             Program.Run("click Boot/Menu/ModalWindow(Clone)/closeButton");
+            // And public again.
+            Program.Run("click " + League + "InTeam/teamChart/Privacy/Private");
+            Confirm();
+            Until(() => !(bool)ServerTeam(name)["IsPrivate"]);
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/closeButton");
 
             Program.Run("click " + League + "InTeam/teamChart/Leave");
             Confirm();
@@ -347,9 +353,10 @@ namespace Game.Tests
             BootScene.Server.EndMatches();
             // The refresh that the game runs when the match's time is over.
             teams.RefreshUserTeam();
+            int coins = CurrencyManager.Coins;
             Until(() => Program.Run("show matchAlertAnimation(Clone)").Contains("\"Match won!\""));
             Program.Run("click matchAlertAnimation(Clone)/clickable");
-            Until(() => CurrencyManager.Gems == gems + 10);
+            Until(() => CurrencyManager.Gems == gems + 10 && CurrencyManager.Coins == coins + 100);
         }
 
         [Fact]
@@ -401,6 +408,40 @@ namespace Game.Tests
             }
             Assert.Equal(1, (int)ServerTeam(name)["MemCount"]);
             Assert.Equal(0L, (long)ServerUser(bob)["TeamId"]);
+        }
+
+        [Fact]
+        public void AMemberSeesTheMembersTheMatchAndTheTopContributorsAndLeaves()
+        {
+            var user = LoggedIn();
+            string bob, name;
+            long teamId = TeamWithWelcome(out bob, out name);
+            int status;
+            BootScene.Server.Call("/team", "{\"token\":\"" + OtherPlayer(Unique("riv")) + "\",\"teamName\":\"" + Unique("R") + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
+            BootScene.Server.Call("/team/addScore", "{\"token\":\"" + bob + "\",\"score\":40}", out status);
+            user.JoinTeam(teamId);
+            Until(() => Manager<TeamManager>.Instance.UserInTeam && Manager<MatchManager>.Instance.LastMatchResultsUpdate != null);
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Until(() => Program.Run("show " + League + "InTeam/teamMatch").Contains("\"" + name + "\""));
+            Program.Frames(12);
+            string view = Program.Run("show " + League + "InTeam");
+            Assert.Contains("score1 [Text] \"40\"", view);
+            Assert.Matches("topContributors \\[TopContributorsList\\]\\s+container\\s+elementPrefab\\(Clone\\) \\[TopContributorsElement\\]\\s+avatar \\[Image\\]\\s+score \\[Text\\] \"40\"", view);
+            Assert.Contains("teamStats [TeamStatsPanel]\n    teamName [Text] \"" + name + "\"", view);
+            // No privacy toggle for a member, but the members and the way out.
+            Assert.Null(GameObject.Find(League + "InTeam/teamChart/Privacy"));
+            Assert.Equal(2, GameObject.Find(League + "InTeam/teamChart/Members").GetComponentsInChildren<TeamMembersElement>().Length);
+            Program.Run("click " + League + "InTeam/teamChart/Leave");
+            Confirm();
+            Until(() => !Manager<TeamManager>.Instance.UserInTeam && (long)ServerUser(user.Token)["TeamId"] == 0);
+        }
+
+        [Fact]
+        public void OpeningTheLeagueSignsUpForPushNotifications()
+        {
+            var user = LoggedIn();
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Until(() => BootScene.Server.Snapshot()["subscriptions"].Any(s => (long)s["user"] == user.UserId && (string)s["token"] != null));
         }
 
         [Fact]
