@@ -19,7 +19,7 @@ namespace Host
     {
         static partial void BuildEconomy()
         {
-            Child(Managers, "InApp", typeof(InAppManager), typeof(RemoveAdsManager), typeof(GemInAppHandler));
+            Child(Managers, "InApp", typeof(InAppManager), typeof(RemoveAdsManager), typeof(GemInAppHandler), typeof(InAppPurchaseSound));
             Child(Managers, "Analytics", typeof(AnalyticsManager), typeof(UnityAnalyticsProvider),
                 typeof(Zalvevex.Common.FabricAnswersAnalyticsProvider));
             Child(Managers, "Notifications", typeof(NotificationManager));
@@ -62,7 +62,6 @@ namespace Host
             fade.AddEvent(new AnimationEvent { functionName = "Complete", time = 1f });
             alert.AddComponent<Animation>().clip = fade;
             Child(store, "Restore", typeof(Button), typeof(RestoreButton));
-            Add(store, new[] { typeof(InAppPurchaseSound) });
             // The power-ups are taken on the gameplay screen before a round.
             var consumeList = Child(Root.transform.Find("Gameplay/Canvas/GamePlayPanel").gameObject, "PowerUps",
                 typeof(CanvasGroup), typeof(ConsumableConsumeList));

@@ -364,6 +364,20 @@ namespace Game.Tests
             Assert.Equal(1f, button.localScale.x);
         }
 
+        [Fact]
+        public void APaidPurchasePlaysThePurchaseSound()
+        {
+            var sound = UISound.Player.GetComponent<AudioSource>();
+            Program.Frames(60);
+            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Program.Frames(3);
+            Assert.False(sound.isPlaying);
+            UnityPurchasing.PayNextPurchaseForTests("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
+            Program.Frames(3);
+            Assert.True(sound.isPlaying);
+        }
+
         static void Set(ShrekinhoQuestManager quests, string field, string[] types)
         {
             var all = (System.Collections.Generic.List<QuestSpecification>)typeof(QuestManager)
