@@ -85,6 +85,8 @@ namespace Game.Tests
         {
             var data = Play.StartChangelogSeen();
             Program.Frames(5);
+            // The quests drawn at random at the start would complete in the round with their awards.
+            foreach (var quest in Manager<QuestManager>.Instance.ActiveQuests.ToList()) Manager<QuestManager>.Instance.RemoveQuest(quest);
             Click(Home + "OpenCustomization");
             Click("Boot/Menu/Customization/Tabs/BallsTab");
             Click("Boot/Menu/Customization/Balls/nextButton", 2);

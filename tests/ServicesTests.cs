@@ -144,6 +144,8 @@ namespace Game.Tests
         [Fact]
         public void AnEndlessRoundWithAFrenzyCompletesItsAchievementAndReportsTheBestScore()
         {
+            // The quests drawn at random at the start would complete in the round with their awards.
+            foreach (var quest in Manager<QuestManager>.Instance.ActiveQuests.ToList()) Manager<QuestManager>.Instance.RemoveQuest(quest);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Frames(2);
             Program.Run("tap left");
