@@ -457,9 +457,10 @@ namespace Game.Tests
             Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
             Until(() => GameObject.Find(Chat) != null);
             Assert.Contains("\"welcome\"", Program.Run("show " + Chat));
-            GameObject.Find(Chat + "/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = true;
+            Program.Frames(12);
+            Program.Run("click " + Chat + "/messagesList/toggleUserMessages");
             Assert.DoesNotContain("\"welcome\"", Program.Run("show " + Chat));
-            GameObject.Find(Chat + "/messagesList/toggleUserMessages").GetComponent<Toggle>().isOn = false;
+            Program.Run("click " + Chat + "/messagesList/toggleUserMessages");
             Assert.Contains("\"welcome\"", Program.Run("show " + Chat));
         }
     }
