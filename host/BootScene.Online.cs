@@ -25,7 +25,7 @@ namespace Host
                 typeof(ChatService), typeof(ConfigService), typeof(NetworkManager), typeof(RequestBuffer),
                 typeof(ScoreBuffer), typeof(UserManager), typeof(TeamManager), typeof(MatchManager),
                 typeof(MatchAwardManager), typeof(ChatManager), typeof(FacebookManager), typeof(FriendsManager),
-                typeof(RemoteConfigManager));
+                typeof(RemoteConfigManager), typeof(PushService));
 
             // The screens of the online jobs are panels of the menu canvas.
             Online = Child(Root.transform.Find("Menu").gameObject, "Online");
@@ -44,6 +44,8 @@ namespace Host
             // members with the top teams, or the teams to join, find and create.
             Set(Child(Gameplay.transform.Find("Modes").gameObject, "Contest", typeof(ContestMode)).GetComponent<ContestMode>(), "_sceneName", "Contest");
             var league = Child(Online, "League", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(LeagueView));
+            // The push sign-up sends the logged-in player's id: it starts with the team screens, online.
+            Child(league, "PushNotifications", typeof(PushNotifications));
             var open = Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
             open.GetComponent<GameModeButton>().mode = Mode.Contest;
             Link(open.GetComponent<OpenPanelButton>(), "_panel", league.GetComponent<BlurredPanel>());
@@ -64,19 +66,19 @@ namespace Host
             Object.DestroyImmediate(memberRow.Find("userDetails").gameObject);
             Link(memberRow.GetComponent<TeamMembersElement>(), "_userDetails", card);
             Child(memberRow.gameObject, "info", typeof(Image), typeof(Button));
-            members.OnViewLoaded += () =>
-            {
-                foreach (var row in members.GetComponentsInChildren<TeamMembersElement>(true))
-                {
-                    var button = row.transform.Find("info").GetComponent<Button>();
-                    button.onClick.RemoveAllListeners();
-                    button.onClick.AddListener(row.InfoClick);
-                }
-            };
-            Child(info, "Private", typeof(Toggle), typeof(ChangeIsPrivateToggle));
+            RowButton(members, "info", row => row.InfoClick);
+            // The privacy toggle hides its holder from anyone but the leader.
+            Child(Child(info, "Privacy"), "Private", typeof(Toggle), typeof(ChangeIsPrivateToggle));
             Child(info, "Leave", typeof(Button), typeof(LeaveTeamButton));
-            var top = List<TopTeamsList, TopTeamsElement>(inTeam, "TopTeams").GetComponent<TopTeamsList>();
-            Root.GetComponentInChildren<TeamManager>(true).TopTeamsCacheUpdated += teams => top.LoadView(teams);
+            List<TopTeamsList, TopTeamsElement>(inTeam, "TopTeams");
+            // The match of two teams: a name and a score label each, the slider in percent.
+            var match = inTeam.transform.Find("teamMatch").GetComponent<TeamMatchView>();
+            Set(match, "_teamsName", new[] { Child(match.gameObject, "name1", typeof(Text)).GetComponent<Text>(), Child(match.gameObject, "name2", typeof(Text)).GetComponent<Text>() });
+            Set(match, "_teamsScore", new[] { Child(match.gameObject, "score1", typeof(Text)).GetComponent<Text>(), Child(match.gameObject, "score2", typeof(Text)).GetComponent<Text>() });
+            Get<Slider>(match, "_slider").maxValue = 100;
+            // The award a won match brings, and the sounds of the match board.
+            Child(inTeam, "MatchAward", typeof(MatchAwardLabel));
+            Add(inTeam.transform.Find("teamScoresPanel").gameObject, new[] { typeof(AudioSource), typeof(SoundPlayer), typeof(ScoreBoardSounds) });
             var notInTeam = Child(league, "NotInTeam", typeof(ScrollRect), typeof(LeagueUserNotInTeam));
             Link(view, "_userNotInTeamView", notInTeam.GetComponent<LeagueUserNotInTeam>());
             var join = notInTeam.GetComponent<LeagueUserNotInTeam>();
@@ -134,8 +136,27 @@ namespace Host
             Set(friends.GetComponent<FriendHighscoreList>(), "_elementPrefab", row.GetComponent<FriendHighscoreElement>());
 
             Child(Online, "ConnectFacebook", typeof(Button), typeof(ConnectFacebookButton));
+            // The player's Facebook name and photo.
+            var facebook = Child(Online, "FacebookData", typeof(FacebookData));
+            Child(facebook, "photo", typeof(Image));
+            Child(facebook, "name", typeof(Text));
             var logout = Child(Online, "LogOutFromFacebook", typeof(Button), typeof(LogOutFromFbButton));
             logout.GetComponent<Button>().onClick.AddListener(logout.GetComponent<LogOutFromFbButton>().OnClick);
+        }
+
+        /// <summary>The button of each row of the list calls the row's method, as the row prefab's
+        /// button event does (copies of a row here keep no listeners).</summary>
+        static void RowButton<TData, TRow>(ScrolledList<TData, TRow> list, string button, System.Func<TRow, UnityEngine.Events.UnityAction> call) where TRow : Component
+        {
+            list.OnViewLoaded += () =>
+            {
+                foreach (var row in list.GetComponentsInChildren<TRow>(true))
+                {
+                    var onClick = row.transform.Find(button).GetComponent<Button>().onClick;
+                    onClick.RemoveAllListeners();
+                    onClick.AddListener(call(row));
+                }
+            };
         }
 
         /// <summary>A list with its row prefab, made from the row's own object.</summary>
