@@ -426,7 +426,7 @@ namespace Game.Tests
             Program.Frames(12);
             string view = Program.Run("show " + League + "InTeam");
             Assert.Contains("score1 [Text] \"40\"", view);
-            Assert.Matches("topContributors \\[TopContributorsList\\]\\s+container\\s+elementPrefab\\(Clone\\) \\[TopContributorsElement\\]\\s+avatar \\[Image\\]\\s+score \\[Text\\] \"40\"", view);
+            Assert.Matches("topContributors \\[TopContributorsList\\]\\s+container\\s+elementPrefab\\(Clone\\) \\[TopContributorsElement\\]\\s+avatar \\[Image\\][^\\n]*\\s+score \\[Text\\] \"40\"", view);
             Assert.Contains("teamStats [TeamStatsPanel]\n    teamName [Text] \"" + name + "\"", view);
             // No privacy toggle for a member, but the members and the way out.
             Assert.Null(GameObject.Find(League + "InTeam/teamChart/Privacy"));
