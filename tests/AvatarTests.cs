@@ -101,7 +101,7 @@ namespace Game.Tests
             PointBuff.PointAwarded += () => points++;
             Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Run("tap left");
-            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
             // Half the base frenzy time more.
             Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 1.5f - 0.2f, FocusManager.BaseFrenzyDuration * 1.5f);
             Assert.True(points > 0 && coins > 0);
@@ -114,18 +114,8 @@ namespace Game.Tests
             Click("Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
             CampaignMode.StartStage(CampaignMode.GetScript(1));
             Program.Run("tap left");
-            while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
+            while (!CampaignMode.Stages.IsCompleted(1)) Play.TapOnTime();
             Assert.Equal(18, ExperienceManager.Points);
-        }
-
-        /// <summary>Taps (both buttons for a centre trick) a frame before the ball comes down.</summary>
-        static void TapOnTime()
-        {
-            var state = (BounceTrickState)TrickManager.CurrentState;
-            while (Time.time + EngineLoop.FrameTime < state.NextBounceTime) Program.Frames(1);
-            if (state.Definition.IsLeftOrRight) Program.Run("tap " + (state.Parameters.side == TrickSide.Left ? "left" : "right"));
-            else { Program.Run("hold left"); Program.Run("tap right"); Program.Run("release left"); }
-            Program.Frames(1);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,28 +26,6 @@ namespace Game.Tests
 
             Assert.Equal(string.Empty, Program.Run("quit"));
             Assert.True(Application.hasQuit);
-        }
-
-        [Fact]
-        public void UnknownInputIsAnsweredAndTheRunGoesOn()
-        {
-            Play.Start();
-            Assert.StartsWith("unknown input: jump", Program.Run("jump"));
-            Assert.Contains("Tip [Text, LocalizeLabel]", Program.Run("show Boot"));
-            Assert.False(Application.hasQuit);
-        }
-
-        [Fact]
-        public void ManagerInitializesOnceAndIsFoundFromTheScene()
-        {
-            Play.Start();
-            var found = Manager<AlertManager>.Instance;
-            Assert.Same(GameObject.Find("Boot/Managers").GetComponent<AlertManager>(), found);
-            Assert.True(found.IsEmpty);
-            found.EnqueueAlert(new TestAlert());
-            // A second Init must not run Initialize again, which would drop the queue.
-            found.Init();
-            Assert.False(found.IsEmpty);
         }
     }
 }

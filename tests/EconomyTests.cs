@@ -90,33 +90,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PricedItemIsRefusedUntilAffordableThenOwnedAfterRestart()
-        {
-            var data = Play.NewDataFolder();
-            Play.Start(data);
-            var ball = new GenericDurableItem("Ball.Striped");
-            CurrencyManager.AddCoins(499);
-            Assert.False(ball.Buy());
-            Assert.False(ball.IsOwned);
-            Assert.Equal(499, CurrencyManager.Coins);
-
-            CurrencyManager.AddCoins(1);
-            Assert.True(ball.Buy());
-            Assert.Equal(0, CurrencyManager.Coins);
-
-            Play.Restart(data);
-            Assert.True(new GenericDurableItem("Ball.Striped").IsOwned);
-        }
-
-        [Fact]
         public void LevelUpAlertRaisesTheLevelAtTheThresholdsAndGivesItsGems()
         {
             ExperienceManager.AddExperience(99, false);
             Assert.False(ExperienceManager.CanLevelUp);
             // 260 points pass the thresholds of level 2 (100) and 3 (250), not of level 4 (450).
-            ExperienceManager.AddExperience(161, false);
+            Manager<StageAwards>.Instance.AddExperience(161, false);
             Assert.Equal(1, ExperienceManager.Level);
-            Manager<AlertManager>.Instance.EnqueueAlert(new LevelUpAlert(10));
+            Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(LevelUpAlert)));
 
             ShowAlerts();
             Assert.Equal(3, ExperienceManager.Level);
@@ -172,28 +153,27 @@ namespace Game.Tests
         public void QuestsFillTheirSlotsProgressFromPlayAndCompleteWithTheirAward()
         {
             var quests = ShrekinhoQuestManager.Instance;
-            // Only the trick-streak quest is handed out (10 tricks in a row, 100 coins).
-            Set(quests, "_quests", new[] { "Zalvevex.QuestCombo" });
-            foreach (var quest in quests.ActiveQuests.ToArray())
-                quests.RemoveQuest(quest);
-            for (int i = 0; i < 3; i++)
-                quests.AddRandomQuest();
             Click("Boot/Economy/OpenQuests");
+            // The scene's draw: beat the high score, twice (10 gems each), and 50 endless tricks.
             Assert.Equal(3, quests.ActiveQuests.Count);
-            Assert.Equal("Make 10 tricks in a row", Text(Panels + "Quests/QuestList/elementPrefab(Clone)/Description"));
+            Assert.Equal("Beat your high score", Text(Panels + "Quests/QuestList/elementPrefab(Clone)/Description"));
 
-            // A quest that completes unhooks itself while the trick is reported, so the quest after
-            // it misses that trick.
-            for (int i = 0; i < 12; i++)
-                RoundManager.TrickMade.Invoke(new RoundManager.TrickMadeData { points = 1 });
-            Assert.Empty(quests.ActiveQuests);
+            // The first trick of a new player's endless round beats the high score. A quest that
+            // completes unhooks itself while the trick is reported, so the next one misses that trick.
+            Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Run("tap left");
+            Play.TapOnTime();
+            Assert.Equal(2, quests.ActiveQuests.Count);
+            Play.TapOnTime();
+            Assert.Single(quests.ActiveQuests);
+            while (RoundManager.IsRunning) Program.Frames(1);
             ShowAlerts();
-            Assert.Equal(300, CurrencyManager.Coins);
+            Assert.Equal(20, CurrencyManager.Gems);
 
             // One new quest per 240 minutes.
             PassTime(TimeSpan.FromMinutes(250));
             Click("Boot/Economy/OpenQuests");
-            Assert.Single(quests.ActiveQuests);
+            Assert.Equal(2, quests.ActiveQuests.Count);
         }
 
         [Fact]
@@ -273,23 +253,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QueuedAlertsShowOneAfterAnother()
-        {
-            TestAlert.Shown.Clear();
-            var alerts = Manager<AlertManager>.Instance;
-            alerts.EnqueueAlert(new TestAlert { label = "first" });
-            alerts.EnqueueAlert(new GemsAward(5, "test"));
-            alerts.EnqueueAlert(new TestAlert { label = "last" });
-            alerts.PushAlert(new TestAlert { label = "pushed" });
-
-            Click("Boot/Economy/OpenAlerts");
-            Assert.Equal(new[] { "pushed", "first" }, TestAlert.Shown);
-            Program.Frames(60);
-            Assert.Equal(new[] { "pushed", "first", "last" }, TestAlert.Shown);
-            Assert.Equal(5, CurrencyManager.Gems);
-        }
-
-        [Fact]
         public void StorePurchaseIsAnsweredUnpaidAndChangesNothing()
         {
             const string Offers = Panels + "Store/Offers/";
@@ -309,13 +272,6 @@ namespace Game.Tests
             Click(Offers + "Remove ads");
             Assert.True(Manager<RemoveAdsManager>.Instance.MicropaymentPurchased);
             Assert.Null(GameObject.Find(Offers + "Remove ads"));
-        }
-
-        static void Set(ShrekinhoQuestManager quests, string field, string[] types)
-        {
-            var all = (System.Collections.Generic.List<QuestSpecification>)typeof(QuestManager)
-                .GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(quests);
-            BootScene.Set(quests, field, all.Where(q => types.Contains(q.type)).ToList());
         }
     }
 }

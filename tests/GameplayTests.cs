@@ -9,23 +9,6 @@ namespace Game.Tests
 {
     public class GameplayTests
     {
-        static string SideOf(TrickState state) { return state.Parameters.side == TrickSide.Left ? "left" : "right"; }
-
-        /// <summary>Plays frames up to the given number of frames before the current bounce, then taps (both buttons for a centre trick).</summary>
-        static void TapOnTime(int framesEarly = 0, string side = null)
-        {
-            var state = (BounceTrickState)TrickManager.CurrentState;
-            while (Time.time + EngineLoop.FrameTime * (1 + framesEarly) < state.NextBounceTime) Program.Frames(1);
-            if (!state.Definition.IsLeftOrRight)
-            {
-                Program.Run("hold left");
-                Program.Run("tap right");
-                Program.Run("release left");
-            }
-            else Program.Run("tap " + (side ?? SideOf(state)));
-            Program.Frames(1);
-        }
-
         static List<RoundManager.TrickMadeData> StartRound(string mode, params string[] powerUpsTaken)
         {
             Play.StartChangelogSeen();
@@ -48,9 +31,9 @@ namespace Game.Tests
         public void EndlessTapsOnTimeBuildFrenzyAndAWrongTapEndsTheRoundWithANewHighScore()
         {
             var made = StartRound("Endless");
-            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
             var trick = TrickManager.CurrentState.Definition;
-            TapOnTime();
+            Play.TapOnTime();
             Assert.All(made, d => Assert.Equal(TrickScore.Perfect, d.score));
             Assert.Equal(2 * trick.Points, made[made.Count - 1].points);
             // The HUD shows the frenzy level with a burst, fades the frenzy in and drains its timer.
@@ -60,9 +43,9 @@ namespace Game.Tests
             Assert.InRange(focus.frenzyTimers[0].fillAmount, 0.01f, 0.49f);
 
             var state = TrickManager.CurrentState;
-            while (!state.Definition.IsLeftOrRight) { TapOnTime(); state = TrickManager.CurrentState; }
+            while (!state.Definition.IsLeftOrRight) { Play.TapOnTime(); state = TrickManager.CurrentState; }
             // Outside frenzy a miss ends the round; in frenzy it only drops the frenzy level.
-            TapOnTime(0, SideOf(state) == "left" ? "right" : "left");
+            Play.TapOnTime(wrong: true);
             Assert.Equal(0, FocusManager.FrenzyLevel);
             for (int i = 0; i < 100 && RoundManager.IsRunning; i++) Program.Frames(1);
             if (RoundManager.IsRunning) Assert.Fail("round goes on");
@@ -79,9 +62,10 @@ namespace Game.Tests
         {
             Play.StartChangelogSeen();
             string token = "tok" + System.Guid.NewGuid().ToString("N"), fb = token.Substring(3, 9);
-            foreach (var (path, body) in new[] { ("logIn", "\"platform\":\"Android\",\"device\":\"x\""), ("setFacebookId", "\"fbId\":\"" + fb + "\"") })
-                BootScene.Server.Call("/user/" + path, "{\"token\":\"" + token + "\"," + body + "}", out _);
-            BootScene.Server.Call("/team/addScore", "{\"token\":\"" + token + "\",\"score\":15,\"highscore\":15}", out _);
+            int status;
+            BootScene.Server.Call("/user/logIn", "{\"token\":\"" + token + "\",\"platform\":\"Android\",\"device\":\"x\"}", out status);
+            BootScene.Server.Call("/user/setFacebookId", "{\"token\":\"" + token + "\",\"fbId\":\"" + fb + "\"}", out status);
+            BootScene.Server.Call("/team/addScore", "{\"token\":\"" + token + "\",\"score\":15,\"highscore\":15}", out status);
             for (int i = 0; i < 2000 && !Manager<UserManager>.Instance.IsLoggedIn; i++) Program.Frames(1);
             Program.Run("console AddFakeFriendId " + fb);
             for (int i = 0; i < 2000 && !Manager<FriendsManager>.Instance.FriendsCache.Exists(f => f.HighScore == 15); i++) Program.Frames(1);
@@ -89,7 +73,7 @@ namespace Game.Tests
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Frames(2);
             Program.Run("tap left");
-            TapOnTime();
+            Play.TapOnTime();
             Assert.Contains("\"" + (15 - RoundManager.Score.Value) + "\"", Program.Run("show Boot/Gameplay/Canvas/GamePlayPanel/FriendHighscore"));
         }
 
@@ -99,9 +83,9 @@ namespace Game.Tests
             var made = StartRound("Endless", "multiplier", "multiplier", "focus");
             Assert.Contains("\"x3\"", Program.Run("show Boot/Economy/Multiplier"));
             var trick = TrickManager.CurrentState.Definition;
-            TapOnTime();
+            Play.TapOnTime();
             Assert.Equal(3 * trick.Points, made[0].points);
-            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
             // One focus level adds a third of the base frenzy time.
             Assert.InRange(FocusManager.FrenzyEndTime - Time.time, FocusManager.BaseFrenzyDuration * 4 / 3 - 0.2f, FocusManager.BaseFrenzyDuration * 4 / 3);
             // The HUD's frenzy timer starts from the focus level's longer cap.
@@ -115,19 +99,18 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(3, null, TrickScore.Okay, false)]
-        [InlineData(8, null, null, true)]
-        [InlineData(0, "wrong", null, true)]
-        public void ATapIsJudgedByItsTimeAndSide(int framesEarly, string side, TrickScore? judged, bool fails)
+        [InlineData(3, false, TrickScore.Okay, false)]
+        [InlineData(8, false, null, true)]
+        [InlineData(0, true, null, true)]
+        public void ATapIsJudgedByItsTimeAndSide(int framesEarly, bool wrong, TrickScore? judged, bool fails)
         {
             var made = StartRound("Endless");
-            if (side == "wrong") side = SideOf(TrickManager.CurrentState) == "left" ? "right" : "left";
-            TapOnTime(framesEarly, side);
+            Play.TapOnTime(framesEarly, wrong);
             Program.Frames(3);
             Assert.Equal(fails, !RoundManager.IsRunning);
             if (judged.HasValue) Assert.Equal(judged.Value, made[0].score);
             else Assert.Empty(made);
-            if (fails) Assert.Equal(side == null ? FailReason.MissingTap : FailReason.WrongInput, RoundManager.LastFailReason);
+            if (fails) Assert.Equal(wrong ? FailReason.WrongInput : FailReason.MissingTap, RoundManager.LastFailReason);
         }
 
         [Fact]
@@ -145,7 +128,7 @@ namespace Game.Tests
             StageCompletedParams? completed = null;
             StartRound("Campaign");
             CampaignMode.StageCompleted += p => completed = p;
-            while (completed == null && RoundManager.IsRunning) TapOnTime();
+            while (completed == null && RoundManager.IsRunning) Play.TapOnTime();
             Assert.True(completed.Value.isPerfect);
             Assert.True(CampaignMode.Stages.IsCompleted(1));
             Assert.Equal(2, CampaignMode.Stages.MaxUnlocked);
@@ -158,13 +141,12 @@ namespace Game.Tests
             Assert.True(stall.IsOwned && ShrekinhioAlertManager.Instance.IsEmpty);
             Assert.NotNull(GameObject.Find("Boot/Menu/MainPanel"));
         }
-    
 
         [Fact]
         public void NextStageStartsTheFollowingStageAndAFailedStageCanBeRestarted()
         {
             StartRound("Campaign");
-            while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
+            while (!CampaignMode.Stages.IsCompleted(1)) Play.TapOnTime();
             Program.Frames(90);
             int failed = 0, started = 0;
             CampaignMode.StageFailed += () => failed++;
@@ -174,7 +156,7 @@ namespace Game.Tests
             Assert.Equal(2, CampaignMode.CurrentStage);
             Program.Frames(5);
             Program.Run("tap left");
-            TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+            Play.TapOnTime(wrong: true);
             Assert.Equal(1, failed);
             Assert.False(CampaignMode.Stages.IsCompleted(2));
 
@@ -183,7 +165,6 @@ namespace Game.Tests
             Assert.Equal(2, started);
             Assert.Equal(2, CampaignMode.CurrentStage);
         }
-    
 
         [Theory]
         [InlineData(true)]
@@ -194,7 +175,7 @@ namespace Game.Tests
             Manager<AdController>.Instance.isAdEnabled = adsOn;
             CurrencyManager.AddCoins(100);
             int coins = CurrencyManager.Coins;
-            TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+            Play.TapOnTime(wrong: true);
             Program.Frames(30);
             Assert.Contains(adsOn ? "videoSkip" : "priceSkip", Program.Run("show Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Skip"));
             Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Skip"));
@@ -222,7 +203,7 @@ namespace Game.Tests
                     Program.Run("click Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail/Restart");
                     Program.Frames(5);
                     Program.Run("tap left");
-                    TapOnTime(0, SideOf(TrickManager.CurrentState) == "left" ? "right" : "left");
+                    Play.TapOnTime(wrong: true);
                     Program.Frames(150);
                 }
                 Assert.Equal(new[] { "video" }, UnityEngine.Advertisements.Advertisement.Shown);
@@ -241,8 +222,8 @@ namespace Game.Tests
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Frames(2);
             Program.Run("tap left");
-            TapOnTime();
-            TapOnTime(3);
+            Play.TapOnTime();
+            Play.TapOnTime(3);
             Program.Frames(60);
             var bounce = StatsManager.Data.GetTrickStats("Bounce");
             Assert.Equal(2, bounce.tricksMade);
@@ -252,7 +233,6 @@ namespace Game.Tests
             Play.Restart(data);
             Assert.Equal(2, StatsManager.Data.GetTrickStats("Bounce").tricksMade);
         }
-    
 
         [Fact]
         public void TheStageListShowsCompletedCurrentAndLockedStagesAndATileStartsItsStage()
@@ -266,7 +246,7 @@ namespace Game.Tests
             Assert.Equal(1, CampaignMode.CurrentStage);
             Program.Frames(5);
             Program.Run("tap left");
-            while (!CampaignMode.Stages.IsCompleted(1)) TapOnTime();
+            while (!CampaignMode.Stages.IsCompleted(1)) Play.TapOnTime();
 
             // As on the next entry into the campaign.
             GameObject.Find("Boot/Gameplay/Canvas/StageList").GetComponent<Zalvevex.GUI.StageList>().Refresh();

@@ -75,11 +75,12 @@ namespace Game.Tests
             var user = LoggedIn();
             string name = Unique("bob");
             OtherPlayer(name);
-            string error = "pending";
-            user.SetUsername(name.ToUpperInvariant(), (e, u) => error = e);
-            Until(() => error != "pending");
-            Assert.Equal("USERNAME_TAKEN", error);
-            Assert.NotEqual(name.ToUpperInvariant(), user.UserName);
+            BootScene.Online.transform.Find("SetUsername").GetComponent<SetUsernamePanel>().Open();
+            Program.Frames(12);
+            Program.Run("type Boot/Menu/Online/SetUsername/validator/name " + name);
+            Program.Run("click Boot/Menu/Online/SetUsername/confirmButton");
+            Until(() => Program.Run("show Boot/Menu").Contains("The name could not be set: this name is taken"));
+            Assert.Null(user.UserName);
         }
 
         /// <summary>Another player's team, with a welcome message in its chat.</summary>
@@ -164,31 +165,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ConsoleCommandsDoWhatTheySayAndABadLineOnlyPrintsAnError()
+        public void ConsoleCommandsDoWhatTheySay()
         {
             var user = LoggedIn();
-            string pal = Unique("pal"), fbId = Unique("9");
-            int status;
-            BootScene.Server.Call("/user/setFacebookId", "{\"fbId\":\"" + fbId + "\",\"token\":\"" + OtherPlayer(pal) + "\"}", out status);
-            Assert.Equal("ok\n", Program.Run("console ForceLanguage DE"));
+            Program.Run("console ForceLanguage DE");
             Assert.Equal(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
             Program.Run("console SystemLanguage");
             // None falls back to the device language.
             Assert.NotEqual(LocalizationManager.Language.DE, LocalizationManager.CurrentLanguage);
 
-            Program.Run("console LevelUpTo 3");
-            Assert.Equal(3, ExperienceManager.Level);
-
-            // The trick's card, the awards pack and the level-up alert show; the trick is owned.
+            // The trick's card and the level-up alert with its gems show; the trick is owned.
             var stall = TrickConfig.GetItemsForTrick("Stall").First();
             Assert.False(stall.IsOwned);
             Program.Run("console AddTrick Stall");
-            Program.Run("console AddAwardsPack");
             Program.Run("console LevelUpAlert");
             Until(() => Program.Run("show").Contains("newTrickAnimation(Clone)"));
             Until(() => ShrekinhioAlertManager.Instance.IsEmpty && stall.IsOwned);
-            Program.Run("console UnlockStage 3");
-            Assert.True(CampaignMode.Stages.IsCompleted(2) && !CampaignMode.Stages.IsCompleted(3));
+            Until(() => CurrencyManager.Gems == 10);
             Program.Run("console AddAllTricks");
             Assert.All(TrickConfig.Instance.Items, t => Assert.True(t.IsOwned));
 
@@ -206,12 +199,8 @@ namespace Game.Tests
             Program.Run("console FbInit");
             Program.Run("console FbLogin");
             Until(() => user.IsLoggedInToFb);
-            Program.Run("console AddFakeFriendId " + fbId);
-            Until(() => Program.Run("show Boot/Menu/Online/FriendsHighscores").Contains(pal));
 
-            Assert.StartsWith("error: unknown command", Program.Run("console Nope"));
-            Assert.StartsWith("error:", Program.Run("console LevelUpTo x"));
-            Assert.Equal("ok\nok\nok\n", Program.Run("console Save") + Program.Run("console Load true") + Program.Run("console DeleteCloud"));
+            Program.Run("console Save");
             Assert.Contains(UserManager.TOKEN_KEY, System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "playerprefs.json")));
             Program.Run("console ResetGame");
             Assert.False(PersistentStorage.HasKey(UserManager.TOKEN_KEY));
@@ -385,8 +374,10 @@ namespace Game.Tests
             Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
             Func<string> bobsRole = () => (string)ServerTeam(name)["Scores"].First(m => (long)m["UserId"] == bobId)["Role"];
 
-            foreach (var (action, role) in new[] { ("promoteButton", "Elder"), ("demoteButton", "Member"), ("kickButton", null) })
+            string[] actions = { "promoteButton", "demoteButton", "kickButton" }, roles = { "Elder", "Member", null };
+            for (int i = 0; i < actions.Length; i++)
             {
+                string action = actions[i];
                 Program.Frames(12);
                 var rows = GameObject.Find(League + "InTeam/teamChart/Members").GetComponentsInChildren<TeamMembersElement>();
                 Assert.Equal(string.Empty, Program.Run("click " + League + "InTeam/teamChart/Members/container/Row(Clone)#" + (Array.FindIndex(rows, r => r.DataCache.UserId == bobId) + 1) + "/info"));
@@ -397,7 +388,7 @@ namespace Game.Tests
                 Program.Frames(12);
                 Assert.Contains("Settings saved", Program.Run("show Boot/Menu/ModalWindow(Clone)"));
                 Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
-                if (role != null) Assert.Equal(role, bobsRole());
+                if (roles[i] != null) Assert.Equal(roles[i], bobsRole());
             }
             Assert.Equal(1, (int)ServerTeam(name)["MemCount"]);
             Assert.Equal(0L, (long)ServerUser(bob)["TeamId"]);

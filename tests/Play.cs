@@ -3,6 +3,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using Zalvevex;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -39,6 +40,22 @@ namespace Game.Tests
         {
             Program.Run("quit");
             Start(dataPath);
+        }
+
+        /// <summary>Plays frames up to the given number of frames before the current bounce, then taps its side, or
+        /// the other side when wrong (both buttons for a centre trick).</summary>
+        public static void TapOnTime(int framesEarly = 0, bool wrong = false)
+        {
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            while (Time.time + EngineLoop.FrameTime * (1 + framesEarly) < state.NextBounceTime) Program.Frames(1);
+            if (!state.Definition.IsLeftOrRight)
+            {
+                Program.Run("hold left");
+                Program.Run("tap right");
+                Program.Run("release left");
+            }
+            else Program.Run("tap " + ((state.Parameters.side == TrickSide.Left) != wrong ? "left" : "right"));
+            Program.Frames(1);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Game.Tests
         /// <summary>Plays an endless round that ends for want of a tap, then waits for the result panel and its ad.</summary>
         static void PlayLostRound()
         {
-            if (GameModeManager.CurrentMode is not EndlessMode) Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            if (!(GameModeManager.CurrentMode is EndlessMode)) Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Frames(2);
             Program.Run("tap left");
             Program.Frames(2);
@@ -125,35 +125,15 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("elmevex.notifications.enabled", 1));
         }
 
-        /// <summary>Plays frames up to the current bounce, then taps the side (both buttons for a centre trick).</summary>
-        static void TapOnTime(bool wrong = false)
-        {
-            var state = (BounceTrickState)TrickManager.CurrentState;
-            while (Time.time + EngineLoop.FrameTime < state.NextBounceTime) Program.Frames(1);
-            bool left = state.Parameters.side == TrickSide.Left;
-            if (!state.Definition.IsLeftOrRight)
-            {
-                Program.Run("hold left");
-                Program.Run("tap right");
-                Program.Run("release left");
-            }
-            else Program.Run("tap " + (left != wrong ? "left" : "right"));
-            Program.Frames(1);
-        }
-
         [Fact]
         public void AnEndlessRoundWithAFrenzyCompletesItsAchievementAndReportsTheBestScore()
         {
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Program.Frames(2);
             Program.Run("tap left");
-            while (FocusManager.FrenzyLevel == 0) TapOnTime();
+            while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
             int multiplier = FocusManager.FrenzyMultiplier;
-            while (RoundManager.IsRunning)
-            {
-                if (TrickManager.CurrentState.Definition.IsLeftOrRight) TapOnTime(wrong: true);
-                else TapOnTime();
-            }
+            while (RoundManager.IsRunning) Play.TapOnTime(wrong: true);
             int score = RoundManager.Score.Value;
             Program.Frames(60);
 
@@ -166,8 +146,8 @@ namespace Game.Tests
 
         void StartLaterSession()
         {
-            // As leaving the first session's start mode does.
-            PlayerPrefs.SetInt("elmevex.gameStarted", 1);
+            // The first session ends as the player leaves its start mode for a game mode.
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
             Play.Restart(_data);
             Program.Frames(45);
         }
@@ -222,9 +202,11 @@ namespace Game.Tests
             Assert.Contains(UnityEngine.Analytics.Analytics.customEvents, e => e.Key == SpecificEvents.IN_APP_CURRENCY_GAIN);
             Assert.Contains(Answers.Events, e => e.Name == SpecificEvents.IN_APP_CURRENCY_GAIN);
 
-            // As the gender panel's girl button does in the menu of a later session.
+            // The gender is logged from the menu of a later session.
             StartLaterSession();
-            Manager<AppearanceManager>.Instance.Config.DefaultGirl.Equip();
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/OpenCharacter");
+            Program.Frames(12);
+            Assert.Equal(string.Empty, Program.Run("click Boot/Menu/Character/Gender/girlBtn"));
             Assert.Contains(UnityEngine.Analytics.Analytics.customEvents, e => e.Key == SpecificEvents.CHARACTER_GENDER && (string)e.Value["Gender"] == "Girl");
             Assert.Contains(Answers.Events, e => e.Name == SpecificEvents.CHARACTER_GENDER);
         }
@@ -260,7 +242,7 @@ namespace Game.Tests
             Program.Frames(2);
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PlayLastStage");
             Program.Run("tap left");
-            while (RoundManager.IsRunning) TapOnTime();
+            while (RoundManager.IsRunning) Play.TapOnTime();
             Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(RateUsAlert)));
             for (int i = 0; i < 90 && GameObject.Find(modal) == null; i++) Program.Frames(1);
             // A tap comes a second after the alert appears.
@@ -272,7 +254,7 @@ namespace Game.Tests
 
             CampaignMode.StartStage(CampaignMode.GetScript(15));
             Program.Run("tap left");
-            while (RoundManager.IsRunning) TapOnTime();
+            while (RoundManager.IsRunning) Play.TapOnTime();
             Assert.True(CampaignMode.Stages.IsCompleted(15));
             Assert.False(Manager<AlertManager>.Instance.HasAlertOfType(typeof(RateUsAlert)));
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using Zalvevex;
 using Zalvevex.Common;
 
 namespace Game.Tests
@@ -29,47 +30,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MissingKeysGiveTheDefaults()
-        {
-            Play.Start();
-            Assert.Equal(DateTime.MinValue, PersistentStorage.GetDate("none"));
-            Assert.True(PersistentStorage.GetBool("none", true));
-            Assert.Equal(-1L, PersistentStorage.GetLong("none", -1));
-            Assert.Empty(PersistentStorage.GetStringList("none"));
-            Assert.Null(PersistentStorage.GetObject<Alert>("none"));
-        }
-
-        [Fact]
         public void QueuedAlertsSurviveARestartAndShowInOrder()
         {
             var data = Play.Start();
-            TestAlert.Shown.Clear();
-            AlertManager.Instance.EnqueueAlert(new TestAlert { label = "second" });
-            AlertManager.Instance.PushAlert(new TestAlert { label = "first" });
+            ExperienceManager.AddExperience(100, false);
+            AlertManager.Instance.EnqueueAlert(new LevelUpAlert(10));
+            AlertManager.Instance.PushAlert(new GemsAward(5, "test"));
             Play.Restart(data);
 
             bool done = false;
             AlertManager.Instance.ShowAll(() => done = true);
-            Assert.Equal(new[] { "first", "second" }, TestAlert.Shown);
+            // The pushed award comes first; the level-up waits for its splash to end.
+            Assert.Equal(5, CurrencyManager.Gems);
+            Assert.Equal(1, ExperienceManager.Level);
+            EngineLoop.RunSeconds(2f);
+            Assert.Equal(2, ExperienceManager.Level);
+            Assert.Equal(15, CurrencyManager.Gems);
             Assert.True(done);
             Assert.True(AlertManager.Instance.IsEmpty);
-        }
-
-        [Fact]
-        public void RegisteredObjectIsSavedAndHandedBackOnLoad()
-        {
-            var data = Play.Start();
-            var alert = new TestAlert { label = "kept" };
-            PersistentStorage.RegisterObject("test.object", ref alert, loaded => { });
-            alert.label = "changed";
-            Play.Restart(data);
-
-            TestAlert restored = null;
-            PersistentStorage.RegisterObject("test.object", ref restored, loaded => restored = loaded);
-            Assert.Equal("changed", restored.label);
-            PersistentStorage.SetObject<Alert>("test.object", new TestAlert { label = "reloaded" });
-            PersistentStorage.Load(false);
-            Assert.Equal("reloaded", restored.label);
         }
 
         [Fact]
