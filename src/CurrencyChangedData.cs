@@ -1,7 +1,7 @@
 namespace Zalvevex
 {
     /// <summary>
-    /// The balances before and after one change, and where a gain came from.
+    /// The balances before and after one change.
     /// </summary>
     public struct CurrencyChangedData
     {
@@ -9,6 +9,5 @@ namespace Zalvevex
         public int coins;
         public int prevGems;
         public int gems;
-        public GainSource source;
     }
 }

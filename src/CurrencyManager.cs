@@ -39,12 +39,12 @@ namespace Zalvevex
 
         public static void AddCoins(int amount)
         {
-            Change(amount, 0, GainSource.Default);
+            Change(amount, 0);
         }
 
         public static void AddGems(int amount, GainSource source = GainSource.Default)
         {
-            Change(0, amount, source);
+            Change(0, amount);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Zalvevex
             {
                 return false;
             }
-            Change(-price.coins, -price.gems, GainSource.Default);
+            Change(-price.coins, -price.gems);
             return true;
         }
 
@@ -75,13 +75,12 @@ namespace Zalvevex
             };
         }
 
-        private static void Change(int coins, int gems, GainSource source)
+        private static void Change(int coins, int gems)
         {
             var data = new CurrencyChangedData
             {
                 prevCoins = Coins,
-                prevGems = Gems,
-                source = source
+                prevGems = Gems
             };
             PersistentStorage.SetInt(COINS_KEY, data.prevCoins + coins);
             PersistentStorage.SetInt(GEMS_KEY, data.prevGems + gems);

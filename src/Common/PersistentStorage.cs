@@ -71,11 +71,6 @@ namespace Zalvevex.Common
             _dontSync.Add(key);
         }
 
-        public static bool IsDontSync(string key)
-        {
-            return _dontSync.Contains(key);
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             return PlayerPrefs.GetInt(key, defaultValue);
@@ -95,16 +90,6 @@ namespace Zalvevex.Common
         public static void SetLong(string key, long value)
         {
             PlayerPrefs.SetString(key, value.ToString());
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return PlayerPrefs.GetFloat(key, defaultValue);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            PlayerPrefs.SetFloat(key, value);
         }
 
         public static bool GetBool(string key, bool defaultValue = false)

@@ -32,9 +32,6 @@ namespace Area730.Notifications
         {
             _n = new NotificationInstance { Id = id, Title = title, Body = body };
         }
-
-        public NotificationBuilder setDefaults(int defaults) { _n.Defaults = defaults; return this; }
-        public NotificationBuilder setAlertOnlyOnce(bool alertOnlyOnce) { _n.AlertOnlyOnce = alertOnlyOnce; return this; }
         public NotificationBuilder setDelay(long delayMilliseconds) { _n.DelayMilliseconds = delayMilliseconds; return this; }
         public NotificationBuilder setLargeIcon(string icon) { _n.LargeIcon = icon; return this; }
         public NotificationBuilder setSmallIcon(string icon) { _n.SmallIcon = icon; return this; }

@@ -58,8 +58,8 @@ namespace Facebook.Unity
         {
         }
 
-        /// <summary>Logs the stand-in's own user in with the permissions asked for, unless
-        /// FacebookStandIn.CancelLogin is set or Init has not completed.</summary>
+        /// <summary>Logs the stand-in's own user in with the permissions asked for, unless Init
+        /// has not completed.</summary>
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             var asked = permissions == null ? new List<string>() : permissions.ToList();
@@ -68,8 +68,6 @@ namespace Facebook.Unity
                 StandInResult result;
                 if (!IsInitialized)
                     result = StandInResult.Failed("FB.Init has not completed");
-                else if (FacebookStandIn.CancelLogin)
-                    result = new StandInResult("{\"cancelled\":true}", null, true);
                 else
                 {
                     AccessToken.CurrentAccessToken = new AccessToken("standin-" + Guid.NewGuid().ToString("N"), FacebookStandIn.UserId, asked);

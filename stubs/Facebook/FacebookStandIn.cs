@@ -12,9 +12,6 @@ namespace Facebook.Unity
         public static string UserId = "100000000000001";
         public static string UserName = "Stand-in User";
 
-        /// <summary>When set, a login is answered as cancelled by the user.</summary>
-        public static bool CancelLogin;
-
         /// <summary>Null: the game server stand-in started last.</summary>
         public static GameServerStandIn Server;
 

@@ -19,9 +19,6 @@ namespace TMPro
         [SerializeField] protected string m_text = string.Empty;
 
         public virtual string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
-        public float fontSize { get; set; } = 36f;
-        public bool richText { get; set; } = true;
-        public bool enableAutoSizing { get; set; }
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
 
         public float alpha

@@ -24,23 +24,15 @@ namespace UnityEngine
         public static event Action quitting;
 
         public static string persistentDataPath { get; internal set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-player");
-        public static string temporaryCachePath { get { return System.IO.Path.Combine(persistentDataPath, "cache"); } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.zalvevex.game";
         public static string bundleIdentifier { get { return identifier; } }
         public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Zalvevex";
-        public static string unityVersion { get { return "5.6.0f3"; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = LanguageOf(System.Globalization.CultureInfo.CurrentUICulture);
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static bool isFocused { get; internal set; } = true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static string lastOpenedURL { get; private set; }
 
@@ -79,21 +71,10 @@ namespace UnityEngine
         }
     }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-
     public static class SystemInfo
     {
         public static string deviceModel { get; set; } = "Stand-in Phone";
-        public static string deviceName { get; set; } = "stand-in";
-        public static string deviceUniqueIdentifier { get; set; } = "00000000-0000-0000-0000-000000000001";
-        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-        public static string operatingSystem { get; set; } = "Android OS 8.0.0 / API-26";
         public static int processorCount { get { return Environment.ProcessorCount; } }
         public static int processorFrequency { get { return 2000; } }
-        public static string processorType { get { return "ARM64"; } }
-        public static int systemMemorySize { get { return 3072; } }
-        public static int graphicsMemorySize { get { return 512; } }
-        public static string graphicsDeviceName { get { return "Stand-in GPU"; } }
-        public static bool supportsVibration { get { return true; } }
     }
 }

@@ -6,12 +6,8 @@ namespace UnityEngine
     {
         public virtual int width { get; set; } = 4;
         public virtual int height { get; set; } = 4;
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture2D : Texture
@@ -20,12 +16,8 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
-        public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "white" }; } }
-        public static Texture2D blackTexture { get { return new Texture2D(4, 4) { name = "black" }; } }
-
         public void Apply() { }
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-        public byte[] EncodeToPNG() { return new byte[0]; }
     }
 
     public class Sprite : Object
@@ -48,7 +40,6 @@ namespace UnityEngine
         internal Shader() { }
 
         public static Shader Find(string name) { return new Shader { name = name }; }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     public class Mesh : Object
@@ -59,7 +50,6 @@ namespace UnityEngine
         public int vertexCount { get { return vertices.Length; } }
         public int subMeshCount { get; set; } = 1;
         public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
         public void Clear() { vertices = new Vector3[0]; }
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
         public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
@@ -96,8 +86,6 @@ namespace UnityEngine
 
         public float length { get; internal set; } = 1f;
         public int frequency { get { return 44100; } }
-        public int samples { get { return (int)(length * frequency); } }
-        public int channels { get { return 2; } }
     }
 
     [System.Serializable]
@@ -110,8 +98,6 @@ namespace UnityEngine
         public Vector2 position { get { return new Vector2(x, y); } }
         public Vector2 size { get { return new Vector2(width, height); } }
         public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
         public bool Contains(Vector2 p) { return p.x >= x && p.x < xMax && p.y >= y && p.y < yMax; }

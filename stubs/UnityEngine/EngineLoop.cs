@@ -177,7 +177,6 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationPause to every active behaviour, as the player does when the app goes to the background.</summary>
         public static void Pause(bool paused)
         {
-            Application.isFocused = !paused;
             Broadcast("OnApplicationFocus", new object[] { !paused });
             Broadcast("OnApplicationPause", new object[] { paused });
         }

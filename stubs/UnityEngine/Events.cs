@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         public void RemoveAllListeners() { Clear(); }
         protected abstract void Clear();
-        public virtual int GetPersistentEventCount() { return 0; }
     }
 
     [Serializable]
@@ -24,7 +23,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> _listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { _listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
         protected override void Clear() { _listeners.Clear(); }
 
         public void Invoke()
@@ -39,7 +37,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { _listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { _listeners.Remove(call); }
         protected override void Clear() { _listeners.Clear(); }
 
         public void Invoke(T0 arg0)
@@ -54,7 +51,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0, T1>> _listeners = new List<UnityAction<T0, T1>>();
 
         public void AddListener(UnityAction<T0, T1> call) { _listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { _listeners.Remove(call); }
         protected override void Clear() { _listeners.Clear(); }
 
         public void Invoke(T0 arg0, T1 arg1)

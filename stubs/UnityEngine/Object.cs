@@ -14,9 +14,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return _id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -118,7 +115,4 @@ namespace UnityEngine
             return found.ToArray();
         }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

@@ -157,13 +157,6 @@ namespace UnityEngine
             _paths.Remove(assetToUnload);
         }
 
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
-        }
-
         internal static string PathOf(Object asset) { return asset != null && _paths.TryGetValue(asset, out var p) ? p : null; }
 
         /// <summary>A new play session: the loaded assets are gone, so they are read again.</summary>

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return _name; } }
         public string path { get { return "Assets/Scenes/" + _name + ".unity"; } }
         public bool isLoaded { get { return _name != null && SceneManager.loaded.Contains(_name); } }
-        public int buildIndex { get { return SceneManager.loaded.IndexOf(_name); } }
         public int handle { get { return _name == null ? 0 : _name.GetHashCode(); } }
         public bool IsValid() { return _name != null; }
 
@@ -39,20 +38,12 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<string> loaded = new List<string> { BootScene };
         static string _active = BootScene;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount { get { return loaded.Count; } }
-
         public static Scene GetActiveScene() { return new Scene { _name = _active }; }
 
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;
-            var previous = GetActiveScene();
             _active = scene.name;
-            activeSceneChanged?.Invoke(previous, scene);
             return true;
         }
 
@@ -60,8 +51,6 @@ namespace UnityEngine.SceneManagement
         {
             return new Scene { _name = loaded.Contains(name) ? name : null };
         }
-
-        public static Scene GetSceneAt(int index) { return new Scene { _name = loaded[index] }; }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
@@ -71,12 +60,10 @@ namespace UnityEngine.SceneManagement
                 {
                     EngineLoop.DestroyScene(other);
                     loaded.Remove(other);
-                    sceneUnloaded?.Invoke(new Scene { _name = other });
                 }
                 _active = sceneName;
             }
             if (!loaded.Contains(sceneName)) loaded.Add(sceneName);
-            sceneLoaded?.Invoke(new Scene { _name = sceneName }, mode);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -94,7 +81,6 @@ namespace UnityEngine.SceneManagement
             {
                 EngineLoop.DestroyScene(sceneName);
                 loaded.Remove(sceneName);
-                sceneUnloaded?.Invoke(new Scene { _name = sceneName });
             };
             EngineLoop.Track(op);
             return op;
@@ -107,9 +93,6 @@ namespace UnityEngine.SceneManagement
             loaded.Clear();
             loaded.Add(BootScene);
             _active = BootScene;
-            sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
         }
     }
 }

@@ -48,12 +48,6 @@ namespace Zalvevex.Common.AdConfig
             Parse(json);
         }
 
-        /// <summary>Whether a configuration was read.</summary>
-        public bool IsLoaded
-        {
-            get { return _configuration != null; }
-        }
-
         public float FirstAdInterval
         {
             get { return ToFloat(Get(FIRST_AD_INTERVAL)); }

@@ -39,8 +39,6 @@ namespace Zalvevex.Common.GUI
             get { return _panel; }
         }
 
-        public string Layout { get; private set; }
-
         public virtual void Initialize()
         {
             _panel = GetComponent<Panel>();
@@ -58,7 +56,6 @@ namespace Zalvevex.Common.GUI
         public virtual void Show(ModalWindowParams settings, string layout = "default", params ButtonSetUp[] buttons)
         {
             _settings = settings;
-            Layout = layout;
             _header.text = settings.Header;
             _content.text = settings.Content;
             _content.alignment = settings.TextAlign;

@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-        public static float dpi { get { return 480f; } }
 
         /// <summary>Seconds before the screen dims; -1 never, -2 the system setting.</summary>
         public static int sleepTimeout { get; set; } = -2;
@@ -57,8 +56,6 @@ namespace UnityEngine
         static QualitySettings() { EngineLoop.Resetting += () => _level = 5; }
 
         public static string[] names { get { return new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" }; } }
-
-        public static int GetQualityLevel() { return _level; }
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { _level = Mathf.Clamp(index, 0, names.Length - 1); }
     }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static event UpdatedEventHandler Updated;
 
         public static int GetInt(string key, int defaultValue) { return defaultValue; }
-        public static float GetFloat(string key, float defaultValue) { return defaultValue; }
         public static bool GetBool(string key, bool defaultValue) { return defaultValue; }
         public static string GetString(string key, string defaultValue) { return defaultValue; }
     }

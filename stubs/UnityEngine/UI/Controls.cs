@@ -73,12 +73,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
     }
 
     public class InputField : Selectable
@@ -145,14 +139,6 @@ namespace UnityEngine.UI
             set { m_VerticalNormalizedPosition = value; onValueChanged.Invoke(normalizedPosition); }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get { return m_HorizontalNormalizedPosition; }
-            set { m_HorizontalNormalizedPosition = value; onValueChanged.Invoke(normalizedPosition); }
-        }
-
         public Vector2 normalizedPosition { get { return new Vector2(m_HorizontalNormalizedPosition, m_VerticalNormalizedPosition); } }
-
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 }
