@@ -7,7 +7,7 @@ namespace Zalvevex.Common
     /// <summary>
     /// Runs scheduled actions again and again: each one first after its delay, then every
     /// interval seconds, on unscaled time, so the runs go on while the game is paused (an ad on
-    /// screen). An action that throws is logged and stays scheduled.
+    /// screen).
     /// </summary>
     public class Scheduler : MonoBehaviour
     {
@@ -42,14 +42,7 @@ namespace Zalvevex.Common
                     continue;
                 }
                 entry.nextTime = now + Mathf.Max(0f, interval);
-                try
-                {
-                    entry.action();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                entry.action();
             }
         }
     }

@@ -7,8 +7,7 @@ using UnityEngine.SceneManagement;
 namespace Zalvevex.Common
 {
     /// <summary>
-    /// Loads named scenes additively and keeps the SubScene at the root of each. A scene that holds
-    /// no SubScene gets one on a new root object named after the scene.
+    /// Loads named scenes additively and keeps the SubScene at the root of each.
     /// </summary>
     public static class SubSceneManager
     {
@@ -81,15 +80,6 @@ namespace Zalvevex.Common
                 subScene = root.GetComponent<SubScene>();
                 if (subScene != null)
                     break;
-            }
-            if (subScene == null)
-            {
-                // Objects are created in the active scene, so the loaded scene is made active for
-                // the new root.
-                Scene active = SceneManager.GetActiveScene();
-                SceneManager.SetActiveScene(scene);
-                subScene = new GameObject(sceneName).AddComponent<SubScene>();
-                SceneManager.SetActiveScene(active);
             }
             _subScenes[sceneName] = subScene;
             loaded(subScene);

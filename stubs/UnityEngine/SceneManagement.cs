@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine: scenes. No scene files exist; loading a named scene makes it an
-// empty loaded scene (objects created while it is active belong to it), unloading destroys its
-// root objects.
+// Stand-in for the Unity engine: scenes. No scene files exist; loading a named scene makes it a
+// loaded scene that holds one root object named after it, with the RootComponents (objects created
+// while it is active belong to it), unloading destroys its root objects.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,14 +38,10 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<string> loaded = new List<string> { BootScene };
         static string _active = BootScene;
 
-        public static Scene GetActiveScene() { return new Scene { _name = _active }; }
+        /// <summary>The components of a loaded scene's root object, as the game's scenes hold them.</summary>
+        public static Type[] RootComponents = new Type[0];
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            _active = scene.name;
-            return true;
-        }
+        public static Scene GetActiveScene() { return new Scene { _name = _active }; }
 
         public static Scene GetSceneByName(string name)
         {
@@ -63,7 +59,12 @@ namespace UnityEngine.SceneManagement
                 }
                 _active = sceneName;
             }
-            if (!loaded.Contains(sceneName)) loaded.Add(sceneName);
+            if (loaded.Contains(sceneName)) return;
+            loaded.Add(sceneName);
+            string active = _active;
+            _active = sceneName;
+            new GameObject(sceneName, RootComponents);
+            _active = active;
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
