@@ -6,7 +6,7 @@ namespace Zalvevex {
 	public class StatsManager : Manager<StatsManager> {
 		const string SaveKey = "elmevex.statsData";
 		
-		StatsData _data = new StatsData();
+		StatsData _data;
 		
 		public static StatsData Data { get { return Instance._data; } }
 

@@ -150,13 +150,15 @@ namespace Zalvevex.Common
         }
 
         /// <summary>
-        /// Reads the saved object into obj now, saves it on every Save and hands a newly loaded one
-        /// to loaded on every Load.
+        /// Reads the saved object into obj now (a new one when nothing is saved and obj is null),
+        /// saves it on every Save and hands a newly loaded one to loaded on every Load.
         /// </summary>
-        public static void RegisterObject<T>(string key, ref T obj, Action<T> loaded) where T : class
+        public static void RegisterObject<T>(string key, ref T obj, Action<T> loaded) where T : class, new()
         {
             if (HasKey(key))
                 obj = GetObject<T>(key);
+            else if (obj == null)
+                obj = new T();
             T current = obj;
             Saving.Add(() => SetObject(key, current));
             Loaded.Add(() =>
