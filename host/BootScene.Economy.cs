@@ -64,7 +64,7 @@ namespace Host
                 Child(store, "Buy" + id, typeof(RectTransform), typeof(ConsumablePurchaseButton)).GetComponent<ConsumablePurchaseButton>().consumableId = id.ToLower();
                 Child(consumeList, "Use" + id, typeof(Button), typeof(Image), typeof(ConsumableConsumeButton)).GetComponent<ConsumableConsumeButton>().consumableId = id.ToLower();
             }
-            Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton)).GetComponent<ConvertCoinsButton>().gemValue = 10;
+            Child(store, "ConvertCoins", typeof(RectTransform), typeof(Button), typeof(ConvertCoinsButton));
             Child(store, "Close", typeof(Button)).GetComponent<Button>().onClick.AddListener(store.GetComponent<InAppPanel>().Hide);
             // The store's products: each button asks the store for its product, as the scene's buttons
             // do; the remove-ads offer names the reward multiplier it brings and goes once bought.
@@ -116,7 +116,7 @@ namespace Host
             foreach (var splash in new Component[] { manager.oneAwardAnimationPrefab, manager.awardsPackAnimationPrefab,
                 manager.questDoneAnimation, manager.levelUpAnimation, manager.newTrickAnimation })
             {
-                Set(splash.gameObject.AddComponent<WaitForDelay>(), "delay", 0.5f);
+                Add(splash.gameObject, new[] { typeof(WaitForDelay) });
                 splash.gameObject.SetActive(false);
             }
         }

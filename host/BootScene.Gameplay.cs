@@ -42,12 +42,9 @@ namespace Host
 
             var tricks = Child(Gameplay, "Tricks", typeof(TrickManager));
             var manager = tricks.GetComponent<TrickManager>();
-            var bounce = Trick<BounceTrick>(tricks, "Bounce", "{'_startsUnlocked':true,'_isLeftOrRight':true,'_transitionChance':0.5,'_sideSwitchChance':0.5,'_target':0,'_bounceTimings':[0.3,0.8],'_mirroredBounces':[],'_transition':{'slowTime':1.0,'medTime':0.8,'fastTime':0.6}}",
-                "[{'x':0.15,'y':0.4,'z':0.2},{'x':0.15,'y':0.6,'z':0.2}]");
-            Trick<BounceTrick>(tricks, "Head", "{'_startsUnlocked':true,'_isLeftOrRight':false,'_transitionChance':0.5,'_target':4,'_bounceTimings':[0.4],'_mirroredBounces':[],'_transition':{'slowTime':1.2,'medTime':1.0,'fastTime':0.8},'_animatorParams':{'trickId':2,'poseId':0}}",
-                "[{'x':0,'y':1.7,'z':0.1}]");
-            Trick<StallTrick>(tricks, "Stall", "{'_isLeftOrRight':true,'_transitionChance':0.5,'_target':0,'_animationDelay':0.4,'_stallTime':1.0,'_transition':{'slowTime':1.0,'medTime':0.8,'fastTime':0.6},'_animatorParams':{'trickId':3,'poseId':1}}",
-                "[{'x':0.15,'y':0.5,'z':0.2}]");
+            var bounce = Trick<BounceTrick>(tricks, "Bounce");
+            Trick<BounceTrick>(tricks, "Head");
+            Trick<StallTrick>(tricks, "Stall");
             foreach (var idle in new[] { manager.startState, manager.failState, manager.successState })
             {
                 idle.firstTrick = bounce;
@@ -58,9 +55,11 @@ namespace Host
             Child(Gameplay, "Stats", typeof(StatsManager));
 
             var modes = Child(Gameplay, "Modes", typeof(GameModeManager));
-            foreach (var (name, type) in new[] { ("GameStart", typeof(GameStartMode)), ("MainMenu", typeof(MainMenuMode)),
-                ("Campaign", typeof(CampaignMode)), ("Endless", typeof(EndlessMode)) })
+            foreach (var type in new[] { typeof(GameStartMode), typeof(MainMenuMode), typeof(CampaignMode), typeof(EndlessMode) })
+            {
+                string name = type.Name.Replace("Mode", "");
                 Set(Child(modes, name, type).GetComponent(type), "_sceneName", name);
+            }
 
             // The blurred result panels render from the main camera.
             var canvas = Child(Gameplay, "Canvas", typeof(Canvas), typeof(PanelManager));
@@ -77,7 +76,8 @@ namespace Host
             PausedTween(focus.frenzyGroup.gameObject, Anim.Fade, "frenzy.in").endValueFloat = 1f;
             PausedTween(focus.frenzyGroup.gameObject, Anim.Fade, "frenzy.out");
             var up = PausedTween(focus.frenzyLevelLabel.gameObject, Anim.Scale, "frenzy.up");
-            (up.endValueV3, up.isFrom) = (Vector3.one * 1.5f, true);
+            up.endValueV3 = Vector3.one * 1.5f;
+            up.isFrom = true;
             // In endless rounds: the points left to pass the next friend's high score.
             Child(hud, "FriendHighscore", typeof(CanvasGroup), typeof(FriendHighscore));
             var campaign = Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
@@ -86,7 +86,9 @@ namespace Host
             Child(fail, "Restart", typeof(Image), typeof(Button), typeof(RestartStageButton));
             var skip = Child(fail, "Skip", typeof(CanvasGroup), typeof(Image), typeof(Button), typeof(StageSkipper), typeof(SkipButton));
             var skipButton = skip.GetComponent<SkipButton>();
-            (skipButton.skipper, skipButton.canvasGroup, skipButton.button) = (skip.GetComponent<StageSkipper>(), skip.GetComponent<CanvasGroup>(), skip.GetComponent<Button>());
+            skipButton.skipper = skip.GetComponent<StageSkipper>();
+            skipButton.canvasGroup = skip.GetComponent<CanvasGroup>();
+            skipButton.button = skip.GetComponent<Button>();
             PausedTween(skip, Anim.Fade, "skipButton.fadeIn").endValueFloat = 1f;
             var summary = Child(canvas, "StageSummaryScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AudioSource), typeof(SoundPlayer), typeof(StageSummaryScreen));
             // The badge's move tweens, found by their ids.
@@ -96,7 +98,6 @@ namespace Host
             var stages = Child(canvas, "StageList", typeof(ScrollRect), typeof(StageList));
             Set(stages.GetComponent<StageList>(), "_elementPrefab", Child(stages, "Stage", typeof(Image), typeof(StageListButton)).GetComponent<StageListButton>());
             var result = Child(canvas, "FreeModeResultPanel", typeof(CanvasGroup), typeof(RawImage), typeof(FreeModeResultPanel));
-            Set(result.GetComponent<FreeModeResultPanel>(), "_startDelay", 1f);
             ContinueTo(result.GetComponent<FreeModeResultPanel>(), hud.GetComponent<GamePlayPanel>());
             // Opens over a failed stage when an interstitial is ready; continue goes back to the stage.
             var adOnFail = Child(canvas, "AdOnFailScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AdOnFailScreen));
@@ -116,17 +117,29 @@ namespace Host
         static DOTweenAnimation PausedTween(GameObject go, Anim type, string id)
         {
             var tween = go.AddComponent<DOTweenAnimation>();
-            (tween.animationType, tween.id, tween.duration, tween.autoPlay, tween.autoKill) = (type, id, 0.3f, false, false);
+            tween.animationType = type;
+            tween.id = id;
+            tween.duration = 0.3f;
+            tween.autoPlay = false;
+            tween.autoKill = false;
             return tween;
         }
 
-        static T Trick<T>(GameObject tricks, string name, string settings, string positions) where T : TrickDefinition
+        /// <summary>A trick and its variant, with the inspector values of the trick's name.</summary>
+        static T Trick<T>(GameObject tricks, string name) where T : TrickDefinition
         {
             var go = Child(tricks, name, typeof(T));
-            JsonUtility.FromJsonOverwrite(settings.Replace('\'', '"'), go.GetComponent<T>());
+            JsonUtility.FromJsonOverwrite(ValuesOf(typeof(T), name), go.GetComponent<T>());
             var variant = Child(go, "v0", typeof(TrickVariant)).GetComponent<TrickVariant>();
-            JsonUtility.FromJsonOverwrite(("{'_id':0,'_overrides':{'exitTime':true,'position':true,'movement':true},'_bouncePositions':" + positions + ",'_exitTime':0.3}").Replace('\'', '"'), variant);
+            JsonUtility.FromJsonOverwrite(ValuesOf(typeof(TrickVariant), name), variant);
             return go.GetComponent<T>();
+        }
+
+        /// <summary>The inspector values of one of the objects with the component, by the object's name.</summary>
+        static string ValuesOf(Type component, string name)
+        {
+            var path = System.IO.Path.Combine(Resources.Root, "Scene", component.Name + ".json");
+            return Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path))[name].ToString();
         }
     }
 }
