@@ -5,8 +5,7 @@ namespace Zalvevex
 {
 	/// <summary>
 	/// The cloud copy of the saves. Synced is raised after a sync has brought another device's saves
-	/// in, so that listeners read the user and team again. This build has no cloud storage, so no sync
-	/// happens.
+	/// in, so that listeners read the user and team again. No sync in the game raises it.
 	/// </summary>
 	public static class CloudSaveManager
 	{

@@ -16,7 +16,7 @@ public class NetworkManager : Manager<NetworkManager>
 
 	public static BetterEvent<bool> OnConnectionStatusChanged = new BetterEvent<bool> ();
 
-	/// <summary>The address pinged when none is given; the host points it at this machine.</summary>
+	/// <summary>The address pinged when none is given.</summary>
 	public static string PingAddress = "8.8.8.8";
 
 	public bool HasNetworkConnection

@@ -13,7 +13,7 @@ namespace Zalvevex.Common
     class Geolocation : Manager<Geolocation>
     {
         protected const string GEOPLUGIN_URL = "http://www.geoplugin.net/json.gp";
-        /// <summary>The lookup address; the host points it at a stand-in on this machine.</summary>
+        /// <summary>The address of the country lookup, the geoplugin service unless set otherwise.</summary>
         public static string Url = GEOPLUGIN_URL;
         protected const string GEOPLUGIN_COUNTRY = "geoplugin_countryCode";
         protected const string COUNTRY_CODE_KEY = "elmevex.countryCode";

@@ -36,8 +36,7 @@ namespace Zalvevex.Common
 
         /// <summary>
         /// The callback gets the sub-scene once its scene is loaded. odrTag names the on-demand
-        /// resources the scene comes with on platforms that download them; here every scene is
-        /// at hand.
+        /// resources the scene comes with; the scene is loaded without them.
         /// </summary>
         public static void LoadSubScene(string sceneName, Action<SubScene> loaded, string odrTag)
         {
@@ -51,8 +50,8 @@ namespace Zalvevex.Common
         }
 
         /// <summary>
-        /// The sub-scene is forgotten at once and its scene unloaded. No screen fader exists to
-        /// cover the unload, so useFader changes nothing.
+        /// The sub-scene is forgotten at once and its scene unloaded, without a fader whatever
+        /// useFader says.
         /// </summary>
         public static void UnloadSubScene(string sceneName, bool useFader = false)
         {

@@ -7,7 +7,7 @@ namespace Zalvevex.Http
 {
     public class PushService : Manager<PushService>
     {
-        /// <summary>The subscribe address; the host points it at the server stand-in.</summary>
+        /// <summary>The push service's subscribe address.</summary>
         public static string SubscribeUrl = "https://push-service.example/subscribe";
 
         /// <summary>
