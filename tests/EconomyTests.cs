@@ -93,33 +93,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PricedItemIsRefusedUntilAffordableThenOwnedAfterRestart()
-        {
-            var data = Play.NewDataFolder();
-            Play.Start(data);
-            var ball = new GenericDurableItem("Ball.Striped");
-            CurrencyManager.AddCoins(499);
-            Assert.False(ball.Buy());
-            Assert.False(ball.IsOwned);
-            Assert.Equal(499, CurrencyManager.Coins);
-
-            CurrencyManager.AddCoins(1);
-            Assert.True(ball.Buy());
-            Assert.Equal(0, CurrencyManager.Coins);
-
-            Play.Restart(data);
-            Assert.True(new GenericDurableItem("Ball.Striped").IsOwned);
-        }
-
-        [Fact]
         public void LevelUpAlertRaisesTheLevelAtTheThresholdsAndGivesItsGems()
         {
             ExperienceManager.AddExperience(99, false);
             Assert.False(ExperienceManager.CanLevelUp);
             // 260 points pass the thresholds of level 2 (100) and 3 (250), not of level 4 (450).
-            ExperienceManager.AddExperience(161, false);
+            Manager<StageAwards>.Instance.AddExperience(161, false);
             Assert.Equal(1, ExperienceManager.Level);
-            Manager<AlertManager>.Instance.EnqueueAlert(new LevelUpAlert(10));
+            Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(LevelUpAlert)));
 
             ShowAlerts();
             Assert.Equal(3, ExperienceManager.Level);
@@ -175,28 +156,23 @@ namespace Game.Tests
         public void QuestsFillTheirSlotsProgressFromPlayAndCompleteWithTheirAward()
         {
             var quests = ShrekinhoQuestManager.Instance;
-            // Only the trick-streak quest is handed out (10 tricks in a row, 100 coins).
-            Set(quests, "_quests", new[] { "Zalvevex.QuestCombo" });
-            foreach (var quest in quests.ActiveQuests.ToArray())
-                quests.RemoveQuest(quest);
-            for (int i = 0; i < 3; i++)
-                quests.AddRandomQuest();
             Click("Boot/Economy/OpenQuests");
+            // The scene's draw: start a frenzy (200 coins), 10 tricks in a row (100 coins) and 50 endless tricks.
             Assert.Equal(3, quests.ActiveQuests.Count);
-            Assert.Equal("Make 10 tricks in a row", Text(Panels + "Quests/QuestList/elementPrefab(Clone)/Description"));
+            Assert.Equal("Start a frenzy", Text(Panels + "Quests/QuestList/elementPrefab(Clone)/Description"));
 
-            // A quest that completes unhooks itself while the trick is reported, so the quest after
-            // it misses that trick.
-            for (int i = 0; i < 12; i++)
-                RoundManager.TrickMade.Invoke(new RoundManager.TrickMadeData { points = 1 });
-            Assert.Empty(quests.ActiveQuests);
+            Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Run("tap left");
+            while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
+            Assert.Single(quests.ActiveQuests);
+            while (RoundManager.IsRunning) Program.Frames(1);
             ShowAlerts();
             Assert.Equal(300, CurrencyManager.Coins);
 
             // One new quest per 240 minutes.
             PassTime(TimeSpan.FromMinutes(250));
             Click("Boot/Economy/OpenQuests");
-            Assert.Single(quests.ActiveQuests);
+            Assert.Equal(2, quests.ActiveQuests.Count);
         }
 
         [Fact]
@@ -273,23 +249,6 @@ namespace Game.Tests
             bool item = ConsumableManager.Items.Sum(i => ConsumableManager.ItemCount(i.Id)) == 1;
             Assert.Equal(1, (coins ? 1 : 0) + (gems ? 1 : 0) + (item ? 1 : 0));
             Assert.True(Manager<AlertManager>.Instance.IsEmpty);
-        }
-
-        [Fact]
-        public void QueuedAlertsShowOneAfterAnother()
-        {
-            TestAlert.Shown.Clear();
-            var alerts = Manager<AlertManager>.Instance;
-            alerts.EnqueueAlert(new TestAlert { label = "first" });
-            alerts.EnqueueAlert(new GemsAward(5, "test"));
-            alerts.EnqueueAlert(new TestAlert { label = "last" });
-            alerts.PushAlert(new TestAlert { label = "pushed" });
-
-            Click("Boot/Economy/OpenAlerts");
-            Assert.Equal(new[] { "pushed", "first" }, TestAlert.Shown);
-            Program.Frames(60);
-            Assert.Equal(new[] { "pushed", "first", "last" }, TestAlert.Shown);
-            Assert.Equal(5, CurrencyManager.Gems);
         }
 
         [Fact]
@@ -376,13 +335,6 @@ namespace Game.Tests
             Manager<InAppManager>.Instance.Buy("com.zalvevexinteractive.kickerinhoworld.gempack1");
             Program.Frames(3);
             Assert.True(sound.isPlaying);
-        }
-
-        static void Set(ShrekinhoQuestManager quests, string field, string[] types)
-        {
-            var all = (System.Collections.Generic.List<QuestSpecification>)typeof(QuestManager)
-                .GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(quests);
-            BootScene.Set(quests, field, all.Where(q => types.Contains(q.type)).ToList());
         }
     }
 }

@@ -71,11 +71,6 @@ namespace Zalvevex.Common
             _dontSync.Add(key);
         }
 
-        public static bool IsDontSync(string key)
-        {
-            return _dontSync.Contains(key);
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             return PlayerPrefs.GetInt(key, defaultValue);
@@ -95,16 +90,6 @@ namespace Zalvevex.Common
         public static void SetLong(string key, long value)
         {
             PlayerPrefs.SetString(key, value.ToString());
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return PlayerPrefs.GetFloat(key, defaultValue);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            PlayerPrefs.SetFloat(key, value);
         }
 
         public static bool GetBool(string key, bool defaultValue = false)
@@ -165,13 +150,15 @@ namespace Zalvevex.Common
         }
 
         /// <summary>
-        /// Reads the saved object into obj now, saves it on every Save and hands a newly loaded one
-        /// to loaded on every Load.
+        /// Reads the saved object into obj now (a new one when nothing is saved and obj is null),
+        /// saves it on every Save and hands a newly loaded one to loaded on every Load.
         /// </summary>
-        public static void RegisterObject<T>(string key, ref T obj, Action<T> loaded) where T : class
+        public static void RegisterObject<T>(string key, ref T obj, Action<T> loaded) where T : class, new()
         {
             if (HasKey(key))
                 obj = GetObject<T>(key);
+            else if (obj == null)
+                obj = new T();
             T current = obj;
             Saving.Add(() => SetObject(key, current));
             Loaded.Add(() =>

@@ -7,8 +7,7 @@ using UnityEngine.SceneManagement;
 namespace Zalvevex.Common
 {
     /// <summary>
-    /// Loads named scenes additively and keeps the SubScene at the root of each. A scene that holds
-    /// no SubScene gets one on a new root object named after the scene.
+    /// Loads named scenes additively and keeps the SubScene at the root of each.
     /// </summary>
     public static class SubSceneManager
     {
@@ -37,8 +36,7 @@ namespace Zalvevex.Common
 
         /// <summary>
         /// The callback gets the sub-scene once its scene is loaded. odrTag names the on-demand
-        /// resources the scene comes with on platforms that download them; here every scene is
-        /// at hand.
+        /// resources the scene comes with; the scene is loaded without them.
         /// </summary>
         public static void LoadSubScene(string sceneName, Action<SubScene> loaded, string odrTag)
         {
@@ -52,8 +50,8 @@ namespace Zalvevex.Common
         }
 
         /// <summary>
-        /// The sub-scene is forgotten at once and its scene unloaded. No screen fader exists to
-        /// cover the unload, so useFader changes nothing.
+        /// The sub-scene is forgotten at once and its scene unloaded, without a fader whatever
+        /// useFader says.
         /// </summary>
         public static void UnloadSubScene(string sceneName, bool useFader = false)
         {
@@ -81,15 +79,6 @@ namespace Zalvevex.Common
                 subScene = root.GetComponent<SubScene>();
                 if (subScene != null)
                     break;
-            }
-            if (subScene == null)
-            {
-                // Objects are created in the active scene, so the loaded scene is made active for
-                // the new root.
-                Scene active = SceneManager.GetActiveScene();
-                SceneManager.SetActiveScene(scene);
-                subScene = new GameObject(sceneName).AddComponent<SubScene>();
-                SceneManager.SetActiveScene(active);
             }
             _subScenes[sceneName] = subScene;
             loaded(subScene);

@@ -104,7 +104,10 @@ namespace UnityEngine
             _time += Time.deltaTime;
             var events = clip.events;
             while (_next >= 0 && _next < events.Length && events[_next].time <= _time)
-                gameObject.SendMessage(events[_next++].functionName, null, SendMessageOptions.DontRequireReceiver);
+            {
+                string function = events[_next++].functionName;
+                foreach (var behaviour in GetComponents<MonoBehaviour>()) EngineLoop.CallMessage(behaviour, function, null);
+            }
             if (_next >= events.Length) _next = -1;
         }
     }
