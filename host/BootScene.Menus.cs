@@ -62,16 +62,13 @@ namespace Host
             Link(tabs.GetComponent<TabbedPanel>(), "firstTabOpen", homeButton.GetComponent<TabButton>());
             Link(tabs.GetComponent<TabbedPanel>(), "TabButtonsParent", null);
 
-            var musicToggle = Child(settings, "MusicToggle", typeof(Toggle), typeof(MusicToggle));
-            var sfxToggle = Child(settings, "SFXToggle", typeof(Toggle), typeof(SFXToggle));
-            Link(musicToggle.GetComponent<Toggle>(), "group", null);
-            Link(sfxToggle.GetComponent<Toggle>(), "group", null);
+            Child(settings, "MusicToggle", typeof(Toggle), typeof(MusicToggle));
+            Child(settings, "SFXToggle", typeof(Toggle), typeof(SFXToggle));
             Child(settings, "Languages", typeof(LanguagesCycleList));
             var reset = Child(settings, "ResetGameButton", typeof(Image), typeof(Button), typeof(ResetGameButton), typeof(UISoundButton));
             reset.GetComponent<Button>().onClick.AddListener(reset.GetComponent<ResetGameButton>().OnClick);
             Label(reset, "menu_reset");
-            var notifications = Child(settings, "NotificationsToggle", typeof(Toggle), typeof(NotificationToogle));
-            Link(notifications.GetComponent<Toggle>(), "group", null);
+            Child(settings, "NotificationsToggle", typeof(Toggle), typeof(NotificationToogle));
             Child(Child(settings, "UserInfo", typeof(UserInfo)), "UserName", typeof(Text));
             // Game Center (Google Play on Android): the achievements and leaderboards windows.
             var gameCenter = Child(settings, "GameCenter", typeof(Image), typeof(PlatformDependentSprite), typeof(Zalvevex.UI.GameCenterButton));
