@@ -67,7 +67,8 @@ namespace Host
             Child(canvas, "Left", typeof(Image), typeof(KickButton)).GetComponent<KickButton>().isLeft = true;
             Child(canvas, "Right", typeof(Image), typeof(KickButton));
             var hud = Child(canvas, "GamePlayPanel", typeof(GamePlayPanel));
-            Child(hud, "Endless", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Endless;
+            // Endless opens at a level, with a stage completed.
+            Child(hud, "Endless", typeof(Image), typeof(Button), typeof(OpenEndlessModeButton)).GetComponent<OpenEndlessModeButton>().mode = Mode.Endless;
             Child(hud, "Campaign", typeof(Image), typeof(Button), typeof(GameModeButton)).GetComponent<GameModeButton>().mode = Mode.Campaign;
             Child(hud, "PlayLastStage", typeof(Image), typeof(Button), typeof(PlayLastStageButton));
             // The focus meter and frenzy level, with the frenzy tweens it finds by their ids.
@@ -82,6 +83,11 @@ namespace Host
             // In endless rounds: the points left to pass the next friend's high score.
             Child(hud, "FriendHighscore", typeof(CanvasGroup), typeof(FriendHighscore));
             var campaign = Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
+            // The way out of a stage: back to the main menu, its Escape too.
+            var back = campaign.transform.Find("backButton").gameObject;
+            Add(back, new[] { typeof(Image), typeof(Button), typeof(OpenPanelButton), typeof(GameModeButton), typeof(BackButton) });
+            Set(back.GetComponent<OpenPanelButton>(), "_panel", hud.GetComponent<GamePlayPanel>());
+            back.GetComponent<GameModeButton>().mode = Mode.MainMenu;
             // The backdrop that comes back when a stage fails: restart, or skip for a video or the price.
             var fail = Child(campaign, "Fail", typeof(CanvasGroup), typeof(GamePlayBackFade));
             Child(fail, "Restart", typeof(Image), typeof(Button), typeof(RestartStageButton));
@@ -100,6 +106,7 @@ namespace Host
             Set(stages.GetComponent<StageList>(), "_elementPrefab", Child(stages, "Stage", typeof(Image), typeof(StageListButton)).GetComponent<StageListButton>());
             var result = Child(canvas, "FreeModeResultPanel", typeof(CanvasGroup), typeof(RawImage), typeof(FreeModeResultPanel));
             ContinueTo(result.GetComponent<FreeModeResultPanel>(), hud.GetComponent<GamePlayPanel>());
+            Add(Get<GameObject>(result.GetComponent<FreeModeResultPanel>(), "_continueButton"), new[] { typeof(GameModeButton) }).GetComponent<GameModeButton>().mode = Mode.MainMenu;
             // Opens over a failed stage when an interstitial is ready; continue goes back to the stage.
             var adOnFail = Child(canvas, "AdOnFailScreen", typeof(CanvasGroup), typeof(RawImage), typeof(AdOnFailScreen));
             ContinueTo(adOnFail.GetComponent<AdOnFailScreen>(), campaign.GetComponent<CampaignGameplayScreen>());
@@ -150,8 +157,10 @@ namespace Host
             Add(Get<Transform>(intro, "_tricksNumber").gameObject, new[] { typeof(CanvasGroup), typeof(TextMeshProUGUI), typeof(TotalTricksLabel) });
             Child(campaign, "TalkingHead", typeof(TalkingHeadCampaign), typeof(FailFeedback));
 
-            // The stage summary: its stage's tile and the tricks unlocked so far.
-            Add(Get<Image>(summary.GetComponent<StageSummaryScreen>(), "_stageTile").gameObject, new[] { typeof(StageCompletedTile) });
+            // The stage summary: its stage's tile, the tricks unlocked so far and the Continue that shows the stage's alerts.
+            var screen = summary.GetComponent<StageSummaryScreen>();
+            Add(Get<Image>(screen, "_stageTile").gameObject, new[] { typeof(StageCompletedTile) });
+            Add(Get<GameObject>(screen, "_continue"), new[] { typeof(CanvasGroup), typeof(Image), typeof(Button) }).GetComponent<Button>().onClick.AddListener(screen.ContinueClick);
             Child(summary, "TricksUnlocked", typeof(TextMeshProUGUI), typeof(TrickCoutLabel));
             // The awards pack's splash, whose button waits a moment before it takes a tap.
             var alerts = (ShrekinhioAlertManager)Managers.GetComponent<AlertManager>();

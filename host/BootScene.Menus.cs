@@ -109,8 +109,11 @@ namespace Host
             Child(eventButton, "Label", typeof(TextMeshProUGUI));
             Link(eventButton.GetComponent<OpenPanelButton>(), "_panel", openEvent.GetComponent<OpenEventPanel>());
 
-            // The main panel fades out as the main menu is left, turning the main camera back on.
+            // The main panel fades out as the main menu is left, turning the main camera back on; it is there only in the
+            // main menu and in the first session's start.
             Add(main, new[] { typeof(CanvasGroup), typeof(FadeOnModeExit) });
+            foreach (var mode in new[] { Mode.MainMenu, Mode.GameStart })
+                main.AddComponent<SetActiveOnMode>().mode = mode;
             // The top menu starts with the initializables and follows the current panel manager; it shows over the main panel.
             Child(Initializer, "TopMenu", typeof(RectTransform), typeof(CanvasGroup), typeof(TopMenu));
             // Shown once so the GPU loads it, then gone.

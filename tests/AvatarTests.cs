@@ -101,7 +101,7 @@ namespace Game.Tests
             int coins = 0, points = 0;
             CoinBuff.CoinAwarded += () => coins++;
             PointBuff.PointAwarded += () => points++;
-            Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Play.OpenEndless();
             Program.Run("tap left");
             while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
             // Half the base frenzy time more.
@@ -110,15 +110,16 @@ namespace Game.Tests
             while (RoundManager.IsRunning) Program.Frames(1);
             Assert.Equal(coins, CurrencyManager.Coins);
 
-            // The first stage done perfectly gives 15 experience points, and a fifth more.
+            // The next stage (the fourth) done perfectly gives 22 experience points, and a fifth more.
             Play.Restart(data);
             Program.Frames(5);
             Click("Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
-            CampaignMode.StartStage(CampaignMode.GetScript(1));
+            CampaignMode.StartStage(CampaignMode.GetScript(CampaignMode.Stages.MaxUnlocked));
             Play.PastTalkingHead();
             Program.Run("tap left");
-            while (!CampaignMode.Stages.IsCompleted(1)) Play.TapOnTime();
-            Assert.Equal(18, ExperienceManager.Points);
+            int before = ExperienceManager.Points;
+            while (RoundManager.IsRunning) Play.TapOnTime();
+            Assert.Equal(26, ExperienceManager.Points - before);
         }
 
         [Fact]

@@ -161,7 +161,7 @@ namespace Game.Tests
             Assert.Equal(3, quests.ActiveQuests.Count);
             Assert.Equal("Start a frenzy", Text(Panels + "Quests/QuestList/elementPrefab(Clone)/Description"));
 
-            Click("Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Play.OpenEndless();
             Program.Run("tap left");
             while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
             Assert.Single(quests.ActiveQuests);

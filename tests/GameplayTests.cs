@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zalvevex;
 using Zalvevex.Common;
+using Zalvevex.Common.GUI;
 
 namespace Game.Tests
 {
@@ -13,7 +14,8 @@ namespace Game.Tests
         {
             Play.StartChangelogSeen();
             Program.Frames(5);
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/" + mode);
+            if (mode == "Endless") Play.OpenEndless();
+            else Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/" + mode);
             Program.Frames(2);
             if (mode == "Campaign") { CampaignMode.StartStage(CampaignMode.GetScript(CampaignMode.Stages.MaxUnlocked)); Play.PastTalkingHead(); }
             foreach (var id in powerUpsTaken)
@@ -49,7 +51,8 @@ namespace Game.Tests
             Assert.Equal(0, FocusManager.FrenzyLevel);
             for (int i = 0; i < 100 && RoundManager.IsRunning; i++) Program.Frames(1);
             if (RoundManager.IsRunning) Assert.Fail("round goes on");
-            Program.Frames(60);
+            // The round's award splash comes first.
+            for (int i = 0; i < 300 && GameObject.Find("Boot/Gameplay/Canvas/FreeModeResultPanel") == null; i++) Program.Frames(1);
 
             int score = RoundManager.Score.Value;
             Assert.Contains("score [TextMeshProUGUI] \"" + score + "\"", Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel"));
@@ -70,7 +73,7 @@ namespace Game.Tests
             Program.Run("console AddFakeFriendId " + fb);
             for (int i = 0; i < 2000 && !Manager<FriendsManager>.Instance.FriendsCache.Exists(f => f.HighScore == 15); i++) Program.Frames(1);
 
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Play.OpenEndless();
             Program.Frames(2);
             Program.Run("tap left");
             Play.TapOnTime();
@@ -134,12 +137,70 @@ namespace Game.Tests
             Assert.Equal(2, CampaignMode.Stages.MaxUnlocked);
             Assert.True(ExperienceManager.Points > 0);
             Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(TrickAward)));
-            // The menu shows the new trick's splash, which gives the trick, and comes back after the alerts.
+            // The summary's Continue shows the new trick's splash, which gives the trick; none shows during the stage.
             var stall = Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Stall").TrickItem;
+            Program.Frames(90);
             Assert.False(stall.IsOwned);
+            Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/StageSummaryScreen/continue"));
             Program.Frames(300);
             Assert.True(stall.IsOwned && ShrekinhioAlertManager.Instance.IsEmpty);
-            Assert.NotNull(GameObject.Find("Boot/Menu/MainPanel"));
+            Assert.NotNull(GameObject.Find("Boot/Gameplay/Canvas/StageSummaryScreen/footer"));
+        }
+
+        [Fact]
+        public void EscapeInAStageGoesThroughItsBackButtonToTheMainMenu()
+        {
+            StartRound("Campaign");
+            Assert.Equal("CampaignGameplayScreen", PanelManager.Current.CurrentPanel.name);
+            Program.Run("key escape");
+            Program.Frames(1);
+            Assert.Same(GameMode<MainMenuMode>.Instance, GameModeManager.CurrentMode);
+            Assert.Equal("MainPanel", PanelManager.Current.CurrentPanel.name);
+            Assert.NotNull(GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Campaign"));
+        }
+
+        [Fact]
+        public void EndlessOpensOnlyAtItsLevelWithItsStageCompletedElseTheNoticeShows()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            var button = GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Endless").GetComponent<Zalvevex.GUI.OpenEndlessModeButton>();
+            foreach (var console in new[] { "UnlockStage " + (button.requiredStage + 1), "LevelUpTo " + button.requiredLevel })
+            {
+                Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+                Program.Frames(15);
+                Assert.Contains(LocalizationManager.GetLocalizedText("attention_header"), Program.Run("show Boot/Menu/ModalWindow(Clone)"));
+                Assert.False(GameModeManager.CurrentMode is EndlessMode);
+                Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/OK");
+                Program.Frames(15);
+                Program.Run("console " + console);
+            }
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Assert.True(GameModeManager.CurrentMode is EndlessMode);
+        }
+
+        [Fact]
+        public void TheSixthStagesLevelUpWaitsForItsSummarysContinueAndTheBarKeepsThePointsPastTheLevel()
+        {
+            const string summary = "Boot/Gameplay/Canvas/StageSummaryScreen/";
+            StartRound("Campaign");
+            for (int stage = 1; stage <= 6; stage++)
+            {
+                if (stage > 1)
+                {
+                    Program.Run("click " + summary + "nextStageButton");
+                    Play.PastTalkingHead();
+                    Program.Run("tap left");
+                }
+                while (RoundManager.IsRunning) Play.TapOnTime();
+                for (int i = 0; i < 150 && GameObject.Find(summary + "continue") == null && GameObject.Find(summary + "footer") == null; i++) Program.Frames(1);
+                Assert.Equal(1, ExperienceManager.Level);
+                if (GameObject.Find(summary + "continue") != null) Program.Run("click " + summary + "continue");
+                for (int i = 0; i < 600 && GameObject.Find(summary + "footer") == null; i++) Program.Frames(1);
+            }
+            Program.Frames(60);
+            Assert.Equal(2, ExperienceManager.Level);
+            Assert.Equal("26/150", GameObject.Find("Boot/Economy/ExperienceBar/pointsLabel").GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
         [Fact]
@@ -219,7 +280,7 @@ namespace Game.Tests
         {
             var data = Play.StartChangelogSeen();
             Program.Frames(5);
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Play.OpenEndless();
             Program.Frames(2);
             Program.Run("tap left");
             Play.TapOnTime();
@@ -239,7 +300,7 @@ namespace Game.Tests
         {
             Play.StartChangelogSeen();
             Program.Frames(5);
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/OpenCustomization");
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
             Program.Frames(2);
             Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/StageList/container/Stage(Clone)"));
@@ -301,7 +362,7 @@ namespace Game.Tests
             Program.Run("click Boot/Menu/Customization/Back");
             Program.Frames(90);
             Assert.Contains("position (0.00, 1.40, 3.50)", Program.Run(camera));
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Play.OpenEndless();
             Program.Frames(60);
             Assert.DoesNotContain("position (0.00, 1.40, 3.50)", Program.Run(camera));
             Assert.Contains("textures: classic", Program.Run("show Boot/Gameplay/Ball"));

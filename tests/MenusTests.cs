@@ -52,6 +52,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterTheLeagueAndAnEndlessRoundTheMainMenuComesBackAndTakesTaps()
+        {
+            const string league = "Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton";
+            Play.StartChangelogSeen();
+            Program.Frames(20);
+            Program.Run("click " + league);
+            Program.Frames(30);
+            Program.Run("click Boot/Menu/Online/League/BackButton");
+            Program.Frames(20);
+            Play.OpenEndless();
+            Program.Frames(2);
+            Program.Run("tap left");
+            Program.Frames(20);
+            // The main panel leaves with its mode.
+            Assert.Null(GameObject.Find("Boot/Menu/MainPanel"));
+            Assert.Equal("GamePlayPanel", PanelManager.Current.CurrentPanel.name);
+            Program.Frames(220);
+            Program.Run("click Boot/Gameplay/Canvas/FreeModeResultPanel/continueButton");
+            Program.Frames(20);
+            Assert.Equal("MainPanel", PanelManager.Current.CurrentPanel.name);
+            Assert.Equal(string.Empty, Program.Run("click " + league));
+            Assert.NotNull(GameObject.Find("Boot/Menu/Online/League"));
+        }
+
+        [Fact]
         public void TheChangelogShowsOverAnOpenQuitConfirmation()
         {
             Play.Start();

@@ -53,6 +53,17 @@ namespace Game.Tests
             return Program.Run("show Boot/Gameplay/Canvas/FreeModeResultPanel/Tabs/BestScoresTab/FriendsHighscores");
         }
 
+        /// <summary>Opens endless mode from the HUD once the console has completed the stage and reached the level that
+        /// its button asks for; the stall trick that the stages give is taken back, so the rounds draw bounces alone.</summary>
+        public static void OpenEndless()
+        {
+            var button = BootScene.Gameplay.transform.Find("Canvas/GamePlayPanel/Endless").GetComponent<Zalvevex.GUI.OpenEndlessModeButton>();
+            Program.Run("console UnlockStage " + (button.requiredStage + 1));
+            Program.Run("console LevelUpTo " + button.requiredLevel);
+            Zalvevex.Common.Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Stall").TrickItem.SetOwned(false);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+        }
+
         /// <summary>Ends the run as the quit input does and starts the program again on the same data.</summary>
         public static void Restart(string dataPath)
         {

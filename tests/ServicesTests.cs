@@ -42,13 +42,14 @@ namespace Game.Tests
         /// <summary>Plays an endless round that ends for want of a tap, then waits for the result panel and its ad.</summary>
         static void PlayLostRound()
         {
-            if (!(GameModeManager.CurrentMode is EndlessMode)) Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            if (!(GameModeManager.CurrentMode is EndlessMode)) Play.OpenEndless();
             Program.Frames(2);
             Program.Run("tap left");
             Program.Frames(2);
             Assert.True(RoundManager.IsRunning);
             Program.Frames(200);
             Assert.False(RoundManager.IsRunning);
+            Program.Run("click Boot/Gameplay/Canvas/FreeModeResultPanel/continueButton");
         }
 
         [Theory]
@@ -130,7 +131,7 @@ namespace Game.Tests
         {
             // The quests drawn at random at the start would complete in the round with their awards.
             foreach (var quest in Manager<QuestManager>.Instance.ActiveQuests.ToList()) Manager<QuestManager>.Instance.RemoveQuest(quest);
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Play.OpenEndless();
             Program.Frames(2);
             Program.Run("tap left");
             while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
@@ -149,7 +150,7 @@ namespace Game.Tests
         void StartLaterSession()
         {
             // The first session ends as the player leaves its start mode for a game mode.
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Play.OpenEndless();
             Play.Restart(_data);
             Program.Frames(45);
         }
@@ -261,7 +262,7 @@ namespace Game.Tests
         [Fact]
         public void TheRateUsAlertComesOnceAtItsStageAndTheChoiceIsKept()
         {
-            const string modal = "Boot/Menu/ModalWindow(Clone)";
+            const string modal = "Boot/Gameplay/Canvas/ModalWindow(Clone)", next = "Boot/Gameplay/Canvas/StageSummaryScreen/continue";
             Program.Run("console UnlockStage 15");
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
             Program.Frames(2);
@@ -270,7 +271,10 @@ namespace Game.Tests
             Program.Run("tap left");
             while (RoundManager.IsRunning) Play.TapOnTime();
             Assert.True(Manager<AlertManager>.Instance.HasAlertOfType(typeof(RateUsAlert)));
-            for (int i = 0; i < 90 && GameObject.Find(modal) == null; i++) Program.Frames(1);
+            // The summary's Continue shows the stage's alerts over the gameplay screens.
+            for (int i = 0; i < 90 && GameObject.Find(next) == null; i++) Program.Frames(1);
+            Program.Run("click " + next);
+            for (int i = 0; i < 300 && GameObject.Find(modal) == null; i++) Program.Frames(1);
             // A tap comes a second after the alert appears.
             Program.Frames(30);
             Assert.Contains("Rate us", Program.Run("show " + modal));

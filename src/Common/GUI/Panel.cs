@@ -6,7 +6,8 @@ namespace Zalvevex.Common.GUI
     /// <summary>
     /// A screen of a PanelManager. Open shows it alone, Push shows it over the current panel and
     /// Pop closes it again. OnOpen activates the object and reports the opening to the manager;
-    /// OnClose deactivates it.
+    /// OnClose deactivates it. Shown as its manager's current panel, it makes that manager current; hidden, it hands
+    /// that on.
     /// </summary>
     public class Panel : Base
     {
@@ -31,6 +32,18 @@ namespace Zalvevex.Common.GUI
         public virtual void Initialize(PanelManager manager)
         {
             _manager = manager;
+        }
+
+        protected virtual void OnEnable()
+        {
+            if (_manager != null)
+                _manager.NotifyShown(this);
+        }
+
+        protected virtual void OnDisable()
+        {
+            if (_manager != null)
+                _manager.NotifyHidden(this);
         }
 
         public virtual void OnOpen()

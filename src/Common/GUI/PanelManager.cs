@@ -7,7 +7,8 @@ namespace Zalvevex.Common.GUI
     /// <summary>
     /// Holds the panels below it and the stack of open ones; the top of the stack is the current
     /// panel. The last manager enabled is the current one. At start every panel is initialized and
-    /// closed, then the first panel opens.
+    /// closed, then the first panel opens. A manager whose current panel is shown again becomes the
+    /// current one too; when the current manager's panel is hidden, a manager whose panel shows takes over.
     /// </summary>
     public class PanelManager : Base
     {
@@ -95,6 +96,27 @@ namespace Zalvevex.Common.GUI
         internal void Remove(Panel panel)
         {
             _open.Remove(panel);
+        }
+
+        internal void NotifyShown(Panel panel)
+        {
+            if (panel == CurrentPanel && Current != this)
+            {
+                Current = this;
+                CurrentManagerChanged();
+            }
+        }
+
+        internal void NotifyHidden(Panel panel)
+        {
+            if (panel != CurrentPanel || Current != this)
+                return;
+            foreach (var manager in FindObjectsOfType<PanelManager>())
+                if (manager.CurrentPanel != null && manager.CurrentPanel.GameObjectCached.activeInHierarchy)
+                {
+                    manager.NotifyShown(manager.CurrentPanel);
+                    return;
+                }
         }
 
         internal void NotifyOpened(Panel panel)
