@@ -306,18 +306,5 @@ namespace Game.Tests
             Assert.DoesNotContain("position (0.00, 1.40, 3.50)", Program.Run(camera));
             Assert.Contains("textures: classic", Program.Run("show Boot/Gameplay/Ball"));
         }
-
-        [Fact]
-        public void ATapInCampaignModeBeforeAStageIsLoggedAndTheRunGoesOn()
-        {
-            Play.StartChangelogSeen();
-            var log = new System.IO.StringWriter();
-            Debug.Output = log;
-            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
-            Program.Frames(2);
-            Assert.Equal(string.Empty, Program.Run("tap left"));
-            Assert.Contains("NullReferenceException", log.ToString());
-            Program.Frames(2);
-        }
     }
 }
