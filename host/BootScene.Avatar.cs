@@ -48,7 +48,8 @@ namespace Host
             {
                 var anchor = Child(Gameplay, mode + "CameraAnchor", typeof(MenuCameraAnchor)).transform;
                 anchor.GetComponent<MenuCameraAnchor>().gameMode = mode;
-                anchor.SetPositionAndRotation(mode == Mode.MainMenu ? new Vector3(0f, 1.4f, 3.5f) : new Vector3(0.5f, 1.1f, 2f), Quaternion.Euler(10f, mode == Mode.MainMenu ? 180f : 195f, 0f));
+                var place = Newtonsoft.Json.Linq.JObject.Parse(ValuesOf(typeof(Transform), anchor.name));
+                anchor.SetPositionAndRotation(place["position"].ToObject<Vector3>(), Quaternion.Euler(place["rotation"].ToObject<Vector3>()));
                 if (mode == Mode.MainMenu) camera.transform.SetPositionAndRotation(anchor.position, anchor.rotation);
             }
 

@@ -61,7 +61,7 @@ namespace Host
             alert.SetActive(false);
             // The alert's animation ends it: the clip's last event calls Complete.
             var fade = new AnimationClip();
-            fade.AddEvent(new AnimationEvent { functionName = "Complete", time = 1f });
+            fade.AddEvent(JsonUtility.FromJson<AnimationEvent>(ValuesOf(typeof(AnimationEvent), alert.name)));
             alert.AddComponent<Animation>().clip = fade;
             Child(store, "Restore", typeof(Button), typeof(RestoreButton));
             // The power-ups are taken on the gameplay screen before a round.
@@ -108,7 +108,7 @@ namespace Host
                 Child(days, "Day" + i, typeof(DailyRewardsListElement));
             var claimText = Get<TextMeshProUGUI>(daily, "_claimButtonText");
             claimText.transform.SetParent(Get<Button>(daily, "_claimButton").transform, false);
-            claimText.text = "DAILY_REWARD_CLAIM";
+            JsonUtility.FromJsonOverwrite(ValuesOf(typeof(TextMeshProUGUI), claimText.name), claimText);
             claimText.gameObject.AddComponent<LocalizeLabel>().textMeshPro = true;
             var popup = Get<DailyRewardsPopup>(daily, "_dailyRewardsPopup");
             popup.transform.SetParent(panels.transform, false);

@@ -75,7 +75,7 @@ namespace Host
             var match = inTeam.transform.Find("teamMatch").GetComponent<TeamMatchView>();
             Set(match, "_teamsName", new[] { Child(match.gameObject, "name1", typeof(Text)).GetComponent<Text>(), Child(match.gameObject, "name2", typeof(Text)).GetComponent<Text>() });
             Set(match, "_teamsScore", new[] { Child(match.gameObject, "score1", typeof(Text)).GetComponent<Text>(), Child(match.gameObject, "score2", typeof(Text)).GetComponent<Text>() });
-            Get<Slider>(match, "_slider").maxValue = 100;
+            Newtonsoft.Json.JsonConvert.PopulateObject(ValuesOf(typeof(Slider), "slider"), Get<Slider>(match, "_slider"));
             // The award a won match brings, and the sounds of the match board.
             Child(inTeam, "MatchAward", typeof(MatchAwardLabel));
             Add(inTeam.transform.Find("teamScoresPanel").gameObject, new[] { typeof(AudioSource), typeof(SoundPlayer), typeof(ScoreBoardSounds) });
