@@ -84,10 +84,8 @@ namespace Host
             Child(hud, "FriendHighscore", typeof(CanvasGroup), typeof(FriendHighscore));
             var campaign = Child(canvas, "CampaignGameplayScreen", typeof(CampaignGameplayScreen));
             // The way out of a stage: back to the main menu, its Escape too.
-            var back = campaign.transform.Find("backButton").gameObject;
-            Add(back, new[] { typeof(Image), typeof(Button), typeof(OpenPanelButton), typeof(GameModeButton), typeof(BackButton) });
-            Set(back.GetComponent<OpenPanelButton>(), "_panel", hud.GetComponent<GamePlayPanel>());
-            back.GetComponent<GameModeButton>().mode = Mode.MainMenu;
+            Opener(campaign, hud.GetComponent<GamePlayPanel>(), Mode.MainMenu);
+            Link(campaign.GetComponent<CampaignGameplayScreen>(), "_backButton", campaign.transform.Find("Back").gameObject.AddComponent<CanvasGroup>());
             // The backdrop that comes back when a stage fails: restart, or skip for a video or the price.
             var fail = Child(campaign, "Fail", typeof(CanvasGroup), typeof(GamePlayBackFade));
             Child(fail, "Restart", typeof(Image), typeof(Button), typeof(RestartStageButton));
