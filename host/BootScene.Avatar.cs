@@ -54,7 +54,7 @@ namespace Host
             }
 
             var menu = Root.transform.Find("Menu").gameObject;
-            var home = menu.transform.Find("MainPanel/Tabs/HomeTab").gameObject;
+            var home = menu.transform.Find("MainMenu/MainPanel/Tabs/HomeTab").gameObject;
             var main = menu.GetComponent<PanelManager>().FirstOpen;
 
             // The starting sets: choosing one puts on the whole set.

@@ -122,7 +122,7 @@ namespace Host
             // The alerts screen plays the queued alerts one after another, then goes back to the main menu.
             var alerts = Child(panels, "Alerts", typeof(AlertsPanel)).GetComponent<AlertsPanel>();
             Object.DestroyImmediate(alerts.nextPanel.gameObject);
-            alerts.nextPanel = panels.transform.Find("MainPanel").GetComponent<Panel>();
+            alerts.nextPanel = panels.transform.Find("MainMenu/MainPanel").GetComponent<Panel>();
 
             // The menus open these screens; here a button for each. The store's opens it over the current panel.
             Child(canvas, "OpenStore", typeof(Image), typeof(Button), typeof(InAppMenuButton));

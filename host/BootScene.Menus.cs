@@ -49,7 +49,9 @@ namespace Host
 
             var menu = Child(Root, "Menu", typeof(Canvas), typeof(PanelManager), typeof(CanvasFindUICamera));
 
-            var main = Child(menu, "MainPanel", typeof(MainPanel));
+            // The main menu's screen: its panel sits in an object that is there once per entry of the mode.
+            var mainMenu = Child(menu, "MainMenu");
+            var main = Child(mainMenu, "MainPanel", typeof(MainPanel));
             var tabs = Child(main, "Tabs", typeof(TabbedPanel));
             var homeButton = Child(tabs, "HomeTabButton", typeof(Image), typeof(Button), typeof(TabButton), typeof(UISoundButton));
             var settingsButton = Child(tabs, "SettingsTabButton", typeof(Image), typeof(Button), typeof(TabButton), typeof(UISoundButton));
@@ -109,11 +111,11 @@ namespace Host
             Child(eventButton, "Label", typeof(TextMeshProUGUI));
             Link(eventButton.GetComponent<OpenPanelButton>(), "_panel", openEvent.GetComponent<OpenEventPanel>());
 
-            // The main panel fades out as the main menu is left, turning the main camera back on; it is there only in the
-            // main menu and in the first session's start.
-            Add(main, new[] { typeof(CanvasGroup), typeof(FadeOnModeExit) });
+            // The main menu's screen fades out as the main menu is left, turning the main camera back on; it is there
+            // only in the main menu and in the first session's start, so each entry of the mode queues one fade.
+            Add(mainMenu, new[] { typeof(CanvasGroup), typeof(FadeOnModeExit) });
             foreach (var mode in new[] { Mode.MainMenu, Mode.GameStart })
-                main.AddComponent<SetActiveOnMode>().mode = mode;
+                mainMenu.AddComponent<SetActiveOnMode>().mode = mode;
             // The top menu starts with the initializables and follows the current panel manager; it shows over the main panel.
             Child(Initializer, "TopMenu", typeof(RectTransform), typeof(CanvasGroup), typeof(TopMenu));
             // Shown once so the GPU loads it, then gone.

@@ -46,12 +46,12 @@ namespace Host
             var league = Child(Online, "League", typeof(CanvasGroup), typeof(RawImage), typeof(BlurredPanel), typeof(LeagueView));
             // The push sign-up sends the logged-in player's id: it starts with the team screens, online.
             Child(league, "PushNotifications", typeof(PushNotifications));
-            var open = Child(Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
+            var open = Child(Root.transform.Find("Menu/MainMenu/MainPanel/Tabs/HomeTab").gameObject, "LeagueButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton));
             open.GetComponent<GameModeButton>().mode = Mode.Contest;
             Link(open.GetComponent<OpenPanelButton>(), "_panel", league.GetComponent<BlurredPanel>());
             var back = Child(league, "BackButton", typeof(Image), typeof(Button), typeof(GameModeButton), typeof(OpenPanelButton), typeof(BackButton));
             back.GetComponent<GameModeButton>().mode = Mode.MainMenu;
-            Link(back.GetComponent<OpenPanelButton>(), "_panel", Root.transform.Find("Menu/MainPanel").GetComponent<MainPanel>());
+            Link(back.GetComponent<OpenPanelButton>(), "_panel", Root.transform.Find("Menu/MainMenu/MainPanel").GetComponent<MainPanel>());
             var view = league.GetComponent<LeagueView>();
             Link(view, "_tabPanel", league.GetComponent<BlurredPanel>());
             var inTeam = Child(league, "InTeam", typeof(LeagueUserInTeam));

@@ -29,7 +29,7 @@ namespace Host
 
             // The start-screen ad starts with the other initializables; the awarded-video offer is on the home tab.
             Child(Initializer, "StartScreenAd", typeof(StartScreenAd));
-            var home = Root.transform.Find("Menu/MainPanel/Tabs/HomeTab").gameObject;
+            var home = Root.transform.Find("Menu/MainMenu/MainPanel/Tabs/HomeTab").gameObject;
             Child(home, "RewardedVideoAward", typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(RewardedVideoAward));
             // The standalone match board follows the connection and shows its no-internet note.
             Child(home, "MatchBoard", typeof(Zalvevex.GUI.MatchTeamScores)).GetComponent<Zalvevex.GUI.MatchTeamScores>().StandAlone = true;

@@ -16,7 +16,9 @@ namespace Zalvevex
         {
             base.OnEnter();
             Manager<TrickManager>.Instance.Strategy = TrickManager.DefaultStateStrategy;
-            TrickManager.SetState(Manager<TrickManager>.Instance.startState.CreateState());
+            // A round kicked off since the mode was set is already an endless round and plays on.
+            if (!RoundManager.IsRunning)
+                TrickManager.SetState(Manager<TrickManager>.Instance.startState.CreateState());
             Manager<RoundManager>.Instance.SetMissedTrickHandler(FocusManager.MissedTrickHandler);
             Manager<RoundManager>.Instance.AddScoreMultiplyCallback(FocusManager.ScoreHandler);
         }

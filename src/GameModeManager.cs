@@ -12,6 +12,10 @@ namespace Zalvevex
     {
         private static GameMode _currentMode;
 
+        private static bool _isSwitching;
+
+        private static GameMode _nextMode;
+
         /// <summary>
         /// Raised with the previous and the new mode once the new mode has entered.
         /// </summary>
@@ -56,12 +60,22 @@ namespace Zalvevex
         /// <summary>
         /// The new mode is current at once; it enters after the exit steps queued on the old mode
         /// so far have completed (a fade, for example), and after the old mode has hidden its
-        /// sub-scene. Setting the current mode again does nothing.
+        /// sub-scene. Setting the current mode again does nothing. A mode set while a switch is
+        /// under way is set once that switch has entered its mode, so the mode set last is the one
+        /// entered. A round in play ends in the old mode, before the new one is current.
         /// </summary>
         public static void SetMode(GameMode mode)
         {
+            if (_isSwitching)
+            {
+                _nextMode = mode;
+                return;
+            }
             if (mode == _currentMode)
                 return;
+
+            if (RoundManager.IsRunning)
+                TrickManager.SetState(Manager<TrickManager>.Instance.startState.CreateState());
 
             var prev = _currentMode;
             _currentMode = mode;
@@ -74,6 +88,7 @@ namespace Zalvevex
 
             // Queued before OnExit adds its own hiding step, so completing here first lets that
             // step run before the new mode enters.
+            _isSwitching = true;
             prev.Exiting.Enqueue((completed) =>
             {
                 completed();
@@ -85,7 +100,14 @@ namespace Zalvevex
         private static void EnterMode(GameMode prev, GameMode next)
         {
             next.OnEnter();
+            _isSwitching = false;
             ModeChanged(prev, next);
+            if (_nextMode != null)
+            {
+                var mode = _nextMode;
+                _nextMode = null;
+                SetMode(mode);
+            }
         }
 
         /// <summary>
@@ -95,6 +117,8 @@ namespace Zalvevex
         private static void ResetState()
         {
             _currentMode = null;
+            _isSwitching = false;
+            _nextMode = null;
             IsInitialized = false;
             ModeChanged = delegate { };
         }

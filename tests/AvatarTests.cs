@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     public class AvatarTests
     {
-        const string Home = "Boot/Menu/MainPanel/Tabs/HomeTab/";
+        const string Home = "Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/";
 
         static string[] Equipped()
         {
@@ -149,7 +149,7 @@ namespace Game.Tests
             Click(beach + "button");
             Program.Frames(90);
             Assert.Equal("beach", LocationManager.CurrentLocation.id);
-            Assert.True(GameObject.Find("Boot/Menu/MainPanel").activeInHierarchy);
+            Assert.True(GameObject.Find("Boot/Menu/MainMenu/MainPanel").activeInHierarchy);
 
             Play.Restart(data);
             Program.Frames(5);

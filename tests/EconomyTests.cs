@@ -279,7 +279,7 @@ namespace Game.Tests
             Click("Boot/Economy/OpenStore");
             Assert.Null(GameObject.Find(Panels + "Store/Restore"));
             Click(Panels + "Store/Close");
-            Assert.NotNull(GameObject.Find(Panels + "MainPanel/Tabs/HomeTab"));
+            Assert.NotNull(GameObject.Find(Panels + "MainMenu/MainPanel/Tabs/HomeTab"));
         }
 
         [Fact]

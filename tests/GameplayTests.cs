@@ -30,6 +30,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AKickOffRightAfterTheEndlessButtonPlaysTheRoundAndAKickInTheMainMenuIsNoEndlessRound()
+        {
+            const string results = "Boot/Gameplay/Canvas/FreeModeResultPanel";
+            Play.StartInTheMainMenu();
+            // Kicked off while the main menu fades out.
+            Play.OpenEndless();
+            Program.Frames(2);
+            Program.Run("tap left");
+            Play.TapOnTime();
+            Play.TapOnTime();
+            Assert.True(RoundManager.IsRunning);
+            Assert.True(RoundManager.Score.Value > 0);
+            for (int i = 0; i < 400 && GameObject.Find(results) == null; i++) Program.Frames(1);
+            Program.Frames(60);
+            Assert.Equal(string.Empty, Program.Run("click " + results + "/continueButton"));
+            Program.Frames(30);
+
+            Program.Run("tap left");
+            Program.Frames(10);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Endless");
+            Program.Frames(150);
+            Assert.Null(GameObject.Find(results));
+            Assert.IsType<IdleTrickState>(TrickManager.CurrentState);
+        }
+
+        [Fact]
         public void EndlessTapsOnTimeBuildFrenzyAndAWrongTapEndsTheRoundWithANewHighScore()
         {
             var made = StartRound("Endless");
@@ -300,7 +326,7 @@ namespace Game.Tests
         {
             Play.StartChangelogSeen();
             Program.Frames(5);
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/OpenCustomization");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenCustomization");
             Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
             Program.Frames(2);
             Assert.Equal(string.Empty, Program.Run("click Boot/Gameplay/Canvas/StageList/container/Stage(Clone)"));
@@ -356,7 +382,7 @@ namespace Game.Tests
             const string camera = "show Boot/Main Camera";
             Assert.Contains("position (0.00, 1.40, 3.50) rotation (10.00, 180.00", Program.Run(camera));
             Program.Frames(5);
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/OpenCustomization");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenCustomization");
             Program.Frames(90);
             Assert.Contains("position (0.50, 1.10, 2.00) rotation (10.00, 195.00", Program.Run(camera));
             Program.Run("click Boot/Menu/Customization/Back");

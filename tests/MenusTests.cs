@@ -13,7 +13,7 @@ namespace Game.Tests
 {
     public class MenusTests
     {
-        const string Settings = "Boot/Menu/MainPanel/Tabs/SettingsTab/";
+        const string Settings = "Boot/Menu/MainMenu/MainPanel/Tabs/SettingsTab/";
 
         static string Tip()
         {
@@ -36,7 +36,7 @@ namespace Game.Tests
         public void EscapeLeavesEachPanelAndDailyRewardsAndQuestsHaveABackButton()
         {
             Play.StartChangelogSeen();
-            foreach (var open in new[] { "Menu/MainPanel/Tabs/HomeTab/OpenLocations", "Menu/MainPanel/Tabs/HomeTab/OpenCharacter",
+            foreach (var open in new[] { "Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenLocations", "Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenCharacter",
                 "Economy/OpenQuests", "Economy/OpenDailyRewards" })
             {
                 Program.Run("click Boot/" + open);
@@ -54,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void AfterTheLeagueAndAnEndlessRoundTheMainMenuComesBackAndTakesTaps()
         {
-            const string league = "Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton";
+            const string league = "Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton";
             Play.StartChangelogSeen();
             Program.Frames(20);
             Program.Run("click " + league);
@@ -66,7 +66,7 @@ namespace Game.Tests
             Program.Run("tap left");
             Program.Frames(20);
             // The main panel leaves with its mode.
-            Assert.Null(GameObject.Find("Boot/Menu/MainPanel"));
+            Assert.Null(GameObject.Find("Boot/Menu/MainMenu/MainPanel"));
             Assert.Equal("GamePlayPanel", PanelManager.Current.CurrentPanel.name);
             Program.Frames(220);
             Program.Run("click Boot/Gameplay/Canvas/FreeModeResultPanel/continueButton");
@@ -74,6 +74,36 @@ namespace Game.Tests
             Assert.Equal("MainPanel", PanelManager.Current.CurrentPanel.name);
             Assert.Equal(string.Empty, Program.Run("click " + league));
             Assert.NotNull(GameObject.Find("Boot/Menu/Online/League"));
+        }
+
+        [Fact]
+        public void LeavingTheMainMenuTakesOneFadeHoweverOftenItsPanelsWereOpened()
+        {
+            Play.StartInTheMainMenu();
+            for (int i = 0; i < 4; i++)
+            {
+                Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenLocations");
+                Program.Frames(15);
+                Program.Run("click Boot/Menu/Locations/Back");
+                Program.Frames(15);
+            }
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenCharacter");
+            Program.Frames(12);
+            Assert.Null(GameObject.Find("Boot/Menu/MainMenu"));
+            Assert.IsType<Zalvevex.CustomizationMode>(Zalvevex.GameModeManager.CurrentMode);
+        }
+
+        [Fact]
+        public void AModeSetWhileTheLastSwitchIsStillExitingIsTheOneThatStays()
+        {
+            Play.StartInTheMainMenu();
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenCharacter");
+            Program.Frames(3);
+            Program.Run("click Boot/Menu/Character/Back");
+            Program.Frames(60);
+            Assert.NotNull(GameObject.Find("Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab"));
+            Assert.Null(GameObject.Find("Boot/Menu/Character"));
+            Assert.IsType<Zalvevex.MainMenuMode>(Zalvevex.GameModeManager.CurrentMode);
         }
 
         [Fact]
@@ -97,7 +127,7 @@ namespace Game.Tests
             Play.StartChangelogSeen();
             Program.Frames(100);
             string screens = Program.Run("show Boot/Gameplay/Canvas");
-            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/SettingsTabButton");
             screens += Program.Run("show Boot/Menu");
             Program.Run("click Boot/Economy/OpenDailyRewards");
             Program.Frames(12);
@@ -111,7 +141,7 @@ namespace Game.Tests
         {
             Play.StartChangelogSeen();
             NotificationManager.Instance.RegisterNotification(UnbiasedTime.Instance.Now().AddHours(1), "DailyReward");
-            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/SettingsTabButton");
             Assert.True(GameObject.Find(Settings + "NotificationsToggle").GetComponent<Toggle>().isOn);
 
             Program.Run("click " + Settings + "NotificationsToggle");
@@ -128,7 +158,7 @@ namespace Game.Tests
             var top = BootScene.Root.GetComponentInChildren<Zalvevex.GUI.TopMenu>();
             Assert.Equal("Menu", top.transform.parent.name);
             Assert.True(top.GetComponent<CanvasGroup>().interactable);
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/HelpButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/HelpButton");
             Program.Frames(10);
             Assert.False(top.GetComponent<CanvasGroup>().interactable);
             Assert.Equal(0f, top.GetComponent<CanvasGroup>().alpha);
@@ -148,7 +178,7 @@ namespace Game.Tests
         public void GameCenterButtonsOpenTheWindowsUnderThePlatformsName()
         {
             Play.StartChangelogSeen();
-            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/SettingsTabButton");
             Assert.Equal("GOOGLE PLAY GAMES", GameObject.Find(Settings + "GameCenter/Label").GetComponent<TextMeshProUGUI>().text);
             int achievements = GameCenterStandIn.AchievementsWindowShown, leaderboards = GameCenterStandIn.LeaderboardWindowShown;
             Program.Run("click " + Settings + "GameCenter/Achievements");

@@ -107,7 +107,7 @@ namespace Game.Tests
 
             // Found by its name on the league screen and joined.
             var chat = Manager<ChatManager>.Instance;
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
             Program.Frames(12);
             Program.Run("type " + League + "NotInTeam/findTeam/validator/teamName " + name);
             Program.Run("click " + League + "NotInTeam/findTeam/findButton");
@@ -261,7 +261,7 @@ namespace Game.Tests
             user.SetUsername(Unique("cap"), (e, u) => error = e);
             Until(() => error != "pending");
             CurrencyManager.AddCoins(600 - CurrencyManager.Coins);
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
             Program.Frames(12);
             string name = Unique("Team ");
             GameObject.Find(League + "NotInTeam/createTeam/validator/teamName").GetComponent<InputField>().text = name;
@@ -300,7 +300,7 @@ namespace Game.Tests
             Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
             Program.Run("key escape");
             Program.Frames(2);
-            Assert.NotNull(GameObject.Find("Boot/Menu/MainPanel"));
+            Assert.NotNull(GameObject.Find("Boot/Menu/MainMenu/MainPanel"));
         }
 
         [Fact]
@@ -336,7 +336,7 @@ namespace Game.Tests
             Assert.Equal(gems, CurrencyManager.Gems);
 
             // The server ends the match: on the league screen its alert shows, and the win pays its awards.
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
             Until(() => Program.Run("show " + League + "InTeam/teamScoresPanel").Contains("\"150\""));
             Assert.Matches("matchEndCounter \\[Counter\\]\\s+label \\[TextMeshProUGUI\\] \"(1h0m|59m)", Program.Run("show " + League + "InTeam"));
             BootScene.Server.EndMatches();
@@ -378,7 +378,7 @@ namespace Game.Tests
             BootScene.Server.Call("/team/join", "{\"token\":\"" + bob + "\",\"teamId\":" + teams.CurrentTeamId + "}", out status);
             teams.RefreshUserTeam();
             Until(() => teams.TeamInfoInitialized && teams.GetTeamMember(bobId) != null);
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
             Func<string> bobsRole = () => (string)ServerTeam(name)["Scores"].First(m => (long)m["UserId"] == bobId)["Role"];
 
             string[] actions = { "promoteButton", "demoteButton", "kickButton" }, roles = { "Elder", "Member", null };
@@ -412,7 +412,7 @@ namespace Game.Tests
             BootScene.Server.Call("/team/addScore", "{\"token\":\"" + bob + "\",\"score\":40}", out status);
             user.JoinTeam(teamId);
             Until(() => Manager<TeamManager>.Instance.UserInTeam && Manager<MatchManager>.Instance.LastMatchResultsUpdate != null);
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
             Until(() => Program.Run("show " + League + "InTeam/teamMatch").Contains("\"" + name + "\""));
             Program.Frames(12);
             string view = Program.Run("show " + League + "InTeam");
@@ -431,7 +431,7 @@ namespace Game.Tests
         public void OpeningTheLeagueSignsUpForPushNotifications()
         {
             var user = LoggedIn();
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
             Until(() => BootScene.Server.Snapshot()["subscriptions"].Any(s => (long)s["user"] == user.UserId && (string)s["token"] != null));
         }
 
@@ -445,7 +445,7 @@ namespace Game.Tests
 
             // The chat of the league's team view.
             const string Chat = League + "InTeam/Chat";
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
             Until(() => GameObject.Find(Chat) != null);
             Assert.Contains("\"welcome\"", Program.Run("show " + Chat));
             Program.Frames(12);

@@ -35,6 +35,18 @@ namespace Game.Tests
             return Start(dataPath);
         }
 
+        /// <summary>Starts in the main menu (whose exit fades), reached from the first session's start through the league
+        /// and its Back.</summary>
+        public static void StartInTheMainMenu()
+        {
+            StartChangelogSeen();
+            Program.Frames(20);
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Program.Frames(30);
+            Program.Run("click Boot/Menu/Online/League/BackButton");
+            Program.Frames(30);
+        }
+
         /// <summary>Plays frames until the campaign screen takes the kicks, tapping away the talking head's tips.</summary>
         public static void PastTalkingHead()
         {

@@ -14,7 +14,7 @@ namespace Game.Tests
 {
     public class ScreenTests
     {
-        const string Tabs = "Boot/Menu/MainPanel/Tabs/";
+        const string Tabs = "Boot/Menu/MainMenu/MainPanel/Tabs/";
         const string Settings = Tabs + "SettingsTab/";
         const string Window = "Boot/Menu/ModalWindow(Clone)/";
 
@@ -70,7 +70,7 @@ namespace Game.Tests
             Program.Run("click " + Tabs + "HomeTabButton");
             Program.Run("click " + Tabs + "HomeTab/HelpButton");
             Assert.Equal("HelpPanel", CurrentPanel());
-            Assert.Null(GameObject.Find("Boot/Menu/MainPanel"));
+            Assert.Null(GameObject.Find("Boot/Menu/MainMenu/MainPanel"));
         }
 
         [Fact]

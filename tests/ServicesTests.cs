@@ -166,10 +166,10 @@ namespace Game.Tests
         [Fact]
         public void TheAwardedVideoButtonGivesItsPackOnlyWhenTheVideoCompletes()
         {
-            const string button = "Boot/Menu/MainPanel/Tabs/HomeTab/RewardedVideoAward";
+            const string button = "Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/RewardedVideoAward";
             // The offer is judged as the tab opens.
-            Program.Run("click Boot/Menu/MainPanel/Tabs/SettingsTabButton");
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTabButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/SettingsTabButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTabButton");
             Advertisement.Result = ShowResult.Failed;
             Assert.Equal(string.Empty, Program.Run("click " + button));
             Program.Frames(3);
@@ -207,7 +207,7 @@ namespace Game.Tests
 
             // The gender is logged from the menu of a later session.
             StartLaterSession();
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/OpenCharacter");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenCharacter");
             Program.Frames(12);
             Assert.Equal(string.Empty, Program.Run("click Boot/Menu/Character/Gender/girlBtn"));
             Assert.Contains(UnityEngine.Analytics.Analytics.customEvents, e => e.Key == SpecificEvents.CHARACTER_GENDER && (string)e.Value["Gender"] == "Girl");
@@ -217,7 +217,7 @@ namespace Game.Tests
         [Fact]
         public void LosingAndRegainingTheConnectionIsNoticedAndShown()
         {
-            const string board = "show Boot/Menu/MainPanel/Tabs/HomeTab/MatchBoard";
+            const string board = "show Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/MatchBoard";
             var changes = new System.Collections.Generic.List<bool>();
             NetworkManager.OnConnectionStatusChanged.Add(changes.Add);
             Assert.True(Manager<NetworkManager>.Instance.HasNetworkConnection);

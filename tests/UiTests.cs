@@ -11,7 +11,7 @@ namespace Game.Tests
         {
             Play.StartChangelogSeen();
             Program.Frames(10);
-            Program.Run("click Boot/Menu/MainPanel/Tabs/HomeTab/HelpButton");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/HelpButton");
             Program.Frames(12);
             Assert.NotNull(GameObject.Find("Boot/Menu/HelpPanel"));
         }
