@@ -55,12 +55,7 @@ namespace Game.Tests
         public void AfterTheLeagueAndAnEndlessRoundTheMainMenuComesBackAndTakesTaps()
         {
             const string league = "Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton";
-            Play.StartChangelogSeen();
-            Program.Frames(20);
-            Program.Run("click " + league);
-            Program.Frames(30);
-            Program.Run("click Boot/Menu/Online/League/BackButton");
-            Program.Frames(20);
+            Play.StartInTheMainMenu();
             Play.OpenEndless();
             Program.Frames(2);
             Program.Run("tap left");
