@@ -289,5 +289,33 @@ namespace Game.Tests
             Assert.True(CampaignMode.Stages.IsCompleted(15));
             Assert.False(Manager<AlertManager>.Instance.HasAlertOfType(typeof(RateUsAlert)));
         }
+
+        /// <summary>Starts a request of the remote config list to the given address and keeps its answer.</summary>
+        static System.Collections.Generic.List<object> RequestConfig(string url, string postParams)
+        {
+            var answer = new System.Collections.Generic.List<object>();
+            var runner = Manager<Zalvevex.Http.RequestRunner>.Instance;
+            runner.StartCoroutine(runner.SendAndReceiveStringParams<Zalvevex.Http.ConfigRecord[]>(url, postParams, (error, records) =>
+            {
+                answer.Add(error);
+                answer.Add(records);
+            }));
+            return answer;
+        }
+
+        static void UntilAnswered(System.Collections.Generic.List<object> answer)
+        {
+            for (int i = 0; i < 200 && answer.Count == 0; i++) { Program.Frames(1); System.Threading.Thread.Sleep(5); }
+        }
+
+        [Fact]
+        public void ARequestWithoutParametersIsSentAsAGetAndAnswered()
+        {
+            var answer = RequestConfig(Zalvevex.Http.RequestRunner.BaseURL + "/config/getAll", null);
+            UntilAnswered(answer);
+            Assert.Equal(2, answer.Count);
+            Assert.Null(answer[0]);
+            Assert.Contains((Zalvevex.Http.ConfigRecord[])answer[1], r => r.Key == RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY && r.Value);
+        }
     }
 }

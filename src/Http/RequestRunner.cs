@@ -53,7 +53,8 @@ namespace Zalvevex.Http
 
 		public IEnumerator SendAndReceive<T>(string url, object postParams, RequestFinishedHandler<T> onFinish, Dictionary<string, string> headers = null)
 		{
-			yield return SendAndReceiveStringParams(url, JsonUtility.ToJson(postParams), onFinish, headers);
+			// JsonUtility writes a dictionary as an empty object, so a dictionary body is written by MiniJSON.
+			yield return SendAndReceiveStringParams(url, postParams is IDictionary ? MiniJSON.Json.Serialize(postParams) : JsonUtility.ToJson(postParams), onFinish, headers);
 		}
 
 		public IEnumerator SendAndReceiveStringParams<T>(string url, string postParams, RequestFinishedHandler<T> onFinish, Dictionary<string, string> headers = null)
@@ -63,8 +64,11 @@ namespace Zalvevex.Http
 
 			requestState.PostParams = postParams;
 
-			// Start POST operation.
-			requestState.Request.BeginGetRequestStream(GetRequestStreamCallback, requestState);
+			// Start POST operation; a GET has no request stream and waits for the response at once.
+			if (postParams == null)
+				requestState.Request.BeginGetResponse(GetResponseCallback, requestState);
+			else
+				requestState.Request.BeginGetRequestStream(GetRequestStreamCallback, requestState);
 
 			DateTime requestTime = DateTime.Now;
 
