@@ -317,5 +317,45 @@ namespace Game.Tests
             Assert.Null(answer[0]);
             Assert.Contains((Zalvevex.Http.ConfigRecord[])answer[1], r => r.Key == RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY && r.Value);
         }
+
+        [Fact]
+        public void ARequestAbortedAtItsTimeoutLeavesTheAnswerOfTheNextRequestAlone()
+        {
+            // A slow server: it sends its answer's headers at once and the body only after the timeout.
+            var slow = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            slow.Start();
+            var release = new System.Threading.ManualResetEventSlim();
+            var served = new System.Threading.Thread(() =>
+            {
+                using (var client = slow.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    var request = new System.Text.StringBuilder();
+                    var buffer = new byte[1024];
+                    while (!request.ToString().Contains("\r\n\r\n")) request.Append(System.Text.Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length)));
+                    const string body = "[{\"Key\":\"Stale\",\"Value\":true}]";
+                    stream.Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + body.Length + "\r\n\r\n"));
+                    release.Wait();
+                    stream.Write(System.Text.Encoding.ASCII.GetBytes(body));
+                }
+            }) { IsBackground = true };
+            served.Start();
+            var aborted = RequestConfig("http://127.0.0.1:" + ((System.Net.IPEndPoint)slow.LocalEndpoint).Port + "/config/getAll", string.Empty);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (aborted.Count == 0 && clock.Elapsed.TotalSeconds < 20) { Program.Frames(1); System.Threading.Thread.Sleep(10); }
+            Assert.Equal("Request timed out.", aborted[0]);
+
+            // The next request, then the rest of the slow answer.
+            var answer = RequestConfig(Zalvevex.Http.RequestRunner.BaseURL + "/config/getAll", string.Empty);
+            release.Set();
+            served.Join();
+            slow.Stop();
+            System.Threading.Thread.Sleep(200);
+            UntilAnswered(answer);
+            Assert.Null(answer[0]);
+            var records = (Zalvevex.Http.ConfigRecord[])answer[1];
+            Assert.DoesNotContain(records, r => r.Key == "Stale");
+            Assert.Contains(records, r => r.Key == RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY);
+        }
     }
 }

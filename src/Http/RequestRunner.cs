@@ -80,6 +80,8 @@ namespace Zalvevex.Http
 			{
 				requestState.Request.Abort();
 				ProcessTimeout(url, onFinish);
+				// The aborted request's late callbacks still write to its state, so it is not pooled again.
+				yield break;
 			}
 			else
 			{
