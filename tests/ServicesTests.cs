@@ -75,6 +75,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterAnOutageLongerThanTheCachingTimeoutTheFirstBucketsProviderShowsTheRewardedVideoAgain()
+        {
+            Program.Run("network off");
+            Program.Frames(30 * 100);
+            Program.Run("network on");
+            Program.Frames(60);
+            Manager<AdController>.Instance.ShowRewardedVideo();
+            Program.Frames(3);
+            Assert.Equal(new[] { "rewardedVideo" }, Advertisement.Shown);
+        }
+
+        [Fact]
         public void BlockingAdsKeepsTheInterstitialAwayUntilTheBlockEnds()
         {
             Program.Run("console AdBlock 600");

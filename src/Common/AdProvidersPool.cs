@@ -78,8 +78,8 @@ namespace Zalvevex.Common
         }
 
         /// <summary>
-        /// Expired providers are dropped before refilling, so their slots are filled in the same
-        /// pass. If the bucket runs empty, the pool stays short.
+        /// Expired providers go back to their bucket before refilling, so their slots are filled in
+        /// the same pass. If the bucket runs empty, the pool stays short.
         /// </summary>
         public void UpdatePool(AdProvider.AdType type)
         {
@@ -302,13 +302,14 @@ namespace Zalvevex.Common
             // A provider that is already ready is never expired, however old its caching time.
             float timeoutTime = Time.time - GetCachingTimeout(type);
 
-            // Iterates backwards because RemoveFromPool shrinks the list during the loop.
+            // Iterates backwards because MoveBackToBucket changes the list during the loop. A slow
+            // provider goes back to its bucket, so a later refill can draw it again.
             for (int i = pool.Count - 1; i >= 0; i--)
             {
                 AdProvider provider = pool[i];
                 if (provider.GetCachingTime(type) < timeoutTime && !provider.IsReady(type))
                 {
-                    RemoveFromPool(type, provider);
+                    MoveBackToBucket(type, provider);
                 }
             }
         }
