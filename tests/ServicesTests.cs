@@ -87,6 +87,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARewardedVideoThatEndsAfterItsTimeoutCallsBackOnceWithFailure()
+        {
+            var results = new System.Collections.Generic.List<bool>();
+            // A video longer than the timeout: it finishes on the frame after the timeout runs out.
+            Manager<AdController>.Instance.rewardedVideoTimeout = 0;
+            Manager<AdController>.Instance.ShowRewardedVideo(results.Add);
+            Program.Frames(3);
+            Assert.Equal(new[] { "rewardedVideo" }, Advertisement.Shown);
+            Assert.Equal(new[] { false }, results);
+        }
+
+        [Fact]
         public void BlockingAdsKeepsTheInterstitialAwayUntilTheBlockEnds()
         {
             Program.Run("console AdBlock 600");

@@ -309,6 +309,8 @@ namespace Zalvevex.Common
 			if(_rewardedVideoCallback != null) {
 				AnalyticsManager.Instance.LogEvent(CommonEvents.REWARDED_VIDEOS_TIMEOUT, "provider", providerId);
 				_rewardedVideoCallback(false);
+				// Cleared so a video that reports done after the timeout cannot call it again.
+				_rewardedVideoCallback = null;
 			}
 		}
 
