@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Host;
 using UnityEngine;
 using Xunit;
 using Zalvevex;
@@ -46,6 +47,25 @@ namespace Game.Tests
             EngineLoop.RunSeconds(2f);
             Assert.Equal(2, ExperienceManager.Level);
             Assert.Equal(15, CurrencyManager.Gems);
+            Assert.True(done);
+            Assert.True(AlertManager.Instance.IsEmpty);
+        }
+
+        [Fact]
+        public void AQueuedAlertWhoseClassIsGoneIsSkippedAndTheRestShow()
+        {
+            Play.Start();
+            AlertManager.Instance.EnqueueAlert(new GemsAward(5, "test"));
+            Program.Run("console Save");
+            // Alerts saved by a version whose class this one no longer has, at the head and at the tail.
+            var saved = PersistentStorage.GetStringList("elmevex.alert");
+            PersistentStorage.SetStringList("elmevex.alert", new List<string> { "Zalvevex.RemovedAlert\n{}", saved[0], "Zalvevex.RemovedAlert\n{}" });
+            Program.Run("console Load false");
+
+            bool done = false;
+            AlertManager.Instance.ShowAll(() => done = true);
+            EngineLoop.RunSeconds(2f);
+            Assert.Equal(5, CurrencyManager.Gems);
             Assert.True(done);
             Assert.True(AlertManager.Instance.IsEmpty);
         }

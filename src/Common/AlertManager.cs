@@ -68,8 +68,12 @@ namespace Zalvevex.Common
                 // Removed before Show, so a ShowNext called from the completion callback gets the
                 // following alert.
                 AlertQueue.RemoveAt(0);
+                // A null alert (one whose class could not be read back) completes at once.
                 if (alert == null)
-                    ShowNext();
+                {
+                    if (completed != null)
+                        completed();
+                }
                 else alert.Show(completed);
                 return alert;
             }
