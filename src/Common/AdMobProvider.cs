@@ -123,13 +123,13 @@ namespace Zalvevex.Common
         }
 
         /// <summary>
-        /// A shown InterstitialAd is destroyed and a new one is created and loaded, so the next
-        /// IsLoaded check refers to a fresh ad.
+        /// A shown InterstitialAd is destroyed and a new one is created with its handlers (by
+        /// Initialize) and loaded, so the next IsLoaded check refers to a fresh ad.
         /// </summary>
         public void HandleInterstitialClosed(object sender, EventArgs args)
         {
             _interstitial.Destroy();
-            _interstitial = new InterstitialAd(_adUnitId);
+            Initialize();
             _interstitial.LoadAd(createAdRequest());
 
         }
