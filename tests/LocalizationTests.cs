@@ -17,6 +17,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTagsCanBeReadBeforeTheManagerStarts()
+        {
+            // A scene without the boot scene's labels: the first caller makes the manager.
+            EngineLoop.Reset(Play.NewDataFolder());
+            Assert.Contains("loading_tip", LocalizationManager.Instance.Tags);
+        }
+
+        [Fact]
         public void MissingCodeAndUnsupportedLanguageFallBack()
         {
             Play.Start();

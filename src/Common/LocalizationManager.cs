@@ -292,8 +292,9 @@ namespace Zalvevex.Common {
 		/// <value>The tags.</value>
 		public List<string> Tags {
 			get {
-				// The dictionary is built only in Start or on a first lookup; before that it is
-				// null.
+				// Read before Start or any lookup, the dictionary is built here.
+				if (_localizations == null)
+					RecalculateLocalizationDictionary ();
 				return _localizations.Keys.ToList ();
 			}
 		}
