@@ -179,7 +179,7 @@ namespace Zalvevex.Common {
 				case Language.DE:
 					return "DEUTSCH";
 				case Language.ES:
-					return "ESPAŃOL";
+					return "ESPAÑOL";
 				case Language.FR:
 					return "FRANÇAIS";
 				case Language.JA:
