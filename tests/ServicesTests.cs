@@ -99,6 +99,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACountryLookupSlowerThanTheCallersTimeoutAnswersTheCallerOnceWithNothing()
+        {
+            // A scene whose first caller makes the manager and waits less than a frame for its lookup.
+            EngineLoop.Reset(Play.NewDataFolder());
+            var codes = new System.Collections.Generic.List<string>();
+            Geolocation.Instance.WaitAndGetCountryCode(codes.Add, 0.01f);
+            for (int i = 0; i < 200 && !Geolocation.Instance.IsReady; i++) { Program.Frames(1); System.Threading.Thread.Sleep(5); }
+            Program.Frames(2);
+            Assert.NotNull(Geolocation.Instance.CountryCode);
+            Assert.Equal(new string[] { null }, codes);
+        }
+
+        [Fact]
         public void BlockingAdsKeepsTheInterstitialAwayUntilTheBlockEnds()
         {
             Program.Run("console AdBlock 600");

@@ -71,7 +71,7 @@ namespace Zalvevex.Common
 
         /// <summary>
         /// A null callback is ignored. If the lookup is done the callback runs at once. Otherwise
-        /// it waits for the lookup, and with a positive timeout it also gets null when the time
+        /// it waits for the lookup, and with a positive timeout it gets null instead when the time
         /// runs out first.
         /// </summary>
         public void WaitAndGetCountryCode(System.Action<string> callback, float timeout = 0)
@@ -82,11 +82,15 @@ namespace Zalvevex.Common
                     callback(_countryCode);
                 else if(timeout > 0)
                 {
-                    var timeoutCoroutine = StartCoroutine(TimeoutCoroutine(callback, timeout));
-                    _whenReady += (countryCode) => {
+                    // A timeout that runs out first takes the wait off the lookup, so the callback
+                    // runs once.
+                    Action<string> whenReady = null;
+                    var timeoutCoroutine = StartCoroutine(TimeoutCoroutine(countryCode => { _whenReady -= whenReady; callback(countryCode); }, timeout));
+                    whenReady = (countryCode) => {
                         StopCoroutine(timeoutCoroutine);
                         callback(countryCode);
                     };
+                    _whenReady += whenReady;
                 }
                 else
                     _whenReady += callback;
