@@ -31,8 +31,8 @@ namespace Zalvevex.Common
 
 		public static bool IsCloudEmpty {
 			get {
-				// True when the sync-date key exists.
-				return storageProvider.HasKey(LAST_SYNC);
+				// True when the sync-date key is missing, that is before any sync.
+				return !storageProvider.HasKey(LAST_SYNC);
 			}
 		}
 
