@@ -93,6 +93,8 @@ namespace Zalvevex
 		/// </summary>
 		private bool IsCurrentVersionSupported(string currentVersion, string lastSupportedVersion)
 		{
+			// Without a last supported version (the key is not set remotely) every version is supported.
+			if (string.IsNullOrEmpty(lastSupportedVersion)) { return true; }
 			var currentVersionFragments = currentVersion.Split('.');
 			var lastSupportedVersionFragments = lastSupportedVersion.Split('.');
 			for (int i = 0; i < currentVersionFragments.Length; i++)
