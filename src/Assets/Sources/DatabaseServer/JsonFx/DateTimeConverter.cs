@@ -26,10 +26,10 @@ namespace Assets.Sources.DatabaseServer.JsonFx
 
 		public override object ReadJson(Type type, System.Collections.Generic.Dictionary<string, object> value)
 		{
-			// Strips every non-digit, so a minus sign is lost and negative offsets read as
-			// positive.
-			var deserializeRegEx = new System.Text.RegularExpressions.Regex("[^\\d]");
-			var numericPart = deserializeRegEx.Replace(value["value"].ToString(), String.Empty);
+			// Takes the signed milliseconds, as in "/Date(-1000)/", and leaves out a time zone
+			// offset after them, as in "/Date(1000+0100)/": the milliseconds are UTC already.
+			var deserializeRegEx = new System.Text.RegularExpressions.Regex("-?\\d+");
+			var numericPart = deserializeRegEx.Match(value["value"].ToString()).Value;
 			var posix = new System.DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Utc);
 			DateTime result;
 			try
