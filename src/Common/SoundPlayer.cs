@@ -126,7 +126,7 @@ namespace Zalvevex.Common
             // Keeps at least one full delay after the last scheduled clip, so restarting soon
             // after StopRepeating does not bunch clips together.
             if (_nextClipTime - _lastClipTime < _repeatDelay) {
-                _nextClipTime += _repeatDelay;
+                _nextClipTime = _lastClipTime + _repeatDelay;
             }
         }
 
