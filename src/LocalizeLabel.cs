@@ -89,8 +89,7 @@ public class LocalizeLabel : BaseInitializable
 
         if (string.IsNullOrEmpty(_localizeCode))
         {
-            _localizeCode = _tmText.text;
-            _localizeCode.Trim();
+            _localizeCode = _tmText.text.Trim();
         }
 
         string locText = LocalizationManager.GetLocalizedText(_localizeCode);
