@@ -111,6 +111,7 @@ namespace Zalvevex
                 return;
             }
             IsLoading = true;
+            IsTimeout = false;
             OnLocationBeganToLoad(location);
 
             // The previous sub-scene is unloaded before the new one is requested.
