@@ -75,6 +75,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterAnOutageLongerThanTheCachingTimeoutTheFirstBucketsProviderShowsTheRewardedVideoAgain()
+        {
+            Program.Run("network off");
+            Program.Frames(30 * 100);
+            Program.Run("network on");
+            Program.Frames(60);
+            Manager<AdController>.Instance.ShowRewardedVideo();
+            Program.Frames(3);
+            Assert.Equal(new[] { "rewardedVideo" }, Advertisement.Shown);
+        }
+
+        [Fact]
+        public void ARewardedVideoThatEndsAfterItsTimeoutCallsBackOnceWithFailure()
+        {
+            var results = new System.Collections.Generic.List<bool>();
+            // A video longer than the timeout: it finishes on the frame after the timeout runs out.
+            Manager<AdController>.Instance.rewardedVideoTimeout = 0;
+            Manager<AdController>.Instance.ShowRewardedVideo(results.Add);
+            Program.Frames(3);
+            Assert.Equal(new[] { "rewardedVideo" }, Advertisement.Shown);
+            Assert.Equal(new[] { false }, results);
+        }
+
+        [Fact]
+        public void ACountryLookupSlowerThanTheCallersTimeoutAnswersTheCallerOnceWithNothing()
+        {
+            // A scene whose first caller makes the manager and waits less than a frame for its lookup.
+            EngineLoop.Reset(Play.NewDataFolder());
+            var codes = new System.Collections.Generic.List<string>();
+            Geolocation.Instance.WaitAndGetCountryCode(codes.Add, 0.01f);
+            for (int i = 0; i < 200 && !Geolocation.Instance.IsReady; i++) { Program.Frames(1); System.Threading.Thread.Sleep(5); }
+            Program.Frames(2);
+            Assert.NotNull(Geolocation.Instance.CountryCode);
+            Assert.Equal(new string[] { null }, codes);
+        }
+
+        [Fact]
         public void BlockingAdsKeepsTheInterstitialAwayUntilTheBlockEnds()
         {
             Program.Run("console AdBlock 600");
