@@ -14,6 +14,7 @@ namespace Zalvevex
     private RenderBlurTexture _blurScript;
     private bool _initialized;
     private Tween _tweenIn;
+    private Tween _tweenOut;
     private Camera _mainCamera;
     private RawImage _image;
     private CanvasGroup _canvas;
@@ -76,6 +77,8 @@ namespace Zalvevex
         _image.enabled = false;
       }
 
+      // A fade-out still running from a close would close the panel again.
+      _tweenOut.Kill();
       _tweenIn.Restart(true);
 
       InvokeOpened();
@@ -98,7 +101,7 @@ namespace Zalvevex
       // An inactive object cannot run the fade-out tween, so the alpha is set at once instead.
       if (gameObject.activeInHierarchy)
       {
-        _canvas.DOFade(0f, 0.3f).SetUpdate(true).OnComplete(() => { base.OnClose(); });
+        _tweenOut = _canvas.DOFade(0f, 0.3f).SetUpdate(true).OnComplete(() => { base.OnClose(); });
       }
       else
       {

@@ -256,5 +256,48 @@ namespace Game.Tests
             Program.Frames(1);
             Assert.Null(GameObject.Find("Boot/Menu/WaitPanel/TipButton"));
         }
+
+        [Fact]
+        public void TheStoreOpenedAgainWhileItFadesOutStaysOpen()
+        {
+            StartAtMainMenu();
+            Program.Run("click Boot/Economy/OpenStore");
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/Store/Close");
+            Program.Frames(3);
+            Program.Run("click Boot/Economy/OpenStore");
+            Program.Frames(20);
+            Assert.NotNull(GameObject.Find("Boot/Menu/Store/Close"));
+            Assert.Equal(1f, GameObject.Find("Boot/Menu/Store").GetComponent<CanvasGroup>().alpha);
+        }
+
+        [Fact]
+        public void TheStageSummarysContinueIsSeenAgainWhenALaterStageEndsWithAlerts()
+        {
+            const string summary = "Boot/Gameplay/Canvas/StageSummaryScreen/";
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(2);
+            CampaignMode.StartStage(CampaignMode.GetScript(CampaignMode.Stages.MaxUnlocked));
+            Play.PastTalkingHead();
+            Program.Run("tap left");
+            for (int stage = 1; stage <= 2; stage++)
+            {
+                if (stage > 1)
+                {
+                    Program.Run("click " + summary + "nextStageButton");
+                    Play.PastTalkingHead();
+                    Program.Run("tap left");
+                    // An alert is pending as the second stage ends, as the first one's new trick was.
+                    Program.Run("console AddAwardsPack");
+                }
+                while (RoundManager.IsRunning) Play.TapOnTime();
+                for (int i = 0; i < 150 && GameObject.Find(summary + "continue") == null; i++) Program.Frames(1);
+                Assert.Equal(1f, GameObject.Find(summary + "continue").GetComponent<CanvasGroup>().alpha);
+                Program.Run("click " + summary + "continue");
+                for (int i = 0; i < 600 && GameObject.Find(summary + "footer") == null; i++) Program.Frames(1);
+            }
+        }
     }
 }

@@ -73,6 +73,10 @@ namespace Zalvevex.GUI {
       _player = GetComponent<SoundPlayer>();
     }
 
+    private void OnDestroy() {
+      CampaignMode.StageCompleted -= HandleStageCompleted;
+    }
+
     private void Start() {
       // Tweens are found by id. Each move-in tween is jumped to time 1, so the badge starts out
       // already moved in.
@@ -136,6 +140,8 @@ namespace Zalvevex.GUI {
           _footer.SetActive(true);
         }
       } else {
+        // An earlier Continue faded the group out.
+        _continueGroup.alpha = 1f;
         _continue.SetActive(true);
       }
     }
