@@ -64,6 +64,11 @@ namespace Zalvevex
             StartCoroutine(DirtyRoutine());
         }
 
+        void OnDestroy()
+        {
+            AppearanceManager.ItemEquipped -= OnItemEquipped;
+        }
+
         /// <summary>
         /// Bakes at most once per frame however many items are equipped in it, and stops for good
         /// once the component is disabled.

@@ -15,6 +15,11 @@ namespace Zalvevex
             GameModeManager.ModeChanged += HandleModeChange;
         }
 
+        void OnDestroy()
+        {
+            GameModeManager.ModeChanged -= HandleModeChange;
+        }
+
         void HandleModeChange(GameMode prev, GameMode next)
         {
             // Deactivate is checked first so a change from and to the same mode leaves it active.

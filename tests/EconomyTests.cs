@@ -336,5 +336,32 @@ namespace Game.Tests
             Program.Frames(3);
             Assert.True(sound.isPlaying);
         }
+
+        [Fact]
+        public void TheQuestMarkTheQuestPriceAndTheExperienceBarDestroyedWithTheirSceneFollowNoMoreQuestsOrPoints()
+        {
+            Click("Boot/Economy/OpenQuests");
+            Click(Panels + "Quests/QuestList/elementPrefab(Clone)/removeButton");
+            ClickModalButton(0);
+            var price = GameObject.Find(Panels + "Quests/BuyQuest/canvasGroup").GetComponent<CanvasGroup>();
+            Click(Panels + "Quests/Back");
+            var mark = GameObject.Find("Boot/Economy/OpenQuests/achtungImage").GetComponent<UnityEngine.UI.Image>();
+            var level = GameObject.Find("Boot/Economy/ExperienceBar/levelLabel").GetComponent<TextMeshProUGUI>();
+            Assert.False(mark.enabled);
+            Assert.Equal(1f, price.alpha);
+            // Destroyed as a scene's unload destroys its objects.
+            foreach (var part in new Component[] { mark, price, level })
+                UnityEngine.Object.Destroy(part.transform.parent.gameObject);
+            Program.Frames(1);
+
+            // A new quest fills the free slot, and a level is gained.
+            PassTime(TimeSpan.FromDays(1));
+            ShrekinhoQuestManager.Instance.UpdateQuests();
+            Program.Run("console LevelUpTo 2");
+            Program.Frames(30);
+            Assert.False(mark.enabled);
+            Assert.Equal(1f, price.alpha);
+            Assert.Equal("1", level.text);
+        }
     }
 }

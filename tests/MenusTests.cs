@@ -181,5 +181,35 @@ namespace Game.Tests
             Assert.Equal(achievements + 1, GameCenterStandIn.AchievementsWindowShown);
             Assert.Equal(leaderboards + 1, GameCenterStandIn.LeaderboardWindowShown);
         }
+
+        [Fact]
+        public void TheTopMenuTheWaitPanelAndTheMainMenuDestroyedWithTheirSceneFollowNoMorePanelsOrModes()
+        {
+            Play.StartInTheMainMenu();
+            var top = BootScene.Root.GetComponentInChildren<Zalvevex.GUI.TopMenu>();
+            var wait = BootScene.Root.GetComponentInChildren<Zalvevex.GUI.WaitPanel>(true);
+            wait.Show();
+            Program.Frames(12);
+            wait.Hide();
+            Program.Frames(12);
+            var mainMenu = GameObject.Find("Boot/Menu/MainMenu");
+            // Destroyed as a scene's unload destroys its objects; the wait panel was shown once, so it is destroyed awake.
+            Object.Destroy(top.gameObject);
+            Object.Destroy(wait.gameObject);
+            Program.Frames(1);
+            Transform topParent = top.transform.parent, waitParent = wait.transform.parent;
+            Object.Destroy(mainMenu);
+            Program.Frames(1);
+            bool entered = false;
+            Zalvevex.GameModeManager.ModeChanged += (prev, next) => entered = true;
+
+            // The campaign's screens are under the gameplay canvas.
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(30);
+            Assert.True(entered);
+            Assert.Same(topParent, top.transform.parent);
+            Assert.Same(waitParent, wait.transform.parent);
+            Assert.True(mainMenu.activeSelf);
+        }
     }
 }

@@ -33,6 +33,11 @@ namespace Zalvevex.GUI
             RefreshRequest += Refresh;
         }
 
+        private void OnDestroy()
+        {
+            RefreshRequest -= Refresh;
+        }
+
         public override void SetData(BallAsset data, Transform parentTransform)
         {
             base.SetData(data, parentTransform);

@@ -23,8 +23,7 @@ namespace Zalvevex.GUI
                 return;
             }
 
-            // Init runs once per component. Handlers added here are never removed, so the manager
-            // keeps a reference after this object is disabled.
+            // Init runs once per component; the manager's handlers are removed when it is destroyed.
             Manager<DailyRewardsManager>.Instance.onDailyRewardReady += DailyRewardReady_delegate;
             Manager<DailyRewardsManager>.Instance.onDailyRewardTaken += DailyRewardTaken_delegate;
 
@@ -87,6 +86,15 @@ namespace Zalvevex.GUI
         void OnEnable()
         {
             Init();
+        }
+
+        void OnDestroy()
+        {
+            if (Manager<DailyRewardsManager>.HasInstance)
+            {
+                Manager<DailyRewardsManager>.Instance.onDailyRewardReady -= DailyRewardReady_delegate;
+                Manager<DailyRewardsManager>.Instance.onDailyRewardTaken -= DailyRewardTaken_delegate;
+            }
         }
     }
 }

@@ -39,6 +39,13 @@ namespace Zalvevex.GUI
 
 		}
 
+		private void OnDestroy()
+		{
+			PersistentStorage.Loaded.Remove(Refresh);
+			ExperienceManager.PointsGained -= ExpGain;
+			ExperienceManager.LeveledUp -= HandleLevelUp;
+		}
+
 		private void HandleLevelUp(LevelUpData obj)
 		{
 			levelLabel.text = ExperienceManager.Level.ToString();

@@ -19,6 +19,8 @@ namespace Zalvevex.GUI
 
 		protected Camera _mainCamera;
 
+		private bool _exitQueued;
+
 		private void Awake()
 		{
 			_canvasGroup = GetComponent<CanvasGroup>();
@@ -37,7 +39,9 @@ namespace Zalvevex.GUI
 				obj.SetActive(true);
 			}
 
-			if (GameModeManager.CurrentMode == null || GameModeManager.CurrentMode != mode.ToInstance()) return;
+			// One exit step per stay in the mode, however often the object is enabled in it.
+			if (_exitQueued || GameModeManager.CurrentMode == null || GameModeManager.CurrentMode != mode.ToInstance()) return;
+			_exitQueued = true;
 
 			var disableImmediateAligned = this.disableImmediate;
 
@@ -47,6 +51,14 @@ namespace Zalvevex.GUI
 				new EventChainQueue.ChainedEvent(
 					(System.Action completed) =>
 					{
+						_exitQueued = false;
+						// A destroyed object has nothing to fade, and its fade would never complete.
+						if (this == null)
+						{
+							completed();
+							return;
+						}
+
 						foreach (var obj in disableImmediateAligned)
 						{
 							obj.SetActive(false);

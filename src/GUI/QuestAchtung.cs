@@ -16,8 +16,8 @@ namespace Zalvevex.GUI
         private bool _initialized;
 
         /// <summary>
-        /// Subscribes only once, however many times the object is enabled; nothing here ever
-        /// unsubscribes.
+        /// Subscribes only once, however many times the object is enabled; unsubscribes when
+        /// destroyed.
         /// </summary>
         protected void Init()
         {
@@ -39,6 +39,12 @@ namespace Zalvevex.GUI
             // Quests are refreshed on every enable, which can raise QuestAdded and show the
             // marker.
             ShrekinhoQuestManager.Instance.UpdateQuests();
+        }
+
+        void OnDestroy()
+        {
+            QuestManager.QuestAdded -= HandleQuestAdded;
+            _questsPanel.Closed -= PanelClosed;
         }
 
         void PanelClosed()

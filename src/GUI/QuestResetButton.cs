@@ -20,7 +20,18 @@ namespace Zalvevex.GUI
             // Any quest added or removed updates the price label and hides the button once the
             // maximum is reached.
             QuestManager.QuestRemoved += HandleQuestRemoved;
-            QuestManager.QuestAdded += (QuestImplementation quest) => Refresh();
+            QuestManager.QuestAdded += HandleQuestAdded;
+        }
+
+        void OnDestroy()
+        {
+            QuestManager.QuestRemoved -= HandleQuestRemoved;
+            QuestManager.QuestAdded -= HandleQuestAdded;
+        }
+
+        private void HandleQuestAdded(QuestImplementation obj)
+        {
+            Refresh();
         }
 
         private void HandleQuestRemoved(QuestImplementation obj)

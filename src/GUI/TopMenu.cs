@@ -76,6 +76,12 @@ namespace Zalvevex.GUI
 
         }
 
+        void OnDestroy()
+        {
+            PanelManager.CurrentManagerChanged -= HandlePanelManagerChange;
+            PanelManager.PanelOpened -= HandlePanelOpen;
+        }
+
         void HandlePanelManagerChange()
         {
             // During GameStartMode it stays under its current parent.

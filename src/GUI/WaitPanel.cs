@@ -29,6 +29,11 @@ namespace Zalvevex.GUI
             PanelManager.CurrentManagerChanged += HandlePanelManagerChange;
         }
 
+        void OnDestroy()
+        {
+            PanelManager.CurrentManagerChanged -= HandlePanelManagerChange;
+        }
+
         public void Show(bool withTips = false)
         {
             if (_tips != null)
