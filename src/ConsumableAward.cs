@@ -37,8 +37,8 @@ namespace Zalvevex
 
         public override void Show(Action callback = null)
         {
-            // Paying players get one or two extra copies here, before the base copy below, so they
-            // receive 2 or 3 items in total.
+            // Paying players get one or two extra amounts here, before the base amount below, so
+            // they receive 2 or 3 times the amount in total.
             if (Common.Manager<Common.RemoveAdsManager>.Instance.MicropaymentPurchased)
             {
                 if (Common.Manager<RemoteConfigManager>.Instance.ApplyRewardMultiplier)
@@ -47,7 +47,8 @@ namespace Zalvevex
                     Double();
             }   
 
-            ConsumableManager.AddItem(_itemId);
+            for (int i = 0; i < _amount; i++)
+                ConsumableManager.AddItem(_itemId);
 
             SplashAnimation<Award>.CreateAndStart<OneAwardAnimation>(ShrekinhioAlertManager.Instance.oneAwardAnimationPrefab, this, callback);
         }
@@ -55,14 +56,15 @@ namespace Zalvevex
         public override void Double()
         {
             _isDoubled = true;
-            ConsumableManager.AddItem(_itemId);
+            for (int i = 0; i < _amount; i++)
+                ConsumableManager.AddItem(_itemId);
         }
 
         public override void Tripple()
         {
             _isTrippled = true;
-            ConsumableManager.AddItem(_itemId);
-            ConsumableManager.AddItem(_itemId);
+            for (int i = 0; i < 2 * _amount; i++)
+                ConsumableManager.AddItem(_itemId);
         }
 
         public override string ToString() 

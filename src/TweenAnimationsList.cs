@@ -52,8 +52,10 @@ namespace Zalvevex
 		
 		public override void StopAnimation(bool runCallback = true)
 		{
-			// The current step is stopped without its callback, so it cannot advance the list
-			// while the list stops.
+			// The current step is stopped without its callback, and a tap no longer advances it, so
+			// nothing advances the list while the list stops.
+			if (clickable != null)
+				clickable.clicked = null;
 			StopActualAnimation(false);
 			base.StopAnimation(runCallback);
 		}

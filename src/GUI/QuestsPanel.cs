@@ -64,8 +64,9 @@ namespace Zalvevex.GUI
             ShrekinhoQuestManager questManager = ShrekinhoQuestManager.Instance;
             questManager.UpdateQuests();
 
-            // This assumes _questList was found; if it is null, this line throws.
-            _questList.LoadView(questManager.ActiveQuests);
+            // Without a quest list found (inactive or missing) there is no view to load.
+            if (_questList != null)
+                _questList.LoadView(questManager.ActiveQuests);
 
             if (_counter != null)
             {
