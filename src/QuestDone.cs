@@ -89,8 +89,11 @@ namespace Zalvevex
         {
             if(_award != null)
             {
-                // The stored copy is removed before showing so the award is granted once.
+                // The stored copy is removed before showing so the award is granted once, and no
+                // later save or load brings it back.
                 PersistentStorage.DeleteKey(_guid);
+                PersistentStorage.Loaded.Remove(Load);
+                PersistentStorage.Saving.Remove(Save);
                 _award.Show(completed);
             }
             else if(completed != null)

@@ -46,6 +46,8 @@ namespace Zalvevex {
 					// The timestamp is saved only on success, so a failed or skipped video leaves
 					// the offer available.
 					PersistentStorage.SetDate(saveKey, UnbiasedTime.Instance.Now());
+					_canvasGroup.interactable = false;
+					_canvasGroup.alpha = 0f;
 				}
 			}, false, _placementName, false);
 		}

@@ -16,6 +16,11 @@ namespace Zalvevex.GUI
             Refresh();
         }
 
+        void OnDestroy()
+        {
+            GameModeManager.ModeChanged -= HandleModeChanged;
+        }
+
         void HandleModeChanged(GameMode prev, GameMode next)
         {
             if (next is MainMenuMode)

@@ -22,11 +22,18 @@ namespace Zalvevex.GUI
         // Use this for initialization
         void Awake()
         {
-            // These handlers are added in Awake and not removed anywhere in this class.
+            // These handlers are added in Awake; the static ones are removed in OnDestroy.
             button.onClick.AddListener(Click);
             CampaignMode.StageFailed += HandleStageFailed;
             CampaignMode.StageCompleted += HandleStageCompleted;
             RoundManager.Started.Add(HandleRoundStart);
+        }
+
+        void OnDestroy()
+        {
+            CampaignMode.StageFailed -= HandleStageFailed;
+            CampaignMode.StageCompleted -= HandleStageCompleted;
+            RoundManager.Started.Remove(HandleRoundStart);
         }
 
         void Start()

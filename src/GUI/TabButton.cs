@@ -119,9 +119,10 @@ namespace Zalvevex.GUI
         private void SpriteFocus(bool isFocus)
         {
             // A null sprite leaves the current image in place instead of clearing it.
-            if (isFocus && _focusSprite != null)
+            if (isFocus)
             {
-                _buttonImage.sprite = _focusSprite;
+                if (_focusSprite != null)
+                    _buttonImage.sprite = _focusSprite;
             }
             else if (_unfocusSprite != null)
             {
