@@ -12,7 +12,7 @@ namespace Zalvevex {
 		private const float inputTolerance = 0.2f;
 		/// <summary>
 		/// Late window after the bounce time. It is also how long waitForTimeout waits after a
-		/// bounce before the bounce counts as missed.
+		/// bounce's time before the bounce counts as missed.
 		/// </summary>
 		private const float timeout = 0.05f;
 		private TrickParameters _parameters;
@@ -64,7 +64,11 @@ namespace Zalvevex {
 				}
 				break;
 			case Phase.waitForTimeout:
-				if (Time.time >= _timeoutTime) {
+				// A tap accepted in the late window moves on to the next bounce.
+				if (_inputDone) {
+					_inputDone = false;
+					_phase = Phase.watForBounce;
+				} else if (Time.time >= _timeoutTime) {
 						// With no accepted input before the timeout, two or more clicks or a
 						// single-side trick count as a late tap. Otherwise the miss counts as
 						// wrong input.
@@ -136,7 +140,7 @@ namespace Zalvevex {
 		}
 		protected void DoBounce() {
 			_bouncesDone++;
-			_timeoutTime = Time.time + timeout;
+			_timeoutTime = _bounceTime + timeout;
 			Manager<BallSounds>.Instance.OnBodyPart(_definition.Target);
 			if(_bouncesDone < _definition.BounceCount ) {
 			// Later bounce times are offsets from the animation start, not from the previous
@@ -169,10 +173,12 @@ namespace Zalvevex {
 			_clickCount++;
 			float currentTime = Time.time;
 			float timeScale = Time.timeScale;
-			float timeDifference = (currentTime - _bounceTime);
-			// The expected hand flips on mirrored bounces. Index clickCount-1 makes the first tap
-			// check bounce 0.
-			bool isWrongSide = !(isLeftClick == ((Parameters.side == TrickSide.Left) == !_definition.IsBounceMirrored(_clickCount - 1)));
+			// In the late window the tap is for the bounce just done, whose time is the timeout's
+			// less the window; _bounceTime is already the next bounce's.
+			bool isLate = _phase == Phase.waitForTimeout;
+			float timeDifference = (currentTime - (isLate ? _timeoutTime - timeout : _bounceTime));
+			// The expected hand flips on mirrored bounces, checked for the bounce the tap is for.
+			bool isWrongSide = !(isLeftClick == ((Parameters.side == TrickSide.Left) == !_definition.IsBounceMirrored(isLate ? _bouncesDone - 1 : _bouncesDone)));
 			if ((timeDifference < -inputTolerance / timeScale) ||
 				(timeDifference > (timeout / timeScale)) ||
 				isWrongSide
@@ -199,8 +205,10 @@ namespace Zalvevex {
 			if (_clickCount < 2) {
 				return;
 			}
-			float timeDifference = Time.time - _bounceTime;
+			float timeDifference = Time.time - (_phase == Phase.waitForTimeout ? _timeoutTime - timeout : _bounceTime);
 			bool doubleTapFail = (_dualTapDetector != 0);
+			// The pair is judged; the next bounce's pair counts from zero.
+			_clickCount = _dualTapDetector = 0;
 			if ((timeDifference < -inputTolerance / Time.timeScale) ||
 			    (timeDifference > (timeout / Time.timeScale)) || doubleTapFail
 			    ) {

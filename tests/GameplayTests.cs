@@ -393,5 +393,38 @@ namespace Game.Tests
             Assert.DoesNotContain("position (0.00, 1.40, 3.50)", Program.Run(camera));
             Assert.Contains("textures: classic", Program.Run("show Boot/Gameplay/Ball"));
         }
+
+        [Fact]
+        public void ATapInTheLateWindowOfABounceBeforeTheTricksLastIsJudgedAgainstThatBounce()
+        {
+            var made = StartRound("Endless");
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            float bounce = state.NextBounceTime;
+            // The frame of the first of the trick's two bounces, then a tap just after it.
+            while (Time.time < bounce) Program.Frames(1);
+            Program.Run("tap " + (state.Parameters.side == TrickSide.Left ? "left" : "right"));
+            Program.Frames(3);
+            Assert.True(RoundManager.IsRunning);
+            Assert.Single(made);
+            Play.TapOnTime();
+            Assert.Equal(2, made.Count);
+        }
+
+        [Fact]
+        public void BothButtonsForEachBounceOfATwoButtonTrickWithTwoBouncesPassIt()
+        {
+            var made = StartRound("Campaign");
+            // The stage's last trick, the head, is given a second bounce.
+            var head = (BounceTrick)Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Head");
+            head.BounceTimings = new List<float> { 0.4f, 0.9f };
+            head.DefaultVariant.BouncePositions.Add(new Vector3(0f, 1.9f, 0.1f));
+            while (TrickManager.CurrentState.Definition != head) Play.TapOnTime();
+            int before = made.Count;
+            Play.TapOnTime();
+            Play.TapOnTime();
+            Assert.Equal(before + 2, made.Count);
+            Program.Frames(30);
+            Assert.True(CampaignMode.Stages.IsCompleted(1));
+        }
     }
 }
