@@ -22,6 +22,7 @@ namespace Zalvevex {
 		private int _clickCount;
 		private bool _buttonDown;
 		private float _buttonDownTime;
+		private float _buttonUpTime;
 		private bool _ignoreFail;
 
 		public StallTrickState(TrickParameters parameters, StallTrick definition) {
@@ -82,10 +83,10 @@ namespace Zalvevex {
 			}
 
 			if (_phase == Phase.done) {
-				// Score is the mean of the hold offset (bias removed) and the offset of this frame
-				// from the release time. A hold 0.1 s late that finishes 0.05 s after release
-				// scores 0.075.
-				RoundManager.Instance.ReportTrick( 0.5f*((_buttonDownTime - _snapTime - toleranceBias) + (Time.time - _releaseTime)) );
+				// Score is the mean of the hold offset (bias removed) and the release's offset from
+				// the release time (this frame's while still held). A hold 0.1 s late released
+				// 0.05 s after the release time scores 0.075.
+				RoundManager.Instance.ReportTrick( 0.5f*((_buttonDownTime - _snapTime - toleranceBias) + ((_buttonDown ? Time.time : _buttonUpTime) - _releaseTime)) );
 				TrickManager.TrickDone();
 			}
 			if (_phase == Phase.waitForAnimation || _phase == Phase.watForSnap) {
@@ -125,6 +126,7 @@ namespace Zalvevex {
 				Fail(timeDifference > 0 ? FailReason.LateRelease : FailReason.EarlyRelease);
 			} else {
 				_buttonDown = false;
+				_buttonUpTime = Time.time;
 				if (_phase == Phase.waitForReleaseTimeout) {
 					_phase = Phase.done;
 				}

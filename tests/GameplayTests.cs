@@ -426,5 +426,30 @@ namespace Game.Tests
             Program.Frames(30);
             Assert.True(CampaignMode.Stages.IsCompleted(1));
         }
+
+        [Fact]
+        public void AStallReleasedEarlyWithinTheToleranceScoresOkayNotPerfect()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Play.OpenEndless();
+            Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Stall").TrickItem.SetOwned(true);
+            Program.Frames(2);
+            var made = new List<RoundManager.TrickMadeData>();
+            RoundManager.TrickMade.Add(d => made.Add(d));
+            Program.Run("tap left");
+            while (!(TrickManager.CurrentState is StallTrickState)) Play.TapOnTime();
+            var stall = (StallTrickState)TrickManager.CurrentState;
+            string side = stall.Parameters.side == TrickSide.Left ? "left" : "right";
+            // Held at the snap, released about 0.2 s before the release time.
+            while (Time.time + EngineLoop.FrameTime < stall.SnapTime + 0.05f) Program.Frames(1);
+            Program.Run("hold " + side);
+            int before = made.Count;
+            while (Time.time + EngineLoop.FrameTime < stall.ReleaseTime - 0.2f) Program.Frames(1);
+            Program.Run("release " + side);
+            for (int i = 0; i < 30 && made.Count == before; i++) Program.Frames(1);
+            Assert.True(RoundManager.IsRunning);
+            Assert.Equal(TrickScore.Okay, made[before].score);
+        }
     }
 }
