@@ -102,6 +102,8 @@ namespace Zalvevex
             float duration = Mathf.Min(timeDif, maxTime);
             float delay = Mathf.Max(0, timeDif - maxTime);
 
+            // The sequence waits the delay, so its steps are placed from its own start: the dots
+            // meet at the bounce, duration after it.
             if (delay > 0)
                 seq.SetDelay(delay);
 
@@ -112,19 +114,19 @@ namespace Zalvevex
                 _leftAccent.gameObject.SetActive(true);
                 // The accent grows during the last 0.1 s before the bounce, so it finishes exactly
                 // at the bounce time.
-                seq.Insert(timeDif - 0.1f, _leftAccent.DOSizeDelta(new Vector2(15,15), 0.1f));
-                seq.Insert(delay, _leftDot.DOLocalMoveX(0, duration).SetEase(Ease.Linear));
+                seq.Insert(duration - 0.1f, _leftAccent.DOSizeDelta(new Vector2(15,15), 0.1f));
+                seq.Insert(0, _leftDot.DOLocalMoveX(0, duration).SetEase(Ease.Linear));
             }
             if(bounceTrick.Parameters.side == TrickSide.Right || !bounceTrick.Definition.IsLeftOrRight)
             {
                 _rightDot.gameObject.SetActive(true);
                 _rightAccent.gameObject.SetActive(true);
-                seq.Insert(timeDif - 0.1f, _rightAccent.DOSizeDelta(new Vector2(15, 15), 0.1f));
-                seq.Insert(delay, _rightDot.DOLocalMoveX(0, duration).SetEase(Ease.Linear));
+                seq.Insert(duration - 0.1f, _rightAccent.DOSizeDelta(new Vector2(15, 15), 0.1f));
+                seq.Insert(0, _rightDot.DOLocalMoveX(0, duration).SetEase(Ease.Linear));
             }
 
-            seq.Insert(delay, _dotCanvasGroup.DOFade(1, 0.1f));
-            seq.Insert(timeDif, _dotCanvasGroup.DOFade(0, 0.1f));
+            seq.Insert(0, _dotCanvasGroup.DOFade(1, 0.1f));
+            seq.Insert(duration, _dotCanvasGroup.DOFade(0, 0.1f));
 
             seq.Play();
 

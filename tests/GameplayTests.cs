@@ -451,5 +451,17 @@ namespace Game.Tests
             Assert.True(RoundManager.IsRunning);
             Assert.Equal(TrickScore.Okay, made[before].score);
         }
+
+        [Fact]
+        public void TheTimingDotsMeetAtTheBounceOfATrickMoreThanHalfASecondAway()
+        {
+            StartRound("Endless");
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            float bounce = state.NextBounceTime;
+            Assert.True(bounce - Time.time > 0.7f);
+            while (Time.time < bounce) Program.Frames(1);
+            var dot = GameObject.Find("Boot/Gameplay/Canvas/TimingIndicator/" + (state.Parameters.side == TrickSide.Left ? "leftDot" : "rightDot"));
+            Assert.InRange(dot.transform.localPosition.x, -1f, 1f);
+        }
     }
 }
