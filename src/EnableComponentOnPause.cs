@@ -9,8 +9,13 @@ namespace Zalvevex
 
         private void Start()
         {
-            // The handler is never unsubscribed, so it outlives this object.
+            // Subscribed until this object is destroyed, so it also acts while disabled.
             Common.PauseManager.StatusChanged += HandlePause;
+        }
+
+        private void OnDestroy()
+        {
+            Common.PauseManager.StatusChanged -= HandlePause;
         }
 
         private void HandlePause(bool isPaused)

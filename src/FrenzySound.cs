@@ -19,5 +19,10 @@ namespace Zalvevex
                 _soundPlayer.Play(true);
 
         }
+
+        private void OnDestroy()
+        {
+            FocusManager.FrenzyLevelIncreased.Remove(PlayHit);
+        }
     }
 }

@@ -71,6 +71,10 @@ namespace Zalvevex {
 			_animator.SetBool(_isMaleProperty, AppearanceManager.Instance.IsMale);
 		}
 
+		void OnDestroy() {
+			AppearanceManager.ItemEquipped -= HandleAppearanceChange;
+		}
+
 		void Update() {
 			if (!PauseManager.IsPaused) {
 				// The animator curve drives global time scale each frame, so any other change to

@@ -22,8 +22,18 @@ namespace Zalvevex
         void Awake()
         {
             _item = ConsumableManager.GetItemById(_consumableId);
-            // Never unsubscribed, so the sound keeps playing even while this object is disabled.
-            LifeConsumable.LifeLost += (obj) => UISound.Player.PlayClip(_clip, _volume, true);
+            // Left only when this object is destroyed, so the sound plays even while it is disabled.
+            LifeConsumable.LifeLost += PlayLifeLost;
+        }
+
+        void OnDestroy()
+        {
+            LifeConsumable.LifeLost -= PlayLifeLost;
+        }
+
+        void PlayLifeLost(LifeConsumable obj)
+        {
+            UISound.Player.PlayClip(_clip, _volume, true);
         }
 
 		private void OnEnable()

@@ -25,6 +25,11 @@ namespace Zalvevex
             _labelFormat = text.text;
         }
 
+        void OnDestroy()
+        {
+            _item.LevelChanged -= HandleLevelChange;
+        }
+
         void OnEnable()
         {
             Refresh();

@@ -22,6 +22,11 @@ namespace Zalvevex
             RoundManager.TrickMissed.Add(RoundManager_TrickMissed);
         }
 
+        void OnDestroy()
+        {
+            RoundManager.TrickMissed.Remove(RoundManager_TrickMissed);
+        }
+
         private void RoundManager_TrickMissed(FailReason reason)
         {
             _label.text = reason.ToString();

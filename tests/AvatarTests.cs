@@ -170,5 +170,19 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Boot/Menu/Countries/Drop/DropList"));
             Assert.Equal("United Kingdom", GameObject.Find("Boot/Menu/Countries/Drop").GetComponent<CountryDropDownPanel>().SelectedItem.DataCache.countryName);
         }
+
+        [Fact]
+        public void AKickerDestroyedWithItsSceneNoLongerFollowsTheEquippedBody()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            var kicker = GameObject.Find("Boot/Gameplay/Kicker");
+            var animator = kicker.GetComponent<Animator>();
+            Object.Destroy(kicker.GetComponent<KickerController>());
+            Program.Frames(1);
+            Manager<AppearanceManager>.Instance.Config.DefaultGirl.Equip();
+            Assert.False(Manager<AppearanceManager>.Instance.IsMale);
+            Assert.True(animator.GetBool(Animator.StringToHash("isMale")));
+        }
     }
 }

@@ -463,5 +463,67 @@ namespace Game.Tests
             var dot = GameObject.Find("Boot/Gameplay/Canvas/TimingIndicator/" + (state.Parameters.side == TrickSide.Left ? "leftDot" : "rightDot"));
             Assert.InRange(dot.transform.localPosition.x, -1f, 1f);
         }
+
+        [Fact]
+        public void TheStagesTimingLabelAndBackdropDestroyedWithTheirSceneNoLongerAnswerTheRoundsEvents()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(2);
+            CampaignMode.StartStage(CampaignMode.GetScript(1));
+            Play.PastTalkingHead();
+            var label = GameObject.Find("Boot/Gameplay/Canvas/TimingLabel").GetComponent<UnityEngine.UI.Text>();
+            var backdrop = GameObject.Find("Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail").GetComponent<CanvasGroup>();
+            // The label goes with its object, the backdrop's fade alone.
+            Object.Destroy(label.gameObject);
+            Object.Destroy(backdrop.GetComponent<Zalvevex.GUI.GamePlayBackFade>());
+            Program.Frames(1);
+            bool interactable = backdrop.interactable;
+
+            Program.Run("tap left");
+            Assert.Equal(interactable, backdrop.interactable);
+            Play.TapOnTime(wrong: true);
+            Assert.False(RoundManager.IsRunning);
+            Assert.Equal(string.Empty, label.text);
+        }
+
+        [Fact]
+        public void TheHudsIndicatorsSoundsAndKickButtonDestroyedWithTheirSceneNoLongerAnswerTheirEvents()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            var multiplier = GameObject.Find("Boot/Economy/Multiplier").GetComponent<Zalvevex.MultiplierIndicator>().text;
+            var kick = GameObject.Find("Boot/Gameplay/Canvas/Left").GetComponent<KickButton>();
+            var frenzySound = GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Focus").GetComponent<AudioSource>();
+            // The indicators go with their objects; the kick button's pause switch and the frenzy's sound alone.
+            Object.Destroy(multiplier.transform.parent.gameObject);
+            Object.Destroy(GameObject.Find("Boot/Economy/Lives"));
+            Object.Destroy(kick.GetComponent<EnableComponentOnPause>());
+            Object.Destroy(frenzySound.GetComponent<FrenzySound>());
+            Program.Frames(1);
+            string text = multiplier.text;
+
+            PauseManager.SetPause(true);
+            Assert.True(kick.enabled);
+            PauseManager.SetPause(false);
+            Play.OpenEndless();
+            Program.Frames(2);
+            foreach (var id in new[] { "multiplier", "life" })
+            {
+                ConsumableManager.AddItem(id);
+                Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PowerUps/Use" + char.ToUpper(id[0]) + id.Substring(1));
+            }
+            Assert.Equal(text, multiplier.text);
+            Program.Frames(60);
+            var uiSound = UISound.Player.GetComponent<AudioSource>();
+            Program.Run("tap right");
+            // The miss costs the life.
+            Play.TapOnTime(wrong: true);
+            Assert.True(RoundManager.IsRunning);
+            Assert.False(uiSound.isPlaying);
+            while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
+            Assert.False(frenzySound.isPlaying);
+        }
     }
 }

@@ -25,6 +25,13 @@ namespace Zalvevex.GUI
 			_fadeInTween = _canvasGroup.DOFade(1, 0.3f).SetAutoKill(false).Pause();
 		}
 
+		private void OnDestroy()
+		{
+			RoundManager.Started.Remove(RoundManager_Started);
+			RoundManager.Finished.Remove(RoundManager_Finished);
+			CampaignMode.StageFailed -= CampaignMode_StageFailed;
+		}
+
 		private void CampaignMode_StageFailed()
 		{
 			_fadeInTween.Restart(true);
