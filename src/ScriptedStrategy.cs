@@ -46,6 +46,9 @@ namespace Zalvevex
 				};
 			}
 
+			// The steps up to idx are played; the index goes on to the one chosen next, past the
+			// last step once the script is completed.
+			_current = idx + 1;
 			if(idx + 1 < _tricks.Count)
 			{
 				return _tricks[idx + 1];

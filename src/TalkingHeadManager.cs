@@ -48,12 +48,14 @@ namespace Zalvevex
 
     public static void Show(List<string> messageCodes, Action closeCallback = null, float delay = 0f, bool modal = true)
     {
-      ShowOneMessage(messageCodes, 0, closeCallback, delay, modal);
+      // An empty list shows nothing.
+      if (messageCodes.Count > 0)
+        ShowOneMessage(messageCodes, 0, closeCallback, delay, modal);
     }
 
     /// <summary>
     /// Builds codes prefix0 to prefix(count-1), so "Intro" with 3 gives Intro0, Intro1, Intro2; a
-    /// count of zero gives an empty list.
+    /// count of zero gives an empty list, which shows nothing.
     /// </summary>
     public static void Show(string codePrefix, int codeCount, Action callback = null, float delay = 0f, bool modal = true)
     {

@@ -90,9 +90,9 @@ namespace Zalvevex
 		private void HandleStageCompleted(StageCompletedParams parms)
 		{
 			var item = parms.stage.UnlocksTrick;
-			// Only ever upgrades TrickItem to a higher level for this trick; lower or equal
-			// unlocks are ignored.
-			if (item != null && item.TrickId == Id && (int)item.Level > (int)TrickItem.Level)
+			// Only ever upgrades TrickItem to a higher level for this trick (a trick with none takes
+			// the unlocked one); lower or equal unlocks are ignored.
+			if (item != null && item.TrickId == Id && (TrickItem == null || (int)item.Level > (int)TrickItem.Level))
 				TrickItem = item;
 		}
 

@@ -170,7 +170,7 @@ namespace Zalvevex
 
         public float MoveDistance
         {
-            get { return _moveDistance; }
+            get { return _overrides.movement ? _moveDistance : Trick.DefaultVariant._moveDistance; }
         }
     }
 }
