@@ -15,7 +15,7 @@ public class PerfectParticle : MonoBehaviour
 	private void Awake()
 	{
 		_pSystem = GetComponentInChildren<ParticleSystem>();
-		// Play reads and writes exactly particleCount particles, so the buffer has that size.
+		// Play reads every live particle; the buffer starts at one burst and grows as needed.
 		_particles = new ParticleSystem.Particle[ particleCount ];
 
         _transform = transform;
@@ -51,19 +51,21 @@ public class PerfectParticle : MonoBehaviour
         {
             UISound.Player.PlayClip(sound, soundVolume, true);
 
-            // Emits the burst, then reads back the first particleCount live particles and
-            // repositions them.
+            // Emits the burst, then reads back the live particles and repositions the burst's,
+            // the last particleCount of them; particles of an earlier burst stay as they are.
             _pSystem.Emit(particleCount);
-            _pSystem.GetParticles(_particles);
+            if (_particles.Length < _pSystem.particleCount)
+                _particles = new ParticleSystem.Particle[_pSystem.particleCount];
+            int count = _pSystem.GetParticles(_particles);
             for (int i = 0; i < particleCount; i++)
             {
                 // The particles are evenly spaced around the Z axis. With 15 particles they sit
                 // 24° apart at radius 0.11 and move outward at 0.22.
                 Vector3 initPos = Quaternion.AngleAxis(i * 360f / particleCount, Vector3.forward) * Vector3.up * 0.11f;
-                _particles[i].position = initPos + _transform.position;
-                _particles[i].velocity = initPos * 2;
+                _particles[count - particleCount + i].position = initPos + _transform.position;
+                _particles[count - particleCount + i].velocity = initPos * 2;
             }
-            _pSystem.SetParticles(_particles, particleCount);
+            _pSystem.SetParticles(_particles, count);
         }
         else
             _pSystem.Play();
