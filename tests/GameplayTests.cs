@@ -524,6 +524,8 @@ namespace Game.Tests
             Assert.False(uiSound.isPlaying);
             while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
             Assert.False(frenzySound.isPlaying);
+            // Untapped kicks end the round, which a later test's start expects ended.
+            for (int i = 0; i < 900 && RoundManager.IsRunning; i++) Program.Frames(1);
         }
     }
 }
