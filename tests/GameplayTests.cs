@@ -393,5 +393,139 @@ namespace Game.Tests
             Assert.DoesNotContain("position (0.00, 1.40, 3.50)", Program.Run(camera));
             Assert.Contains("textures: classic", Program.Run("show Boot/Gameplay/Ball"));
         }
+
+        [Fact]
+        public void ATapInTheLateWindowOfABounceBeforeTheTricksLastIsJudgedAgainstThatBounce()
+        {
+            var made = StartRound("Endless");
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            float bounce = state.NextBounceTime;
+            // The frame of the first of the trick's two bounces, then a tap just after it.
+            while (Time.time < bounce) Program.Frames(1);
+            Program.Run("tap " + (state.Parameters.side == TrickSide.Left ? "left" : "right"));
+            Program.Frames(3);
+            Assert.True(RoundManager.IsRunning);
+            Assert.Single(made);
+            Play.TapOnTime();
+            Assert.Equal(2, made.Count);
+        }
+
+        [Fact]
+        public void BothButtonsForEachBounceOfATwoButtonTrickWithTwoBouncesPassIt()
+        {
+            var made = StartRound("Campaign");
+            // The stage's last trick, the head, is given a second bounce.
+            var head = (BounceTrick)Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Head");
+            head.BounceTimings = new List<float> { 0.4f, 0.9f };
+            head.DefaultVariant.BouncePositions.Add(new Vector3(0f, 1.9f, 0.1f));
+            while (TrickManager.CurrentState.Definition != head) Play.TapOnTime();
+            int before = made.Count;
+            Play.TapOnTime();
+            Play.TapOnTime();
+            Assert.Equal(before + 2, made.Count);
+            Program.Frames(30);
+            Assert.True(CampaignMode.Stages.IsCompleted(1));
+        }
+
+        [Fact]
+        public void AStallReleasedEarlyWithinTheToleranceScoresOkayNotPerfect()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Play.OpenEndless();
+            Manager<TrickManager>.Instance.TrickDefinitions.Find(d => d.name == "Stall").TrickItem.SetOwned(true);
+            Program.Frames(2);
+            var made = new List<RoundManager.TrickMadeData>();
+            RoundManager.TrickMade.Add(d => made.Add(d));
+            Program.Run("tap left");
+            while (!(TrickManager.CurrentState is StallTrickState)) Play.TapOnTime();
+            var stall = (StallTrickState)TrickManager.CurrentState;
+            string side = stall.Parameters.side == TrickSide.Left ? "left" : "right";
+            // Held at the snap, released about 0.2 s before the release time.
+            while (Time.time + EngineLoop.FrameTime < stall.SnapTime + 0.05f) Program.Frames(1);
+            Program.Run("hold " + side);
+            int before = made.Count;
+            while (Time.time + EngineLoop.FrameTime < stall.ReleaseTime - 0.2f) Program.Frames(1);
+            Program.Run("release " + side);
+            for (int i = 0; i < 30 && made.Count == before; i++) Program.Frames(1);
+            Assert.True(RoundManager.IsRunning);
+            Assert.Equal(TrickScore.Okay, made[before].score);
+        }
+
+        [Fact]
+        public void TheTimingDotsMeetAtTheBounceOfATrickMoreThanHalfASecondAway()
+        {
+            StartRound("Endless");
+            var state = (BounceTrickState)TrickManager.CurrentState;
+            float bounce = state.NextBounceTime;
+            Assert.True(bounce - Time.time > 0.7f);
+            while (Time.time < bounce) Program.Frames(1);
+            var dot = GameObject.Find("Boot/Gameplay/Canvas/TimingIndicator/" + (state.Parameters.side == TrickSide.Left ? "leftDot" : "rightDot"));
+            Assert.InRange(dot.transform.localPosition.x, -1f, 1f);
+        }
+
+        [Fact]
+        public void TheStagesTimingLabelAndBackdropDestroyedWithTheirSceneNoLongerAnswerTheRoundsEvents()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/Campaign");
+            Program.Frames(2);
+            CampaignMode.StartStage(CampaignMode.GetScript(1));
+            Play.PastTalkingHead();
+            var label = GameObject.Find("Boot/Gameplay/Canvas/TimingLabel").GetComponent<UnityEngine.UI.Text>();
+            var backdrop = GameObject.Find("Boot/Gameplay/Canvas/CampaignGameplayScreen/Fail").GetComponent<CanvasGroup>();
+            // The label goes with its object, the backdrop's fade alone.
+            Object.Destroy(label.gameObject);
+            Object.Destroy(backdrop.GetComponent<Zalvevex.GUI.GamePlayBackFade>());
+            Program.Frames(1);
+            bool interactable = backdrop.interactable;
+
+            Program.Run("tap left");
+            Assert.Equal(interactable, backdrop.interactable);
+            Play.TapOnTime(wrong: true);
+            Assert.False(RoundManager.IsRunning);
+            Assert.Equal(string.Empty, label.text);
+        }
+
+        [Fact]
+        public void TheHudsIndicatorsSoundsAndKickButtonDestroyedWithTheirSceneNoLongerAnswerTheirEvents()
+        {
+            Play.StartChangelogSeen();
+            Program.Frames(5);
+            var multiplier = GameObject.Find("Boot/Economy/Multiplier").GetComponent<Zalvevex.MultiplierIndicator>().text;
+            var kick = GameObject.Find("Boot/Gameplay/Canvas/Left").GetComponent<KickButton>();
+            var frenzySound = GameObject.Find("Boot/Gameplay/Canvas/GamePlayPanel/Focus").GetComponent<AudioSource>();
+            // The indicators go with their objects; the kick button's pause switch and the frenzy's sound alone.
+            Object.Destroy(multiplier.transform.parent.gameObject);
+            Object.Destroy(GameObject.Find("Boot/Economy/Lives"));
+            Object.Destroy(kick.GetComponent<EnableComponentOnPause>());
+            Object.Destroy(frenzySound.GetComponent<FrenzySound>());
+            Program.Frames(1);
+            string text = multiplier.text;
+
+            PauseManager.SetPause(true);
+            Assert.True(kick.enabled);
+            PauseManager.SetPause(false);
+            Play.OpenEndless();
+            Program.Frames(2);
+            foreach (var id in new[] { "multiplier", "life" })
+            {
+                ConsumableManager.AddItem(id);
+                Program.Run("click Boot/Gameplay/Canvas/GamePlayPanel/PowerUps/Use" + char.ToUpper(id[0]) + id.Substring(1));
+            }
+            Assert.Equal(text, multiplier.text);
+            Program.Frames(60);
+            var uiSound = UISound.Player.GetComponent<AudioSource>();
+            Program.Run("tap right");
+            // The miss costs the life.
+            Play.TapOnTime(wrong: true);
+            Assert.True(RoundManager.IsRunning);
+            Assert.False(uiSound.isPlaying);
+            while (FocusManager.FrenzyLevel == 0) Play.TapOnTime();
+            Assert.False(frenzySound.isPlaying);
+            // Untapped kicks end the round, which a later test's start expects ended.
+            for (int i = 0; i < 900 && RoundManager.IsRunning; i++) Program.Frames(1);
+        }
     }
 }
