@@ -425,10 +425,15 @@ namespace Zalvevex
                 {
                     string birthStr = (string)dict["birthday"];
 
-                    // Parsing uses the current culture. A string it cannot read throws
-                    // FormatException.
-                    birthYear = System.Convert.ToDateTime(birthStr).Year;
-                    Manager<AnalyticsManager>.Instance.SetBirthYear(birthYear);
+                    // Facebook sends MM/DD/YYYY, YYYY or, without a year, MM/DD: only a year it
+                    // sends is taken.
+                    DateTime birthday;
+                    if (DateTime.TryParseExact(birthStr, new[] { "MM/dd/yyyy", "yyyy" }, System.Globalization.CultureInfo.InvariantCulture,
+                        System.Globalization.DateTimeStyles.None, out birthday))
+                    {
+                        birthYear = birthday.Year;
+                        Manager<AnalyticsManager>.Instance.SetBirthYear(birthYear);
+                    }
                 }
 
             }

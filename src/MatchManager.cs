@@ -298,7 +298,7 @@ namespace Zalvevex
             {
                 Manager<ScoreBuffer>.Instance.Push(score, () =>
                 {
-                    callback(Manager<ScoreBuffer>.Instance.IsBusy);
+                    callback(!Manager<ScoreBuffer>.Instance.IsBusy);
                 });
             }
         }

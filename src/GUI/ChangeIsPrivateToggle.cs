@@ -24,6 +24,12 @@ namespace Zalvevex.GUI
 			Manager<TeamManager>.Instance.TeamUpdated += Init;
 		}
 
+		private void OnDestroy()
+		{
+			if (Manager<TeamManager>.HasInstance)
+				Manager<TeamManager>.Instance.TeamUpdated -= Init;
+		}
+
 		private void Init()
 		{
 			if (!Manager<TeamManager>.HasInstance)

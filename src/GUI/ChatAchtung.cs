@@ -42,6 +42,15 @@ namespace Zalvevex.GUI
 			Init();		
 		}
 
+		private void OnDestroy()
+		{
+			if (Manager<ChatManager>.HasInstance)
+			{
+				Manager<ChatManager>.Instance.NewMessagesDownloaded.Remove(Instance_NewMessagesDownloaded);
+				Manager<ChatManager>.Instance.ChatMessagesShown.Remove(Instance_ChatMessagesShown);
+			}
+		}
+
 
 		private void ShowAchtung()
 		{

@@ -65,6 +65,7 @@ namespace Zalvevex.GUI
                 _loadingIndicator.Off();
                 _noMatchText.Hide();
                 _bodyWithMatch.Show();
+                _bodyPlaceholder.Hide();
             }
             else
             if (matchResult != null)

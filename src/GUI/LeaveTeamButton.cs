@@ -22,6 +22,9 @@ namespace Zalvevex.GUI
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
+			// The click reaches this handler even while the button is not interactable.
+			if (!_button.interactable)
+				return;
 			ModalManager.PushWindow().Show(new ModalWindowParams
 			{
 				Header = LocalizationManager.GetLocalizedText("confirm_header"),

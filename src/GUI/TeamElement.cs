@@ -24,10 +24,15 @@ namespace Zalvevex.GUI
 
 		protected override void Awake()
 		{
-			// Subscribed in Awake, so the label follows language changes even while the element is
-			// inactive.
+			// Subscribed in Awake (until OnDestroy), so the label follows language changes even while
+			// the element is inactive.
 			LocalizationManager.OnLanguageChange += SetLocalizedText;
 			base.Awake();
+		}
+
+		protected void OnDestroy()
+		{
+			LocalizationManager.OnLanguageChange -= SetLocalizedText;
 		}
 
 		protected void OnEnable()

@@ -12,10 +12,18 @@ namespace Zalvevex.GUI
 
 		private void Start()
 		{
-			// Both handlers are subscribed once in Start, so the view reloads whenever the friends
-			// data changes.
+			// Both handlers are subscribed once in Start (until OnDestroy), so the view reloads
+			// whenever the friends data changes.
 			Manager<UserManager>.Instance.FacebookDataChanged += SetFacebookButton;
 			Manager<FriendsManager>.Instance.FriendsUpdated += LoadView;
+		}
+
+		private void OnDestroy()
+		{
+			if (Manager<UserManager>.HasInstance)
+				Manager<UserManager>.Instance.FacebookDataChanged -= SetFacebookButton;
+			if (Manager<FriendsManager>.HasInstance)
+				Manager<FriendsManager>.Instance.FriendsUpdated -= LoadView;
 		}
 
 		public void LoadView()

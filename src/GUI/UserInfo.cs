@@ -25,6 +25,12 @@ namespace Zalvevex.GUI
             FillInfo();
         }
 
+        void OnDestroy()
+        {
+            if (UserManager.HasInstance)
+                UserManager.Instance.FacebookPhotoChanged -= SetProfilePhoto;
+        }
+
         private void FillInfo()
         {
             // Without a display name the greeting falls back to "#" and the user id.
