@@ -24,6 +24,15 @@ namespace Zalvevex.GUI
             UserDataChanged();
         }
 
+        void OnDestroy()
+        {
+            if (UserManager.HasInstance)
+            {
+                UserManager.Instance.FacebookDataChanged -= UserDataChanged;
+                UserManager.Instance.FacebookPhotoChanged -= SetProfilePhoto;
+            }
+        }
+
         void UserDataChanged()
         {
             _userName.text = UserManager.Instance.UserRealName;

@@ -32,8 +32,8 @@ namespace Zalvevex.GUI
         #region Mono Behaviour
 
         /// <summary>
-        /// Subscriptions are made in Awake and are never removed in the code shown, so they stay
-        /// active while the object is disabled.
+        /// Subscriptions are made in Awake and removed in OnDestroy, so they stay active while the
+        /// object is disabled.
         /// </summary>
         protected virtual void Awake()
         {
@@ -41,6 +41,18 @@ namespace Zalvevex.GUI
             Manager<MatchManager>.Instance.MatchResultsUpdated += Instance_MatchResultsUpdated;
             Manager<MatchManager>.Instance.MatchEnded += Instance_MatchEnded;
             NetworkManager.OnConnectionStatusChanged.Add(NetworkManager_OnConnectionStatusChanged);
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (Manager<TeamManager>.HasInstance)
+                Manager<TeamManager>.Instance.TeamUpdated -= Instance_TeamUpdated;
+            if (Manager<MatchManager>.HasInstance)
+            {
+                Manager<MatchManager>.Instance.MatchResultsUpdated -= Instance_MatchResultsUpdated;
+                Manager<MatchManager>.Instance.MatchEnded -= Instance_MatchEnded;
+            }
+            NetworkManager.OnConnectionStatusChanged.Remove(NetworkManager_OnConnectionStatusChanged);
         }
 
         private void NetworkManager_OnConnectionStatusChanged(bool obj)

@@ -63,6 +63,11 @@ namespace Zalvevex.GUI
             NetworkManager.OnConnectionStatusChanged.Add(NetworkManager_OnConnectionStatusChanged);
         }
 
+        private void OnDestroy()
+        {
+            NetworkManager.OnConnectionStatusChanged.Remove(NetworkManager_OnConnectionStatusChanged);
+        }
+
         private void NetworkManager_OnConnectionStatusChanged(bool obj)
         {
             LoadView();

@@ -21,12 +21,20 @@ namespace Zalvevex.UI
         Button _button;
         TMPro.TextMeshProUGUI _buttonText;
 
-        void Start()
+        void Awake()
         {
-            // Re-checked whenever user or team data changes. Subscribing in Start happens once per
-            // instance, not on every enable.
+            // Re-checked whenever user or team data changes, also while the button hides itself.
+            // Subscribing in Awake happens once per instance, not on every enable.
             Manager<UserManager>.Instance.UserUpdated += BeActive;
             Manager<TeamManager>.Instance.TeamUpdated += BeActive;
+        }
+
+        void OnDestroy()
+        {
+            if (Manager<UserManager>.HasInstance)
+                Manager<UserManager>.Instance.UserUpdated -= BeActive;
+            if (Manager<TeamManager>.HasInstance)
+                Manager<TeamManager>.Instance.TeamUpdated -= BeActive;
         }
 
         void OnEnable()
@@ -38,10 +46,6 @@ namespace Zalvevex.UI
 
         void BeActive()
         {
-            // With nobody signed in, the button keeps whatever state it had before.
-            if (!Manager<UserManager>.Instance.IsLoggedIn)
-                return;
-
             // The team and Facebook checks run only when LOG_IN is listed, and the first failure
             // sets the hint. Listing both TEAM_EMPTY and TEAM_NONEMPTY always fails one of them.
             if (requirements.Contains(REQUIREMENT.LOG_IN))
