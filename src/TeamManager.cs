@@ -319,12 +319,15 @@ namespace Zalvevex
 		private RequestRunner.RequestFinishedHandler<Team> UserSettingsChangedCallback(Action<string, Team> callback)
 		{
 			// The caller's callback runs before UserTeam is replaced, so inside it UserTeam is
-			// still the previous team.
+			// still the previous team. A failed request keeps the team.
 			return (error, result) =>
 			{
 				callback(error, result);
-				UserTeam = result;
-				TeamUpdated();
+				if (String.IsNullOrEmpty(error))
+				{
+					UserTeam = result;
+					TeamUpdated();
+				}
 			};
 		}
 
@@ -364,7 +367,7 @@ namespace Zalvevex
 		{
 			// CreateTeamCallback closes the current modal, expected to be the progress dialog
 			// pushed below.
-			Manager<TeamService>.Instance.CreateTeam(name, "Poland", isPrivate, (err, result) => CreateTeamCallback(err, result, successCallback));
+			Manager<TeamService>.Instance.CreateTeam(name, country ?? "Poland", isPrivate, (err, result) => CreateTeamCallback(err, result, successCallback));
 			string info = LocalizationManager.GetLocalizedText(TEAM_CREATING_IN_PROGRESS_CODE);
 			ModalManager.PushWindow().Show(ModalWindowParams.Default.SetContent(info), "default");
 		}

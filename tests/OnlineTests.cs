@@ -303,13 +303,12 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("Boot/Menu/MainMenu/MainPanel"));
         }
 
-        [Fact]
-        public void ATeamsMatchShowsItsCountdownAndCountsTheScoreSent()
+        /// <summary>The player's new team, in a match with a rival's team.</summary>
+        static TeamManager TeamInAMatch(string name)
         {
-            var user = LoggedIn();
             var teams = Manager<TeamManager>.Instance;
             var matches = Manager<MatchManager>.Instance;
-            teams.CreateTeam(Unique("T"), null, false, () => { });
+            teams.CreateTeam(name, null, false, () => { });
             // The refreshes that the creation starts are over before the rival's team comes.
             Until(() => teams.UserInTeam && teams.TeamInfoInitialized && matches.LastMatchResultsUpdate != null);
             Program.Frames(30);
@@ -317,6 +316,15 @@ namespace Game.Tests
             BootScene.Server.Call("/team", "{\"token\":\"" + OtherPlayer(Unique("riv")) + "\",\"teamName\":\"" + Unique("R") + "\",\"country\":\"Poland\",\"isPrivate\":false}", out status);
             teams.RefreshUserTeam();
             Until(() => matches.LastMatchResultsUpdate != null && matches.LastMatchResultsUpdate.IsInBattle);
+            return teams;
+        }
+
+        [Fact]
+        public void ATeamsMatchShowsItsCountdownAndCountsTheScoreSent()
+        {
+            var user = LoggedIn();
+            var teams = TeamInAMatch(Unique("T"));
+            var matches = Manager<MatchManager>.Instance;
             // An hour left, with the 20 s safety margin the countdown adds.
             Assert.InRange(matches.LastMatchResultsUpdate.SecondsToMatchEnd, 3590, 3620);
 
@@ -453,6 +461,102 @@ namespace Game.Tests
             Assert.DoesNotContain("\"welcome\"", Program.Run("show " + Chat));
             Program.Run("click " + Chat + "/messagesList/toggleUserMessages");
             Assert.Contains("\"welcome\"", Program.Run("show " + Chat));
+        }
+
+        [Fact]
+        public void TheUsernamePanelOpenedSeveralTimesRunsItsCallbackOnceForAFacebookLogin()
+        {
+            var user = LoggedIn();
+            var panel = BootScene.Online.transform.Find("SetUsername").GetComponent<SetUsernamePanel>();
+            int joins = 0;
+            // Opened as a team's join button opens it, and cancelled, then opened again.
+            for (int i = 0; i < 3; i++)
+            {
+                if (i > 0) Program.Run("click Boot/Menu/Online/SetUsername/cancelButton");
+                Program.Frames(12);
+                panel.Open();
+                panel.LoadView(() => joins++);
+            }
+            Program.Frames(12);
+            Program.Run("click Boot/Menu/Online/SetUsername/fbButton");
+            Until(() => user.IsLoggedInToFb);
+            Program.Frames(12);
+            Assert.Equal(1, joins);
+        }
+
+        [Fact]
+        public void ATeamIsCreatedInTheCountryGivenAndAKickThatFailsKeepsTheTeam()
+        {
+            LoggedIn();
+            var teams = Manager<TeamManager>.Instance;
+            string name = Unique("T");
+            teams.CreateTeam(name, "Germany", false, () => { });
+            Until(() => teams.UserInTeam && teams.TeamInfoInitialized);
+            Assert.Equal("Germany", (string)ServerTeam(name)["Country"]);
+
+            // A member who has left by the time the leader's kick arrives.
+            string bob = OtherPlayer(Unique("bob"));
+            int status;
+            BootScene.Server.Call("/team/join", "{\"token\":\"" + bob + "\",\"teamId\":" + teams.CurrentTeamId + "}", out status);
+            teams.RefreshUserTeam();
+            long bobId = (long)ServerUser(bob)["UserId"];
+            Until(() => teams.TeamInfoInitialized && teams.GetTeamMember(bobId) != null);
+            BootScene.Server.Call("/team/leave", "{\"token\":\"" + bob + "\",\"teamId\":" + teams.CurrentTeamId + "}", out status);
+            string error = null;
+            teams.KickPlayer(bobId, (e, t) => error = e);
+            Until(() => error != null);
+            Assert.True(teams.UserInTeam);
+            Assert.Equal(name, teams.UserTeam.Name);
+        }
+
+        [Fact]
+        public void AMatchAtNilAllShowsItsBarInTheMiddle()
+        {
+            LoggedIn();
+            string name = Unique("T");
+            TeamInAMatch(name);
+            Program.Run("click Boot/Menu/ModalWindow(Clone)/buttonsParent/Ok");
+            Program.Run("click Boot/Menu/MainMenu/MainPanel/Tabs/HomeTab/LeagueButton");
+            Until(() => Program.Run("show " + League + "InTeam/teamMatch").Contains("\"" + name + "\""));
+            Assert.Equal(50f, GameObject.Find(League + "InTeam/teamMatch/slider").GetComponent<Slider>().value);
+        }
+
+        [Fact]
+        public void TheEventButtonIsHiddenUntilThePlayerIsSignedInAndInATeam()
+        {
+            Play.StartChangelogSeen();
+            var button = BootScene.Root.transform.Find("Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenEvent").gameObject;
+            Assert.False(button.activeSelf);
+            var teams = Manager<TeamManager>.Instance;
+            Until(() => Manager<UserManager>.Instance.IsLoggedIn && teams.TeamInfoInitialized);
+            Assert.False(button.activeSelf);
+            teams.CreateTeam(Unique("T"), null, false, () => { });
+            Until(() => button.activeSelf);
+            Assert.True(button.GetComponent<Button>().interactable);
+        }
+
+        [Fact]
+        public void TheLeagueAndTheEventButtonDestroyedAreNoLongerCalledByTheEventsTheyListenedTo()
+        {
+            Play.StartInTheMainMenu();
+            var teams = Manager<TeamManager>.Instance;
+            Until(() => Manager<UserManager>.Instance.IsLoggedIn && teams.TeamInfoInitialized);
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+            // As a scene change destroys them while the managers live on.
+            UnityEngine.Object.Destroy(BootScene.Online.transform.Find("League").gameObject);
+            UnityEngine.Object.Destroy(BootScene.Root.transform.Find("Menu/MainMenu/MainPanel/Tabs/HomeTab/OpenEvent").gameObject);
+            Program.Frames(2);
+
+            // The connection goes and comes back, and a team is created.
+            Program.Run("network off");
+            Until(() => !Manager<NetworkManager>.Instance.HasNetworkConnection);
+            Program.Run("network on");
+            Until(() => Manager<NetworkManager>.Instance.HasNetworkConnection);
+            bool created = false;
+            teams.CreateTeam(Unique("T"), null, false, () => created = true);
+            Until(() => created);
+            Assert.Empty(exceptions);
         }
     }
 }

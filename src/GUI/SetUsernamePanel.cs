@@ -60,20 +60,23 @@ namespace Zalvevex.GUI
 				_orLabel.SetActive(true);
 				_frame.offsetMin = new Vector2(_frame.offsetMin.x, 263.5f);
 				// The success handler reads _callback when it runs, so the callback from the
-				// latest LoadView is used.
-				_fbButton.FacebookCallback += (success) =>
-				{
-					if (success)
-					{
-						Close();
-						if (_callback != null)
-						{
-							_callback();
-						}
-					}
-				};
+				// latest LoadView is used; it is removed before being added, so it runs once per login.
+				_fbButton.FacebookCallback -= FacebookLoggedIn;
+				_fbButton.FacebookCallback += FacebookLoggedIn;
 			}
 			_name.text = string.Empty;
+		}
+
+		private void FacebookLoggedIn(bool success)
+		{
+			if (success)
+			{
+				Close();
+				if (_callback != null)
+				{
+					_callback();
+				}
+			}
 		}
 
 		private void Close()

@@ -25,8 +25,8 @@ namespace Zalvevex.GUI
 				var team1Score = System.Convert.ToInt32(_teamsScore[0].text);
 				var team2Score = System.Convert.ToInt32(_teamsScore[1].text);
 				// The slider shows team one's share of the total as a percentage, for example 30
-				// and 10 give 75.
-				_slider.value = (float)team1Score / (team1Score + team2Score) * 100;
+				// and 10 give 75; with no points yet it sits in the middle.
+				_slider.value = team1Score + team2Score == 0 ? 50 : (float)team1Score / (team1Score + team2Score) * 100;
 				this.Show();
 			}
 		}
