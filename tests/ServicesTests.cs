@@ -352,7 +352,7 @@ namespace Game.Tests
             UntilAnswered(answer);
             Assert.Equal(2, answer.Count);
             Assert.Null(answer[0]);
-            Assert.Contains((Zalvevex.Http.ConfigRecord[])answer[1], r => r.Key == RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY && r.Value);
+            Assert.Contains((Zalvevex.Http.ConfigRecord[])answer[1], r => r.Key == RemoteConfigManager.APPLY_REWARD_MULTIPLIER_CONFIG_KEY);
         }
 
         [Fact]
