@@ -47,8 +47,7 @@ namespace Zalvevex
                     Double();
             }   
 
-            for (int i = 0; i < _amount; i++)
-                ConsumableManager.AddItem(_itemId);
+            ConsumableManager.AddItems(_itemId, _amount);
 
             SplashAnimation<Award>.CreateAndStart<OneAwardAnimation>(ShrekinhioAlertManager.Instance.oneAwardAnimationPrefab, this, callback);
         }
@@ -56,15 +55,13 @@ namespace Zalvevex
         public override void Double()
         {
             _isDoubled = true;
-            for (int i = 0; i < _amount; i++)
-                ConsumableManager.AddItem(_itemId);
+            ConsumableManager.AddItems(_itemId, _amount);
         }
 
         public override void Tripple()
         {
             _isTrippled = true;
-            for (int i = 0; i < 2 * _amount; i++)
-                ConsumableManager.AddItem(_itemId);
+            ConsumableManager.AddItems(_itemId, 2 * _amount);
         }
 
         public override string ToString() 

@@ -84,7 +84,7 @@ namespace Zalvevex
             Consumed(id);
         }
 
-        private static void AddItems(string id, int count)
+        internal static void AddItems(string id, int count)
         {
             PersistentStorage.SetInt(COUNT_KEY + id, ItemCount(id) + count);
             Added(id);
