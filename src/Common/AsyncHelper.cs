@@ -29,10 +29,10 @@ namespace Zalvevex.Common {
 			var waitingFor = functions.Length;
 			bool finishedCalled = false;
 
-			foreach ( var follicle in functions ) {
+			foreach ( var function in functions ) {
 				// Coroutines run on the shared instance, so they stop if its GameObject is
 				// deactivated or destroyed.
-				Instance.StartCoroutine ( follicle ( delegate( bool operationSuccess ) {
+				Instance.StartCoroutine ( function ( delegate( bool operationSuccess ) {
 					waitingFor--;
 
 					// The first failure reports false once and silences later completions; if none
@@ -60,8 +60,8 @@ namespace Zalvevex.Common {
 			// callback fires once all have reported.
 			var results = new List<TResult> ();
 
-			foreach ( var follicle in functions ) {
-				Instance.StartCoroutine ( follicle ( delegate( TResult result ) {
+			foreach ( var function in functions ) {
+				Instance.StartCoroutine ( function ( delegate( TResult result ) {
 					waitingFor--;
 
 					results.Add ( result );

@@ -87,14 +87,12 @@ namespace Zalvevex.Common
 
         protected T requireComponent<T>() where T : Component
         {
-            T component = GetComponent<T>();
-            return component;
+            return GetComponent<T>();
         }
 
         protected T requireComponentInChildren<T>() where T : Component
         {
-            T component = GetComponentInChildren<T>();
-            return component;
+            return GetComponentInChildren<T>();
         }
 
         protected T addComponentIfNotPresent<T>() where T : Component

@@ -117,8 +117,7 @@ namespace Zalvevex.Common
         /// </summary>
         public static DateTime GetDate(string key)
         {
-            long ticks = GetLong(key, DateTime.MinValue.ToBinary());
-            return DateTime.FromBinary(ticks);
+            return DateTime.FromBinary(GetLong(key, DateTime.MinValue.ToBinary()));
         }
 
         public static void SetDate(string key, DateTime value)
