@@ -40,7 +40,7 @@ namespace Zalvevex.GUI
             // by localized name.
             var list = config
                 .OrderBy(item => item.IsOwned).ThenBy(ball => ball.UnlocksAtLevel)
-                .ThenBy(name => name.LocalizedName);
+                .ThenBy(ball => ball.LocalizedName);
             LoadView(list);
             SetSelected(Elements.FindIndex(e => e == _equipped), true);
         }

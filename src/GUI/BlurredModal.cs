@@ -23,7 +23,7 @@ namespace Zalvevex.GUI
         public override void Show(ModalWindowParams settings, string layout = "default", params ButtonSetUp[] buttons)
         {
             BlurredModalParams settingsParams = settings as BlurredModalParams;
-            ((Panel as BlurredPanel)).BlurEnabled = settingsParams == null || settingsParams.IsBlurred;
+            (Panel as BlurredPanel).BlurEnabled = settingsParams == null || settingsParams.IsBlurred;
 
             base.Show( settings, layout, buttons);
         }

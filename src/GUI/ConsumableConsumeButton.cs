@@ -45,7 +45,7 @@ namespace Zalvevex.GUI {
     private void Refresh() {
       var item = ConsumableManager.GetItemById(consumableId);
       // Level 3 or above locks the button and swaps in the inactive material.
-      _button.interactable = item.Level < 3;
+      _button.interactable = item.Level < ConsumableItem.maxLevel;
       _buttonImage.material = _button.interactable ? null : inactiveMaterial;
     }
   }

@@ -83,7 +83,7 @@ namespace Zalvevex.GUI
 		{
 			// Each gem is worth 25 coins, scaled by bonus as a fraction: gemValue 10 with bonus
 			// 0.2 gives 10*25*1.2 = 300.
-			get{return Mathf.RoundToInt(gemValue* 25f*(1+bonus));}
+			get{return Mathf.RoundToInt(gemValue* PriceConfig.gem2coinExchange*(1+bonus));}
 
 		}
 	}

@@ -56,7 +56,7 @@ namespace Zalvevex.GUI
 
         private void OnValidation()
         {
-            _createButton.interactable = _validator.IsValid ? true : false;
+            _createButton.interactable = _validator.IsValid;
         }
 
         private void CreateTeam()

@@ -51,7 +51,7 @@ namespace Zalvevex.GUI
         {
             _elements = _transform.GetComponentsInChildren<ScrolledListElement<TDataType>>();
             _itemList = _transform.FindChild("DropList").gameObject;
-            _slidingArea = transform.transform.FindChild("DropList").GetComponent<RectTransform>();
+            _slidingArea = transform.FindChild("DropList").GetComponent<RectTransform>();
             _scrollRect = _transform.GetComponentInChildren<ScrollRect>();
             // The first child element acts as the closed-state preview; the real choices start at
             // index 1.

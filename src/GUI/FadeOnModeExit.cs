@@ -43,7 +43,7 @@ namespace Zalvevex.GUI
 			if (_exitQueued || GameModeManager.CurrentMode == null || GameModeManager.CurrentMode != mode.ToInstance()) return;
 			_exitQueued = true;
 
-			var disableImmediateAligned = this.disableImmediate;
+			var disableOnExit = this.disableImmediate;
 
 			// Queued on the mode's exit chain; completed must be called or later steps of the exit
 			// never run.
@@ -59,7 +59,7 @@ namespace Zalvevex.GUI
 							return;
 						}
 
-						foreach (var obj in disableImmediateAligned)
+						foreach (var obj in disableOnExit)
 						{
 							obj.SetActive(false);
 						}

@@ -43,7 +43,7 @@ namespace Zalvevex.GUI
 
         private void OnValidation()
         {
-            _findButton.interactable = _validator.IsValid ? true : false;
+            _findButton.interactable = _validator.IsValid;
         }
 
         /// <summary>

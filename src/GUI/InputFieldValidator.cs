@@ -43,13 +43,13 @@ namespace Zalvevex.GUI
 
         public void ValidateName(string input)
         {
-            string infoMethod = string.Empty;
+            string infoKey = string.Empty;
 
             // Regex is built in Start, so calling this earlier throws.
             if (_regex.IsMatch(input))
             {
                 _isValid = true;
-                infoMethod = matchInfo;
+                infoKey = matchInfo;
             }
             else
             {
@@ -58,13 +58,13 @@ namespace Zalvevex.GUI
                 // Too short wins over bad characters only below three; longer bad input or over
                 // twenty characters gives noMatchInfo.
                 if(input.Length < 3)
-                    infoMethod = tooShortInfo;
+                    infoKey = tooShortInfo;
                 else
-                    infoMethod = noMatchInfo;
+                    infoKey = noMatchInfo;
             }
 
             // The info strings are localization keys, not displayed text.
-            ChangeErrorText(infoMethod, _isValid);
+            ChangeErrorText(infoKey, _isValid);
 
             // Fires on every change, valid or not, so listeners should read IsValid.
             if (onValidation != null)

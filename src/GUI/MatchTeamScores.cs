@@ -15,7 +15,7 @@ namespace Zalvevex.GUI
     public class MatchTeamScores : MonoBehaviour
     {
         /// <summary>
-        /// This constant is not read anywhere in the code shown; the countdown uses the match end
+        /// This constant is not read anywhere; the countdown uses the match end
         /// time that includes the safety seconds.
         /// </summary>
         private const float CounterOffsetSeconds = 10f;

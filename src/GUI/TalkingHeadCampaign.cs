@@ -90,12 +90,12 @@ namespace Zalvevex.GUI
 			}
 			else
 			{
-                int alert =  _stageStartAlerts.FindIndex(s => s.stageNumber == stage.stageNumber);
+                int alertIndex =  _stageStartAlerts.FindIndex(s => s.stageNumber == stage.stageNumber);
 
-                if (alert >= 0)              
+                if (alertIndex >= 0)              
                 {
                     // Message numbering starts at 1 and runs through numberOfLines.
-                    ShowMessage(stage.stageNumber, 1, _stageStartAlerts[alert], closeCallback, FadeDelay);
+                    ShowMessage(stage.stageNumber, 1, _stageStartAlerts[alertIndex], closeCallback, FadeDelay);
                 }
                 else if (closeCallback != null)
                 {

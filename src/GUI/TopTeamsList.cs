@@ -11,10 +11,10 @@ namespace Zalvevex.GUI{
   {
    base.Start();
    // Shows the team manager's cached top teams and follows its updates.
-   var teams = Manager<TeamManager>.Instance;
-   if (teams.TopTeamsCache != null)
-    LoadView(teams.TopTeamsCache.TopTeams);
-   teams.TopTeamsCacheUpdated += LoadView;
+   var teamManager = Manager<TeamManager>.Instance;
+   if (teamManager.TopTeamsCache != null)
+    LoadView(teamManager.TopTeamsCache.TopTeams);
+   teamManager.TopTeamsCacheUpdated += LoadView;
   }
 
   public override void LoadView(IEnumerable<Team> elements)
