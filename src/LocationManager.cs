@@ -152,7 +152,7 @@ namespace Zalvevex
         /// </summary>
         public static IEnumerator OdrLoadingLocationRoutine()
         {
-            while (IsLoading == true)
+            while (IsLoading)
             {
                 if (Time.realtimeSinceStartup - _startLoadingTime > locationLoadingTimeout)
                 {

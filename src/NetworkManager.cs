@@ -71,7 +71,7 @@ public class NetworkManager : Manager<NetworkManager>
 			// Real time is used, so the 5-second timeout ignores time scale.
 			if (Time.realtimeSinceStartup - startTime > 5.0f)
 			{
-				if (_hasNetworkConnection == true)
+				if (_hasNetworkConnection)
 				{
 					_hasNetworkConnection = false;
 					OnConnectionStatusChanged.Invoke (false);

@@ -102,9 +102,7 @@ namespace Zalvevex
 			else
 			{
 				PickTrickDelegate pickTrickDelegate = _pickTrick != null ? _pickTrick : new PickTrickDelegate(PickTrick);
-				var output =  pickTrickDelegate(fromDef, fromParams);
-
-				return output;
+				return pickTrickDelegate(fromDef, fromParams);
 			}
 		}
 
@@ -200,26 +198,25 @@ namespace Zalvevex
 
 		/// <summary>
 		/// Worked numbers: with _slowWeight 10, medium weight 6 and fast weight 4 reached, roll in
-		/// [0,20). Rolls 0-9 give Slow, 10-15 Medium, 16-19 Fast. The variable named slow holds the
-		/// Medium share and medium holds the Fast share. Early in a round both shares are 0, so
-		/// only Slow comes out.
+		/// [0,20). Rolls 0-9 give Slow, 10-15 Medium, 16-19 Fast. Early in a round both shares are
+		/// 0, so only Slow comes out.
 		/// </summary>
 		private static TrickSpeed ScoreBasedSpeed(TrickDefinition def)
 		{
-			int slow = (int)Mathf.Lerp(0, (float)Manager<RandomStateStrategy>.Instance._mediumWeight.dstWeight,
+			int mediumShare = (int)Mathf.Lerp(0, (float)Manager<RandomStateStrategy>.Instance._mediumWeight.dstWeight,
 				Mathf.InverseLerp(Manager<RandomStateStrategy>.Instance._mediumWeight.startPoints, Manager<RandomStateStrategy>.Instance._mediumWeight.endPoints,
 					(int)RoundManager.TrickStatesDone));
 
-			int medium = (int)Mathf.Lerp(0, (float)Manager<RandomStateStrategy>.Instance._fastWeight.dstWeight,
+			int fastShare = (int)Mathf.Lerp(0, (float)Manager<RandomStateStrategy>.Instance._fastWeight.dstWeight,
 				Mathf.InverseLerp(Manager<RandomStateStrategy>.Instance._fastWeight.startPoints, Manager<RandomStateStrategy>.Instance._fastWeight.endPoints,
 					(int)RoundManager.TrickStatesDone));
 
 			// Random.Range with ints excludes the upper bound. The total must be above 0, so
 			// _slowWeight should be positive.
-			int fast = UnityEngine.Random.Range(0, Manager<RandomStateStrategy>.Instance._slowWeight + slow + medium);
-			if(fast < Manager<RandomStateStrategy>.Instance._slowWeight)
+			int roll = UnityEngine.Random.Range(0, Manager<RandomStateStrategy>.Instance._slowWeight + mediumShare + fastShare);
+			if(roll < Manager<RandomStateStrategy>.Instance._slowWeight)
 				return TrickSpeed.Slow;
-			if(fast < Manager<RandomStateStrategy>.Instance._slowWeight + slow)
+			if(roll < Manager<RandomStateStrategy>.Instance._slowWeight + mediumShare)
 				return TrickSpeed.Medium;
 			return TrickSpeed.Fast;
 		}

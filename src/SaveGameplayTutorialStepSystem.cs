@@ -13,7 +13,7 @@ namespace Zalvevex
 
 		protected override int GetComponentIDX()
 		{
-			return (int) MetaComponentsLookup.GameplayTutorialStep;
+			return MetaComponentsLookup.GameplayTutorialStep;
 		}
 	}
 }

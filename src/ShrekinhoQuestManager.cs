@@ -34,9 +34,8 @@ namespace Zalvevex
 
             if (!IsMaxQuestNumber())
             {
-                NotificationManager notificationManager = NotificationManager.Instance;
                 // A notification is scheduled only while there is room for another quest.
-                notificationManager.RegisterNotification(NextRandomQuestTime(), "Quests");
+                NotificationManager.Instance.RegisterNotification(NextRandomQuestTime(), "Quests");
             }
 
             // Zero means no random quest was ever added, so every slot is filled at once.

@@ -37,8 +37,7 @@ namespace Zalvevex {
                 }
             }
 
-            int value = 0;
-            _contexts.meta.ReplacePlayerTotalRoundsCounter(value);
+            _contexts.meta.ReplacePlayerTotalRoundsCounter(0);
         }
 	}
 }

@@ -148,8 +148,8 @@ namespace Zalvevex
             // gives the extra distance covered during the stall, which becomes the dot width and
             // the point past centre where the dot stops. For example, offset 100, duration 0.5 and
             // stall 1 give a size of 200.
-            float diffTime = _offset/ duration;
-            float size = diffTime * stallTrick.StallDuration;
+            float travelSpeed = _offset/ duration;
+            float size = travelSpeed * stallTrick.StallDuration;
             _leftDot.sizeDelta = new Vector2(size, _dotSize);
             _rightDot.sizeDelta = _leftDot.sizeDelta;
 
