@@ -76,11 +76,11 @@ namespace Zalvevex
 
             // Textures the renderer holds that no equipped item uses any more are unloaded before
             // the elements are cleared. Only main textures are compared.
-            foreach (string i in renderer.Elements.Select(element =>
+            foreach (string unusedTexturePath in renderer.Elements.Select(element =>
                 ResourcesManager.GetPath(element.mainTexture)).Where(texturePath =>
                     !string.IsNullOrEmpty(texturePath) && !textures.Contains(texturePath)))
             {
-                ResourcesManager.Unload(i);
+                ResourcesManager.Unload(unusedTexturePath);
             }
 
             renderer.Elements.Clear();
@@ -166,11 +166,10 @@ namespace Zalvevex
             // FindAll takes a copy, so Equip can change _equippedItems inside this loop.
             foreach (AppearanceAsset nonOwned in _equippedItems.FindAll(i => !i.IsOwned))
             {
-                AppearanceAsset item = nonOwned;
                 // This picks the first owned item of the same category that fits the current sex,
                 // in Config.Items load order.
                 AppearanceAsset anyItem = Config.Items.Find(i => i.IsOwned &&
-                    i.Category == item.Category && i.FitsSex(IsMale));
+                    i.Category == nonOwned.Category && i.FitsSex(IsMale));
 
                 if (anyItem != null)
                 {

@@ -32,7 +32,7 @@ namespace Zalvevex
             _renderer = GetComponent<SkinnedMeshRenderer>();
             _transform = transform;
             // Works on a copy so baking never overwrites the imported shared mesh asset.
-            _sharedMesh = (Mesh)Instantiate(_renderer.sharedMesh);
+            _sharedMesh = Instantiate(_renderer.sharedMesh);
             _submeshes.ForEach(s => s.Initialize());
             // One material instance per submesh definition, in list order; BakeMesh relies on that
             // same order to line submeshes up with materials.
@@ -145,10 +145,10 @@ namespace Zalvevex
             {
                 foreach (var curr in _elements.Where(e => e.slot == submesh.slot))
                 {
-                    var index = new CombineInstance();
-                    index.mesh = curr.mesh;
-                    index.transform = _transform.localToWorldMatrix;
-                    instances.Add(index);
+                    var instance = new CombineInstance();
+                    instance.mesh = curr.mesh;
+                    instance.transform = _transform.localToWorldMatrix;
+                    instances.Add(instance);
                     boneWeights.AddRange(curr.mesh.boneWeights);
                     indexes.Add(curr.mesh.vertexCount);
                 }
@@ -265,7 +265,7 @@ namespace Zalvevex
 
             public void Initialize()
             {
-                MaterialInstance = (Material)UnityEngine.Object.Instantiate(material);
+                MaterialInstance = UnityEngine.Object.Instantiate(material);
                 SharedMesh = new Mesh();
             }
         }

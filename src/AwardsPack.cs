@@ -50,7 +50,7 @@ namespace Zalvevex
         {
             // The pack's awards are pushed only when the splash animation finishes, and the
             // callback runs after that.
-            var animation = SplashAnimation<string>.CreateAndStart<SplashAnimationString>(ShrekinhioAlertManager.Instance.awardsPackAnimationPrefab, ToString(), () => OpenPack(callback));
+            SplashAnimation<string>.CreateAndStart<SplashAnimationString>(ShrekinhioAlertManager.Instance.awardsPackAnimationPrefab, ToString(), () => OpenPack(callback));
         }
 
         void OpenPack(System.Action callback)

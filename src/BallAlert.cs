@@ -56,7 +56,7 @@ namespace Zalvevex
 		{
 			if (_prefab != null)
 				return;
-			_prefab = UnityEngine.Object.Instantiate (Resources.Load<GameObject> (prefabPath)) as GameObject;
+			_prefab = UnityEngine.Object.Instantiate (Resources.Load<GameObject> (prefabPath));
 			_material = _prefab.GetComponentInChildren<MeshRenderer> ().material;
 			_meshFilter = _prefab.GetComponentInChildren<MeshFilter> ();
 			_eventTrigger = _prefab.GetComponentInChildren<EventTrigger> ();

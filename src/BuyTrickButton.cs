@@ -18,7 +18,7 @@ public class BuyTrickButton : MonoBehaviour
 
   public void setButton(bool aTrickOwned, int price)
   {
-    if (aTrickOwned==true)
+    if (aTrickOwned)
     {
       _buttonImage.sprite = _upgradeButtonSprite;
     } else

@@ -66,8 +66,8 @@ namespace Zalvevex {
 		[CommandHandler]
 		public static void AddAllTricks() {
 
-			foreach (var z in TrickConfig.Instance.Items)
-				z.SetOwned(true);
+			foreach (var trick in TrickConfig.Instance.Items)
+				trick.SetOwned(true);
 		}
 
 		[CommandHandler]

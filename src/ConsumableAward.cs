@@ -19,9 +19,9 @@ namespace Zalvevex
             // shows no item name.
             if (ConsumableManager.Items.Count > 0)
             {
-                ConsumableItem itemById = ConsumableManager.Items[UnityEngine.Random.Range( 0, ConsumableManager.Items.Count )];
+                ConsumableItem randomItem = ConsumableManager.Items[UnityEngine.Random.Range( 0, ConsumableManager.Items.Count )];
 
-                _itemId = itemById.Id;
+                _itemId = randomItem.Id;
                 _amount = amount;
             }
             else

@@ -190,8 +190,7 @@ namespace Zalvevex
                     IDictionary data = result.ResultDictionary["data"] as IDictionary;
                     // The non-generic indexer on a Dictionary returns null for a missing key, so
                     // an absent "url" yields null, not string.Empty.
-                    string url = data["url"] as string;
-                    return url;
+                    return data["url"] as string;
 
                 }
             }

@@ -123,7 +123,7 @@ namespace Zalvevex {
 		public void TriggerTrick(TrickSide side, int variant = 0) {
 			// Maps the side to -1, 0 or 1: Center gives 0, Left gives -1 and any other side gives
 			// 1.
-			_animator.SetInteger(_trickSideProp, ((int)side == 0 ? 0 : (side == TrickSide.Left ? -1 : 1)));
+			_animator.SetInteger(_trickSideProp, (side == TrickSide.Center ? 0 : (side == TrickSide.Left ? -1 : 1)));
 			_animator.SetInteger(_variantProperty, variant);
 			_animator.SetTrigger(_triggerTrick);
 		}
@@ -193,9 +193,9 @@ namespace Zalvevex {
 			set {
 				// Writes only on a real change, so prevPoseId keeps the pose before the last
 				// change instead of being overwritten with the current one.
-				if ((int)value != PoseId) {
+				if (value != PoseId) {
 					_animator.SetInteger(_prevPoseIdProperty, PoseId);
-					_animator.SetInteger(_poseIdProperty, (int)value);
+					_animator.SetInteger(_poseIdProperty, value);
 				}
 			}
 		}
