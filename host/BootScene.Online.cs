@@ -27,7 +27,7 @@ namespace Host
                 typeof(MatchAwardManager), typeof(ChatManager), typeof(FacebookManager), typeof(FriendsManager),
                 typeof(RemoteConfigManager), typeof(PushService));
 
-            // The screens of the online jobs are panels of the menu canvas.
+            // The online screens are panels of the menu canvas.
             Online = Child(Root.transform.Find("Menu").gameObject, "Online");
 
             var username = Child(Online, "SetUsername", typeof(CanvasGroup), typeof(RawImage), typeof(SetUsernamePanel));

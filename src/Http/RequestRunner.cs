@@ -257,7 +257,7 @@ namespace Zalvevex.Http
 		private WebRequest CreateRequest(string url, RestMethods method)
 		{
 			var request = WebRequest.Create(url);
-			request.Timeout = 10 * 1000; //10s
+			request.Timeout = TimeoutSec * 1000; //10s
 			request.Method = method.ToString();
 			request.ContentType = "application/json";
 			return request;

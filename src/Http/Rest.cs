@@ -39,7 +39,7 @@ namespace Zalvevex.Http
         public RequestState()
         {
             // Fixed 1 KB read buffer; a reset zeroes it but keeps the same array.
-            BufferRead = new byte[1024];
+            BufferRead = new byte[RequestRunner.BUFFER_SIZE];
             RequestData = new StringBuilder(String.Empty);
             ResponseStream = null;
             errorMessage = null;

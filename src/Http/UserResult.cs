@@ -49,9 +49,8 @@ namespace Zalvevex.Http
         {
             get
             {
-                // This uses the same 3 minutes as UserPersonalScore.RECENTLY_ACTIVE_MINUTES.
                 // LastLoginAt is made local before it is compared with the unbiased clock.
-                return LastLoginAt.ToLocalTime().AddMinutes(3) > UnbiasedTime.Instance.Now();
+                return LastLoginAt.ToLocalTime().AddMinutes(UserPersonalScore.RECENTLY_ACTIVE_MINUTES) > UnbiasedTime.Instance.Now();
             }
         }
     }

@@ -104,8 +104,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.frameCount++;
 
-            var behaviours = LiveBehaviours();
-            foreach (var b in behaviours)
+            foreach (var b in LiveBehaviours())
                 if (b.isActiveAndEnabled && !b.started)
                 {
                     b.started = true;
